@@ -1,0 +1,16 @@
+using AnyPlus.Config;
+using AnyPlus;
+
+namespace Com_WebStage
+{
+    public class WebStageBase : IWebStage
+    {
+        /// <summary>
+        /// Always reports success; it performs no work and cannot fail.
+        /// </summary>
+        public bool Update()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,181 @@
+using System;
+
+namespace Any
+{
+    /// <summary>
+    /// 参数类型
+    /// </summary>
+    [Serializable]
+    public enum ParamsType
+    {
+        /// <summary>
+        /// 提示信息
+        /// </summary>
+        Info,
+        /// <summary>
+        /// 长提示信息
+        /// </summary>
+        InfoFull,
+        /// <summary>
+        /// 字符串型
+        /// </summary>
+        String,
+        /// <summary>
+        /// 字符串型(附加文本框显示问题处理)
+        /// </summary>
+        Text,
+        /// <summary>
+        /// 下拉选择
+        /// </summary>
+        Select,
+        /// <summary>
+        /// 超链接选择器
+        /// </summary>
+        HrefSelector,
+        /// <summary>
+        /// 页面选择器
+        /// </summary>
+        PageSelector,
+        /// <summary>
+        /// CSS选择器
+        /// </summary>
+        CssSelector,
+        /// <summary>
+        /// CSS皮肤选择器
+        /// </summary>
+        CssSkinSelector,
+        /// <summary>
+        /// CSS框架选择器
+        /// </summary>
+        CssFrameSelector,
+        /// <summary>
+        /// 文本列表选择器
+        /// </summary>
+        TextListSelector,
+        /// <summary>
+        /// 图片列表选择器
+        /// </summary>
+        ImageListSelector,
+        /// <summary>
+        /// 图片选择器
+        /// </summary>
+        ImageSelector,
+        /// <summary>
+        /// 绝对路径图片选择器
+        /// </summary>
+        ImageRelSelector,
+        /// <summary>
+        /// 目录选择器
+        /// </summary>
+        CatalogSelector,
+        /// <summary>
+        /// Sql编辑器
+        /// </summary>
+        SqlFullSelector,
+        /// <summary>
+        /// Sql工具
+        /// </summary>
+        SqlSelector,
+        /// <summary>
+        /// 文章选择器
+        /// </summary>
+        ArticleSelector,
+        /// <summary>
+        /// 产品选择器
+        /// </summary>
+        ProductSelector,
+
+        /// <summary>
+        /// CSS
+        /// </summary>
+        Css,
+        /// <summary>
+        /// 超链接
+        /// </summary>
+        Href,
+        /// <summary>
+        /// 密码
+        /// </summary>
+        Password,
+        /// <summary>
+        /// 文本组
+        /// </summary>
+        TextGroup,
+        /// <summary>
+        /// 文本大容器
+        /// </summary>
+        TextMax,
+        /// <summary>
+        /// 目录绑定
+        /// </summary>
+        CatalogBind,
+        /// <summary>
+        /// 目录绑定(无站点)
+        /// </summary>
+        CatalogBindNoSite,
+        /// <summary>
+        /// 目录绑定(单选)
+        /// </summary>
+        CatalogBindOnlyOne,
+        /// <summary>
+        /// 数值
+        /// </summary>
+        Int,
+        /// <summary>
+        /// 数值对(宽高)
+        /// </summary>
+        Size,
+        /// <summary>
+        /// 图片选择器
+        /// </summary>
+        ImageChoose,
+        /// <summary>
+        /// Member order fixes the numeric values; inserting or reordering members changes any value
+        /// stored or sent as a number.
+        /// </summary>
+        ImageChooseRelative,
+        ImageGroup,
+        ImagePress,
+        /// <summary>
+        /// 样式选择器
+        /// </summary>
+        StyleChoose,
+        /// <summary>
+        /// 样式选择器(Body下)
+        /// </summary>
+        StyleBodyChoose,
+        /// <summary>
+        /// 模块皮肤选择器
+        /// </summary>
+        StyleSkinChoose,
+        /// <summary>
+        /// Sql绑定(需配置model_page_pro_sql.xml)
+        /// </summary>
+        SqlChoose,
+        /// <summary>
+        /// Single-choice form of SqlChoose.
+        /// </summary>
+        SqlChooseSingle,
+        /// <summary>
+        /// 页面选取
+        /// </summary>
+        PageChoose,
+        /// <summary>
+        /// 菜单选取
+        /// </summary>
+        MenuChoose,
+        /// <summary>
+        /// 滚动速度设置
+        /// </summary>
+        ScrollSpeedSetting,
+        /// <summary>
+        /// 滚动设置
+        /// </summary>
+        ScrollSetting,
+        /// <summary>
+        /// 日期时间
+        /// </summary>
+        DateTime
+
+    }
+}
