@@ -1,0 +1,27 @@
+namespace Any.Helper
+{
+    /// <summary>
+    /// The engine's dealings with the licence server: activation and registration.
+    /// </summary>
+    public class EngineManager
+    {
+        private static bool _IsActive;
+
+        /// <summary>
+        /// Whether the licence server has accepted an activation code.
+        /// </summary>
+        internal static bool IsActive
+        {
+            get { return _IsActive; }
+        }
+
+        /// <summary>
+        /// Sends the activation code to the licence server; the site is active only when the
+        /// server accepts it.
+        /// </summary>
+        public static void SetActive(string code)
+        {
+            _IsActive = LicenceServer.Activate(code);
+        }
+    }
+}
