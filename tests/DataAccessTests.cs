@@ -30,7 +30,7 @@ namespace Any.Tests
                 Assert.Equal(5, dal.GetMaxID(DBSource.Default, "t", "id"));
                 Assert.True(dal.IsExists(DBSource.Main, "select count(*) from t where name='n3'"));
                 Assert.False(dal.IsExists(DBSource.Main, "select count(*) from t where name='x'"));
-                DataSet page = dal.ExecuteQueryPaging(DBSource.Main, "select * from t order by id", 2, 2, 5);
+                DataSet page = dal.ExecuteQueryPaging(DBSource.Main, "select * from t order by id", 2, 1, 5);
                 Assert.Equal(new[] { "n3", "n4" }, new[] { page.Tables[0].Rows[0]["name"], page.Tables[0].Rows[1]["name"] });
                 // A page past the end gives the last page.
                 Assert.Equal("n5", dal.ExecuteQueryPaging(DBSource.Main, "select * from t order by id", 2, 9, 5).Tables[0].Rows[0]["name"]);

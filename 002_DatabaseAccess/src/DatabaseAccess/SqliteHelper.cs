@@ -218,8 +218,9 @@ namespace DatabaseAccess
         }
 
         /// <summary>
-        /// One page of the query's rows; pageIndex counts from 1. A page size of 0 or less gives
-        /// every row; a page past the last one (by recordCount, when given) gives the last page.
+        /// One page of the query's rows; pageIndex counts from 0, as the grids count it. A page size
+        /// of 0 or less gives every row; a page past the last one (by recordCount, when given)
+        /// gives the last page.
         /// </summary>
         public DataSet ExecuteQueryPaging(string connectionString, string cmdText, int pageSize, int pageIndex, int recordCount, params SQLiteParameter[] commandParms)
         {
@@ -230,16 +231,16 @@ namespace DatabaseAccess
             if (recordCount > 0)
             {
                 int pageCount = (recordCount + pageSize - 1) / pageSize;
-                if (pageIndex > pageCount)
+                if (pageIndex > pageCount - 1)
                 {
-                    pageIndex = pageCount;
+                    pageIndex = pageCount - 1;
                 }
             }
-            if (pageIndex < 1)
+            if (pageIndex < 0)
             {
-                pageIndex = 1;
+                pageIndex = 0;
             }
-            string sql = string.Format("SELECT * FROM ({0}) LIMIT {1} OFFSET {2}", cmdText, pageSize, (long)(pageIndex - 1) * pageSize);
+            string sql = string.Format("SELECT * FROM ({0}) LIMIT {1} OFFSET {2}", cmdText, pageSize, (long)pageIndex * pageSize);
             return Fill(connectionString, sql, 0, commandParms);
         }
 
