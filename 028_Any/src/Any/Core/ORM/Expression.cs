@@ -48,7 +48,7 @@ namespace Any.Core.ORM
         internal static string AddParameter(List<SQLiteParameter> parms, object value)
         {
             string name = "@p" + parms.Count;
-            parms.Add(new SQLiteParameter(name, value ?? DBNull.Value));
+            parms.Add(new SQLiteParameter(name, value is Enum ? Convert.ToInt64(value) : value ?? DBNull.Value));
             return name;
         }
     }
