@@ -12,7 +12,7 @@ using Any.Engine;
 
 namespace Com_User
 {
-    public class UserManager : IPlugin
+    public class UserManager : IPlugin, Any.Com.IUser
     {
         private static string key = @"PASSWORD_SALT_PLACEHOLDER";
 
@@ -133,9 +133,9 @@ namespace Com_User
                     {
                         int leg = dynamicKey.Length;
                         string str = string.Format(@"20{0}-{1}-{2} {3}:{4}:{5}",
-                            dynamicKey.Substring(leg - 12, 4), dynamicKey.Substring(leg - 8, 2),
-                            dynamicKey.Substring(leg - 6, 2), dynamicKey.Substring(leg - 4, 2),
-                            dynamicKey.Substring(leg - 2, 2));
+                            dynamicKey.Substring(leg - 12, 2), dynamicKey.Substring(leg - 10, 2),
+                            dynamicKey.Substring(leg - 8, 2), dynamicKey.Substring(leg - 6, 2),
+                            dynamicKey.Substring(leg - 4, 2), dynamicKey.Substring(leg - 2, 2));
 
                         DateTime dtNow = DateTime.Now;
                         DateTime.TryParse(str, out dtNow);
@@ -146,8 +146,7 @@ namespace Com_User
                         }
 
                         //自动登陆
-                        this.Login(passport, dynamicKey);
-                        return true;
+                        return null != this.Login(passport, dynamicKey);
                     }
                     catch
                     {
@@ -601,6 +600,21 @@ namespace Com_User
                 return null;
             }
             return user;
+        }
+
+        public User GetUser()
+        {
+            return GetUser(string.Empty);
+        }
+
+        public bool IsLogin()
+        {
+            return IsLogin(string.Empty);
+        }
+
+        public User GetUserOnline()
+        {
+            return GetUserOnline(string.Empty);
         }
 
         public User GetUserOnline(string passport)

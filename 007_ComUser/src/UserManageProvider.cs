@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using Any.Core;
+using Any.Core.ORM;
+using Any.Helper;
+using Any.Model;
+
+namespace Com_User
+{
+    /// <summary>
+    /// The user plugin's reads and writes of users in the user database.
+    /// </summary>
+    public class UserManageProvider
+    {
+        private readonly IORM m_orm = new ORMManager();
+
+        /// <summary>
+        /// The user of that name, or null.
+        /// </summary>
+        public User GetUser(string passport)
+        {
+            if (string.IsNullOrEmpty(passport))
+            {
+                return null;
+            }
+            List<User> users = m_orm.FindBy<User>(DBSource.Master,
+                Expression.WhereEqual(CommonConfig.SYS_DBFIELD_NAME, passport), Expression.OrderAsc(CommonConfig.SYS_DBFIELD_ID));
+            return 0 == users.Count ? null : users[0];
+        }
+
+        /// <summary>
+        /// Saves a new user in the role. The user waits for an audit (AuditType 0) when the site
+        /// verifies new accounts or an e-mail key must be confirmed first; else it is active (1).
+        /// </summary>
+        public bool Regist(string userName, string userEmail, string md5Password, int id, int needVerify, string md5Email, ref User newUser)
+        {
+            HttpContext context = HttpContext.Current;
+            User user = new User(0, userName, md5Password, userEmail,
+                null == context ? string.Empty : context.Request.UserHostAddress, DateHelper.GetLongFromDate(DateTime.Now));
+            user.AuditType = (1 == needVerify || !string.IsNullOrEmpty(md5Email)) ? 0 : 1;
+            user.EmailKey = md5Email;
+            user.Id = m_orm.Save<User>(DBSource.Master, user);
+            if (0 >= user.Id)
+            {
+                return false;
+            }
+            m_orm.Save<UserRoleRelation>(DBSource.Master, new UserRoleRelation(0, user.Id, id));
+            newUser = user;
+            return true;
+        }
+
+        /// <summary>
+        /// Writes the user's row as the object holds it (dynamic key, password, settings).
+        /// </summary>
+        public void UpdateDynKey(User user)
+        {
+            m_orm.Update<User>(DBSource.Master, user);
+        }
+
+        /// <summary>
+        /// Marks the user's account audited and its e-mail key used.
+        /// </summary>
+        public bool UpdateAuditType(string passport)
+        {
+            IORMSession session = new ORMSessionManager();
+            session.BeginTransaction();
+            session.UpdateBy<User>(new SetNode("AuditType", 1), Expression.WhereEqual(CommonConfig.SYS_DBFIELD_NAME, passport));
+            session.UpdateBy<User>(new SetNode("EmailKey", string.Empty), Expression.WhereEqual(CommonConfig.SYS_DBFIELD_NAME, passport));
+            return 0 < session.CommitTransaction(DBSource.Master);
+        }
+
+        /// <summary>
+        /// Removes the user and its role.
+        /// </summary>
+        public void DeleteUser(User user)
+        {
+            IORMSession session = new ORMSessionManager();
+            session.BeginTransaction();
+            session.RemoveBy<UserRoleRelation>(Expression.WhereEqual("userid", user.Id));
+            session.RemoveBy<User>(Expression.WhereKeyEqual(user.Id));
+            session.CommitTransaction(DBSource.Master);
+        }
+    }
+}

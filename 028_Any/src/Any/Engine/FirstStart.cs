@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using Any.Core;
+using Any.IO;
+using Any.Model;
+
+namespace Any.Engine
+{
+    /// <summary>
+    /// The engine's first start: while the plugin registry is empty, every plugin class in this
+    /// build is registered under its namespace, installed, brought to the version whose update
+    /// step seeds its data, and its rights are entered in the rights register.
+    /// </summary>
+    public static class FirstStart
+    {
+        /// <summary>
+        /// The version each plugin is registered at, where its Update seeds data for it.
+        /// </summary>
+        private static readonly Dictionary<string, string> _Versions = new Dictionary<string, string>
+        {
+            { "Com_User", "1.0.0.1" }
+        };
+
+        private static readonly object _Lock = new object();
+        private static bool _Done;
+
+        /// <summary>
+        /// Runs the first start once, when the registry is empty; later calls do nothing.
+        /// </summary>
+        public static void Run()
+        {
+            lock (_Lock)
+            {
+                if (_Done)
+                {
+                    return;
+                }
+                if (0 == PluginManager.Registry().Count)
+                {
+                    Install();
+                }
+                _Done = true;
+            }
+        }
+
+        private static void Install()
+        {
+            List<Type> types = new List<Type>();
+            foreach (Type type in typeof(FirstStart).Assembly.GetTypes())
+            {
+                if (type.IsClass && !type.IsAbstract && typeof(IPlugin).IsAssignableFrom(type)
+                    && type.Namespace != null && type.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    types.Add(type);
+                }
+            }
+            types.Sort((a, b) => string.CompareOrdinal(a.FullName, b.FullName));
+
+            IORM orm = new ORMManager();
+            int sort = 0;
+            foreach (Type type in types)
+            {
+                string key = type.Namespace;
+                string version;
+                if (!_Versions.TryGetValue(key, out version))
+                {
+                    version = "1.0.0.0";
+                }
+                IPlugin plugin = (IPlugin)Activator.CreateInstance(type);
+                Step(key, "Install", plugin.Install);
+                if (_Versions.ContainsKey(key))
+                {
+                    Step(key, "Update " + version, () => plugin.Update(version));
+                }
+                IRights rights = plugin as IRights;
+                if (null != rights)
+                {
+                    Step(key, "RegRights", () => RegRights(orm, key, rights));
+                }
+                orm.Save<SoftPlugins>(DBSource.SysDB, new SoftPlugins(0, ++sort, plugin is IMod ? "CMOD" : "COM", key,
+                    key, type.Assembly.GetName().Name + ".dll", type.FullName, 0, string.Empty, string.Empty,
+                    DateTime.Now.ToString("yyyy-MM-dd"), string.Empty, string.Empty, version, null == rights ? 0 : 1));
+            }
+            PluginManager.ClearRegistry();
+        }
+
+        private static void RegRights(IORM orm, string key, IRights plugin)
+        {
+            RightsList list = plugin.RegRights();
+            if (null == list)
+            {
+                return;
+            }
+            foreach (Rights right in list)
+            {
+                orm.Save<UserRoleRightsReg>(DBSource.Master,
+                    new UserRoleRightsReg(0, key, right.Name, right.Desc, right.Type, right.DefaultValue));
+            }
+        }
+
+        /// <summary>
+        /// Runs one step of a plugin's start; a step that fails is logged and the start goes on.
+        /// </summary>
+        private static void Step(string key, string step, Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                ILog log = new LogManager();
+                log.Append(string.Format("First start: {0} of {1} failed: {2}", step, key, ex.Message), LogLevel.Exception);
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.SessionState;
+using Any.Helper;
+
+namespace Any.Engine
+{
+    /// <summary>
+    /// The dispatcher the admin pages call plugins through: "key" names the plugin, "method" the
+    /// method, and each "arg" (in order, from the form or the query) one argument. A text result
+    /// is written as it is, any other as JSON; an unknown plugin or method answers 404, a
+    /// failing call 500 with its message.
+    /// </summary>
+    public class PluginHandler : IHttpHandler, IRequiresSessionState
+    {
+        public bool IsReusable
+        {
+            get { return true; }
+        }
+
+        public void ProcessRequest(HttpContext context)
+        {
+            HttpRequest request = context.Request;
+            HttpResponse response = context.Response;
+            response.ContentType = "text/plain";
+            response.ContentEncoding = System.Text.Encoding.UTF8;
+            try
+            {
+                FirstStart.Run();
+                string key = request.Form["key"] ?? request.QueryString["key"];
+                string method = request.Form["method"] ?? request.QueryString["method"];
+                string[] args = request.Form.GetValues("arg") ?? request.QueryString.GetValues("arg") ?? new string[0];
+
+                object result = new PluginManager(key).ExcuteMethod(method, (object[])args);
+                if (null == result || result is string)
+                {
+                    response.Write((string)result);
+                }
+                else
+                {
+                    response.ContentType = "application/json";
+                    response.Write(ConvertHelper.GetJsonFromObject<object>(result));
+                }
+            }
+            catch (Exception ex)
+            {
+                response.StatusCode = ex is KeyNotFoundException || ex is MissingMethodException ? 404 : 500;
+                response.Write(ex.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Any.IO
+{
+    /// <summary>
+    /// A registered plugin as other plugins see it: its key and its kind ("COM" for a
+    /// component, "CMOD" for a content-module plugin).
+    /// </summary>
+    public class PluginContext
+    {
+        public PluginContext(string key, string type)
+        {
+            Key = key;
+            Type = type;
+        }
+
+        public string Key { get; private set; }
+
+        public string Type { get; private set; }
+    }
+}
