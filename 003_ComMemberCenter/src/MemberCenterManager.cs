@@ -11,6 +11,7 @@ using System.Web.UI.HtmlControls;
 using Any;
 using Any.Engine;
 using Any.Com;
+using Com_User;
 using Any.Model;
 using Any.Helper;
 using Any.IO;

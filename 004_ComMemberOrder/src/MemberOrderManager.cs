@@ -8,6 +8,7 @@ using Any.Core;
 using Any.Core.AOPProcessor;
 using Any.Core.ORM;
 using Any.Com;
+using Com_User;
 using Any.IO;
 using Any.Model;
 using Any.Arithmetic;

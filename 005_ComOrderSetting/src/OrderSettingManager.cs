@@ -3,6 +3,7 @@ using Any.Helper;
 using Any.IO;
 using Any.Engine;
 using Any.Com;
+using Com_User;
 using Any;
 using Any.Model;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using System;
 using Any;
 using Any.Com;
+using Com_User;
 using Any.Helper;
 using Any.Model;
 using Any.Core.ORM;

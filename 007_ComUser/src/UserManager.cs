@@ -16,6 +16,14 @@ namespace Com_User
     {
         private static string key = @"PASSWORD_SALT_PLACEHOLDER";
 
+        /// <summary>
+        /// The salt of every stored password; the parts that write passwords use this one.
+        /// </summary>
+        internal static string PasswordSalt
+        {
+            get { return key; }
+        }
+
         private static string emailSysPwdKey = @"EMAIL_3DES_KEY_PLACEHOLDER";
 
         private static int m_Timeout = -1;

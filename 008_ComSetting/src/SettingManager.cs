@@ -4,6 +4,7 @@ using System.Text;
 using System.Web;
 using Any;
 using Any.Com;
+using Com_User;
 using Any.Core;
 using Any.Core.AOPProcessor;
 using Any.Core.ORM;

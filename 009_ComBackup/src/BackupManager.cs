@@ -7,6 +7,7 @@ namespace Com_Backup
     using System.Threading;
     using Any;
     using Any.Com;
+    using Com_User;
     using Any.Core;
     using Any.Core.AOPProcessor;
     using Any.Engine;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Any;
 using Any.Arithmetic.Tree;
 using Any.Com;
+using Com_User;
 using Any.Engine;
 using Any.Helper;
 using Any.IO;

@@ -8,6 +8,7 @@ using System.Web;
 using Any;
 using Any.Arithmetic.Tree;
 using Any.Com;
+using Com_User;
 using Any.Core;
 using Any.Core.ORM;
 using Any.Engine;

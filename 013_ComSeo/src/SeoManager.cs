@@ -8,6 +8,7 @@ using Any;
 using Any.Arithmetic;
 using Any.Arithmetic.Tree;
 using Any.Com;
+using Com_User;
 using Any.Core;
 using Any.Core.AOPProcessor;
 using Any.Core.ORM;

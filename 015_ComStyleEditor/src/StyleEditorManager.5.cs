@@ -9,6 +9,7 @@ using Any.Arithmetic.Tree;
 using Any.IO;
 using Any.Helper;
 using Any.Com;
+using Com_User;
 using Any.Engine;
 using Any.Model;
 using Any.Model.DataBase;

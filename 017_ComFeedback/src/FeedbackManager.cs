@@ -10,6 +10,7 @@ using Any.Arithmetic.Tree;
 using Any.Helper;
 using Any.IO;
 using Any.Com;
+using Com_User;
 using Any.Model;
 using Any.Engine;
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Any;
 using Any.Model;
 using Any.Com;
+using Com_User;
 using Any.Core;
 using Any.Core.AOPProcessor;
 using Any.Helper;

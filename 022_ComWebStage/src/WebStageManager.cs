@@ -26,7 +26,7 @@ namespace Com_WebStage
         private static bool _isLogin = false;
 
         private static string[] _templateParams = new string[] { @"锚文字前的图片","关键词外链的图片","是否移除空文本链接"};
-        private static string _encryptKey = "<PASSWORD_SALT>";
+        private static string _encryptKey = Com_User.UserManager.PasswordSalt;
         private static Dictionary<string, TemplateList> TemplatesPack = new Dictionary<string, TemplateList>();
         private static int TemplateListCount = 0;
         private static int WebPageCacheSize = 0;

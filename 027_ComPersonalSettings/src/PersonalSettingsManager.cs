@@ -9,6 +9,7 @@ using Any.Model;
 using Any.Helper;
 using Any.Local;
 using Any.Com;
+using Com_User;
 using Any.DAL;
 using Any.Core;
 using Any.Core.AOPProcessor;
@@ -24,7 +25,7 @@ namespace Com_PersonalSettings
         public PersonalSettingsManager()
         {
         }
-        private static string passwordComplement = "$^^$##";
+        private static string passwordComplement = Com_User.UserManager.PasswordSalt;
 
         #region 浏览
 

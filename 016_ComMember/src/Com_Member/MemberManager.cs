@@ -1429,7 +1429,7 @@ namespace Com_Member
         private string GetNotPermit()
         {
             string listName = Any.Helper.IOHelper.GetRelativeRootPath("Admin/");
-            Any.Com.IUser user = new Any.Com.UserManager();
+            Any.Com.IUser user = new Com_User.UserManager();
             if (!user.IsLogin(null))
             {
                 return StringHelper.GetCssQuoteCode(string.Format("{0}Source/Css/jquery-any-ui.css", listName))
@@ -1836,7 +1836,7 @@ namespace Com_Member
         private static int _DataCount = -1; // 总数据量
         private static Dictionary<string, int> _RoleIdDic = null;
         private static Dictionary<string, List<User>> _MemberDic = null;
-        private static string _Key = "PASSWORD_SALT_PLACEHOLDER";
+        private static string _Key = Com_User.UserManager.PasswordSalt;
 
         #endregion
 

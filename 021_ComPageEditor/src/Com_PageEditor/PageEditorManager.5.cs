@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using Any;
 using Any.Arithmetic.Tree;
 using Any.Com;
+using Com_User;
 using Any.Core;
 using Any.Engine;
 using Any.Model;

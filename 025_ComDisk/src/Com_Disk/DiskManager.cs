@@ -1,5 +1,6 @@
 using Any;
 using Any.Com;
+using Com_User;
 using Any.Core;
 using Any.Core.AOPProcessor;
 using Any.Model;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Any.Core;
+using Any.DB;
 using Any.IO;
 using Any.Model;
 
@@ -21,17 +22,18 @@ namespace Any.Engine
             { "Com_User", "1.0.0.1" }
         };
 
-        private static readonly object _Lock = new object();
-        private static bool _Done;
+        private static readonly HashSet<string> _Done = new HashSet<string>();
 
         /// <summary>
-        /// Runs the first start once, when the registry is empty; later calls do nothing.
+        /// Runs the first start once for the system database, when its registry is empty; later
+        /// calls do nothing.
         /// </summary>
         public static void Run()
         {
-            lock (_Lock)
+            lock (_Done)
             {
-                if (_Done)
+                string db = new DALManager().SysDBConnectionString;
+                if (_Done.Contains(db))
                 {
                     return;
                 }
@@ -39,7 +41,7 @@ namespace Any.Engine
                 {
                     Install();
                 }
-                _Done = true;
+                _Done.Add(db);
             }
         }
 

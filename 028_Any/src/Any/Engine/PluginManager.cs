@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using System.Web;
 using Any.Core;
+using Any.DB;
 using Any.Helper;
 using Any.IO;
 using Any.Model;
@@ -19,6 +20,7 @@ namespace Any.Engine
     public class PluginManager
     {
         private static List<SoftPlugins> _Registry;
+        private static string _RegistryDb;
         private static readonly object _Lock = new object();
 
         private readonly object _Plugin;
@@ -187,27 +189,40 @@ namespace Any.Engine
                 : Registry().Find(p => string.Equals(p.Key, key, StringComparison.OrdinalIgnoreCase));
         }
 
-        internal static Type FindType(string className)
+        /// <summary>
+        /// The plugin class of that full name in the assemblies loaded, or null.
+        /// </summary>
+        private static Type FindType(string className)
         {
             if (string.IsNullOrEmpty(className))
             {
                 return null;
             }
-            Type type = typeof(PluginManager).Assembly.GetType(className);
-            return type != null && typeof(IPlugin).IsAssignableFrom(type) && !type.IsAbstract ? type : null;
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(className);
+                if (type != null && typeof(IPlugin).IsAssignableFrom(type) && !type.IsAbstract)
+                {
+                    return type;
+                }
+            }
+            return null;
         }
 
         /// <summary>
-        /// The registry rows, read once and kept until the registry changes.
+        /// The registry rows, read once from the system database and kept until the registry
+        /// changes or the system database is another.
         /// </summary>
         internal static List<SoftPlugins> Registry()
         {
             lock (_Lock)
             {
-                if (_Registry == null)
+                string db = new DALManager().SysDBConnectionString;
+                if (_Registry == null || _RegistryDb != db)
                 {
                     IORM orm = new ORMManager();
                     _Registry = orm.FindAll<SoftPlugins>(DBSource.SysDB);
+                    _RegistryDb = db;
                 }
                 return _Registry;
             }

@@ -137,7 +137,9 @@ namespace Any.Core.ORM
 
         public string ToSql(DbTable table, List<SQLiteParameter> parms)
         {
-            return Expression.Column(table, Field) + (IsAsc ? " ASC" : " DESC");
+            // No field orders by the table's key.
+            string column = string.IsNullOrEmpty(Field) ? (table == null ? "id" : table.Key) : Expression.Column(table, Field);
+            return column + (IsAsc ? " ASC" : " DESC");
         }
     }
 
