@@ -37,12 +37,36 @@ namespace Any.Core
                 {
                     map.Ensure(dbSource);
                 }
-                return new DALManager().ExecuteNonQueryTran(dbSource, _Commands);
+                IDAL dal = new DALManager();
+                return dal.ExecuteNonQueryTran(dbSource, _Commands.FindAll(c => !IsColumnThere(dal, dbSource, c)));
             }
             finally
             {
                 BeginTransaction();
             }
+        }
+
+        /// <summary>
+        /// Whether the command adds a column the table has already: a table the ORM created is
+        /// made at its model's newest version, so an upgrade step finds some columns there.
+        /// </summary>
+        private static bool IsColumnThere(IDAL dal, DBSource dbSource, Dictionary<string, SQLiteParameter[]> command)
+        {
+            foreach (string sql in command.Keys)
+            {
+                string[] words = sql.Split(' ');
+                if (6 <= words.Length && sql.StartsWith("ALTER TABLE ", StringComparison.Ordinal) && "ADD COLUMN" == words[3] + " " + words[4])
+                {
+                    foreach (System.Data.DataRow row in dal.ExecuteQuery(dbSource, "PRAGMA table_info(" + words[2] + ")").Tables[0].Rows)
+                    {
+                        if (string.Equals(Convert.ToString(row["name"]), words[5], StringComparison.OrdinalIgnoreCase))
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            return false;
         }
 
         private void Add(string sql, List<SQLiteParameter> parms)
@@ -75,6 +99,12 @@ namespace Any.Core
         /// </summary>
         public void UpdateTable<T>(string mainVersion, string tableVersion) where T : class, new()
         {
+            // The table is made at commit when it is missing.
+            EntityMap map = EntityMap.Get<T>();
+            if (!_Maps.Contains(map))
+            {
+                _Maps.Add(map);
+            }
             List<string> sqls = new SchemaSyncBuilder<T>().CompareTables(mainVersion, tableVersion);
             DbTable target = DbTableReader.Read(typeof(T)).Find(t => t.Version == tableVersion);
             foreach (string sql in sqls)

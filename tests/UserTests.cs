@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Any.Core;
+using Any.Core.ORM;
+using Any.Model;
+using Com_User;
+using Xunit;
+
+namespace Any.Tests
+{
+    /// <summary>
+    /// A local SMTP server that keeps the body of each mail it is sent, decoded.
+    /// </summary>
+    internal sealed class SmtpSink : IDisposable
+    {
+        private readonly TcpListener _Listener = new TcpListener(IPAddress.Loopback, 0);
+        private readonly List<string> _Mails = new List<string>();
+
+        public SmtpSink()
+        {
+            _Listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+            CompanySetting setting = new GlobalContext().SysSetting;
+            setting.EmailServer = "127.0.0.1";
+            setting.EmailServerPort = Port;
+            setting.EmailPassport = "site";
+            setting.EmailPassword = "";
+            setting.EmailAdress = "site@example.test";
+        }
+
+        public int Port { get { return ((IPEndPoint)_Listener.LocalEndpoint).Port; } }
+
+        /// <summary>The next mail's body, waiting up to ten seconds for it.</summary>
+        public string Next()
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                lock (_Mails)
+                {
+                    if (0 < _Mails.Count)
+                    {
+                        string mail = _Mails[0];
+                        _Mails.RemoveAt(0);
+                        return mail;
+                    }
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("no mail");
+        }
+
+        private void Serve()
+        {
+            try
+            {
+                while (true)
+                {
+                    using (TcpClient client = _Listener.AcceptTcpClient())
+                    using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.ASCII))
+                    using (StreamWriter writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
+                    {
+                        writer.WriteLine("220 sink");
+                        string line;
+                        while (null != (line = reader.ReadLine()))
+                        {
+                            if (line.StartsWith("DATA"))
+                            {
+                                writer.WriteLine("354 go on");
+                                StringBuilder data = new StringBuilder();
+                                while ("." != (line = reader.ReadLine()))
+                                {
+                                    data.Append(line).Append('\n');
+                                }
+                                lock (_Mails)
+                                {
+                                    _Mails.Add(Decode(data.ToString()));
+                                }
+                            }
+                            writer.WriteLine(line.StartsWith("QUIT") ? "221 bye" : line.StartsWith("DATA") || "." == line ? "250 kept" : "250 ok");
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private static string Decode(string mail)
+        {
+            int head = mail.IndexOf("\n\n", StringComparison.Ordinal);
+            string body = mail.Substring(head + 2);
+            if (-1 != mail.IndexOf("base64", 0, head, StringComparison.OrdinalIgnoreCase))
+            {
+                return Encoding.UTF8.GetString(Convert.FromBase64String(body.Replace("\n", "")));
+            }
+            body = Regex.Replace(body, "=\n", "");
+            return Encoding.UTF8.GetString(Array.ConvertAll(Regex.Replace(body, "=([0-9A-F]{2})", m => ((char)Convert.ToInt32(m.Groups[1].Value, 16)).ToString())
+                .ToCharArray(), c => (byte)c));
+        }
+
+        public void Dispose()
+        {
+            _Listener.Stop();
+        }
+    }
+
+    public class UserTests
+    {
+        private static User Row(string name)
+        {
+            return new ORMManager().FindBy<User>(DBSource.Master, Expression.WhereEqual("name", name), null)[0];
+        }
+
+        [Fact]
+        public void LoginChecksThePassword()
+        {
+            using (new Site())
+            {
+                Site.SignUp("lena", "Guest");
+                Browser browser = new Browser();
+                Assert.Equal("", browser.Call("Com_User", "Login", "lena", "wrong-one"));
+                Assert.False(browser.Cookies.ContainsKey(CommonConfig.SYS_PASSPORT));
+                Assert.Contains("\"Name\":\"lena\"", browser.Call("Com_User", "Login", "lena", "secret1"));
+                Assert.Equal("lena", browser.Cookies[CommonConfig.SYS_PASSPORT]);
+            }
+        }
+
+        [Fact]
+        public void SessionCheckHoldsUntilLogout()
+        {
+            using (new Site())
+            {
+                Site.SignUp("otto", "Guest");
+                Assert.Equal("false", new Browser().Call("Com_User", "IsLogin"));
+                Browser otto = Site.SignIn("otto");
+                Assert.Equal("true", otto.Call("Com_User", "IsLogin"));
+                otto.Call("Com_User", "Logout");
+                Assert.Equal("false", otto.Call("Com_User", "IsLogin"));
+            }
+        }
+
+        [Fact]
+        public void CookieLogsInAgainAfterRestart()
+        {
+            using (new Site())
+            {
+                Site.SignUp("rita", "Guest");
+                Browser rita = Site.SignIn("rita");
+                Browser forged = new Browser();
+                forged.Cookies[CommonConfig.SYS_PASSPORT] = "rita";
+                forged.Cookies[CommonConfig.SYS_PASSPORT_DYNKEY] = "0badc0de" + DateTime.Now.ToString("yyMMddHHmmss");
+                UserManageStorageProvider.RemoveOnLine("rita");
+                Assert.Equal("false", forged.Call("Com_User", "IsLogin"));
+                Assert.Equal("true", rita.Call("Com_User", "IsLogin"));
+            }
+        }
+
+        [Fact]
+        public void RegistTypeSetsTheAudit()
+        {
+            using (new Site(1))
+            {
+                Assert.Contains("后台验证账户", new Browser().Call("Com_User", "Regist", "vera", "vera@example.test", "secret1", "secret1"));
+                Assert.Equal(0, Row("vera").AuditType);
+                new GlobalContext().SysSetting.RegistType = 0;
+                Site.SignUp("walt", "Guest");
+                Assert.Equal(1, Row("walt").AuditType);
+                Assert.Contains("操作速度过快", new Browser().Call("Com_User", "Regist", "walt2", "walt@example.test", "secret1", "secret1"));
+            }
+        }
+
+        [Fact]
+        public void MailedLinkActivatesTheAccount()
+        {
+            using (new Site(2))
+            using (SmtpSink sink = new SmtpSink())
+            {
+                Assert.Contains("\"IsSuccess\":1", new Browser().Call("Com_User", "Regist", "ivan", "ivan@example.test", "secret1", "secret1"));
+                string passport = Regex.Match(sink.Next(), "passport=([0-9a-z]+)").Groups[1].Value;
+                Assert.Equal("非法操作^_^", new Browser().Call("Com_User", "MailActivate", "ivan" + new string('0', 32) + "04"));
+                Assert.EndsWith("/passport/signin.aspx", new Browser().Call("Com_User", "MailActivate", passport));
+                Assert.Equal(1, Row("ivan").AuditType);
+            }
+        }
+
+        [Fact]
+        public void PasswordResetIsMailed()
+        {
+            using (new Site())
+            using (SmtpSink sink = new SmtpSink())
+            {
+                Site.SignUp("hugo", "Guest");
+                Assert.StartsWith("不是此用户", new Browser().Call("Com_User", "SendNewPwdToEmail", "hugo", "other@example.test"));
+                Assert.Contains("hugo@example.test", new Browser().Call("Com_User", "SendNewPwdToEmail", "hugo", "hugo@example.test"));
+                string password = Regex.Match(sink.Next(), "为:<font color=\"red\">([0-9a-f]{6})<").Groups[1].Value;
+                Assert.Contains("\"Name\":\"hugo\"", new Browser().Call("Com_User", "Login", "hugo", password));
+            }
+        }
+
+        [Fact]
+        public void SignedInUserSetsNotifyAndExpertLevel()
+        {
+            using (new Site())
+            {
+                Site.SignUp("nina", "Guest");
+                Browser nina = Site.SignIn("nina");
+                nina.Call("Com_User", "SetNotify", "1");
+                nina.Call("Com_User", "SetUserExpertLevel", "3");
+                Assert.Equal(new[] { 1, 3 }, new[] { Row("nina").IsNotify, Row("nina").ExpertLevel });
+            }
+        }
+    }
+}
