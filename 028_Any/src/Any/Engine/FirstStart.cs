@@ -30,6 +30,7 @@ namespace Any.Engine
         /// </summary>
         public static void Run()
         {
+            LoadSetting();
             lock (_Done)
             {
                 string db = new DALManager().SysDBConnectionString;
@@ -42,6 +43,23 @@ namespace Any.Engine
                     Install();
                 }
                 _Done.Add(db);
+            }
+        }
+
+        /// <summary>
+        /// While the site's settings are not loaded, loads them from the settings row, once the
+        /// site's registration has written it.
+        /// </summary>
+        private static void LoadSetting()
+        {
+            GlobalContext context = new GlobalContext();
+            if (null == context.SysSetting)
+            {
+                List<CompanySetting> settings = new ORMManager().FindAll<CompanySetting>(DBSource.Default);
+                if (0 != settings.Count)
+                {
+                    context.SysSetting = settings[0];
+                }
             }
         }
 
