@@ -5,6 +5,8 @@ using Any.Helper;
 using Any.Engine;
 using Any;
 
+namespace Com_WebGrid;
+
 /// <summary>
 /// 语言包属性 container
 /// </summary>

@@ -11,7 +11,6 @@ using Any.Helper;
 using Any.Com;
 using Any.Engine;
 using Any.Model;
-using Any.Model.DataBase;
 
 namespace Com_StyleEditor
 {

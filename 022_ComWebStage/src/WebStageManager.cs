@@ -126,7 +126,7 @@ namespace Com_WebStage
 
                     if (strZip[0] != null)
                     {
-                        IoHelper.CreateFileFromStringBase64(IOHelper.GetAbsolutePath("update.zip"), strZip[0]);
+                        IOHelper.CreateFileFromStringBase64(IOHelper.GetAbsolutePath("update.zip"), strZip[0]);
                         json = new AjaxResult(1, GetNodeName(AP.NODE_UPDATESUCCESS));
                     }
                     else
@@ -1101,7 +1101,7 @@ namespace Com_WebStage
                             }
                             else
                             {
-                                IoHelper.CreateFileFromStringBase64(IOHelper.GetAbsolutePath("temp.zip"), strZip[0]);
+                                IOHelper.CreateFileFromStringBase64(IOHelper.GetAbsolutePath("temp.zip"), strZip[0]);
                                 System.IO.File.Delete(IOHelper.GetAbsolutePath("homeBody.html"));
                                 System.IO.File.Delete(IOHelper.GetAbsolutePath("code.js"));
                                 System.IO.File.Delete(IOHelper.GetAbsolutePath("common.js"));

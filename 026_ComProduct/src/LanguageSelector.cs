@@ -2,6 +2,8 @@ using System;
 using System.Web;
 using System.Security.Cryptography;
 
+namespace Com_Product;
+
 /// <summary>
 /// Builds two fixed language tables and, from the given mode, publishes one of them as the table
 /// shared by every instance.

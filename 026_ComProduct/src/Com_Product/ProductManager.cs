@@ -12,7 +12,7 @@ using Any.Helper;
 using Any.Arithmetic.Tree;
 using Core = Any.Core;
 using ORM = Any.Core.ORM;
-using Com = Any.Com;
+using AnyCom = Any.Com;
 using Model = Any.Model;
 using Engine = Any.Engine;
 
@@ -21,7 +21,7 @@ namespace Com_Product
     /// <summary>
     /// 管理
     /// </summary>
-    public class ProductManager : Com.IWebStageToolbar, Com.IWebStageTopbar, Engine.ILang, Engine.IPlugin, Engine.IRights
+    public class ProductManager : AnyCom.IWebStageToolbar, AnyCom.IWebStageTopbar, Engine.ILang, Engine.IPlugin, Engine.IRights
     {
         #region 私有字段
         /// <summary>
@@ -163,7 +163,7 @@ namespace Com_Product
             sbJS.Append(string.Format("<script type=\"text/javascript\" src=\"{0}js/{1}.js\"></script>", relaPath, ComName.ToLower()));
             #endregion
 
-            Com.IWebStage comWebStage = new Com.WebStageManager();
+            AnyCom.IWebStage comWebStage = new AnyCom.WebStageManager();
             return comWebStage.GetHtmlForWebGridInit(ComName, GetNodeName(ComName), false, _count, string.Empty, sbHtml.ToString(),
                 sbJS.ToString(), sbHidden.ToString());
         }
@@ -255,7 +255,7 @@ namespace Com_Product
             }
             #endregion
 
-            Com.IWebGrid comWebGrid = new Com.WebGridManager();
+            AnyCom.IWebGrid comWebGrid = new AnyCom.WebGridManager();
             FileResult<FilePath> webGridData = comWebGrid.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(1 == gridMode, dataKeyList, dataTitleList, dataImageList, dataSubtitleList, _count, pageIndex, pageSize, string.IsNullOrEmpty(pathTreeKey) ? new FilePath(catalogPath, catalogPathStr, catalogPathKey.ToUpper()) : (pathTreeKey.ToUpper() == catalogPathKey ? new FilePath(catalogPath) : new FilePath(catalogPath, catalogPathStr, catalogPathKey.ToUpper())));
             
             #region 审核状态标记
@@ -577,7 +577,7 @@ namespace Com_Product
                     dataModel.Sort = tempInt3;
                     dataModel.IsDenyReview = int.Parse(productDenyReview);
 
-                    Com.IUser comUser = new Com.UserManager();
+                    AnyCom.IUser comUser = new AnyCom.UserManager();
                     Model::User comUserModel = comUser.GetUserOnline(null);
                     if (null == comUserModel)
                     {
@@ -798,7 +798,7 @@ namespace Com_Product
                     dataModel.Sort = tempInt3;
                     dataModel.IsDenyReview = int.Parse(productDenyReview);
 
-                    Com.IUser comUser = new Com.UserManager();
+                    AnyCom.IUser comUser = new AnyCom.UserManager();
                     Model::User comUserModel = comUser.GetUserOnline(null);
                     if (null == comUserModel)
                     {
@@ -1142,7 +1142,7 @@ namespace Com_Product
         private string GetPageUnRights()
         {
             string sysPath = IOHelper.GetRelativeRootPath(ChiefClassName);
-            Com.IUser comUser = new Com.UserManager();
+            AnyCom.IUser comUser = new AnyCom.UserManager();
             if (!comUser.IsLogin(null))
             {
                 return StringHelper.GetCssQuoteCode(string.Format("<div class=\"alert\"><div class=\"content\"></div><br /><div class=\"control\"><img class=\"middle\" src=\"{0}image/AlertRight.png\" alt=\"\" title=\"\" /></div></div>", sysPath))

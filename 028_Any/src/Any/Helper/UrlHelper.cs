@@ -1,0 +1,67 @@
+using System;
+using System.Text;
+using System.Web;
+
+namespace Any.Helper
+{
+    /// <summary>
+    /// URL encoding (UTF-8) and the site's address as the current request sees it.
+    /// </summary>
+    public static class UrlHelper
+    {
+        public static string GetUrlEncode(string text)
+        {
+            return HttpUtility.UrlEncode(text ?? string.Empty, Encoding.UTF8);
+        }
+
+        public static string GetUrlDecode(string text)
+        {
+            return HttpUtility.UrlDecode(text ?? string.Empty, Encoding.UTF8);
+        }
+
+        /// <summary>
+        /// Encoded text made fit for a quoted script string and for decodeURIComponent: '+' and the
+        /// characters UrlEncode leaves (' ( ) ! *) become %-escapes.
+        /// </summary>
+        public static string GetUrlSpecialReplace(string text)
+        {
+            return (text ?? string.Empty).Replace("+", "%20").Replace("'", "%27").Replace("(", "%28")
+                .Replace(")", "%29").Replace("!", "%21").Replace("*", "%2A");
+        }
+
+        /// <summary>
+        /// A link as typed made usable: trimmed, '\' turned into '/', and "http://" put before a
+        /// link that starts with "www.".
+        /// </summary>
+        public static string GetUrlCorrect(string url)
+        {
+            string link = (url ?? string.Empty).Trim().Replace('\\', '/');
+            return link.StartsWith("www.", StringComparison.OrdinalIgnoreCase) ? "http://" + link : link;
+        }
+
+        /// <summary>
+        /// Host and port of the current request (e.g. "example.com:8080"), lower-case; empty
+        /// outside a request.
+        /// </summary>
+        public static string GetFiterDomainAndPort()
+        {
+            HttpContext context = HttpContext.Current;
+            return null == context ? string.Empty : context.Request.Url.Authority.ToLower();
+        }
+
+        /// <summary>
+        /// Host, port and the site's virtual folder, e.g. "example.com:8080/app/"; empty outside a
+        /// request.
+        /// </summary>
+        public static string GetDomainAndPortAndVirtual()
+        {
+            string host = GetFiterDomainAndPort();
+            if (string.IsNullOrEmpty(host))
+            {
+                return string.Empty;
+            }
+            string url = new GlobalContext().SysRelativeUrl;
+            return host + (string.IsNullOrEmpty(url) ? "/" : url);
+        }
+    }
+}
