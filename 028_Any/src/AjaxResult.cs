@@ -17,6 +17,12 @@ namespace Any
         public string _AddResult = string.Empty;
         public string _Other = string.Empty;
         public string _AddOther = string.Empty;
+        /// <summary>
+        /// The IsSuccess codes for success and failure.
+        /// </summary>
+        public const int Success = 1;
+        public const int Error = 0;
+
         #region 构造函数
 
         /// <summary>

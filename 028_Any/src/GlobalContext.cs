@@ -239,6 +239,129 @@ namespace Any
 
         #endregion
 
+        #region 文件类型图标
+        /// <summary>
+        /// URLs of the file-type icons shown in file lists, under SysRelativeUrl ("/" when unset).
+        /// </summary>
+        private string FileIcon(string name)
+        {
+            string root = string.IsNullOrEmpty(_SysRelativeUrl) ? "/" : _SysRelativeUrl;
+            return root + "Common/img/filetype/" + name + ".png";
+        }
+
+        /// <summary>
+        /// 文件夹图标
+        /// </summary>
+        public string SysFoldAbsPath
+        {
+            get { return FileIcon("folder"); }
+        }
+
+        /// <summary>
+        /// 错误图标
+        /// </summary>
+        public string SysErrorAbsPath
+        {
+            get { return FileIcon("error"); }
+        }
+
+        /// <summary>
+        /// 图片无法显示图标
+        /// </summary>
+        public string SysImgErrorAbsPath
+        {
+            get { return FileIcon("imgerror"); }
+        }
+
+        /// <summary>
+        /// 音频图标
+        /// </summary>
+        public string SysAudioAbsPath
+        {
+            get { return FileIcon("audio"); }
+        }
+
+        /// <summary>
+        /// 视频图标
+        /// </summary>
+        public string SysVideoAbsPath
+        {
+            get { return FileIcon("video"); }
+        }
+
+        /// <summary>
+        /// 代码图标
+        /// </summary>
+        public string SysCodeAbsPath
+        {
+            get { return FileIcon("code"); }
+        }
+
+        /// <summary>
+        /// 文本图标
+        /// </summary>
+        public string SysTxtAbsPath
+        {
+            get { return FileIcon("txt"); }
+        }
+
+        /// <summary>
+        /// 压缩文件图标
+        /// </summary>
+        public string SysZipAbsPath
+        {
+            get { return FileIcon("zip"); }
+        }
+
+        /// <summary>
+        /// PDF图标
+        /// </summary>
+        public string SysPdfAbsPath
+        {
+            get { return FileIcon("pdf"); }
+        }
+
+        /// <summary>
+        /// Word图标
+        /// </summary>
+        public string SysWordAbsPath
+        {
+            get { return FileIcon("word"); }
+        }
+
+        /// <summary>
+        /// Excel图标
+        /// </summary>
+        public string SysExclAbsPath
+        {
+            get { return FileIcon("excel"); }
+        }
+
+        /// <summary>
+        /// PowerPoint图标
+        /// </summary>
+        public string SysPotAbsPath
+        {
+            get { return FileIcon("ppt"); }
+        }
+
+        /// <summary>
+        /// Visio图标
+        /// </summary>
+        public string SysVsdAbsPath
+        {
+            get { return FileIcon("visio"); }
+        }
+
+        /// <summary>
+        /// 程序图标
+        /// </summary>
+        public string SysExeAbsPath
+        {
+            get { return FileIcon("exe"); }
+        }
+        #endregion
+
     }
 
 

@@ -30,6 +30,32 @@ namespace Any
         }
 
         /// <summary>
+        /// Also sets the captions of the submit and cancel buttons (empty keeps the page's own).
+        /// </summary>
+        public ModelWin(string formName,
+            string submitPage,
+            string onSubmitJs,
+            string onCancelJs,
+            string submitText,
+            string cancelText,
+            List<ModelWinPannelNode> pannelList)
+            : this(formName, submitPage, onSubmitJs, onCancelJs, pannelList)
+        {
+            SubmitText = submitText;
+            CancelText = cancelText;
+        }
+
+        /// <summary>
+        /// 提交按钮文字
+        /// </summary>
+        public string SubmitText { get; set; }
+
+        /// <summary>
+        /// 取消按钮文字
+        /// </summary>
+        public string CancelText { get; set; }
+
+        /// <summary>
         /// 表单名
         /// </summary>
         string _FormName;

@@ -145,6 +145,17 @@ namespace Any
             IsEnable = isEnable;
             SelectDefaultValues = selectDefaultValues;
         }
+        /// <summary>
+        /// A parameter with an empty default value and no select options.
+        /// </summary>
+        public ModuleProNode(SettingSort sort, string name, ParamsType type, string help, int maxLength, bool isEnable)
+            : this(sort, name, type, help, maxLength, isEnable, string.Empty, null)
+        {
+        }
+        public ModuleProNode(SettingSort sort, string name, ParamsType type, string help, int maxLength, bool isEnable, string defaultValue)
+            : this(sort, name, type, help, maxLength, isEnable, defaultValue, null)
+        {
+        }
         SettingSort _Sort;//设置之种类
         string _Name;//参数名称
         string _DefaultValue;//参数默认值
@@ -373,6 +384,13 @@ namespace Any
         public PannelProNode()
         {
 
+        }
+        /// <summary>
+        /// A parameter without select options.
+        /// </summary>
+        public PannelProNode(string id, string name, ParamsType type, string help, int maxLength, bool isEnable, string defaultValue)
+            : this(id, name, type, help, maxLength, isEnable, defaultValue, (List<string[]>)null)
+        {
         }
         public PannelProNode(string id, string name, ParamsType type, string help,int maxLength, bool isEnable, string defaultValue, List<string[]> selectDefaultValues)
         {

@@ -15,6 +15,14 @@ namespace Any
         /// <summary>
         /// 高级条件
         /// </summary>
-        Advance
+        Advance,
+        /// <summary>
+        /// 基本设置
+        /// </summary>
+        Normal,
+        /// <summary>
+        /// 扩展设置
+        /// </summary>
+        Extension
     }
 }

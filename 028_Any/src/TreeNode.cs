@@ -37,6 +37,24 @@ namespace Any
             Childs = childs;
         }
 
+        /// <summary>
+        /// A node without children: not last, count and depth 0.
+        /// </summary>
+        public TreeNode(long id, string name, int isHead)
+            : this(id, name, isHead, 0, 0, 0, null)
+        {
+        }
+
+        public TreeNode(long id, string name, int isHead, int isFoot)
+            : this(id, name, isHead, isFoot, 0, 0, null)
+        {
+        }
+
+        public TreeNode(long id, string name, int isHead, int isFoot, int count, int depth)
+            : this(id, name, isHead, isFoot, count, depth, null)
+        {
+        }
+
         long _ID;
         /// <summary>
         /// 自动编号属性

@@ -9,5 +9,6 @@ namespace Any.Attribute
     {
         Object,//对象类型
         List,//列表类型
+        Int,//整数类型
     }
 }

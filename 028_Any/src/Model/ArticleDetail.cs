@@ -198,6 +198,11 @@ namespace Any.Model
 				_Content=value;
 			}
 		}
+		/// <summary>
+		/// The article this detail belongs to (same as ArticleId).
+		/// </summary>
+		public int LinkId { get { return ArticleId; } }
+
 		public ArticleDetail() { }
 		/// <summary>
 		/// Setters run in parameter order, so an invalid articleId throws before content is

@@ -171,6 +171,16 @@ namespace Any.Model
 				_EditTime=value;
 			}
 		}
+		/// <summary>
+		/// The catalog's id (same as Id).
+		/// </summary>
+		public int CatalogId { get { return Id; } }
+
+		/// <summary>
+		/// The catalog's page path (same as Url).
+		/// </summary>
+		public string Path { get { return Url; } }
+
 		public CatalogSite() { }
 		/// <summary>
 		/// Chains to the parameterless base constructor. Id, ParentId and Name still land in this

@@ -34,6 +34,11 @@ namespace Any.Model
 			set { _Childs=value;}
 		}
 		public ChannelNode() { }
+		/// <summary>
+		/// A channel without sub-channels.
+		/// </summary>
+		public ChannelNode(string name, string jsCommand) : this(name, jsCommand, null) { }
+		public ChannelNode(string name, string jsCommand, int isHidden) : this(name, jsCommand, isHidden, null) { }
 		public ChannelNode(string name, string jsCommand, SubChannelList childs):base(name, jsCommand) {
 			this.Childs = childs;
 		}

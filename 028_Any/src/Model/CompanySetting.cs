@@ -10,7 +10,8 @@ namespace Any.Model {
         {'Version':'1.0.0.1028','Name':'system_company_setting','Key':'id','ForeignKey':''},
         {'Version':'1.0.0.1116','Name':'system_company_setting','Key':'id','ForeignKey':''},
         {'Version':'1.0.0.1128','Name':'system_company_setting','Key':'id','ForeignKey':''},
-        {'Version':'1.0.1.1327','Name':'system_company_setting','Key':'id','ForeignKey':''}
+        {'Version':'1.0.1.1327','Name':'system_company_setting','Key':'id','ForeignKey':''},
+        {'Version':'1.0.1.1328','Name':'system_company_setting','Key':'id','ForeignKey':''}
 		]")]
     public class CompanySetting : DbBase {
         #region 变量定义
@@ -956,6 +957,70 @@ namespace Any.Model {
             get { return _IsOpenVerify; }
             set { _IsOpenVerify = value; }
         }
+
+        /// <summary>
+        /// 邮件服务器(SMTP); empty means the brand's own server is used for mail
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'emailserver','Type':'varchar','Lenght':100,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual string EmailServer { get; set; }
+
+        /// <summary>
+        /// 邮件服务器端口
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'emailserverport','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual Int32 EmailServerPort { get; set; }
+
+        /// <summary>
+        /// 邮件账号
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'emailpassport','Type':'varchar','Lenght':100,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual string EmailPassport { get; set; }
+
+        /// <summary>
+        /// 邮件密码
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'emailpassword','Type':'varchar','Lenght':100,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual string EmailPassword { get; set; }
+
+        /// <summary>
+        /// 发件人地址
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'emailadress','Type':'varchar','Lenght':100,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual string EmailAdress { get; set; }
+
+        /// <summary>
+        /// 邮件使用SSL: 1 yes, 0 no
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'emailisssl','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual Int32 EmailIsSsl { get; set; }
+
+        /// <summary>
+        /// 注册方式: 0 open, 1 checked by the administrator, 2 checked by an activation mail
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'registtype','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual Int32 RegistType { get; set; }
+
+        /// <summary>
+        /// 禁止注册: while not empty, registration is closed
+        /// </summary>
+        [Any.Attribute.DbField(@"[
+            {'Version':'1.0.1.1328','Name':'forbidregistword','Type':'varchar','Lenght':500,'IsIdentity':false,'IsUnique':false}
+        ]")]
+        public virtual string ForbidRegistWord { get; set; }
         #endregion
 
         #region 公共方法
@@ -987,7 +1052,7 @@ namespace Any.Model {
             // default to '' and are NOT NULL. softsize, companyid, companysitestarttime,
             // imagecompresswidth and imagecompressquality have no default, so an insert must
             // supply them.
-            return ("CREATE TABLE [system_company_setting] ([id] integer  identity(1,1) NOT NULL,[softtitle] varchar(20) DEFAULT '' NOT NULL,[softdomain] varchar(200) DEFAULT '' NOT NULL,[softip] varchar(30) DEFAULT '' NOT NULL,[softlan] varchar(100) DEFAULT '' NOT NULL,[softsize] integer NOT NULL,[softsizenow] integer DEFAULT 0 NOT NULL,[softtimeout] integer DEFAULT 0 NOT NULL,[companyid] integer NOT NULL,[companytitle] varchar(100) DEFAULT '' NOT NULL,[companylogo] varchar(100) DEFAULT '' NOT NULL,[companytel] varchar(50) DEFAULT '' NOT NULL,[companyfax] varchar(50) DEFAULT '' NOT NULL,[companyemail] varchar(50) DEFAULT '' NOT NULL,[companyadress] varchar(100) DEFAULT '' NOT NULL,[companyhotline] varchar(50) DEFAULT '' NOT NULL,[companymobile] varchar(50) DEFAULT '' NOT NULL,[companyzipcode] varchar(50) DEFAULT '' NOT NULL,[companyrecord] varchar(30) DEFAULT '' NOT NULL,[companysitestarttime] long NOT NULL,[mastername] varchar(20) DEFAULT '' NOT NULL,[mastertel] varchar(50) DEFAULT '' NOT NULL,[masteremail] varchar(50) DEFAULT '' NOT NULL,[feedbackemail] varchar(100) DEFAULT '' NOT NULL,[feedbacktype] integer DEFAULT 0 NOT NULL,[province] varchar(100) DEFAULT '' NOT NULL,[city] varchar(100) DEFAULT '' NOT NULL,[town] varchar(100) DEFAULT '' NOT NULL,[pagetitle] varchar(100) DEFAULT '' NOT NULL,[pagedescription] varchar(500) DEFAULT '' NOT NULL,[pagekeywords] varchar(500) DEFAULT '' NOT NULL,[imagecompresswidth] integer NOT NULL,[imagecompressquality] integer NOT NULL,[onlinestyle] integer DEFAULT 0 NOT NULL,[onlinepos] integer DEFAULT 0 NOT NULL,[onlinemargin] varchar(100) DEFAULT '' NOT NULL,[onlinerandom] varchar(100) DEFAULT '' NOT NULL,[onlinecode1] varchar(500) DEFAULT '' NOT NULL,[onlinecode2] varchar(500) DEFAULT '' NOT NULL,[onlinecode3] varchar(500) DEFAULT '' NOT NULL,[onlinecode4] varchar(500) DEFAULT '' NOT NULL,[onlinecode5] varchar(500) DEFAULT '' NOT NULL,[onlinecode6] varchar(500) DEFAULT '' NOT NULL,[onlinecode7] varchar(500) DEFAULT '' NOT NULL,[onlinecode8] varchar(500) DEFAULT '' NOT NULL,[onlinecode9] varchar(500) DEFAULT '' NOT NULL,[onlinecode10] varchar(500) DEFAULT '' NOT NULL,[onlinecode11] varchar(500) DEFAULT '' NOT NULL,[onlinecode12] varchar(500) DEFAULT '' NOT NULL,[onlinecode13] varchar(500) DEFAULT '' NOT NULL,[onlinecode14] varchar(500) DEFAULT '' NOT NULL,[onlinecode15] varchar(500) DEFAULT '' NOT NULL,[footcode] varchar(500) DEFAULT '' NOT NULL,[rewrite301] varchar(100) DEFAULT '' NOT NULL,[isurlrewrite] integer DEFAULT 0 NOT NULL,[isfastload] integer DEFAULT 0 NOT NULL,[templateid] integer DEFAULT 0 NOT NULL,[fastcsscode] varchar(10) DEFAULT '' NOT NULL,[onlinememory] integer DEFAULT 0 NOT NULL,[isopenaudit] integer DEFAULT 0 NOT NULL,[isopenverify] integer DEFAULT 0 NOT NULL,[companyqq1] varchar(15) DEFAULT '' NOT NULL,[companyqq2] varchar(15) DEFAULT '' NOT NULL,[companyqq3] varchar(15) DEFAULT '' NOT NULL,CONSTRAINT [pk_Cus] Primary key ([id]))").ToLower();
+            return ("CREATE TABLE [system_company_setting] ([id] integer  identity(1,1) NOT NULL,[softtitle] varchar(20) DEFAULT '' NOT NULL,[softdomain] varchar(200) DEFAULT '' NOT NULL,[softip] varchar(30) DEFAULT '' NOT NULL,[softlan] varchar(100) DEFAULT '' NOT NULL,[softsize] integer NOT NULL,[softsizenow] integer DEFAULT 0 NOT NULL,[softtimeout] integer DEFAULT 0 NOT NULL,[companyid] integer NOT NULL,[companytitle] varchar(100) DEFAULT '' NOT NULL,[companylogo] varchar(100) DEFAULT '' NOT NULL,[companytel] varchar(50) DEFAULT '' NOT NULL,[companyfax] varchar(50) DEFAULT '' NOT NULL,[companyemail] varchar(50) DEFAULT '' NOT NULL,[companyadress] varchar(100) DEFAULT '' NOT NULL,[companyhotline] varchar(50) DEFAULT '' NOT NULL,[companymobile] varchar(50) DEFAULT '' NOT NULL,[companyzipcode] varchar(50) DEFAULT '' NOT NULL,[companyrecord] varchar(30) DEFAULT '' NOT NULL,[companysitestarttime] long NOT NULL,[mastername] varchar(20) DEFAULT '' NOT NULL,[mastertel] varchar(50) DEFAULT '' NOT NULL,[masteremail] varchar(50) DEFAULT '' NOT NULL,[feedbackemail] varchar(100) DEFAULT '' NOT NULL,[feedbacktype] integer DEFAULT 0 NOT NULL,[province] varchar(100) DEFAULT '' NOT NULL,[city] varchar(100) DEFAULT '' NOT NULL,[town] varchar(100) DEFAULT '' NOT NULL,[pagetitle] varchar(100) DEFAULT '' NOT NULL,[pagedescription] varchar(500) DEFAULT '' NOT NULL,[pagekeywords] varchar(500) DEFAULT '' NOT NULL,[imagecompresswidth] integer NOT NULL,[imagecompressquality] integer NOT NULL,[onlinestyle] integer DEFAULT 0 NOT NULL,[onlinepos] integer DEFAULT 0 NOT NULL,[onlinemargin] varchar(100) DEFAULT '' NOT NULL,[onlinerandom] varchar(100) DEFAULT '' NOT NULL,[onlinecode1] varchar(500) DEFAULT '' NOT NULL,[onlinecode2] varchar(500) DEFAULT '' NOT NULL,[onlinecode3] varchar(500) DEFAULT '' NOT NULL,[onlinecode4] varchar(500) DEFAULT '' NOT NULL,[onlinecode5] varchar(500) DEFAULT '' NOT NULL,[onlinecode6] varchar(500) DEFAULT '' NOT NULL,[onlinecode7] varchar(500) DEFAULT '' NOT NULL,[onlinecode8] varchar(500) DEFAULT '' NOT NULL,[onlinecode9] varchar(500) DEFAULT '' NOT NULL,[onlinecode10] varchar(500) DEFAULT '' NOT NULL,[onlinecode11] varchar(500) DEFAULT '' NOT NULL,[onlinecode12] varchar(500) DEFAULT '' NOT NULL,[onlinecode13] varchar(500) DEFAULT '' NOT NULL,[onlinecode14] varchar(500) DEFAULT '' NOT NULL,[onlinecode15] varchar(500) DEFAULT '' NOT NULL,[footcode] varchar(500) DEFAULT '' NOT NULL,[rewrite301] varchar(100) DEFAULT '' NOT NULL,[isurlrewrite] integer DEFAULT 0 NOT NULL,[isfastload] integer DEFAULT 0 NOT NULL,[templateid] integer DEFAULT 0 NOT NULL,[fastcsscode] varchar(10) DEFAULT '' NOT NULL,[onlinememory] integer DEFAULT 0 NOT NULL,[isopenaudit] integer DEFAULT 0 NOT NULL,[isopenverify] integer DEFAULT 0 NOT NULL,[companyqq1] varchar(15) DEFAULT '' NOT NULL,[companyqq2] varchar(15) DEFAULT '' NOT NULL,[companyqq3] varchar(15) DEFAULT '' NOT NULL,[emailserver] varchar(100) DEFAULT '' NOT NULL,[emailserverport] integer DEFAULT 25 NOT NULL,[emailpassport] varchar(100) DEFAULT '' NOT NULL,[emailpassword] varchar(100) DEFAULT '' NOT NULL,[emailadress] varchar(100) DEFAULT '' NOT NULL,[emailisssl] integer DEFAULT 0 NOT NULL,[registtype] integer DEFAULT 0 NOT NULL,[forbidregistword] varchar(500) DEFAULT '' NOT NULL,CONSTRAINT [pk_Cus] Primary key ([id]))").ToLower();
         }
         #endregion
 

@@ -11,7 +11,8 @@ namespace Any.Model
     [DbTable(@"[
 		{'Version':'1.0.0.0','Name':'feedback','Key':'id','ForeignKey':''},
         {'Version':'1.0.0.1016','Name':'feedback','Key':'id','ForeignKey':''},
-        {'Version':'1.0.0.1128','Name':'feedback','Key':'id','ForeignKey':''}
+        {'Version':'1.0.0.1128','Name':'feedback','Key':'id','ForeignKey':''},
+        {'Version':'1.0.1.1327','Name':'feedback','Key':'id','ForeignKey':''}
 		]"
     )]
     public class Feedback : DataBase
@@ -331,6 +332,40 @@ namespace Any.Model
             }
 
             /// <summary>
+            /// 状态
+            /// </summary>
+            [Any.Attribute.DbField(@"[
+			{'Version':'1.0.1.1327','Name':'state','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			]")]
+            public virtual int State
+            {
+                get { return _State; }
+                set
+                {
+                    _State = value;
+                    OnPropertyChanged("State");
+                }
+            }
+            private int _State;
+
+            /// <summary>
+            /// 是否通过: 0 no, 1 yes
+            /// </summary>
+            [Any.Attribute.DbField(@"[
+			{'Version':'1.0.1.1327','Name':'ispass','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			]")]
+            public virtual int IsPass
+            {
+                get { return _IsPass; }
+                set
+                {
+                    _IsPass = value;
+                    OnPropertyChanged("IsPass");
+                }
+            }
+            private int _IsPass;
+
+            /// <summary>
             /// This is not a column. DbFieldTable marks it as a linked FeedbackDetail object, whose
             /// feedbackid foreign key points back to this record. Setting it still adds "Detail" to
             /// ChangeProperties.
@@ -410,6 +445,8 @@ createname varchar (30) not null,
 createtime long not null,
 editid int not null,
 editname varchar (30),
+state int default 0,
+ispass int default 0,
 edittime long not null
 )".ToLower();
             }

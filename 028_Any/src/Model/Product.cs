@@ -11,7 +11,8 @@ namespace Any.Model
 	[DbTable(@"[
 		{'Version':'1.0.0.0','Name':'product','Key':'id','ForeignKey':''},
         {'Version':'1.0.0.1016','Name':'product','Key':'id','ForeignKey':''},
-        {'Version':'1.0.1.1327','Name':'product','Key':'id','ForeignKey':''}
+        {'Version':'1.0.1.1327','Name':'product','Key':'id','ForeignKey':''},
+        {'Version':'1.0.1.1328','Name':'product','Key':'id','ForeignKey':''}
 		]")]
 	public class Product : DataBase
 	{
@@ -152,6 +153,33 @@ namespace Any.Model
 			{'Version':'1.0.1.1327','Name':'isaudit','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
 			]")]
         public virtual int IsAudit { get { return _IsAudit; } set { _IsAudit = value; OnPropertyChanged("IsAudit"); } }
+
+		/// <summary>
+		/// 订购方式: 1 once, 2 and 3 for a term
+		/// </summary>
+        [DbField(@"[
+			{'Version':'1.0.1.1328','Name':'ordertype','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual int OrderType { get { return _OrderType; } set { _OrderType = value; OnPropertyChanged("OrderType"); } }
+		private int _OrderType;
+
+		/// <summary>
+		/// 订购信息选项, comma separated
+		/// </summary>
+        [DbField(@"[
+			{'Version':'1.0.1.1328','Name':'orderinfourl','Type':'varchar','Lenght':500,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual string OrderInfoUrl { get { return _OrderInfoUrl; } set { _OrderInfoUrl = value; OnPropertyChanged("OrderInfoUrl"); } }
+		private string _OrderInfoUrl;
+
+		/// <summary>
+		/// 订单号前缀
+		/// </summary>
+        [DbField(@"[
+			{'Version':'1.0.1.1328','Name':'ordernumberpre','Type':'varchar','Lenght':20,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual string OrderNumberPre { get { return _OrderNumberPre; } set { _OrderNumberPre = value; OnPropertyChanged("OrderNumberPre"); } }
+		private string _OrderNumberPre;
 
 		/// <summary>
 		/// 尺寸(1,2,3,4,5...)
@@ -364,7 +392,7 @@ namespace Any.Model
 		/// 转为创建该表的SQL语句
 		/// </summary>
 		/// <returns></returns>
-		public override string ToCreateString() { return "CREATE TABLE product ( id integer PRIMARY KEY AUTOINCREMENT NOT NULL,catalogid integer NOT NULL DEFAULT(0),sort integer NOT NULL DEFAULT(0),title varchar(100) NOT NULL,titleurl varchar(100) DEFAULT(''),shorttitle varchar(30) DEFAULT(''),brand varchar(50),number integer DEFAULT(0),isaudit integer NOT NULL DEFAULT(0),sizes varchar(100) DEFAULT(''),prices numeric(18, 4) NOT NULL DEFAULT(0),webprices numeric(18, 4) NOT NULL DEFAULT(0),memberprices numeric(18, 4) DEFAULT(0), color varchar(7) DEFAULT(''),stock integer DEFAULT(0),image varchar(100) DEFAULT(''),imageurl varchar(100) DEFAULT(''),images varchar(999),isdenyreview integer DEFAULT(0),reviewcount integer DEFAULT(0),clickcount integer DEFAULT(0),locktime bigint DEFAULT(0),createid integer NOT NULL,createname varchar(30) NOT NULL,createtime bigint NOT NULL,editid integer NOT NULL,editname varchar(30) NOT NULL,edittime bigint NOT NULL )".ToLower(); }
+		public override string ToCreateString() { return "CREATE TABLE product ( id integer PRIMARY KEY AUTOINCREMENT NOT NULL,catalogid integer NOT NULL DEFAULT(0),sort integer NOT NULL DEFAULT(0),title varchar(100) NOT NULL,titleurl varchar(100) DEFAULT(''),shorttitle varchar(30) DEFAULT(''),brand varchar(50),number integer DEFAULT(0),isaudit integer NOT NULL DEFAULT(0),sizes varchar(100) DEFAULT(''),prices numeric(18, 4) NOT NULL DEFAULT(0),webprices numeric(18, 4) NOT NULL DEFAULT(0),memberprices numeric(18, 4) DEFAULT(0), color varchar(7) DEFAULT(''),stock integer DEFAULT(0),image varchar(100) DEFAULT(''),imageurl varchar(100) DEFAULT(''),images varchar(999),isdenyreview integer DEFAULT(0),reviewcount integer DEFAULT(0),clickcount integer DEFAULT(0),locktime bigint DEFAULT(0),createid integer NOT NULL,createname varchar(30) NOT NULL,createtime bigint NOT NULL,editid integer NOT NULL,editname varchar(30) NOT NULL,edittime bigint NOT NULL,ordertype integer DEFAULT(0),orderinfourl varchar(500) DEFAULT(''),ordernumberpre varchar(20) DEFAULT('') )".ToLower(); }
 
 		#endregion ModelEx
 	}

@@ -290,6 +290,7 @@ namespace Any.Model
 
 	[DbTable(@"[
 		{'Version':'1.0.0.0','Name':'person_user','Key':'id','ForeignKey':''},
+        {'Version':'1.0.0.1','Name':'person_user','Key':'id','ForeignKey':''},
         {'Version':'1.0.1.1327','Name':'person_user','Key':'id','ForeignKey':''}
 		]")]
     public class User : DbBase
@@ -616,6 +617,20 @@ namespace Any.Model
             set{ _LastTime=value;}
             get{return _LastTime;}
         }
+		/// <summary>
+		/// 邮件激活码: set while the account waits for its activation mail, empty once active
+		/// </summary>
+		[DbField(@"[
+			{'Version':'1.0.0.1','Name':'emailkey','Type':'varchar','Lenght':50,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual string EmailKey { get; set; }
+		/// <summary>
+		/// 提醒设置 (the page guide shows its notice for 2 and 3)
+		/// </summary>
+		[DbField(@"[
+			{'Version':'1.0.0.1','Name':'isnotify','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual int IsNotify { get; set; }
         #endregion
 
        
@@ -745,7 +760,8 @@ namespace Any.Model
     [Serializable]
 
 	[DbTable(@"[
-		{'Version':'1.0.0.0','Name':'person_user_role','Key':'id','ForeignKey':''}
+		{'Version':'1.0.0.0','Name':'person_user_role','Key':'id','ForeignKey':''},
+		{'Version':'1.0.0.1','Name':'person_user_role','Key':'id','ForeignKey':''}
 		]")]
     public class UserRole : DbBase
     {
@@ -756,6 +772,11 @@ namespace Any.Model
             this.Id = id;
             this.Name = name;
             this.Desc = desc;
+        }
+        public UserRole(int id, string name, string desc, int discount)
+            : this(id, name, desc)
+        {
+            this.Discount = discount;
         }
         #region Model
 		private int _Id;
@@ -795,6 +816,13 @@ namespace Any.Model
             set{ _Desc=value;}
             get{return _Desc;}
         }
+        /// <summary>
+		/// 折扣, in percent of the price (100 = no discount)
+        /// </summary>
+		[DbField(@"[
+			{'Version':'1.0.0.1','Name':'discount','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual int Discount { get; set; }
         #endregion
 
        
@@ -922,6 +950,18 @@ namespace Any.Model
             this.Range = range;
             this.IsLessThan = isLessThan;
         }
+        /// <summary>
+        /// A right with no number, no range and IsLessThan 0.
+        /// </summary>
+        public UserRoleRights(int id, int roleId, int rightsId)
+            : this(id, roleId, rightsId, 0, string.Empty, 0)
+        { }
+        public UserRoleRights(int id, int roleId, int rightsId, int number)
+            : this(id, roleId, rightsId, number, string.Empty, 0)
+        { }
+        public UserRoleRights(int id, int roleId, int rightsId, int number, string range)
+            : this(id, roleId, rightsId, number, range, 0)
+        { }
         #region Model
 		private int _Id;
 		private int _RoleId;
