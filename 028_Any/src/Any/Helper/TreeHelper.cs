@@ -13,7 +13,7 @@ namespace Any.Helper
         /// "/a/b" with head "/" gives "a/b". A head that is a word counts only when a separator or
         /// the end follows it.
         /// </summary>
-        public static string GetPathHeadRemove(string catalogPath, string[] heads)
+        public static string GetPathHeadRemove(string catalogPath, params string[] heads)
         {
             string path = catalogPath ?? string.Empty;
             foreach (string head in heads ?? new string[0])

@@ -27,6 +27,15 @@ namespace Any.IO
         private readonly string _rest;
         private readonly string[] _parts;
 
+        /// <summary>
+        /// A piece of nothing: nothing found, every reading empty.
+        /// </summary>
+        public TempClear()
+        {
+            _text = string.Empty;
+            _start = string.Empty;
+        }
+
         internal TempClear(string text, string start, string end, int group)
         {
             _text = text ?? string.Empty;
@@ -150,7 +159,8 @@ namespace Any.IO
 
         /// <summary>
         /// The value of key within the block named by owner (up to its '}'), as in
-        /// "owner{key:value;}"; ToSimpleString gives the text without that key and value.
+        /// "owner{key:value;}"; ToSimpleString gives the text without that key and value. The owner
+        /// is looked for from the piece on, else from the start of the text.
         /// </summary>
         public TempClear SecondClear(string owner, string key)
         {
@@ -182,7 +192,7 @@ namespace Any.IO
             {
                 return Result(Splice(found[0], found[1], value));
             }
-            int at = IndexOf(owner, Math.Max(0, _pos));
+            int at = OwnerAt(owner);
             int brace = -1 == at ? -1 : _text.IndexOf('{', at);
             return Result(-1 == brace ? _text : _text.Insert(brace + 1, string.Format("{0}:{1};", key, value)));
         }
@@ -325,7 +335,7 @@ namespace Any.IO
         /// </summary>
         private int[] FindInBlock(string owner, string key)
         {
-            int at = IndexOf(owner, Math.Max(0, _pos));
+            int at = OwnerAt(owner);
             if (-1 == at)
             {
                 return null;
@@ -334,6 +344,15 @@ namespace Any.IO
             int keyAt = IndexOf(key, at + owner.Length);
             int[] found = FindValue(keyAt, key, -1 == close ? _text.Length : close);
             return null == found ? null : new int[] { found[0], found[1], keyAt };
+        }
+
+        /// <summary>
+        /// Where the owner is named: from the piece on, else from the start of the text.
+        /// </summary>
+        private int OwnerAt(string owner)
+        {
+            int at = IndexOf(owner, Math.Max(0, _pos));
+            return -1 == at ? IndexOf(owner, 0) : at;
         }
 
         private int[] FindValue(int at, string name, int limit)
