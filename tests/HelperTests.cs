@@ -185,6 +185,17 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void StylesAreQuotedAndTextCutByDisplayLength()
+        {
+            Assert.Equal("<link href=\"/core/a.css\" type=\"text/css\" rel=\"stylesheet\" />", StringHelper.GetCssQuoteCode("/core/a.css"));
+            Assert.Equal("<style type=\"text/css\">.a{top:1px;}</style>", StringHelper.GetCssQuoteCode(".a{top:1px;}"));
+            Assert.Equal("<img src='x' />", StringHelper.GetCssQuoteCode("<img src='x' />"));
+            Assert.Equal(5, StringHelper.GetStringLength("ab中c"));
+            Assert.Equal("ab中...", StringHelper.GetStringCut("ab中文字", 5));
+            Assert.Equal(2, StringHelper.GetCount("a,b,c", ","));
+        }
+
+        [Fact]
         public void TextPiecesAreReadAndReplacedInTheirElement()
         {
             string html = "<html><head><title>Home</title></head><body><div class=\"page-head\" style=\"full\"><p>a</p></div></body></html>";

@@ -106,11 +106,21 @@ namespace Any.Helper
         }
 
         /// <summary>
-        /// A style sheet link tag for the URL.
+        /// Style for a page head: a style sheet URL becomes a link tag, style code is put in a
+        /// style tag, and markup (text starting with '&lt;') is kept as it is.
         /// </summary>
-        public static string GetCssQuoteCode(string url)
+        public static string GetCssQuoteCode(string code)
         {
-            return string.Format("<link href=\"{0}\" type=\"text/css\" rel=\"stylesheet\" />", url);
+            string text = code ?? string.Empty;
+            if (text.TrimStart().StartsWith("<"))
+            {
+                return text;
+            }
+            if (-1 == text.IndexOfAny(new char[] { '{', ';', '(', ' ', '\r', '\n' }))
+            {
+                return string.Format("<link href=\"{0}\" type=\"text/css\" rel=\"stylesheet\" />", text);
+            }
+            return string.Format("<style type=\"text/css\">{0}</style>", text);
         }
 
         /// <summary>
