@@ -12,7 +12,6 @@ using Any.Com;
 using Com_User;
 using Any.Engine;
 using Any.Model;
-using Any.Model.DataBase;
 
 namespace Com_StyleEditor
 {
