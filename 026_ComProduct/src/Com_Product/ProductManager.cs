@@ -577,7 +577,7 @@ namespace Com_Product
                     dataModel.Sort = tempInt3;
                     dataModel.IsDenyReview = int.Parse(productDenyReview);
 
-                    AnyCom.IUser comUser = new AnyCom.UserManager();
+                    AnyCom.IUser comUser = new Com_User.UserManager();
                     Model::User comUserModel = comUser.GetUserOnline(null);
                     if (null == comUserModel)
                     {
@@ -798,7 +798,7 @@ namespace Com_Product
                     dataModel.Sort = tempInt3;
                     dataModel.IsDenyReview = int.Parse(productDenyReview);
 
-                    AnyCom.IUser comUser = new AnyCom.UserManager();
+                    AnyCom.IUser comUser = new Com_User.UserManager();
                     Model::User comUserModel = comUser.GetUserOnline(null);
                     if (null == comUserModel)
                     {
@@ -1142,7 +1142,7 @@ namespace Com_Product
         private string GetPageUnRights()
         {
             string sysPath = IOHelper.GetRelativeRootPath(ChiefClassName);
-            AnyCom.IUser comUser = new AnyCom.UserManager();
+            AnyCom.IUser comUser = new Com_User.UserManager();
             if (!comUser.IsLogin(null))
             {
                 return StringHelper.GetCssQuoteCode(string.Format("<div class=\"alert\"><div class=\"content\"></div><br /><div class=\"control\"><img class=\"middle\" src=\"{0}image/AlertRight.png\" alt=\"\" title=\"\" /></div></div>", sysPath))
