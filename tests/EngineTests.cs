@@ -119,7 +119,7 @@ namespace Any.Tests
         }
 
         [Fact]
-        public void FirstStartRegistersThePartsAndTheirRights()
+        public void FirstStartRegistersThePartsAndSeedsTheRoles()
         {
             using (new Site())
             {
