@@ -14,6 +14,7 @@ using System.Globalization;
 using System.Management;
 using System.Timers;
 using System.Configuration;
+using ORM = Any.Core.ORM;
 
 namespace ASP
 {
@@ -106,12 +107,12 @@ namespace ASP
                                     )
                                 {
                                     EmailHelper.SendEmail(
-                                        mail, 
-                                        smptport, 
                                         smtp, 
+                                        smptport, 
                                         user, 
-                                        "1" == sendssl ? true : false, 
                                         pwds, 
+                                        "1" == sendssl ? true : false, 
+                                        mail, 
                                         context.SysDomain.ToLower(),
                                         recipients,
                                         "留言通知",
@@ -320,11 +321,11 @@ namespace ASP
                 #region 设置DALManager参数
 
                 IDAL dal = new DALManager();
-                dal.SysDBType = DBType.MSSQLSERVER;
+                dal.SysDBType = DBType.SQLite;
                 dal.SysDBConnectionString = ConfigurationManager.AppSettings["DBConnectionString"].ToLower()
                     .Replace("|datadirectory|", "Data Source=" + context.SysRootPath);
 
-                dal.UserDBType = DBType.MSSQLSERVER;
+                dal.UserDBType = DBType.SQLite;
                 dal.UserDBConnectionString = ConfigurationManager.AppSettings["UserConnectionString"].ToLower()
                     .Replace("|datadirectory|", "Data Source=" + context.SysRootPath);
 
