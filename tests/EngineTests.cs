@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using Any.Core;
 using Any.Core.AOPProcessor;
@@ -17,9 +19,13 @@ namespace Any.Tests
     /// </summary>
     internal sealed class Browser
     {
+        // System.Web takes the process's configuration over at its first request; it is put back
+        // after each call, so the rest of the tests read their own settings.
+        private static readonly FieldInfo _Config = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+
         static Browser()
         {
-            // System.Web reads its settings from the application's folder.
+            // System.Web reads its own settings from the application's folder.
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
         }
@@ -35,6 +41,7 @@ namespace Any.Tests
             {
                 query += "&arg=" + Uri.EscapeDataString(arg);
             }
+            object config = _Config.GetValue(null);
             StringWriter output = new StringWriter();
             HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/plugin.ashx", query), new HttpResponse(output));
             HttpContext.Current = context;
@@ -53,6 +60,7 @@ namespace Any.Tests
             finally
             {
                 HttpContext.Current = null;
+                _Config.SetValue(null, config);
             }
             Status = context.Response.StatusCode;
             return output.ToString();

@@ -14,86 +14,41 @@ using Xunit;
 
 namespace Any.Tests
 {
-    /// <summary>
-    /// A local SMTP server that keeps the body of each mail it is sent, decoded.
-    /// </summary>
-    internal sealed class SmtpSink : IDisposable
+    public class UserTests
     {
-        private readonly TcpListener _Listener = new TcpListener(IPAddress.Loopback, 0);
-        private readonly List<string> _Mails = new List<string>();
-
-        public SmtpSink()
+        /// <summary>
+        /// A mail sink on a free port, set as the site's mail server.
+        /// </summary>
+        private static SmtpSink Sink()
         {
-            _Listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
             CompanySetting setting = new GlobalContext().SysSetting;
             setting.EmailServer = "127.0.0.1";
-            setting.EmailServerPort = Port;
+            setting.EmailServerPort = port;
             setting.EmailPassport = "site";
             setting.EmailPassword = "";
             setting.EmailAdress = "site@example.test";
+            return new SmtpSink(port);
         }
 
-        public int Port { get { return ((IPEndPoint)_Listener.LocalEndpoint).Port; } }
-
-        /// <summary>The next mail's body, waiting up to ten seconds for it.</summary>
-        public string Next()
+        /// <summary>
+        /// The body of the sink's next mail, decoded; waits up to ten seconds for it.
+        /// </summary>
+        private static string NextMail(SmtpSink sink)
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 100 && 0 == sink.Messages.Count; i++)
             {
-                lock (_Mails)
-                {
-                    if (0 < _Mails.Count)
-                    {
-                        string mail = _Mails[0];
-                        _Mails.RemoveAt(0);
-                        return mail;
-                    }
-                }
                 Thread.Sleep(100);
             }
-            throw new TimeoutException("no mail");
-        }
-
-        private void Serve()
-        {
-            try
+            string mail;
+            lock (sink.Messages)
             {
-                while (true)
-                {
-                    using (TcpClient client = _Listener.AcceptTcpClient())
-                    using (StreamReader reader = new StreamReader(client.GetStream(), Encoding.ASCII))
-                    using (StreamWriter writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true })
-                    {
-                        writer.WriteLine("220 sink");
-                        string line;
-                        while (null != (line = reader.ReadLine()))
-                        {
-                            if (line.StartsWith("DATA"))
-                            {
-                                writer.WriteLine("354 go on");
-                                StringBuilder data = new StringBuilder();
-                                while ("." != (line = reader.ReadLine()))
-                                {
-                                    data.Append(line).Append('\n');
-                                }
-                                lock (_Mails)
-                                {
-                                    _Mails.Add(Decode(data.ToString()));
-                                }
-                            }
-                            writer.WriteLine(line.StartsWith("QUIT") ? "221 bye" : line.StartsWith("DATA") || "." == line ? "250 kept" : "250 ok");
-                        }
-                    }
-                }
+                mail = sink.Messages[0];
+                sink.Messages.RemoveAt(0);
             }
-            catch (Exception)
-            {
-            }
-        }
-
-        private static string Decode(string mail)
-        {
             int head = mail.IndexOf("\n\n", StringComparison.Ordinal);
             string body = mail.Substring(head + 2);
             if (-1 != mail.IndexOf("base64", 0, head, StringComparison.OrdinalIgnoreCase))
@@ -105,14 +60,6 @@ namespace Any.Tests
                 .ToCharArray(), c => (byte)c));
         }
 
-        public void Dispose()
-        {
-            _Listener.Stop();
-        }
-    }
-
-    public class UserTests
-    {
         private static User Row(string name)
         {
             return new ORMManager().FindBy<User>(DBSource.Master, Expression.WhereEqual("name", name), null)[0];
@@ -180,10 +127,10 @@ namespace Any.Tests
         public void MailedLinkActivatesTheAccount()
         {
             using (new Site(2))
-            using (SmtpSink sink = new SmtpSink())
+            using (SmtpSink sink = Sink())
             {
                 Assert.Contains("\"IsSuccess\":1", new Browser().Call("Com_User", "Regist", "ivan", "ivan@example.test", "secret1", "secret1"));
-                string passport = Regex.Match(sink.Next(), "passport=([0-9a-z]+)").Groups[1].Value;
+                string passport = Regex.Match(NextMail(sink), "passport=([0-9a-z]+)").Groups[1].Value;
                 Assert.Equal("非法操作^_^", new Browser().Call("Com_User", "MailActivate", "ivan" + new string('0', 32) + "04"));
                 Assert.EndsWith("/passport/signin.aspx", new Browser().Call("Com_User", "MailActivate", passport));
                 Assert.Equal(1, Row("ivan").AuditType);
@@ -194,12 +141,12 @@ namespace Any.Tests
         public void PasswordResetIsMailed()
         {
             using (new Site())
-            using (SmtpSink sink = new SmtpSink())
+            using (SmtpSink sink = Sink())
             {
                 Site.SignUp("hugo", "Guest");
                 Assert.StartsWith("不是此用户", new Browser().Call("Com_User", "SendNewPwdToEmail", "hugo", "other@example.test"));
                 Assert.Contains("hugo@example.test", new Browser().Call("Com_User", "SendNewPwdToEmail", "hugo", "hugo@example.test"));
-                string password = Regex.Match(sink.Next(), "为:<font color=\"red\">([0-9a-f]{6})<").Groups[1].Value;
+                string password = Regex.Match(NextMail(sink), "为:<font color=\"red\">([0-9a-f]{6})<").Groups[1].Value;
                 Assert.Contains("\"Name\":\"hugo\"", new Browser().Call("Com_User", "Login", "hugo", password));
             }
         }
