@@ -25,8 +25,8 @@ namespace Any.Engine
         private static readonly HashSet<string> _Done = new HashSet<string>();
 
         /// <summary>
-        /// Runs the first start once for the system database, when its registry is empty; later
-        /// calls do nothing.
+        /// Loads the site's settings while none are loaded, and runs the first start once for
+        /// the system database, when its registry is empty.
         /// </summary>
         public static void Run()
         {
