@@ -126,7 +126,7 @@ namespace Com_Site
 
             strScriptExt.Append(string.Format(@"<script src=""{0}Site_Control/style/scriptBad.min.js""></script>", resRootPath, _ResRrefix.ToLower()));
 
-            Any.Com.IWebStage WebStageManager = new Any.Com.WebStageManager();
+            Any.Com.IWebStage WebStageManager = new Com_WebStage.WebStageManager();
 
             return WebStageManager.GetHtmlForWebGridInit(
                 _ResRrefix,

@@ -272,7 +272,7 @@ namespace Com_StyleEditor
 
             /******************* 第二步 为页面的变量赋值********************/
             /// 定义数据显示容器 并赋值列表样式 
-            Any.Com.WebGridManager manager = new Any.Com.WebGridManager();
+            Com_WebGrid.WebGridManager manager = new Com_WebGrid.WebGridManager();
             FileResult<FilePath> result = null;
             if (string.IsNullOrEmpty(pathTreeKey))
             {
@@ -741,7 +741,7 @@ namespace Com_StyleEditor
                     curValue = curValue.ToLower();
 
                     ///窗体数据 
-                    Any.Com.IWebStage iWebStageManager = new Any.Com.WebStageManager();
+                    Any.Com.IWebStage iWebStageManager = new Com_WebStage.WebStageManager();
 
                     List<PannelProNode> pageSetValue = new List<PannelProNode>();
                     // The first field is prefilled with the current value. The second starts empty

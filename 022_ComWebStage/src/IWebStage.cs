@@ -1,5 +1,3 @@
-using AnyLib;
-using Any.Contract.Model;
 using System.Web;
 
 namespace Com_WebStage

@@ -1,5 +1,3 @@
-using AnyPlus.Config;
-using AnyPlus;
 
 namespace Com_WebStage
 {

@@ -16,7 +16,7 @@ using Any.Brand;
 
 namespace Com_WebStage
 {
-    public class WebStageManager : ILang, IPlugin, IRights
+    public class WebStageManager : ILang, IPlugin, IRights, Any.Com.IWebStage
     {
         private static string BAR_CSS = string.Empty;
         private static string[] _templateList = null;
@@ -767,8 +767,7 @@ namespace Com_WebStage
             jsUpdateCode.Append(AP.JS_LANG_END);
             jsCode.Append(StringHelper.GetJavaScriptCode(jsUpdateCode.ToString()));
 
-            IWebStage iface = new Any.Com.WebStageManager();
-            return iface.GetHtmlWithBar(string.Format(AP.JS_DEFALUT_BROWSER_FOCUS, c.SoftName, c.SoftAgentMainSite), cssCode.ToString(),jsCode.ToString());
+            return GetHtmlSimple(string.Empty, string.Format(AP.JS_DEFALUT_BROWSER_FOCUS, c.SoftName, c.SoftAgentMainSite), cssCode.ToString(), jsCode.ToString(), false);
         }
         public string GetFinishWin()
         {
@@ -1074,7 +1073,7 @@ namespace Com_WebStage
                         foreach (KeyValuePair<string, TemplateList> pair in TemplatesPack)
                         {
                             TemplateList list = pair.Value;
-                            n = list.Find(t => t.Number == templateID);
+                            n = list.Find(t => t.Number.ToString() == templateID);
                             if (n != null)
                             {
                                 break;
@@ -1256,7 +1255,7 @@ namespace Com_WebStage
                 {
                     object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
                     langList = o == null ? null : o as LangList;
-                    if (langList.Count != 0)
+                    if (langList != null && langList.Count != 0)
                     {
                         StringBuilder langJs = new StringBuilder();
                         foreach (LangNode node in langList)
@@ -1317,7 +1316,7 @@ namespace Com_WebStage
             {
                 object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
                 langList = o == null ? null : o as LangList;
-                if (langList.Count != 0)
+                if (langList != null && langList.Count != 0)
                 {
                     StringBuilder langJs = new StringBuilder();
                     foreach (LangNode node in langList)
@@ -1420,7 +1419,7 @@ namespace Com_WebStage
             {
                 object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
                 langList = o == null ? null : o as LangList;
-                if (langList.Count != 0)
+                if (langList != null && langList.Count != 0)
                 {
                     StringBuilder langJs = new StringBuilder();
                     foreach (LangNode node in langList)
@@ -1507,7 +1506,7 @@ namespace Com_WebStage
             {
                 object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
                 langList = o == null ? null : o as LangList;
-                if (langList.Count != 0)
+                if (langList != null && langList.Count != 0)
                 {
                     StringBuilder langJs = new StringBuilder();
                     foreach (LangNode node in langList)

@@ -29,7 +29,7 @@ namespace Com_WebGrid
     /// <summary>
     /// WebGrid 管理类
     /// </summary>
-    public class WebGridManager : ILang, IPlugin
+    public class WebGridManager : ILang, IPlugin, Any.Com.IWebGrid
     {
         #region Constructors
 

@@ -41,7 +41,7 @@ namespace Com_PageEditor
                     string keyword = textManager.Test(site, "keyword").Second(StringDecoder.GetString(-1346392047)).ToString();
                     string copyright = textManager.Test(site, "copyright").Second(StringDecoder.GetString(-1346392047)).ToString();
                     // 1 创建工具条
-                    Any.Com.IWebStage iStage = new Any.Com.WebStageManager();
+                    Any.Com.IWebStage iStage = new Com_WebStage.WebStageManager();
 
                     // 2 新建pannel：栏目，内容
                     // 2.1 栏目
@@ -95,7 +95,7 @@ namespace Com_PageEditor
                 else
                 {
                     // 1 创建工具条
-                    Any.Com.IWebStage iStage = new Any.Com.WebStageManager();
+                    Any.Com.IWebStage iStage = new Com_WebStage.WebStageManager();
                     // 2 新建pannel：confirm
                     List<Any.PannelProNode> listCfm = new List<Any.PannelProNode>();
                     listCfm.Add(new Any.PannelProNode(StringDecoder.GetString(-1346394387), GetNodeName(StringDecoder.GetString(-1346394387)), Any.ParamsType.CheckBox, string.Empty, 50, false,
@@ -123,7 +123,7 @@ namespace Com_PageEditor
         public string GetWinEdit(string id, string proVal)
         {
             Any.WinResult win = null;
-            Any.Com.IWebStage iStage = new Any.Com.WebStageManager();
+            Any.Com.IWebStage iStage = new Com_WebStage.WebStageManager();
             List<Any.PannelProNode> listCfm = new List<Any.PannelProNode>();
             // An id not listed below leaves the panel empty, yet the window is still built and
             // returned.

@@ -163,7 +163,7 @@ namespace Com_Product
             sbJS.Append(string.Format("<script type=\"text/javascript\" src=\"{0}js/{1}.js\"></script>", relaPath, ComName.ToLower()));
             #endregion
 
-            AnyCom.IWebStage comWebStage = new AnyCom.WebStageManager();
+            AnyCom.IWebStage comWebStage = new Com_WebStage.WebStageManager();
             return comWebStage.GetHtmlForWebGridInit(ComName, GetNodeName(ComName), false, _count, string.Empty, sbHtml.ToString(),
                 sbJS.ToString(), sbHidden.ToString());
         }
@@ -255,7 +255,7 @@ namespace Com_Product
             }
             #endregion
 
-            AnyCom.IWebGrid comWebGrid = new AnyCom.WebGridManager();
+            AnyCom.IWebGrid comWebGrid = new Com_WebGrid.WebGridManager();
             FileResult<FilePath> webGridData = comWebGrid.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(1 == gridMode, dataKeyList, dataTitleList, dataImageList, dataSubtitleList, _count, pageIndex, pageSize, string.IsNullOrEmpty(pathTreeKey) ? new FilePath(catalogPath, catalogPathStr, catalogPathKey.ToUpper()) : (pathTreeKey.ToUpper() == catalogPathKey ? new FilePath(catalogPath) : new FilePath(catalogPath, catalogPathStr, catalogPathKey.ToUpper())));
             
             #region 审核状态标记

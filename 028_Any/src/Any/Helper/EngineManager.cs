@@ -23,5 +23,90 @@ namespace Any.Helper
         {
             _IsActive = LicenceServer.Activate(code);
         }
+
+        /// <summary>
+        /// Starts the engine with the code: sends it to the licence server and restarts the
+        /// application, so it starts anew.
+        /// </summary>
+        public static void Start(string code)
+        {
+            SetActive(code);
+            Stop();
+        }
+
+        /// <summary>
+        /// Restarts the application: the web host unloads it and starts it again at the next
+        /// request. Outside a web host there is nothing to restart.
+        /// </summary>
+        public static void Stop()
+        {
+            if (System.Web.Hosting.HostingEnvironment.IsHosted)
+            {
+                System.Web.HttpRuntime.UnloadAppDomain();
+            }
+        }
+
+        /// <summary>
+        /// Tells the update server this client skips the offered update; null when the server
+        /// gives no answer, else [1] is "-1" when it took the notice.
+        /// </summary>
+        public static string[] IgnoreUpdate(string client)
+        {
+            return LicenceServer.IgnoreUpdate(client);
+        }
+
+        /// <summary>
+        /// The update server's text about the new version; a refused call throws.
+        /// </summary>
+        public static string GetNewVerText()
+        {
+            string text = LicenceServer.GetNewVerText();
+            if (null == text)
+            {
+                throw new System.Net.WebException("The update server refused the call.");
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// The update package: [0] the zip as base64, null when there is none to download.
+        /// </summary>
+        public static string[] GetUpdatePackage()
+        {
+            return LicenceServer.GetUpdatePackage();
+        }
+
+        /// <summary>
+        /// A page of the template server's list: [0] the templates as JSON, [1] their total
+        /// count ("-1": none); null when the server gives no answer.
+        /// </summary>
+        public static string[] GetTemplate(int pageSize, int pageIndex, int industryType, int checkPerfectCount, int[] dimensions, int maxPrice, int minPrice, string where)
+        {
+            return LicenceServer.GetTemplate(pageSize, pageIndex, industryType, checkPerfectCount, dimensions, maxPrice, minPrice, where);
+        }
+
+        /// <summary>
+        /// Templates of the industry in random order, as GetTemplate gives them.
+        /// </summary>
+        public static string[] GetTemplateRandom(int industryType, int pageSize)
+        {
+            return LicenceServer.GetTemplateRandom(industryType, pageSize);
+        }
+
+        /// <summary>
+        /// The template's package: [0] the zip as base64; null or empty when there is none.
+        /// </summary>
+        public static string[] GetTemplatePackage(int templateId, int type)
+        {
+            return LicenceServer.GetTemplatePackage(templateId, type);
+        }
+
+        /// <summary>
+        /// Registers this site (its domain) with the registration server; true when accepted.
+        /// </summary>
+        public static bool RegistClient(string client, bool isUpdate)
+        {
+            return LicenceServer.RegistClient(client, isUpdate);
+        }
     }
 }
