@@ -42,7 +42,7 @@ namespace Any.Engine
 
         /// <summary>
         /// Calls the plugin's public method of that name that takes as many arguments as given
-        /// (null: none) and returns its result. A text argument for a parameter of another type
+        /// (null: none; a generic one with object for its type parameters) and returns its result. A text argument for a parameter of another type
         /// is converted: numbers and flags as written, other types from JSON.
         /// </summary>
         public object ExcuteMethod(string methodName, params object[] args)
@@ -60,6 +60,11 @@ namespace Any.Engine
             if (method == null)
             {
                 throw new MissingMethodException(_Plugin.GetType().FullName, methodName);
+            }
+            if (method.IsGenericMethodDefinition)
+            {
+                // A generic method is called with object for each of its type parameters.
+                method = method.MakeGenericMethod(Array.ConvertAll(method.GetGenericArguments(), t => typeof(object)));
             }
             ParameterInfo[] parms = method.GetParameters();
             object[] values = new object[args.Length];
