@@ -206,11 +206,11 @@ namespace Any.Tests
             {
                 Browser browser = new Browser();
                 Regist(browser, "admin");
-                User nora = Site.SignUp("nora", "User");
+                User nina = Site.SignUp("nina", "User");
                 Assert.StartsWith("欢迎, admin (", browser.Call("Com_WebStage", "GetWelcomeText", "1"));
                 Assert.Equal("", browser.Call("Com_WebStage", "GetWelcomeText", "99"));
                 Assert.Equal("", browser.Call("Com_WebStage", "GetForbidPlugin", "1"));
-                Assert.Contains("Com_WebStage", browser.Call("Com_WebStage", "GetForbidPlugin", nora.Id.ToString()));
+                Assert.Contains("Com_WebStage", browser.Call("Com_WebStage", "GetForbidPlugin", nina.Id.ToString()));
             }
         }
 
