@@ -206,11 +206,11 @@ namespace Any.Tests
             {
                 Browser browser = new Browser();
                 Regist(browser, "admin");
-                User nina = Site.SignUp("nina", "User");
+                User stella = Site.SignUp("stella", "User");
                 Assert.StartsWith("欢迎, admin (", browser.Call("Com_WebStage", "GetWelcomeText", "1"));
                 Assert.Equal("", browser.Call("Com_WebStage", "GetWelcomeText", "99"));
                 Assert.Equal("", browser.Call("Com_WebStage", "GetForbidPlugin", "1"));
-                Assert.Contains("Com_WebStage", browser.Call("Com_WebStage", "GetForbidPlugin", nina.Id.ToString()));
+                Assert.Contains("Com_WebStage", browser.Call("Com_WebStage", "GetForbidPlugin", stella.Id.ToString()));
             }
         }
 
