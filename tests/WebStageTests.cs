@@ -174,7 +174,7 @@ namespace Any.Tests
         }
 
         [Fact]
-        public void DesktopShowsThePluginsOnceTheSiteIsInitialised()
+        public void DesktopShowsThePluginsOnceTheSitesOwnHomeIsSetUp()
         {
             using (new Site())
             using (Root root = new Root())
@@ -184,9 +184,10 @@ namespace Any.Tests
                 Browser browser = new Browser();
                 Assert.Equal(AP.DESKTOP_NOTINIT, browser.Call("Com_WebStage", "Display", plugins));
                 string mode = gc.InitMode;
-                gc.InitMode = "0";
                 try
                 {
+                    Assert.StartsWith("{\"IsSuccess\":1,\"Result\":\"" + AP.REMARK_SUCCESSSAVEPARAMS, browser.Call("Com_WebStage", "Finish", "1", "-1", "0"));
+                    Assert.True(File.Exists(root.Path + "homeBody.html"));
                     Assert.Equal("[{\"Key\":\"Com_WebStage\",\"Type\":\"COM\",\"Name\":\"工作台\"}]", browser.Call("Com_WebStage", "Display", plugins));
                 }
                 finally

@@ -119,5 +119,20 @@ namespace Any.Model
         }
         #endregion ModelEx
 
+        /// <summary>
+        /// 初始化模式: "0" once the site's template (or its own home page) is set up
+        /// </summary>
+        [DbField(@"[
+			{'Version':'1.0.0.0','Name':'initmode','Type':'varchar','Lenght':2,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual string InitMode { get; set; }
+
+        /// <summary>
+        /// 模板的引擎版本, with "_0" appended when the template is set up
+        /// </summary>
+        [DbField(@"[
+			{'Version':'1.0.0.0','Name':'newversion','Type':'varchar','Lenght':30,'IsIdentity':false,'IsUnique':false}
+			]")]
+        public virtual string NewVersion { get; set; }
     }
 }
