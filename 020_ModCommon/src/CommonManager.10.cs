@@ -606,14 +606,14 @@ namespace Mod_Common
                     if ("true" == modheight)
                     {
                         sb.Append(isEdit
-                            ? String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;display:table;' class='en-s' contenteditable='false'>", id, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin), width, height)
-                            : String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;display:table;'>", id, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin), width, height));
+                            ? String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;display:table;' class='en-s' contenteditable='false'>", id, width, height, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin + ";"))
+                            : String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;display:table;'>", id, width, height, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin + ";")));
                     }
                     else
                     {
                         sb.Append(isEdit
-                            ? String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;_height:100%;overflow:hidden;' class='en-s' contenteditable='false'>", id, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin), width, height)
-                            : String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;_height:100%;overflow:auto;'>", id, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin), width, height));
+                            ? String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;_height:100%;overflow:hidden;' class='en-s' contenteditable='false'>", id, width, height, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin + ";"))
+                            : String.Format("<div id='{0}' style='width:{1};height:{2};{3}padding:0;margin:0;float:left;_height:100%;overflow:auto;'>", id, width, height, (string.IsNullOrEmpty(skin) ? string.Empty : "border:" + skin + ";")));
                     }
                     // The "more" bar is written before the title bar and is right-aligned. Both
                     // are 25px high.

@@ -20,8 +20,9 @@ namespace Mod_Common
         public CommonManager()
         {
             // The catalog site list is static, so every instance shares what this loads, and the
-            // menu-link error text reports it as lost when it is null or empty.
-            LoadCatalogSites();
+            // menu-link error text reports it as lost when it is null or empty. No plugin here
+            // answers "LoadMenu", so the list stays null and the plugin is still made.
+            try { LoadCatalogSites(); } catch { }
         }
 
         #region ILang 成员

@@ -502,4 +502,11 @@ sealed class LanguageMap
         }
     }
 
+    /// <summary>
+    /// The active table (see _List).
+    /// </summary>
+    public LangList GetList()
+    {
+        return _List;
+    }
 }
