@@ -611,7 +611,7 @@ namespace Mod_Common
                 // attribute string and the passed width and height.
                 int objectWidth = 200; int objectHeight = 100; bool isHold = false; bool isKeepRatio = false;
                 string titleText = string.Empty; string altText = string.Empty;
-                string ext = IOHelper.GetFileExtName(content);
+                string ext = "." + IOHelper.GetFileExtName(content).TrimStart('.');
                 // Only jpg, png, gif and bmp extensions are accepted, compared case-insensitively.
                 if (ext.ToLower() != ".jpg" && ext.ToLower() != ".png" && ext.ToLower() != ".gif" && ext.ToLower() != ".bmp")
                 {

@@ -31,8 +31,9 @@ namespace Mod_Common
 
         /// <summary>The culture prices are written in.</summary>
         public const string CIC = "zh-CN";
-        public const string FlagOn = "true";
-        public const string FlagOff = "false";
+        /// <summary>Flags; off is also the image mode that keeps the picture as it is.</summary>
+        public const string FlagOn = "1";
+        public const string FlagOff = "0";
         /// <summary>Type values that stand for no list.</summary>
         public const string NotFound = "notfound";
         public const string NoOne = "none";

@@ -31,8 +31,10 @@ namespace Mod_Common
         public const string DefaultSummaryStyle = "color:#666666;";
         public const string DefaultPageTitleStyle = "font-weight:bold;";
         public const string DefaultPageLinkStyle = "";
-        public const string TrueString = "true";
-        public const string FalseString = "false";
+        // Flags are "1" and "0"; "0" is also an id that names nothing, as a missing id becomes
+        // after NormalizeKey.
+        public const string TrueString = "1";
+        public const string FalseString = "0";
 
         // Columns of Article and ArticleDetail.
         public const string F_Id = "id";

@@ -174,15 +174,15 @@ namespace Any.Helper
         }
 
         /// <summary>
-        /// The opening and closing tags of a link: [0] = &lt;a href target title&gt;, [1] = &lt;/a&gt;.
-        /// The query is appended with '?' or '&amp;' as the link needs; an empty link gives two empty
-        /// strings.
+        /// The opening and closing tags of a link and its address: [0] = &lt;a href target title&gt;,
+        /// [1] = &lt;/a&gt;, [2] = the href. The query is appended with '?' or '&amp;' as the link
+        /// needs; an empty link gives three empty strings.
         /// </summary>
         public static string[] GetHrefArr(string link, string target, string title, string query)
         {
             if (string.IsNullOrEmpty(link))
             {
-                return new string[] { string.Empty, string.Empty };
+                return new string[] { string.Empty, string.Empty, string.Empty };
             }
             if (!string.IsNullOrEmpty(query))
             {
@@ -199,7 +199,7 @@ namespace Any.Helper
                 tag.AppendFormat(" title=\"{0}\"", title);
             }
             tag.Append(">");
-            return new string[] { tag.ToString(), "</a>" };
+            return new string[] { tag.ToString(), "</a>", link };
         }
 
         /// <summary>
