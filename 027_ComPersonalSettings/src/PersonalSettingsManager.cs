@@ -122,9 +122,9 @@ namespace Com_PersonalSettings
                         {
                             contentBuilder.Append("[]<!-- -->");
                             contentBuilder.Append("[");
-                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "oldPwd", GetNodeName("oldPwd"), string.Empty, width, width2, true));
-                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "newPwd", GetNodeName("newPwd"), string.Empty, width, width2, true));
-                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "confirmPwd", GetNodeName("confirmPwd"), string.Empty, width, width2, true));
+                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "oldPwd", GetNodeName("oldPwd"), string.Empty, width, width2, false));
+                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "newPwd", GetNodeName("newPwd"), string.Empty, width, width2, false));
+                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "confirmPwd", GetNodeName("confirmPwd"), string.Empty, width, width2, false));
 
                             break;
                         }
@@ -136,7 +136,7 @@ namespace Com_PersonalSettings
                             contentBuilder.Append("[");
                             IUser um = new UserManager();
                             var user = um.GetUser();
-                            contentBuilder.Append(BuildControl(ParamsType.TextBox, "email", "*  email", user.Email1, width, labelWidth, true));
+                            contentBuilder.Append(BuildControl(ParamsType.TextBox, "email", "*  email", user.Email1, width, labelWidth, false));
 
                             break;
                         }
@@ -200,7 +200,7 @@ namespace Com_PersonalSettings
                         var r2 = dal.UpdateUser(user);
                         if (r2)
                         {
-                            ajaxResult = new AjaxResult(1, string.Format("saveSuccess", GetNodeName("password")));
+                            ajaxResult = new AjaxResult(1, string.Format(GetNodeName("saveSuccess"), GetNodeName("password")));
                         }
                         else
                         {
@@ -226,11 +226,11 @@ namespace Com_PersonalSettings
             {
                 if (String.IsNullOrEmpty(email))
                 {
-                    ajaxResult = new AjaxResult(0, "emailIsEmpty");
+                    ajaxResult = new AjaxResult(0, GetNodeName("emailIsEmpty"));
                 }
                 else if (!RegexHelper.IsEmail(email))
                 {
-                    ajaxResult = new AjaxResult(0, "emailIsInvalid");
+                    ajaxResult = new AjaxResult(0, GetNodeName("emailIsInvalid"));
                 }
                 else
                 {
@@ -245,7 +245,7 @@ namespace Com_PersonalSettings
                     var r2 = dal.UpdateUser(user);
                     if (r2)
                     {
-                        ajaxResult = new AjaxResult(1, string.Format("saveSuccess", "email"));
+                        ajaxResult = new AjaxResult(1, string.Format(GetNodeName("saveSuccess"), "email"));
                     }
                     else
                     {
@@ -273,11 +273,11 @@ namespace Com_PersonalSettings
             IUser im = new UserManager();
             if (!im.IsLogin())
             {
-                return StringHelper.GetCssQuoteCode(String.Format("@import url('../{0}/RightsCategoryManager/css/rightscategorymanager.css');", relativePath)) + "anonymousUser";
+                return StringHelper.GetCssQuoteCode(String.Format("@import url('../{0}/RightsCategoryManager/css/rightscategorymanager.css');", relativePath)) + GetNodeName("anonymousUser");
             }
             else
             {
-                return StringHelper.GetCssQuoteCode(String.Format("@import url('../{0}/RightsCategoryManager/css/rightscategorymanager.css');", relativePath)) + "userNoRights";
+                return StringHelper.GetCssQuoteCode(String.Format("@import url('../{0}/RightsCategoryManager/css/rightscategorymanager.css');", relativePath)) + GetNodeName("userNoRights");
             }
 
         }
