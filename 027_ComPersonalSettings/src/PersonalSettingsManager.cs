@@ -99,7 +99,7 @@ namespace Com_PersonalSettings
             #endregion
 
             IWebStage wsm = new WebStageManager();
-            return wsm.GetHtmlWithToolBar("PersonalSettings", cssStringBuilder.ToString(), htmlStringBuilder.ToString());
+            return wsm.GetHtmlWithToolBar("Com_PersonalSettings", cssStringBuilder.ToString(), htmlStringBuilder.ToString());
         }
 
         #endregion
