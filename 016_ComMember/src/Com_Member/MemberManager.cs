@@ -355,7 +355,7 @@ namespace Com_Member
 
                     roleName = string.IsNullOrEmpty(roleName) ? string.Empty : roleName;
                     roleName = roleName.Split(new char[] { '-' })[0];
-                    if (!_RoleIdDic.ContainsKey(roleName))
+                    if (!_RoleIdDic.ContainsKey(roleName.ToLower()))
                     {
                         result = new WinResult(0, GetNodeName("ModifyRole"));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(result));
@@ -972,7 +972,7 @@ namespace Com_Member
                     queryString = UrlHelper.GetUrlDecode(queryString);
                     int roleId = 0;
 
-                    if (!_RoleIdDic.ContainsKey(roleName))
+                    if (!_RoleIdDic.ContainsKey(roleName.ToLower()))
                     {
                         result = new WinResult(0, GetNodeName("ModifyRole"));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
@@ -1248,7 +1248,7 @@ namespace Com_Member
                     {
                         result = new AjaxResult(0, "两次输入的密码不相同");
                     }
-                    else if (null != _MemberDic && 0 != _MemberDic.Count)
+                    else if (null != GetMemberList("FristTime", false))
                     {
                         List<User> users = null;
                         foreach (KeyValuePair<string, List<User>> pair in _MemberDic)
@@ -1446,7 +1446,7 @@ namespace Com_Member
         /// <summary>
         /// 获取栏目树的树结构
         /// </summary>
-        private TreeList<RoleTreeNode> GetCatalogTreeList()
+        public TreeList<RoleTreeNode> GetCatalogTreeList()
         {
             // 获取 TreeList 数据结构
             ITree<List<RoleTreeNode>, RoleTreeNode> treeManager = new TreeManager<List<RoleTreeNode>, RoleTreeNode>();
