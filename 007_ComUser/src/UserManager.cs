@@ -177,7 +177,7 @@ namespace Com_User
 
                 UserManageProvider manage = new UserManageProvider();
                 User user = manage.GetUser(passport);
-                if (null != user)
+                if (null != user && 2 != user.AuditType) // a forbidden user (AuditType 2) is refused
                 {
                     string pwd = SecurityHelper.GetMD5(SecurityHelper.GetMD5(key + password).Substring(0, 28));
                     DateTime dt = DateTime.Now;
