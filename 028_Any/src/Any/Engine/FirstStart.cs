@@ -25,12 +25,13 @@ namespace Any.Engine
         private static readonly HashSet<string> _Done = new HashSet<string>();
 
         /// <summary>
-        /// Loads the site's settings while none are loaded, and runs the first start once for
-        /// the system database, when its registry is empty.
+        /// Loads the site's settings while none are loaded, sets the plugins' language, and runs
+        /// the first start once for the system database, when its registry is empty.
         /// </summary>
         public static void Run()
         {
             LoadSetting();
+            SetCulture();
             lock (_Done)
             {
                 string db = new DALManager().SysDBConnectionString;
@@ -60,6 +61,31 @@ namespace Any.Engine
                 {
                     context.SysSetting = settings[0];
                 }
+            }
+        }
+
+        /// <summary>
+        /// Gives every language plugin (ILang) in this build the site's language (SysLan, "cn"
+        /// until set) when it is not the one given last (SysLanOld).
+        /// </summary>
+        private static void SetCulture()
+        {
+            GlobalContext context = new GlobalContext();
+            string lang = string.IsNullOrEmpty(context.SysLan) ? "cn" : context.SysLan;
+            lock (_Done)
+            {
+                if (lang == context.SysLanOld)
+                {
+                    return;
+                }
+                foreach (Type type in typeof(FirstStart).Assembly.GetTypes())
+                {
+                    if (type.IsClass && !type.IsAbstract && typeof(ILang).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        Step(type.Namespace, "SetCulture " + lang, () => ((ILang)Activator.CreateInstance(type)).SetCulture(lang));
+                    }
+                }
+                context.SysLanOld = lang;
             }
         }
 
