@@ -620,8 +620,16 @@ namespace Com_WebStage
                     user.AuditType = 1;
                     session.Save<User>(user);
                     session.Save<UserDetail>(new UserDetail(1, 1, string.Empty, string.Empty));
-                    session.Save<UserRole>(new UserRole(1, AP.ROLE_ADMIN_NAME, AP.ROLE_ADMIN_REMARK));
-                    session.Save<UserRole>(new UserRole(2, AP.ROLE_USER_NAME, AP.ROLE_USER_REMARK));
+                    // Only roles not there yet: role names are unique (016 keys its role tree by them).
+                    IORM roles = new ORMManager();
+                    if (0 == roles.FindCountBy<UserRole>(DBSource.Master, Expression.WhereEqual("name", AP.ROLE_ADMIN_NAME)))
+                    {
+                        session.Save<UserRole>(new UserRole(1, AP.ROLE_ADMIN_NAME, AP.ROLE_ADMIN_REMARK));
+                    }
+                    if (0 == roles.FindCountBy<UserRole>(DBSource.Master, Expression.WhereEqual("name", AP.ROLE_USER_NAME)))
+                    {
+                        session.Save<UserRole>(new UserRole(2, AP.ROLE_USER_NAME, AP.ROLE_USER_REMARK));
+                    }
                     session.Save<UserRoleRelation>(new UserRoleRelation(1, 1, 1));
                     new GlobalContext();
                     CompanySetting setting = new CompanySetting();
