@@ -14,6 +14,7 @@ using Any.Engine;
 using Any.Attribute;
 using Any.Arithmetic;
 using Any.Arithmetic.Tree;
+using ORM = Any.Core.ORM;
 
 namespace Com_CatalogEditor
 {
@@ -565,7 +566,7 @@ namespace Com_CatalogEditor
                         // All article-count rows are removed and one row per catalog is written.
                         // The product counts are handled the same way in the same transaction, and
                         // both tables are replaced together at the commit.
-                        session.RemoveBy<Any.Model.ArticleCount>(ORM.Expression.WhereDefine(DbFieldType.Int));
+                        session.RemoveBy<Any.Model.ArticleCount>(ORM.Expression.WhereDefine("1=1"));
                         foreach (CatalogSite temp in clist)
                         {
                             session.Save<Any.Model.ArticleCount>(new Any.Model.ArticleCount(1, temp.Id, dicCase[temp.Id]));
@@ -584,7 +585,7 @@ namespace Com_CatalogEditor
                                 dicProduct[product.CatalogId] = dicProduct[product.CatalogId] + 1;
                             }
                         }
-                        session.RemoveBy<Any.Model.ProductCount>(ORM.Expression.WhereDefine(DbFieldType.Int));
+                        session.RemoveBy<Any.Model.ProductCount>(ORM.Expression.WhereDefine("1=1"));
                         foreach (CatalogSite temp in clist)
                         {
                             session.Save<Any.Model.ProductCount>(new Any.Model.ProductCount(1, temp.Id, dicProduct[temp.Id]));
@@ -935,14 +936,14 @@ namespace Com_CatalogEditor
                     // Field names carry randomID, so only fields from this window instance are
                     // matched.
                     name = string.Format(_dpfDateParseError, pi.Name, randomID);
-                    if (_dpfParentName == pi.Name.ToUpper())
+                    if (_dpfIdName == pi.Name.ToUpper())
                     {
-                        // This property gets 1 when the list holds only the blank placeholder. For
-                        // a new row it gets count + 1, for example 5 when 4 catalogs exist. On
-                        // modify it gets _catalogId.
+                        // The id gets 1 when the list holds only the blank placeholder. For a new
+                        // row it gets count + 1, for example 5 when 4 catalogs exist, though the
+                        // store gives a new row its own id. On modify it gets _catalogId.
                         pi.SetValue(temp, (1 == clist.Count && string.IsNullOrEmpty(clist[0].Name)) ? 1 : (_catalogNext ? clist.Count + 1 : _catalogId), null);
                     }
-                    else if (_dpfIdName == pi.Name.ToUpper())
+                    else if (_dpfParentName == pi.Name.ToUpper())
                     {
                         pi.SetValue(temp, _catalogParentId, null);
                     }
