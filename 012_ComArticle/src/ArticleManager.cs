@@ -1119,8 +1119,8 @@ namespace Com_Article
         /// <returns>此模块树对象</returns>
         private TreeList<CatalogTreeNode> GetCatalogList()
         {
-            PluginManager loader = new PluginManager("Com_Index");
-            Object of = loader.ExcuteMethod("GetTreeCatalog", GetClientCatalogPath());
+            PluginManager loader = new PluginManager("Com_CatalogEditor");
+            Object of = loader.ExcuteMethod("GetTree", GetClientCatalogPath());
             if (null != of)
             {
                 return of as TreeList<CatalogTreeNode>;
@@ -1132,8 +1132,8 @@ namespace Com_Article
         /// </summary>
         private void ClearTablePageCache()
         {
-            PluginManager loader = new PluginManager("Com_Index");
-            loader.ExcuteMethodNone("ClearPaingCache", GetClientCatalogPath());
+            PluginManager loader = new PluginManager("Com_CatalogEditor");
+            loader.ExcuteMethodNone("ClearTree", GetClientCatalogPath());
         }
         /// <summary>
         /// 将[TreeBase]对象集转成指定树结构的[TreeBase]对象集

@@ -1160,14 +1160,14 @@ namespace Com_Product
         /// <returns></returns>
         private TreeList<CatalogTreeNode> GetTree()
         {
-            Engine.PluginManager pluginCatalog = new Engine.PluginManager("Plugin_Catalog");
-            object pluginResul = pluginCatalog.ExcuteMethod("GetTreeByName", new object[1] { ComName });
+            Engine.PluginManager pluginCatalog = new Engine.PluginManager("Com_CatalogEditor");
+            object pluginResul = pluginCatalog.ExcuteMethod("GetTree", new object[1] { ComName });
             return null == pluginResul ? null : pluginResul as TreeList<CatalogTreeNode>;
         }
         private void UpdateCatalogCache()
         {
-            Engine.PluginManager pluginCatalog = new Engine.PluginManager("Plugin_Catalog");
-            pluginCatalog.ExcuteMethodNone("UpdateCacheByName", new object[1] { ComName });
+            Engine.PluginManager pluginCatalog = new Engine.PluginManager("Com_CatalogEditor");
+            pluginCatalog.ExcuteMethodNone("ClearTree", new object[1] { ComName });
         }
         /// <summary>
         /// 取栏目节点集(含根节点)
