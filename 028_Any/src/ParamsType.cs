@@ -254,7 +254,6 @@ namespace Any
         PopWinBtn,
         PwdSingleN,
         RadioBox,
-        RadioInt,
         Range,
         STATE,
         ScriptSetting,
@@ -266,10 +265,8 @@ namespace Any
         Style,
         TEXTH,
         TextArea,
-        TextAreaString,
         TextBox,
         TextGridView,
-        TextString,
         TextareaRows2,
         Title,
         TITLENOTE,
@@ -298,6 +295,14 @@ namespace Any
         checkbox = CheckBox,
         link = Link,
         number = Number,
-        TITLE = Title
+        TITLE = Title,
+
+        /// <summary>
+        /// 019's names for the window editors: a text line, a text area, and a choice among
+        /// [value, caption] pairs.
+        /// </summary>
+        TextString = C_S_StringEdit,
+        TextAreaString = C_S_StringTextEdit,
+        RadioInt = C_S_StringSelect
     }
 }
