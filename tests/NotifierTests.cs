@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using Any.Core;
 using Any.Core.ORM;
@@ -23,6 +24,11 @@ namespace Any.Tests
 
         private static void Tick()
         {
+            // A web request in an earlier test hands the process's settings to System.Web; the
+            // notifier reads the application's own, so they are put back first.
+            Assembly config = typeof(System.Configuration.ConfigurationManager).Assembly;
+            typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, Activator.CreateInstance(config.GetType("System.Configuration.ClientConfigurationSystem"), true));
             typeof(ASP.global_asax).GetMethod("OnFeedbackTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(new ASP.global_asax(), new object[] { null, null });
         }
