@@ -156,6 +156,11 @@ namespace Any.Tests
                 Assert.Equal("read", nora.Call("Note", "Read"));
                 Assert.Equal("refused", nora.Call("Note", "Remove"));
                 Assert.Equal("removed", Site.SignIn("adam").Call("Note", "Remove"));
+
+                // Rights that name no permit method open the plugin as a whole.
+                orm.RemoveBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("pluginkey", "Note"));
+                orm.Save(DBSource.Master, new UserRoleRights(0, userRole, orm.Save(DBSource.Master, new UserRoleRightsReg(0, "Note", "RightsOfNote", "", 1, "")), 0, "", 0));
+                Assert.Equal("removed", nora.Call("Note", "Remove"));
             }
         }
     }

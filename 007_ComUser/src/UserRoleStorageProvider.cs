@@ -47,24 +47,23 @@ namespace Com_User
                 return node;
             }
 
-            UserRoleRightsReg reg = orm.FindBy<UserRoleRightsReg>(DBSource.Master,
-                Expression.WhereEqual("pluginkey", pluginName), Expression.OrderAsc(CommonConfig.SYS_DBFIELD_ID))
-                .Find(r => string.Equals(r.Name, methodName, StringComparison.OrdinalIgnoreCase)
-                    || (null != r.Name && r.Name.EndsWith("_" + methodName, StringComparison.OrdinalIgnoreCase)));
+            // A right that names the method ("Browse", "X_Browse") decides it; a plugin whose
+            // rights name none of its permit methods is opened by any of its rights.
+            List<UserRoleRightsReg> regs = orm.FindBy<UserRoleRightsReg>(DBSource.Master,
+                Expression.WhereEqual("pluginkey", pluginName), Expression.OrderAsc(CommonConfig.SYS_DBFIELD_ID));
+            List<UserRoleRightsReg> named = regs.FindAll(r => string.Equals(r.Name, methodName, StringComparison.OrdinalIgnoreCase)
+                || (null != r.Name && r.Name.EndsWith("_" + methodName, StringComparison.OrdinalIgnoreCase)));
+            UserRoleRights right = null;
+            UserRoleRightsReg reg = (0 == named.Count ? regs : named).Find(r => null != (right = orm.FindBys<UserRoleRights>(DBSource.Master,
+                WhereList.Begin(Expression.WhereEqual("roleid", node.RoleId)).And(Expression.WhereEqual("rightsid", r.Id)), null).Find(h => true)));
             if (null == reg)
             {
                 return null;
             }
-            List<UserRoleRights> held = orm.FindBys<UserRoleRights>(DBSource.Master,
-                WhereList.Begin(Expression.WhereEqual("roleid", node.RoleId)).And(Expression.WhereEqual("rightsid", reg.Id)), null);
-            if (0 == held.Count)
-            {
-                return null;
-            }
             node.RightsName = reg.Name;
-            node.Number = held[0].Number;
-            node.Range = held[0].Range;
-            node.IsLessThan = held[0].IsLessThan;
+            node.Number = right.Number;
+            node.Range = right.Range;
+            node.IsLessThan = right.IsLessThan;
             return node;
         }
     }
