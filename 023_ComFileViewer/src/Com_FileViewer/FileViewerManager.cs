@@ -144,7 +144,7 @@ namespace Com_FileViewer
             aaa.Add(".gif");
 
             // Lower-casing the extension lets ".JPG" match ".jpg".
-            string ext = IOHelper.GetFileExtName(FileName).ToLower();
+            string ext = "." + IOHelper.GetFileExtName(FileName).ToLower();
             if (aaa.Contains(ext))
             {
                 return true;
