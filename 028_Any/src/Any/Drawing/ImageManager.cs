@@ -144,7 +144,7 @@ namespace Any.Drawing
             }
         }
 
-        private static void Save(Bitmap bitmap, string path, ImageFormat format, int quality)
+        internal static void Save(Bitmap bitmap, string path, ImageFormat format, int quality)
         {
             if (format.Guid == ImageFormat.Png.Guid || format.Guid == ImageFormat.Gif.Guid || format.Guid == ImageFormat.Bmp.Guid)
             {

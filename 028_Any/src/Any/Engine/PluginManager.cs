@@ -41,7 +41,8 @@ namespace Any.Engine
         }
 
         /// <summary>
-        /// Calls the plugin's public method of that name that takes as many arguments as given
+        /// Calls the plugin's public method (instance or static, such as a registry other plugins
+        /// fill) of that name that takes as many arguments as given
         /// (null: none; a generic one with object for its type parameters) and returns its result. A text argument for a parameter of another type
         /// is converted: numbers and flags as written, other types from JSON.
         /// </summary>
@@ -49,7 +50,7 @@ namespace Any.Engine
         {
             args = args ?? new object[0];
             MethodInfo method = null;
-            foreach (MethodInfo m in _Plugin.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            foreach (MethodInfo m in _Plugin.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
             {
                 if (m.Name == methodName && m.GetParameters().Length == args.Length)
                 {
