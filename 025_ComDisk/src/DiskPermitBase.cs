@@ -1,3 +1,4 @@
+namespace Com_Disk {
 /// <summary>
 /// IDisk权限接口默认全部设置为权限通行
 /// </summary>
@@ -69,4 +70,5 @@ class DiskPermitBase : Com_Disk.IDiskPermit
         return true;
     }
     #endregion
+}
 }

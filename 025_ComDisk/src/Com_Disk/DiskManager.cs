@@ -579,7 +579,7 @@ namespace Com_Disk
         }
         else
         {
-          ret = new AjaxResult(1, GetNodeName(CallerVerifier.ai(-1658957131)));
+          ret = new AjaxResult(0, GetNodeName(CallerVerifier.ai(-1658957131)));
         }
       }
       else
