@@ -37,7 +37,7 @@ start() {
         port_free "$p" || { echo "site.sh: port $p is in use" >&2; exit 1; }
     done
 
-    mkdir -p "$WEB/bin" "$WEB/app_data" "$RUN/tmp"
+    mkdir -p "$WEB/bin" "$WEB/app_data" "$WEB/Files" "$RUN/tmp"
     dotnet build "$ROOT/Any.csproj" -nologo -v q -nodeReuse:false -p:UseSharedCompilation=false >"$RUN/build.log" 2>&1 \
         || { cat "$RUN/build.log" >&2; echo "site.sh: build failed" >&2; exit 1; }
     cp "$ROOT"/bin/Debug/net48/*.dll "$ROOT"/bin/Debug/net48/*.pdb "$WEB/bin/"
