@@ -462,17 +462,17 @@ internal sealed class PageFileService
             else
             {
                 rest = textManager.Test(text, string.Format(StringDecoder.GetString(-1346390449), StringDecoder.GetString(-1346391797))).Second(StringDecoder.GetString(-1346400600)).ToString();
-                if (null != tag.ar())
+                if (null != tag.Text)
                 {
-                    firstValue = tag.ar().Replace(StringDecoder.GetString(-1346372427), StringDecoder.GetString(-1346399996));
+                    firstValue = tag.Text.Replace(StringDecoder.GetString(-1346372427), StringDecoder.GetString(-1346399996));
                 }
-                else if (null != tag.at())
+                else if (null != tag.Value)
                 {
-                    secondValue = tag.at();
+                    secondValue = tag.Value;
                 }
-                else if (null != tag.au())
+                else if (null != tag.Group)
                 {
-                    thirdValue = tag.au();
+                    thirdValue = tag.Group;
                 }
                 TempClear target = textManager.Test(original, StringDecoder.GetString(-1346397014), StringDecoder.GetString(-1346399934));
                 string format = StringDecoder.GetString(-1346372478);

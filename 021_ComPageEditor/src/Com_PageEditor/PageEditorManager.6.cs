@@ -118,7 +118,7 @@ namespace Com_PageEditor
                     TempClear tempclear = textMng.Test(s, string.Format(StringDecoder.GetString(-1346389310), id));
                     // The dictionary indexer throws KeyNotFoundException when the plugin key is
                     // not registered. Nothing in this method catches it.
-                    ModuleNode moduleNode = dict[pmod.PluginKey()];
+                    ModuleNode moduleNode = dict[pmod.GetKey()];
                     PluginManager PluginManage = new PluginManager(moduleNode.PluginName);
                     object classDescript = string.Empty;
                     sb.Append(
