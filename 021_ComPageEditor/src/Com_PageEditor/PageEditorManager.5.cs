@@ -13,6 +13,7 @@ using Any.Core;
 using Any.Engine;
 using Any.Model;
 using Any.Helper;
+using ORM = Any.Core.ORM;
  
 namespace Com_PageEditor
 {
@@ -521,7 +522,7 @@ namespace Com_PageEditor
                     else
                     {
                         //鎿嶄綔琚痻efault.aspx椤甸潰姣忔
-                        result = new AjaxResult(1, this.GetNodeName(StringDecoder.GetString(-1346395614)));//澶辫触
+                        result = new AjaxResult(0, this.GetNodeName(StringDecoder.GetString(-1346395614)));//澶辫触
                     }
                 }
             }
