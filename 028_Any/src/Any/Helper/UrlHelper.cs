@@ -30,13 +30,23 @@ namespace Any.Helper
         }
 
         /// <summary>
-        /// A link as typed made usable: trimmed, '\' turned into '/', and "http://" put before a
-        /// link that starts with "www.".
+        /// A link as typed made usable: trimmed, '\' turned into '/', "http://" put before a link
+        /// that starts with "www.", and, during a request, a path relative to the site (no scheme,
+        /// not starting with '/', '#' or '?') made the site's full address.
         /// </summary>
         public static string GetUrlCorrect(string url)
         {
             string link = (url ?? string.Empty).Trim().Replace('\\', '/');
-            return link.StartsWith("www.", StringComparison.OrdinalIgnoreCase) ? "http://" + link : link;
+            if (link.StartsWith("www.", StringComparison.OrdinalIgnoreCase))
+            {
+                return "http://" + link;
+            }
+            string site = GetDomainAndPortAndVirtual();
+            if (0 == link.Length || 0 == site.Length || -1 != link.IndexOf(':') || -1 != "/#?".IndexOf(link[0]))
+            {
+                return link;
+            }
+            return HttpContext.Current.Request.Url.Scheme + "://" + site + link;
         }
 
         /// <summary>

@@ -141,20 +141,21 @@ namespace Any.IO
 
         /// <summary>
         /// The text with the name's value set; an element without the name gets it as an attribute.
+        /// The result keeps the piece, so a further Second sets another name on it.
         /// </summary>
         public TempClear Second(string name, string value)
         {
             int[] found = FindInTag(name);
             if (null != found)
             {
-                return Result(Splice(found[0], found[1], value));
+                return Changed(Splice(found[0], found[1], value));
             }
             if (-1 == _tagEnd)
             {
                 return Result(_text);
             }
             int at = '/' == _text[_tagEnd - 1] ? _tagEnd - 1 : _tagEnd;
-            return Result(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
+            return Changed(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
         }
 
         /// <summary>
@@ -391,6 +392,14 @@ namespace Any.IO
                 i++;
             }
             return i;
+        }
+
+        /// <summary>
+        /// The changed text with the piece found in it again (the text before the piece is unchanged).
+        /// </summary>
+        private TempClear Changed(string text)
+        {
+            return new TempClear(text, _start, _end, _group);
         }
     }
 }
