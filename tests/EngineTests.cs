@@ -34,6 +34,9 @@ namespace Any.Tests
 
         public int Status { get; private set; }
 
+        /// <summary>The address the requests are made to.</summary>
+        public string Url = "http://127.0.0.1/plugin.ashx";
+
         public string Call(string key, string method, params string[] args)
         {
             string query = "key=" + Uri.EscapeDataString(key) + "&method=" + Uri.EscapeDataString(method);
@@ -43,7 +46,7 @@ namespace Any.Tests
             }
             object config = _Config.GetValue(null);
             StringWriter output = new StringWriter();
-            HttpContext context = new HttpContext(new HttpRequest("", "http://127.0.0.1/plugin.ashx", query), new HttpResponse(output));
+            HttpContext context = new HttpContext(new HttpRequest("", Url, query), new HttpResponse(output));
             HttpContext.Current = context;
             try
             {
