@@ -599,8 +599,15 @@ namespace Com_Setting
                         // Both this plugin and CloudSite rerun Init so that they pick up the
                         // replaced settings.
                         objPluginManager.ExcuteMethodNone("Init", null);
-                        PluginManager objPm = new PluginManager("CloudSite");
-                        objPm.ExcuteMethodNone("Init", null);
+                        try
+                        {
+                            PluginManager objPm = new PluginManager("CloudSite");
+                            objPm.ExcuteMethodNone("Init", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                            // A site without the CloudSite plugin keeps the settings just saved.
+                        }
                         objAjaxResult = new AjaxResult(1, "系统保存配置成功!");
                     }
                     else
@@ -850,9 +857,9 @@ namespace Com_Setting
                     {
                         IORMSession ormSession = new ORMSessionManager();
                         ormSession.BeginTransaction();
-                        // The first argument is the target version and the second is the current
-                        // one.
-                        ormSession.UpdateTable<CompanySetting>("1.7.2", "1.0");
+                        // The first argument is the table's current version and the second the
+                        // one it moves to, both of CompanySetting's table versions.
+                        ormSession.UpdateTable<CompanySetting>("1.0.0.0", "1.0.0.0828");
                         ormSession.CommitTransaction(DBSource.Default);
                     }
                     catch (Exception ex)
@@ -870,7 +877,7 @@ namespace Com_Setting
                     {
                         IORMSession ormSession = new ORMSessionManager();
                         ormSession.BeginTransaction();
-                        ormSession.UpdateTable<CompanySetting>("1.7.3", "1.7.2");
+                        ormSession.UpdateTable<CompanySetting>("1.0.0.0828", "1.0.0.1028");
                         ormSession.CommitTransaction(DBSource.Default);
                     }
                     catch (Exception ex)
@@ -886,7 +893,7 @@ namespace Com_Setting
                     {
                         IORMSession ormSession = new ORMSessionManager();
                         ormSession.BeginTransaction();
-                        ormSession.UpdateTable<CompanySetting>("1.7.4", "1.7.3");
+                        ormSession.UpdateTable<CompanySetting>("1.0.0.1028", "1.0.0.1116");
                         ormSession.CommitTransaction(DBSource.Default);
                     }
                     catch (Exception ex)
@@ -902,7 +909,7 @@ namespace Com_Setting
                     {
                         IORMSession ormSession = new ORMSessionManager();
                         ormSession.BeginTransaction();
-                        ormSession.UpdateTable<CompanySetting>("1.7.5", "1.7.4");
+                        ormSession.UpdateTable<CompanySetting>("1.0.0.1116", "1.0.0.1128");
                         ormSession.CommitTransaction(DBSource.Default);
                     }
                     catch (Exception ex)
@@ -918,7 +925,7 @@ namespace Com_Setting
                     {
                         IORMSession ormSession = new ORMSessionManager();
                         ormSession.BeginTransaction();
-                        ormSession.UpdateTable<CompanySetting>("1.7.6", "1.7.5");
+                        ormSession.UpdateTable<CompanySetting>("1.0.0.1128", "1.0.1.1327");
                         ormSession.CommitTransaction(DBSource.Default);
                     }
                     catch (Exception ex)
@@ -1043,6 +1050,21 @@ namespace Com_Setting
             objChannelList.Add(new ChannelNode("Setting",
                     "Com_Setting_SettingManager_Setting", null));
             return objChannelList;
+        }
+        #endregion
+
+        #region 初始化
+        /// <summary>
+        /// 初始化: Save calls it once the settings are replaced; the plugin's texts follow the
+        /// language (SoftLan) of the site's settings.
+        /// </summary>
+        public void Init()
+        {
+            GlobalContext context = new GlobalContext();
+            if (null != context.SysSetting)
+            {
+                this.SetCulture(context.SysSetting.SoftLan);
+            }
         }
         #endregion
     }
