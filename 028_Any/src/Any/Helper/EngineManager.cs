@@ -23,5 +23,15 @@ namespace Any.Helper
         {
             _IsActive = LicenceServer.Activate(code);
         }
+
+        /// <summary>
+        /// Stops the engine: the site's settings and the plugin registry it has loaded are
+        /// dropped, so the next request's start (FirstStart.Run) loads them anew.
+        /// </summary>
+        public static void Stop()
+        {
+            new GlobalContext().SysSetting = null;
+            Any.Engine.PluginManager.ClearRegistry();
+        }
     }
 }
