@@ -79,8 +79,11 @@ namespace Any.Tests
         {
             GlobalContext gc = new GlobalContext();
             gc.SysDomain = "example.test";
-            gc.SysSetting = new CompanySetting { CompanyTitle = "Test", RegistType = registType, ForbidRegistWord = string.Empty };
+            // As on the site, the first start finds no settings loaded: its settings load makes the
+            // settings table (so 008's own create statement finds it there), then the test's settings.
+            gc.SysSetting = null;
             FirstStart.Run();
+            gc.SysSetting = new CompanySetting { CompanyTitle = "Test", RegistType = registType, ForbidRegistWord = string.Empty };
         }
 
         /// <summary>

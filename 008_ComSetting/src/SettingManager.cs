@@ -320,7 +320,7 @@ namespace Com_Setting
             IWebStage jsStage = new WebStageManager();
             // The page is wrapped by the web stage under this plugin's key, with the loading image
             // passed as the slide content.
-            return jsStage.GetHtmlWithToolBar("Com_Setting_SettingManager", jsSlideStr.ToString(), jsStr.ToString());
+            return jsStage.GetHtmlWithToolBar("Com_Setting", jsSlideStr.ToString(), jsStr.ToString());
         }
         #endregion
 
