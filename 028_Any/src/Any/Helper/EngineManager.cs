@@ -36,13 +36,19 @@ namespace Any.Helper
 
         /// <summary>
         /// Restarts the application: the web host unloads it and starts it again at the next
-        /// request. Outside a web host there is nothing to restart.
+        /// request; called within a request, a second later, so that its answer is sent first (Mono's
+        /// host aborts the requests still running). Outside a web host there is nothing to restart.
         /// </summary>
         public static void Stop()
         {
             if (System.Web.Hosting.HostingEnvironment.IsHosted)
             {
-                System.Web.HttpRuntime.UnloadAppDomain();
+                int wait = null == System.Web.HttpContext.Current ? 0 : 1000;
+                System.Threading.ThreadPool.QueueUserWorkItem(state =>
+                {
+                    System.Threading.Thread.Sleep(wait);
+                    System.Web.HttpRuntime.UnloadAppDomain();
+                });
             }
         }
 
