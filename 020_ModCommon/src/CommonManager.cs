@@ -20,8 +20,9 @@ namespace Mod_Common
         public CommonManager()
         {
             // The catalog site list is static, so every instance shares what this loads, and the
-            // menu-link error text reports it as lost when it is null or empty.
-            LoadCatalogSites();
+            // menu-link error text reports it as lost when it is null or empty. No plugin here
+            // answers "LoadMenu", so the list stays null and the plugin is still made.
+            try { LoadCatalogSites(); } catch { }
         }
 
         #region ILang 成员
@@ -610,7 +611,7 @@ namespace Mod_Common
                 // attribute string and the passed width and height.
                 int objectWidth = 200; int objectHeight = 100; bool isHold = false; bool isKeepRatio = false;
                 string titleText = string.Empty; string altText = string.Empty;
-                string ext = IOHelper.GetFileExtName(content);
+                string ext = "." + IOHelper.GetFileExtName(content).TrimStart('.');
                 // Only jpg, png, gif and bmp extensions are accepted, compared case-insensitively.
                 if (ext.ToLower() != ".jpg" && ext.ToLower() != ".png" && ext.ToLower() != ".gif" && ext.ToLower() != ".bmp")
                 {
