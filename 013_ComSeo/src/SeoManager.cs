@@ -138,7 +138,7 @@ namespace Com_Seo
             arrHtmlCode.Append(StringHelper.GetJavaScriptCode(arrJsCode.ToString()));
 
             IWebStage webStage = new WebStageManager();
-            return webStage.GetHtmlWithToolBar("Name", gifUrlStr.ToString(), arrHtmlCode.ToString());
+            return webStage.GetHtmlWithToolBar("Com_Seo", gifUrlStr.ToString(), arrHtmlCode.ToString());
         }
         #endregion
 
@@ -527,7 +527,7 @@ namespace Com_Seo
 
                         IORMSession ormSession = new ORMSessionManager();
                         ormSession.BeginTransaction();
-                        ormSession.RemoveBy<ArticleCount>(Expression.WhereDefine("WebUserId=1"));
+                        ormSession.RemoveBy<ArticleCount>(Expression.WhereDefine("1=1"));
 
                         foreach (CatalogSite cs in catalogs)
                         {
@@ -548,7 +548,7 @@ namespace Com_Seo
                             }
                         }
 
-                        ormSession.RemoveBy<ProductCount>(Expression.WhereDefine("WebUserId=1"));
+                        ormSession.RemoveBy<ProductCount>(Expression.WhereDefine("1=1"));
 
                         foreach (CatalogSite cs in catalogs)
                         {
@@ -594,14 +594,14 @@ namespace Com_Seo
                         arrCode.Append(GetChildHtml(list, string.Empty));
                         arrCode.Append("</div>");
                         sitemaper.SaveToXml("sitemap.xml");
-                        sitemaper.SaveToHtml(@"~/Sitemap.html", seoTitle, seoDescription, seoKeywords, arrCode.ToString());
+                        sitemaper.SaveToHtml(@"~/Sitemap.html", seoTitle, seoKeywords, seoDescription, arrCode.ToString());
                         mapCacheTime = DateTime.Now;
                         jsonBack = new AjaxResult(1, "站点地图已经更新！");
                     }
                 }
                 catch
                 {
-                    jsonBack = new AjaxResult(1, "响应超时，请再次更新！");
+                    jsonBack = new AjaxResult(0, "响应超时，请再次更新！");
                 }
             }
             else
@@ -1319,7 +1319,7 @@ namespace Com_Seo
                     }
                     else if (0 == fileUrl.IndexOf("~/ArtPages/index.html"))
                     {
-                        fileUrl = string.Format("~/ArtHtml/{0}", fileUrl.Substring(12, fileUrl.Length - 12));
+                        fileUrl = string.Format("~/ArtHtml/{0}", fileUrl.Substring(11));
                     }
                 }
             }

@@ -20,6 +20,7 @@ namespace Any.IO
         private int _pos = -1;
         private int _length;
         private int _matchEnd;
+        private int _matchStart;
         private int _innerStart;
         private int _innerLength;
         private int _tagEnd = -1;
@@ -198,10 +199,17 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// Same as SecondClear(owner, key).
+        /// The text between owner and the next key when the match itself holds both, as in a match
+        /// articleurl="a.html" read with ("=\"", "\"") giving a.html; else as SecondClear(owner, key).
         /// </summary>
         public TempClear ThirdClear(string owner, string key)
         {
+            int at = -1 == _pos ? -1 : IndexOf(owner, _matchStart);
+            int end = -1 == at ? -1 : IndexOf(key, at + owner.Length);
+            if (-1 != end && end + key.Length <= _matchEnd)
+            {
+                return Result(_text.Substring(at + owner.Length, end - at - owner.Length));
+            }
             return SecondClear(owner, key);
         }
 
@@ -253,6 +261,7 @@ namespace Any.IO
                 int j = -1 == i ? -1 : IndexOf(_end, i + _start.Length);
                 if (-1 != j)
                 {
+                    _matchStart = i;
                     Set(i, j + _end.Length - i, i + _start.Length, j - i - _start.Length, i + _start.Length);
                 }
                 return;
@@ -262,6 +271,7 @@ namespace Any.IO
             {
                 return;
             }
+            _matchStart = m.Index;
             if (0 <= _group)
             {
                 Group g = m.Groups[_group];
