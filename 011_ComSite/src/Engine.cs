@@ -315,13 +315,20 @@ namespace Com_Site {
         /// construction chose, or the empty list from this initializer.
         /// </summary>
         private static LangList iLangList = new LangList();
+
+        /// <summary>
+        /// The shared list in use (see iLangList).
+        /// </summary>
+        public LangList V() {
+            return iLangList;
+        }
     }
 
     /// <summary>
-    /// Adds nothing to SitePermit and only forwards to its parameterless constructor. It is sealed,
-    /// so no further types can derive from it.
+    /// The site manager's work on the page files and Style/Default.css (ScopedSitePermit.cs). It is
+    /// sealed, so no further types can derive from it.
     /// </summary>
-    sealed class ScopedSitePermit : SitePermit {
+    sealed partial class ScopedSitePermit : SitePermit {
         public ScopedSitePermit() : base() { }
     }
 }

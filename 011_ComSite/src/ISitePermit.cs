@@ -1,6 +1,5 @@
 namespace Com_Site
 {
-    using AnyTier.Data;
 
     /// <summary>
     /// Each method answers whether the current caller may perform that action on site records.

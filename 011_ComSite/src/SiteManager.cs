@@ -259,7 +259,7 @@ namespace Com_Site
             }
             else
             {
-                res = new WinResult(1, string.Empty, GetNodeName(_ResRrefix), GetNoPermitErr());
+                res = new WinResult(2, string.Empty, GetNodeName(_ResRrefix), GetNoPermitErr());
             }
 
             return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(res));
@@ -386,7 +386,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, this.GetNodeName("modify"), html.ToString());
+                res = res ?? new WinResult(1, string.Empty, this.GetNodeName("modify"), html.ToString());
             }
             else
             {
@@ -441,7 +441,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, this.GetNodeName("pagecopy"), html.ToString());
+                res = res ?? new WinResult(1, string.Empty, this.GetNodeName("pagecopy"), html.ToString());
             }
             else
             {
@@ -537,7 +537,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", "$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setMaxHeadBg", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setMaxHeadBg", html.ToString());
             }
             else
             {
@@ -609,7 +609,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setMaxFootBg", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setMaxFootBg", html.ToString());
             }
             else
             {
@@ -644,8 +644,8 @@ namespace Com_Site
                     string pageBind = string.Empty;
                     string catalogName = string.Empty;
 
-                    Any.Engine.PluginManager PluginManager = new Any.Engine.PluginManager(_RootPath);
-                    Object catalogResult = PluginManager.ExcuteMethod("GetDisplayCatalogSite", null);
+                    Any.Engine.PluginManager PluginManager = new Any.Engine.PluginManager("Com_CatalogEditor");
+                    Object catalogResult = PluginManager.ExcuteMethod("GetCatalogList", null);
                     List<CatalogSite> catalogSites = catalogResult as List<CatalogSite>;
                     foreach (CatalogSite catalogSite in catalogSites)
                     {
@@ -666,7 +666,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setBindModify", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setBindModify", html.ToString());
             }
             else
             {
@@ -760,7 +760,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setBodyBg", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setBodyBg", html.ToString());
             }
             else
             {
@@ -830,7 +830,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setDivBg", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setDivBg", html.ToString());
             }
             else
             {
@@ -892,7 +892,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setDivWidth", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setDivWidth", html.ToString());
             }
             else
             {
@@ -942,7 +942,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, "setDivPos", html.ToString());
+                res = res ?? new WinResult(1, string.Empty, "setDivPos", html.ToString());
             }
             else
             {
@@ -986,7 +986,7 @@ namespace Com_Site
                     Any.ModelWin modelWin = new Any.ModelWin("quit();", "submit(true);", "submit(false);", @"$('.abs_ras').css('z-index', '4');", formPanels);
                     html.Append(webStage.GetModelWin(modelWin));
                 }
-                res = new WinResult(1, string.Empty, this.GetNodeName("deletepage"), html.ToString());
+                res = res ?? new WinResult(1, string.Empty, this.GetNodeName("deletepage"), html.ToString());
             }
             else
             {
@@ -1052,7 +1052,7 @@ namespace Com_Site
                             int pid = (int)GetIDByCatPath(catTree, catalogPath, 0);
 
                             IORM orm = new ORMManager();
-                            orm.UpdateBy<CatalogSite>(DBSource.And_ISE, new Any.Core.ORM.SetNode(@"url = '" + pageName.Replace("'", "''") + @".html|blue'"), Any.Core.ORM.Expression.WhereEqual("catalog_id", pid));
+                            orm.UpdateBy<CatalogSite>(DBSource.And_ISE, new Any.Core.ORM.SetNode(@"url = '" + pageName.Replace("'", "''") + @".html|blue'"), Any.Core.ORM.Expression.WhereEqual("id", pid));
                         }
 
                         res = new AjaxResult(1, string.Format("succsavetext", pageName));
@@ -1194,7 +1194,7 @@ namespace Com_Site
                 }
                 else
                 {
-                    res = new AjaxResult(1, GetNodeName("deletepage"));
+                    res = new AjaxResult(0, GetNodeName("deletepage"));
                 }
             }
             else
@@ -1487,8 +1487,8 @@ namespace Com_Site
         /// <returns></returns>
         private TreeList<CatalogTreeNode> GetTree()
         {
-            Any.Engine.PluginManager _PluginManager = new Any.Engine.PluginManager(_RootPath);
-            Object result = _PluginManager.ExcuteMethod("GetCatalogTreeList", string.Empty);
+            Any.Engine.PluginManager _PluginManager = new Any.Engine.PluginManager("Com_CatalogEditor");
+            Object result = _PluginManager.ExcuteMethod("GetTree", string.Empty);
             if (null != result)
             {
                 return result as TreeList<CatalogTreeNode>;
@@ -1556,9 +1556,9 @@ namespace Com_Site
         private string GetFormatPath(string path)
         {
             path = path.Replace(@"/page", string.Empty).Replace(@"_BOTTOMER", string.Empty);
-            if (!string.IsNullOrEmpty(path) && 4 < path.Length && 0 == path.ToLower().IndexOf(_RootPath.ToLower() + @"/"))
+            if (!string.IsNullOrEmpty(path) && _RootPath.Length + 1 < path.Length && 0 == path.ToLower().IndexOf(_RootPath.ToLower() + @"/"))
             {
-                path = path.Substring(4, path.Length - 4);
+                path = path.Substring(_RootPath.Length + 1);
             }
 
             if (@"home" == path.ToLower())
@@ -1575,9 +1575,9 @@ namespace Com_Site
         /// <returns></returns>
         private string GetTrimPath(string path)
         {
-            if (!string.IsNullOrEmpty(path) && 4 < path.Length && 0 == path.ToLower().IndexOf(_RootPath.ToLower() + @"/"))
+            if (!string.IsNullOrEmpty(path) && _RootPath.Length + 1 < path.Length && 0 == path.ToLower().IndexOf(_RootPath.ToLower() + @"/"))
             {
-                path = path.Substring(4, path.Length - 4);
+                path = path.Substring(_RootPath.Length + 1);
             }
 
             if (_RootPath == path)

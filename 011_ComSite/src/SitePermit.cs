@@ -1,8 +1,5 @@
 namespace Com_Site
 {
-    using AnyFramework.DbManager;
-    using AnyFramework.DbManager.V2;
-    using AnyTier.Data;
 
     /// <summary>
     /// Every check returns true regardless of caller, so any user may browse, create, modify or

@@ -9,7 +9,8 @@ namespace Any.IO
     /// or the element's content). Methods without a value read; methods given a value return the
     /// whole text with the change made (the source itself is not changed). Names in Second and
     /// SecondClear are found case aside; a name's value follows it after an optional ':' or '=',
-    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space.
+    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space; a name that ends with a quote
+    /// (such as content=" or a lone ") opens the value, which runs to the next such quote.
     /// </summary>
     public class TempClear
     {
@@ -362,6 +363,11 @@ namespace Any.IO
                 return null;
             }
             int i = at + name.Length;
+            if (name.EndsWith("\"") || name.EndsWith("'"))
+            {
+                int quote = _text.IndexOf(name[name.Length - 1], i);
+                return -1 == quote ? null : new int[] { i, quote - i };
+            }
             if (i < _text.Length && ('"' == _text[i] || '\'' == _text[i]) && i + 1 < _text.Length && (':' == _text[i + 1] || '=' == _text[i + 1]))
             {
                 i++;
