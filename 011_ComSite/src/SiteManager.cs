@@ -129,7 +129,7 @@ namespace Com_Site
             Any.Com.IWebStage WebStageManager = new Com_WebStage.WebStageManager();
 
             return WebStageManager.GetHtmlForWebGridInit(
-                _ResRrefix,
+                "Com_Site",
                 GetNodeName(_ResRrefix),
                 false,
                 _PageTotalCount,
