@@ -5,6 +5,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Web;
 using Any.Core;
+using Any.Engine;
 using Any.Helper;
 using Any.Model;
 using ORM = Any.Core.ORM;
@@ -318,6 +319,8 @@ namespace Com_Site
             {
                 count += orm.UpdateBy<CatalogSite>(DBSource.And_ISE, ORM.Expression.SetEqual("url", url), ORM.Expression.WhereKeyEqual(id));
             }
+            // The catalog plugin keeps its trees; they hold the old addresses.
+            new PluginManager("Com_CatalogEditor").ExcuteMethod("ClearTree", string.Empty);
             return 0 != ids.Count && ids.Count == count;
         }
 
