@@ -85,7 +85,22 @@ namespace Any.Core
             Add(build(map, parms), parms);
         }
 
-        public void ExecuteSql(string sql) { Add(sql, null); }
+        /// <summary>
+        /// Runs the SQL at commit; a model's create statement (its ToCreateString, written for
+        /// another database) makes the model's table from its attributes instead.
+        /// </summary>
+        public void ExecuteSql(string sql)
+        {
+            EntityMap map = EntityMap.ForCreate(sql);
+            if (null == map)
+            {
+                Add(sql, null);
+            }
+            else if (!_Maps.Contains(map))
+            {
+                _Maps.Add(map);
+            }
+        }
         public void Save<T>(T obj) where T : class, new() { Add<T>((m, p) => m.Insert(obj, p)); }
         public void UpdateBy<T>(IExpression set, IExpression where) where T : class, new() { Add<T>((m, p) => m.UpdateBy(set, where, p)); }
         public void UpdateBys<T>(SetList set, WhereList where) where T : class, new() { Add<T>((m, p) => m.UpdateBy(set, where, p)); }

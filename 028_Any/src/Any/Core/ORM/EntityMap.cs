@@ -46,13 +46,18 @@ namespace Any.Core.ORM
 
         public static EntityMap Get<T>()
         {
+            return Get(typeof(T));
+        }
+
+        public static EntityMap Get(Type type)
+        {
             lock (_Maps)
             {
                 EntityMap map;
-                if (!_Maps.TryGetValue(typeof(T), out map))
+                if (!_Maps.TryGetValue(type, out map))
                 {
-                    map = new EntityMap(typeof(T));
-                    _Maps[typeof(T)] = map;
+                    map = new EntityMap(type);
+                    _Maps[type] = map;
                 }
                 return map;
             }
@@ -189,6 +194,43 @@ namespace Any.Core.ORM
                 return s == "1" || string.Equals(s, "true", StringComparison.OrdinalIgnoreCase);
             }
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+        }
+
+        private static Dictionary<string, Type> _Tables;
+
+        /// <summary>
+        /// The map of the model whose table a create statement ("create table name (...)", as a
+        /// model's ToCreateString writes it) makes; null for any other statement or table.
+        /// </summary>
+        public static EntityMap ForCreate(string sql)
+        {
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(sql ?? string.Empty,
+                @"^\s*create\s+table\s+\[?(\w+)\]?\s*\(", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            if (!match.Success)
+            {
+                return null;
+            }
+            lock (_Maps)
+            {
+                if (null == _Tables)
+                {
+                    _Tables = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+                    foreach (Type type in typeof(EntityMap).Assembly.GetTypes())
+                    {
+                        DbTableList tables = DbTableReader.Read(type);
+                        if (0 != tables.Count)
+                        {
+                            string name = tables.OrderBy(t => new Version(t.Version)).Last().Name;
+                            if (!_Tables.ContainsKey(name))
+                            {
+                                _Tables[name] = type;
+                            }
+                        }
+                    }
+                }
+                Type model;
+                return _Tables.TryGetValue(match.Groups[1].Value, out model) ? Get(model) : null;
+            }
         }
     }
 }
