@@ -1,3 +1,5 @@
+using System;
+using System.Configuration;
 using System.Reflection;
 using Any.Core;
 using Any.Core.ORM;
@@ -21,10 +23,25 @@ namespace Any.Tests
             return orm;
         }
 
-        private static void Tick()
+        /// <summary>
+        /// One run of the notifier. It reads the mail server from App.config, and System.Web takes
+        /// the process's configuration over at the first use of its runtime (by whichever test
+        /// comes first), so the run is given a client configuration of its own.
+        /// </summary>
+        internal static void Tick()
         {
-            typeof(ASP.global_asax).GetMethod("OnFeedbackTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(new ASP.global_asax(), new object[] { null, null });
+            FieldInfo config = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
+            object current = config.GetValue(null);
+            config.SetValue(null, Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+            try
+            {
+                typeof(ASP.global_asax).GetMethod("OnFeedbackTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(new ASP.global_asax(), new object[] { null, null });
+            }
+            finally
+            {
+                config.SetValue(null, current);
+            }
         }
 
         [Fact]
