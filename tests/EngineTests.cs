@@ -79,8 +79,11 @@ namespace Any.Tests
         {
             GlobalContext gc = new GlobalContext();
             gc.SysDomain = "example.test";
-            gc.SysSetting = new CompanySetting { CompanyTitle = "Test", RegistType = registType, ForbidRegistWord = string.Empty };
+            // As on the site, the first start finds no settings loaded: its settings load makes the
+            // settings table (so 008's own create statement finds it there), then the test's settings.
+            gc.SysSetting = null;
             FirstStart.Run();
+            gc.SysSetting = new CompanySetting { CompanyTitle = "Test", RegistType = registType, ForbidRegistWord = string.Empty };
         }
 
         /// <summary>
@@ -156,6 +159,11 @@ namespace Any.Tests
                 Assert.Equal("read", nora.Call("Note", "Read"));
                 Assert.Equal("refused", nora.Call("Note", "Remove"));
                 Assert.Equal("removed", Site.SignIn("adam").Call("Note", "Remove"));
+
+                // Rights that name no permit method open the plugin as a whole.
+                orm.RemoveBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("pluginkey", "Note"));
+                orm.Save(DBSource.Master, new UserRoleRights(0, userRole, orm.Save(DBSource.Master, new UserRoleRightsReg(0, "Note", "RightsOfNote", "", 1, "")), 0, "", 0));
+                Assert.Equal("removed", nora.Call("Note", "Remove"));
             }
         }
     }

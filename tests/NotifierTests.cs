@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Reflection;
 using Any.Core;
 using Any.Core.ORM;
@@ -23,25 +22,15 @@ namespace Any.Tests
             return orm;
         }
 
-        /// <summary>
-        /// One run of the notifier. It reads the mail server from App.config, and System.Web takes
-        /// the process's configuration over at the first use of its runtime (by whichever test
-        /// comes first), so the run is given a client configuration of its own.
-        /// </summary>
         internal static void Tick()
         {
-            FieldInfo config = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic);
-            object current = config.GetValue(null);
-            config.SetValue(null, Activator.CreateInstance(typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
-            try
-            {
-                typeof(ASP.global_asax).GetMethod("OnFeedbackTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(new ASP.global_asax(), new object[] { null, null });
-            }
-            finally
-            {
-                config.SetValue(null, current);
-            }
+            // A web request in an earlier test hands the process's settings to System.Web; the
+            // notifier reads the application's own, so they are put back first.
+            Assembly config = typeof(System.Configuration.ConfigurationManager).Assembly;
+            typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic)
+                .SetValue(null, Activator.CreateInstance(config.GetType("System.Configuration.ClientConfigurationSystem"), true));
+            typeof(ASP.global_asax).GetMethod("OnFeedbackTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new ASP.global_asax(), new object[] { null, null });
         }
 
         [Fact]
