@@ -86,9 +86,7 @@ namespace Com_Feedback
         {
             IORMSession session = new ORMSessionManager();
             session.BeginTransaction();
-            session.ExecuteSql(new Feedback().ToCreateString());
-            session.ExecuteSql(new FeedbackDetail().ToCreateString());
-            session.ExecuteSql(new FeedbackCount().ToCreateString());
+            // The models' create statements are SQL Server's; the ORM makes each table from its model.
             session.Save<FeedbackCount>(new FeedbackCount(1,1,0));
             session.CommitTransaction(DBSource.MAIN);
         }
