@@ -20,7 +20,7 @@ namespace Com_Feedback
         }
 
         /// <summary>
-        /// Chooses the culture ("zh-CN" or "en-US"; any other gives Chinese).
+        /// Chooses the culture: English for "en" or "en-US", Chinese for any other (the site's "cn").
         /// </summary>
         public LangManager(string lang)
         {
@@ -35,7 +35,7 @@ namespace Com_Feedback
         private static LangList GetList(string lang)
         {
             LangList list = new LangList();
-            if (string.Equals("en-US", lang, StringComparison.OrdinalIgnoreCase))
+            if (null != lang && lang.StartsWith("en", StringComparison.OrdinalIgnoreCase))
             {
                 list.Add(new LangNode("Com_Feedback", "Feedback"));
                 list.Add(new LangNode(Any.Common.NavConfig.category, "Category"));
