@@ -9,7 +9,8 @@ namespace Any.IO
     /// or the element's content). Methods without a value read; methods given a value return the
     /// whole text with the change made (the source itself is not changed). Names in Second and
     /// SecondClear are found case aside; a name's value follows it after an optional ':' or '=',
-    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space.
+    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space; a name that ends with a quote
+    /// (such as content=" or a lone ") opens the value, which runs to the next such quote.
     /// </summary>
     public class TempClear
     {
@@ -20,6 +21,7 @@ namespace Any.IO
         private int _pos = -1;
         private int _length;
         private int _matchEnd;
+        private int _matchStart;
         private int _innerStart;
         private int _innerLength;
         private int _tagEnd = -1;
@@ -199,10 +201,17 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// Same as SecondClear(owner, key).
+        /// The text between owner and the next key when the match itself holds both, as in a match
+        /// articleurl="a.html" read with ("=\"", "\"") giving a.html; else as SecondClear(owner, key).
         /// </summary>
         public TempClear ThirdClear(string owner, string key)
         {
+            int at = -1 == _pos ? -1 : IndexOf(owner, _matchStart);
+            int end = -1 == at ? -1 : IndexOf(key, at + owner.Length);
+            if (-1 != end && end + key.Length <= _matchEnd)
+            {
+                return Result(_text.Substring(at + owner.Length, end - at - owner.Length));
+            }
             return SecondClear(owner, key);
         }
 
@@ -254,6 +263,7 @@ namespace Any.IO
                 int j = -1 == i ? -1 : IndexOf(_end, i + _start.Length);
                 if (-1 != j)
                 {
+                    _matchStart = i;
                     Set(i, j + _end.Length - i, i + _start.Length, j - i - _start.Length, i + _start.Length);
                 }
                 return;
@@ -263,6 +273,7 @@ namespace Any.IO
             {
                 return;
             }
+            _matchStart = m.Index;
             if (0 <= _group)
             {
                 Group g = m.Groups[_group];
@@ -363,6 +374,11 @@ namespace Any.IO
                 return null;
             }
             int i = at + name.Length;
+            if (name.EndsWith("\"") || name.EndsWith("'"))
+            {
+                int quote = _text.IndexOf(name[name.Length - 1], i);
+                return -1 == quote ? null : new int[] { i, quote - i };
+            }
             if (i < _text.Length && ('"' == _text[i] || '\'' == _text[i]) && i + 1 < _text.Length && (':' == _text[i + 1] || '=' == _text[i + 1]))
             {
                 i++;
