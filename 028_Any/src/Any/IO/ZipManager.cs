@@ -45,18 +45,28 @@ namespace Any.IO
             CompressionLevel compression = 0 >= level ? CompressionLevel.NoCompression : (4 > level ? CompressionLevel.Fastest : CompressionLevel.Optimal);
             Directory.CreateDirectory(Path.GetDirectoryName(zipPath));
             string temp = zipPath + ".tmp";
-            using (ZipArchive archive = System.IO.Compression.ZipFile.Open(temp, ZipArchiveMode.Create))
+            // A file that can't be read ends the archive; its half-written copy is removed, so it
+            // neither stays behind nor blocks the next archive of that name.
+            try
             {
-                HashSet<string> names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-                foreach (string file in all)
+                using (ZipArchive archive = System.IO.Compression.ZipFile.Open(temp, ZipArchiveMode.Create))
                 {
-                    string path = file.Replace('\\', '/');
-                    string name = path.StartsWith(basePath, StringComparison.OrdinalIgnoreCase) ? path.Substring(basePath.Length) : Path.GetFileName(path);
-                    if (path != zipPath && names.Add(name))
+                    HashSet<string> names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                    foreach (string file in all)
                     {
-                        archive.CreateEntryFromFile(path, name, compression);
+                        string path = file.Replace('\\', '/');
+                        string name = path.StartsWith(basePath, StringComparison.OrdinalIgnoreCase) ? path.Substring(basePath.Length) : Path.GetFileName(path);
+                        if (path != zipPath && names.Add(name))
+                        {
+                            archive.CreateEntryFromFile(path, name, compression);
+                        }
                     }
                 }
+            }
+            catch
+            {
+                File.Delete(temp);
+                throw;
             }
             File.Delete(zipPath);
             File.Move(temp, zipPath);
