@@ -114,5 +114,28 @@ namespace Any.Helper
         {
             return LicenceServer.RegistClient(client, isUpdate);
         }
+
+        /// <summary>
+        /// The engine's version (the version of the assembly the engine is built into), by part.
+        /// </summary>
+        public int SoftMajor
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Major; }
+        }
+
+        public int SoftMinor
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Minor; }
+        }
+
+        public int SoftBuild
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Build; }
+        }
+
+        public int SoftRevision
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Revision; }
+        }
     }
 }
