@@ -477,6 +477,15 @@ namespace Any.Model
 				this.OnPropertyChanged(a.y(-1483570521));
 			}
 		}
+		/// <summary>
+		/// 专题类型: 0 for an ordinary article, 1 to 3 for the site's special articles (the page
+		/// guide's checks 10 to 12 look for them).
+		/// </summary>
+		[DbField(
+			@"[
+			{'Version':'1.0.1.1327','Name':'specialtype','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			]")]
+		public virtual int SpecialType { get; set; }
 		public Article() { }
 		/// <summary>
 		/// Runs the property setters in parameter order, so the first failing check (CatalogId,

@@ -36,12 +36,14 @@ namespace Any.Arithmetic
         }
 
         /// <summary>
-        /// The node with the id in the tree under the key, or null.
+        /// The node with the id in the tree under the key, or null. Id 0, when no node has it,
+        /// is the tree's root: a node without a value whose children are the top-level nodes.
         /// </summary>
         public TreeNode<TNode> GetNode(string key, long id)
         {
             TreeList<TNode> tree = Get(key);
-            return null == tree ? null : tree.GetNode(id);
+            TreeNode<TNode> node = null == tree ? null : tree.GetNode(id);
+            return null == node && null != tree && 0 == id ? new TreeNode<TNode> { Childs = tree } : node;
         }
 
         /// <summary>

@@ -132,10 +132,17 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// The value of the name after the match (in an element: in its opening tag).
+        /// The value of the name after the match (in an element: in its opening tag). A closing
+        /// tag as the name (such as "&lt;/bean&gt;") gives the text from the piece's start through
+        /// the next such tag, or the outer part when none follows.
         /// </summary>
         public TempClear Second(string name)
         {
+            if (-1 != _pos && null != name && name.StartsWith("</") && name.EndsWith(">"))
+            {
+                int close = IndexOf(name, _matchEnd);
+                return Result(-1 == close ? _text.Substring(_pos, _length) : _text.Substring(_pos, close + name.Length - _pos));
+            }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
         }
