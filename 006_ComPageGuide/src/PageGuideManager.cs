@@ -152,7 +152,7 @@ namespace Com_PageGuide
 
             // 把管理页面注册到窗体工作舞台
             IWebStage iw = new WebStageManager();
-            return iw.GetHtmlWithToolBar("Com.PageGuide", sbMeta.ToString(), sbCtrlHtml.ToString());
+            return iw.GetHtmlWithToolBar("Com_PageGuide", sbMeta.ToString(), sbCtrlHtml.ToString());
         }
 
         /// <summary>
@@ -710,8 +710,7 @@ namespace Com_PageGuide
             page = string.IsNullOrEmpty(page) ? string.Empty : page.ToLower();
 
             string catalogCode = string.Empty;
-            // The page argument was lowercased above, so only cache keys already written in
-            // lowercase are found here.
+            // The cache keys are lowercased paths too (LoadPages).
             if (dicPage.ContainsKey(page))
             {
                 catalogCode = dicPage[page];
@@ -1413,9 +1412,9 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
                     // else the query returns is skipped.
                     if (null != dr["Path"] && !string.IsNullOrEmpty(dr["Path"].ToString()) && -1 != dr["Path"].ToString().ToLower().IndexOf("webui"))
                     {
-                        // Keys are stored as the trimmed path text, without lowercasing.
+                        // Keys are the trimmed path text, lowercased as CheckPage looks them up.
                         // Dictionary.Add throws if the same path appears twice.
-                        dicPage.Add(dr["Path"].ToString().Trim(), IOHelper.GetFileText(dr["Path"].ToString().Trim()));
+                        dicPage.Add(dr["Path"].ToString().Trim().ToLower(), IOHelper.GetFileText(dr["Path"].ToString().Trim()));
                     }
                 }
             }
@@ -1455,10 +1454,10 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
         /// </summary>
         private void LoadTreeList()
         {
-            PluginManager pm = new PluginManager("Com.Product");
-            // The catalogs come from the Com.Product plugin's GetCatalogByBind method, called with
-            // no arguments.
-            object obj = pm.ExcuteMethod("GetCatalogByBind", null);
+            PluginManager pm = new PluginManager("Com_CatalogEditor");
+            // The catalogs come from the catalog plugin's GetCatalogList method, called with no
+            // arguments.
+            object obj = pm.ExcuteMethod("GetCatalogList", null);
             if (null != obj)
             {
                 // The cast yields null if the plugin returns another type. A null return leaves
