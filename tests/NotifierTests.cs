@@ -22,7 +22,7 @@ namespace Any.Tests
             return orm;
         }
 
-        private static void Tick()
+        internal static void Tick()
         {
             // A web request in an earlier test hands the process's settings to System.Web; the
             // notifier reads the application's own, so they are put back first.
