@@ -9,7 +9,8 @@ namespace Any.Model
 	[DbTable(
 	@"[
 		{'Version':'1.0.0.0','Name':'article','Key':'id','ForeignKey':''},
-        {'Version':'1.0.1.1327','Name':'article','Key':'id','ForeignKey':''}
+        {'Version':'1.0.1.1327','Name':'article','Key':'id','ForeignKey':''},
+        {'Version':'1.0.1.1328','Name':'article','Key':'id','ForeignKey':''}
 		]")]
 	public class Article:DataBase
 	{
@@ -483,7 +484,7 @@ namespace Any.Model
 		/// </summary>
 		[DbField(
 			@"[
-			{'Version':'1.0.1.1327','Name':'specialtype','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
+			{'Version':'1.0.1.1328','Name':'specialtype','Type':'integer','Lenght':8,'IsIdentity':false,'IsUnique':false}
 			]")]
 		public virtual int SpecialType { get; set; }
 		public Article() { }
