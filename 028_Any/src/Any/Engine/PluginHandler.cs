@@ -28,9 +28,11 @@ namespace Any.Engine
             try
             {
                 FirstStart.Run();
-                string key = request.Form["key"] ?? request.QueryString["key"];
-                string method = request.Form["method"] ?? request.QueryString["method"];
-                string[] args = request.Form.GetValues("arg") ?? request.QueryString.GetValues("arg") ?? new string[0];
+                // The request is read unvalidated: an arg may be HTML (a product's or article's content).
+                UnvalidatedRequestValues values = request.Unvalidated;
+                string key = values.Form["key"] ?? values.QueryString["key"];
+                string method = values.Form["method"] ?? values.QueryString["method"];
+                string[] args = values.Form.GetValues("arg") ?? values.QueryString.GetValues("arg") ?? new string[0];
 
                 object result = new PluginManager(key).ExcuteMethod(method, (object[])args);
                 if (null == result || result is string)

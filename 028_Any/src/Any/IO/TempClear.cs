@@ -131,10 +131,15 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// The value of the name after the match (in an element: in its opening tag).
+        /// The value of the name after the match (in an element: in its opening tag); for a group
+        /// the pattern names, that group's match (empty when it took no part).
         /// </summary>
         public TempClear Second(string name)
         {
+            if (null != _match && IsGroup(name))
+            {
+                return Result(_match.Groups[name].Value);
+            }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
         }
@@ -247,6 +252,7 @@ namespace Any.IO
         {
             _pos = -1;
             _tagEnd = -1;
+            _match = null;
             if (null != _end)
             {
                 int i = IndexOf(_start, from);
@@ -262,6 +268,7 @@ namespace Any.IO
             {
                 return;
             }
+            _match = m;
             if (0 <= _group)
             {
                 Group g = m.Groups[_group];
@@ -391,6 +398,19 @@ namespace Any.IO
                 i++;
             }
             return i;
+        }
+
+        /// <summary>
+        /// The pattern's match, when the piece was found by a pattern.
+        /// </summary>
+        private Match _match;
+
+        /// <summary>
+        /// Whether the pattern has a group of that name.
+        /// </summary>
+        private bool IsGroup(string name)
+        {
+            return -1 != new Regex(_start).GroupNumberFromName(name);
         }
     }
 }
