@@ -240,4 +240,11 @@ internal sealed class LanguageSelector
                throw new Exception(string.Format(d.ak(-212023069),ex.Message));
           }
      }
+     /// <summary>
+     /// The table the last selector built with a mode published; empty until one was built.
+     /// </summary>
+     public Any.Engine.LangList GetNodeList()
+     {
+          return currentList;
+     }
 }

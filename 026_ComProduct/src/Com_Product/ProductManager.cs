@@ -529,7 +529,7 @@ namespace Com_Product
                         }
                     }
                     productTitleUrl = string.Format("{0}|{1}|{2}", productTitleUrl, string.IsNullOrEmpty(productTitleUrlTarget) ? string.Empty : productTitleUrlTarget, string.IsNullOrEmpty(productTitleUrlAlt) ? string.Empty : productTitleUrlAlt);
-                    productTitleUrl = "http://" == productTitleUrl.ToLower() || "HTTP://" == productTitleUrl ? string.Empty : productTitleUrl;
+                    productTitleUrl = "http://" == productTitleUrl.Split('|')[0].ToLower() ? string.Empty : productTitleUrl;
                     dataModel.TitleUrl = HttpUtility.HtmlEncode(productTitleUrl);
                     dataModel.Brand = productBrand;
                     int tempInt = 0;
@@ -554,13 +554,13 @@ namespace Com_Product
                         string[] arrays = GetProductHtmlImage(productContent);
                         dataModel.Image = string.IsNullOrEmpty(arrays[0]) ? string.Empty : ProductHtmlToRelative(arrays[0], true, false);
                         productImageUrl = string.Format("{0}|{1}|{2}", arrays[1], string.IsNullOrEmpty(arrays[2]) ? string.Empty : arrays[2], string.IsNullOrEmpty(arrays[3]) ? string.Empty : arrays[3]);
-                        productImageUrl = "http://" == productImageUrl.ToLower() || "HTTP://" == productImageUrl ? string.Empty : productImageUrl;
+                        productImageUrl = "http://" == productImageUrl.Split('|')[0].ToLower() ? string.Empty : productImageUrl;
                     }
                     else
                     {
                         dataModel.Image = productImage;
                         productImageUrl = string.Format("{0}|{1}|{2}", productImageUrl, string.IsNullOrEmpty(productImageUrlTarget) ? string.Empty : productImageUrlTarget, string.IsNullOrEmpty(productImageUrlAlt) ? string.Empty : productImageUrlAlt);
-                        productImageUrl = "http://" == productImageUrl.ToLower() || "HTTP://" == productImageUrl ? string.Empty : productImageUrl;
+                        productImageUrl = "http://" == productImageUrl.Split('|')[0].ToLower() ? string.Empty : productImageUrl;
                     }
                     dataModel.Image = HttpUtility.HtmlEncode(ProductHtmlToRelative(dataModel.Image, true, false));
                     dataModel.ImageUrl = HttpUtility.HtmlEncode(productImageUrl);
@@ -607,10 +607,17 @@ namespace Com_Product
                     #endregion
                     if (sign)
                     {
-                        Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                        plugin.ExcuteMethodNone("Async", null);
-                        Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                        plugin2.ExcuteMethodNone("Async", null);
+                        // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                        try
+                        {
+                            Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                            plugin.ExcuteMethodNone("Async", null);
+                            Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                            plugin2.ExcuteMethodNone("Async", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                        }
                         UpdateCatalogCache();
                         _count++;
                         result = new AjaxResult(1, string.Format("序列值:{0}", createID));
@@ -750,7 +757,7 @@ namespace Com_Product
                         }
                     }
                     productTitleUrl = string.Format("{0}|{1}|{2}", productTitleUrl, string.IsNullOrEmpty(productTitleUrlTarget) ? string.Empty : productTitleUrlTarget, string.IsNullOrEmpty(productTitleUrlAlt) ? string.Empty : productTitleUrlAlt);
-                    productTitleUrl = "http://" == productTitleUrl.ToLower() || "HTTP://" == productTitleUrl ? string.Empty : productTitleUrl;
+                    productTitleUrl = "http://" == productTitleUrl.Split('|')[0].ToLower() ? string.Empty : productTitleUrl;
                     dataModel.TitleUrl = HttpUtility.HtmlEncode(productTitleUrl);
                     dataModel.Brand = productBrand;
                     int tempInt = 0;
@@ -775,13 +782,13 @@ namespace Com_Product
                         string[] arrays = GetProductHtmlImage(productContent);
                         dataModel.Image = string.IsNullOrEmpty(arrays[0]) ? string.Empty : ProductHtmlToRelative(arrays[0], true, false);
                         productImageUrl = string.Format("{0}|{1}|{2}", arrays[1], string.IsNullOrEmpty(arrays[2]) ? string.Empty : arrays[2], string.IsNullOrEmpty(arrays[3]) ? string.Empty : arrays[3]);
-                        productImageUrl = "http://" == productImageUrl.ToLower() || "HTTP://" == productImageUrl ? string.Empty : productImageUrl;
+                        productImageUrl = "http://" == productImageUrl.Split('|')[0].ToLower() ? string.Empty : productImageUrl;
                     }
                     else
                     {
                         dataModel.Image = productImage;
                         productImageUrl = string.Format("{0}|{1}|{2}", productImageUrl, string.IsNullOrEmpty(productImageUrlTarget) ? string.Empty : productImageUrlTarget, string.IsNullOrEmpty(productImageUrlAlt) ? string.Empty : productImageUrlAlt);
-                        productImageUrl = "http://" == productImageUrl.ToLower() || "HTTP://" == productImageUrl ? string.Empty : productImageUrl;
+                        productImageUrl = "http://" == productImageUrl.Split('|')[0].ToLower() ? string.Empty : productImageUrl;
                     }
                     dataModel.Image = HttpUtility.HtmlEncode(ProductHtmlToRelative(dataModel.Image, true, false));
                     dataModel.ImageUrl = HttpUtility.HtmlEncode(productImageUrl);
@@ -823,10 +830,17 @@ namespace Com_Product
 
                     if (sign)
                     {
-                        Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                        plugin.ExcuteMethodNone("Async", null);
-                        Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                        plugin2.ExcuteMethodNone("Async", null);
+                        // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                        try
+                        {
+                            Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                            plugin.ExcuteMethodNone("Async", null);
+                            Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                            plugin2.ExcuteMethodNone("Async", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                        }
                         UpdateCatalogCache();
                         result = new AjaxResult(1, string.Format("序列值:{0}.", dataModel.Id));
                     }
@@ -880,10 +894,17 @@ namespace Com_Product
             bool sign = bllManager.Update(dataModel);
             if (sign)
             {
-                Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                plugin.ExcuteMethodNone("Async", null);
-                Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                plugin2.ExcuteMethodNone("Async", null);
+                // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                try
+                {
+                    Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                    plugin.ExcuteMethodNone("Async", null);
+                    Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                    plugin2.ExcuteMethodNone("Async", null);
+                }
+                catch (KeyNotFoundException)
+                {
+                }
                 UpdateCatalogCache();
                 result = new AjaxResult(1, string.Format("标题名称:{0}.", title));
             }
@@ -925,10 +946,17 @@ namespace Com_Product
                     bool sign = bllManager.Update(ids, catalogID);
                     if (sign)
                     {
-                        Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                        plugin.ExcuteMethodNone("Async", null);
-                        Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                        plugin2.ExcuteMethodNone("Async", null);
+                        // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                        try
+                        {
+                            Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                            plugin.ExcuteMethodNone("Async", null);
+                            Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                            plugin2.ExcuteMethodNone("Async", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                        }
                         UpdateCatalogCache();
                         result = new AjaxResult(1, string.Format("批量移动 {0} 项内容.", ids.Count));
                     }
@@ -989,10 +1017,17 @@ namespace Com_Product
                             int.TryParse(id, out productID);
                             bllManager.Copy(productID, articleTitle);
                         }
-                        Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                        plugin.ExcuteMethodNone("Async", null);
-                        Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                        plugin2.ExcuteMethodNone("Async", null);
+                        // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                        try
+                        {
+                            Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                            plugin.ExcuteMethodNone("Async", null);
+                            Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                            plugin2.ExcuteMethodNone("Async", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                        }
                         UpdateCatalogCache();
                         result = new AjaxResult(1, string.Format("批量复制 {0} 项内容.", ids.Count));
                         _count += ids.Count;
@@ -1037,10 +1072,17 @@ namespace Com_Product
                 bool sign = bllManager.Audit(ids);
                 if (sign)
                 {
-                    Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                    plugin.ExcuteMethodNone("Async", null);
-                    Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                    plugin2.ExcuteMethodNone("Async", null);
+                    // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                    try
+                    {
+                        Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                        plugin.ExcuteMethodNone("Async", null);
+                        Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                        plugin2.ExcuteMethodNone("Async", null);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                    }
                     UpdateCatalogCache();
                     result = new AjaxResult(1, string.Format("批量审核 {0} 项内容.", ids.Count));
                 }
@@ -1083,10 +1125,17 @@ namespace Com_Product
                 bool sign = bllManager.Delete(ids);
                 if (sign)
                 {
-                    Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
-                    plugin.ExcuteMethodNone("Async", null);
-                    Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
-                    plugin2.ExcuteMethodNone("Async", null);
+                    // The relation and search-index plugins are not in this build: their unknown keys are passed over.
+                    try
+                    {
+                        Engine.PluginManager plugin = new Engine.PluginManager("Plugin_ProductRelation");
+                        plugin.ExcuteMethodNone("Async", null);
+                        Engine.PluginManager plugin2 = new Engine.PluginManager("Plugin_SearchIndex");
+                        plugin2.ExcuteMethodNone("Async", null);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                    }
                     UpdateCatalogCache();
                     result = new AjaxResult(1, string.Format("批量删除 {0} 项内容.", ids.Count));
                     _count -= ids.Count;
@@ -1484,7 +1533,7 @@ namespace Com_Product
             sbHtml.Append(HtmlHelper.GetDivBegin("tabBasic", "tabPanel", string.Empty, "divTabSelected"));
             sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
             sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("ProductTitle") + "<span class=\"required\">*</span>", string.Empty));
-            sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputHidden("productID", string.Empty, null == productModel ? string.Empty : productModel.Id.ToString(), string.Empty) + HtmlHelper.GetInputText("productTitle", string.Empty, null == productModel ? string.Empty : productModel.Title, 100, "inputLong"), string.Empty));
+            sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputHidden("productID", string.Empty, null == productModel ? string.Empty : productModel.Id.ToString(), string.Empty) + HtmlHelper.GetInputHidden("editorId", string.Empty, editorId, string.Empty) + HtmlHelper.GetInputText("productTitle", string.Empty, null == productModel ? string.Empty : productModel.Title, 100, "inputLong"), string.Empty));
             sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("CommonDateTime"), "titleRequired"));
             sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productCreateTime", string.Empty, null == productModel ? DateTime.Now.ToString("yyyy-MM-dd") : DateHelper.GetDateFromLong(productModel.CreateTime).ToString("yyyy-MM-dd"), 50, "inputMiddle"), string.Empty));
             sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("ProductClass") + "<span class=\"required\">*</span>", "titleRequired"));
@@ -1942,7 +1991,8 @@ namespace Com_Product
                     {
                         return image;
                     }
-                    fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).ToUpper().Substring(6, 8), extName);
+                    // Lower case: the title image's path is stored lower-cased, and file names are case-sensitive.
+                    fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).ToLower().Substring(6, 8), extName);
                     IOHelper.DirectoryCreate(directoryPath);
                     if (!System.IO.File.Exists(string.Format("{0}/{1}", absolutePath, fileName)))
                     {
