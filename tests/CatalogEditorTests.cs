@@ -170,7 +170,7 @@ namespace Any.Tests
                 orm.Save(DBSource.Main, new Article { CatalogId = a, Title = "one", EditId = 1, EditName = "adam" });
                 orm.Save(DBSource.Main, new Article { CatalogId = a, Title = "two", EditId = 1, EditName = "adam" });
                 orm.Save(DBSource.Main, new Article { CatalogId = 999, Title = "lost", EditId = 1, EditName = "adam" });
-                orm.Save(DBSource.Main, new Product { CatalogId = b, Title = "thing", EditId = 1, EditName = "adam" });
+                orm.Save(DBSource.Main, new Product { CatalogId = b, Title = "thing", CreateName = "adam", EditId = 1, EditName = "adam" });
                 Assert.Contains("\"IsSuccess\":1", e.Admin.Call(Key, "ResetCount"));
                 Assert.Equal(new[] { a + ":2", b + ":0" }, orm.FindAll<ArticleCount>(DBSource.Main).Select(c => c.CatalogId + ":" + c.Count));
                 Assert.Equal(new[] { a + ":0", b + ":1" }, orm.FindAll<ProductCount>(DBSource.Main).Select(c => c.CatalogId + ":" + c.Count));
