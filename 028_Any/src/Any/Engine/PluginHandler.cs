@@ -28,7 +28,8 @@ namespace Any.Engine
             try
             {
                 FirstStart.Run();
-                // The request is read unvalidated: an arg may be HTML (a product's or article's content).
+                // Read unvalidated: arguments may carry markup (a settings page's footer and
+                // online-service code); each plugin checks its own arguments.
                 UnvalidatedRequestValues values = request.Unvalidated;
                 string key = values.Form["key"] ?? values.QueryString["key"];
                 string method = values.Form["method"] ?? values.QueryString["method"];

@@ -9,7 +9,8 @@ namespace Any.IO
     /// or the element's content). Methods without a value read; methods given a value return the
     /// whole text with the change made (the source itself is not changed). Names in Second and
     /// SecondClear are found case aside; a name's value follows it after an optional ':' or '=',
-    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space.
+    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space; a name that ends with a quote
+    /// (such as content=" or a lone ") opens the value, which runs to the next such quote.
     /// </summary>
     public class TempClear
     {
@@ -20,6 +21,7 @@ namespace Any.IO
         private int _pos = -1;
         private int _length;
         private int _matchEnd;
+        private int _matchStart;
         private int _innerStart;
         private int _innerLength;
         private int _tagEnd = -1;
@@ -146,20 +148,21 @@ namespace Any.IO
 
         /// <summary>
         /// The text with the name's value set; an element without the name gets it as an attribute.
+        /// The result keeps the piece, so a further Second sets another name on it.
         /// </summary>
         public TempClear Second(string name, string value)
         {
             int[] found = FindInTag(name);
             if (null != found)
             {
-                return Result(Splice(found[0], found[1], value));
+                return Changed(Splice(found[0], found[1], value));
             }
             if (-1 == _tagEnd)
             {
                 return Result(_text);
             }
             int at = '/' == _text[_tagEnd - 1] ? _tagEnd - 1 : _tagEnd;
-            return Result(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
+            return Changed(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
         }
 
         /// <summary>
@@ -203,10 +206,17 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// Same as SecondClear(owner, key).
+        /// The text between owner and the next key when the match itself holds both, as in a match
+        /// articleurl="a.html" read with ("=\"", "\"") giving a.html; else as SecondClear(owner, key).
         /// </summary>
         public TempClear ThirdClear(string owner, string key)
         {
+            int at = -1 == _pos ? -1 : IndexOf(owner, _matchStart);
+            int end = -1 == at ? -1 : IndexOf(key, at + owner.Length);
+            if (-1 != end && end + key.Length <= _matchEnd)
+            {
+                return Result(_text.Substring(at + owner.Length, end - at - owner.Length));
+            }
             return SecondClear(owner, key);
         }
 
@@ -259,6 +269,7 @@ namespace Any.IO
                 int j = -1 == i ? -1 : IndexOf(_end, i + _start.Length);
                 if (-1 != j)
                 {
+                    _matchStart = i;
                     Set(i, j + _end.Length - i, i + _start.Length, j - i - _start.Length, i + _start.Length);
                 }
                 return;
@@ -268,6 +279,7 @@ namespace Any.IO
             {
                 return;
             }
+            _matchStart = m.Index;
             _match = m;
             if (0 <= _group)
             {
@@ -369,6 +381,11 @@ namespace Any.IO
                 return null;
             }
             int i = at + name.Length;
+            if (name.EndsWith("\"") || name.EndsWith("'"))
+            {
+                int quote = _text.IndexOf(name[name.Length - 1], i);
+                return -1 == quote ? null : new int[] { i, quote - i };
+            }
             if (i < _text.Length && ('"' == _text[i] || '\'' == _text[i]) && i + 1 < _text.Length && (':' == _text[i + 1] || '=' == _text[i + 1]))
             {
                 i++;
@@ -398,6 +415,14 @@ namespace Any.IO
                 i++;
             }
             return i;
+        }
+
+        /// <summary>
+        /// The changed text with the piece found in it again (the text before the piece is unchanged).
+        /// </summary>
+        private TempClear Changed(string text)
+        {
+            return new TempClear(text, _start, _end, _group);
         }
 
         /// <summary>
