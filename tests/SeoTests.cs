@@ -179,7 +179,7 @@ namespace Any.Tests
             foreach (string title in new[] { "First post", "Second post" })
             {
                 orm.Save(DBSource.Main, new Article { Title = title, CatalogId = tech, EditId = 1, EditName = "ed" });
-                orm.Save(DBSource.Main, new Product { Title = title.Replace("post", "box"), CatalogId = shop, EditId = 1, EditName = "ed" });
+                orm.Save(DBSource.Main, new Product { Title = title.Replace("post", "box"), CatalogId = shop, CreateName = "ed", EditId = 1, EditName = "ed" });
             }
             orm.Save(DBSource.Main, new Article { Title = "Lone post", CatalogId = solo, EditId = 1, EditName = "ed" });
             orm.UpdateBy<CompanySetting>(DBSource.Default, new SetNode("IsFastload", 1), Expression.WhereKeyEqual(1));
