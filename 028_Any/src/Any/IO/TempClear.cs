@@ -143,6 +143,10 @@ namespace Any.IO
             {
                 int close = IndexOf(name, _matchEnd);
                 return Result(-1 == close ? _text.Substring(_pos, _length) : _text.Substring(_pos, close + name.Length - _pos));
+        /// The value of the name after the match (in an element: in its opening tag); for a group
+        /// the pattern names, that group's match (empty when it took no part).
+            if (null != _match && IsGroup(name))
+                return Result(_match.Groups[name].Value);
             }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
@@ -264,6 +268,7 @@ namespace Any.IO
         {
             _pos = -1;
             _tagEnd = -1;
+            _match = null;
             if (null != _end)
             {
                 int i = IndexOf(_start, from);
@@ -281,6 +286,7 @@ namespace Any.IO
                 return;
             }
             _matchStart = m.Index;
+            _match = m;
             if (0 <= _group)
             {
                 Group g = m.Groups[_group];
@@ -423,6 +429,19 @@ namespace Any.IO
         private TempClear Changed(string text)
         {
             return new TempClear(text, _start, _end, _group);
+        }
+
+        /// <summary>
+        /// The pattern's match, when the piece was found by a pattern.
+        /// </summary>
+        private Match _match;
+
+        /// <summary>
+        /// Whether the pattern has a group of that name.
+        /// </summary>
+        private bool IsGroup(string name)
+        {
+            return -1 != new Regex(_start).GroupNumberFromName(name);
         }
     }
 }
