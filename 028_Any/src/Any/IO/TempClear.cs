@@ -133,20 +133,21 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// The value of the name after the match (in an element: in its opening tag). A closing
-        /// tag as the name (such as "&lt;/bean&gt;") gives the text from the piece's start through
-        /// the next such tag, or the outer part when none follows.
+        /// The value of the name after the match (in an element: in its opening tag); for a group
+        /// the pattern names, that group's match (empty when it took no part). A closing tag as
+        /// the name (such as "&lt;/bean&gt;") gives the text from the piece's start through the
+        /// next such tag, or the outer part when none follows.
         /// </summary>
         public TempClear Second(string name)
         {
+            if (null != _match && IsGroup(name))
+            {
+                return Result(_match.Groups[name].Value);
+            }
             if (-1 != _pos && null != name && name.StartsWith("</") && name.EndsWith(">"))
             {
                 int close = IndexOf(name, _matchEnd);
                 return Result(-1 == close ? _text.Substring(_pos, _length) : _text.Substring(_pos, close + name.Length - _pos));
-        /// The value of the name after the match (in an element: in its opening tag); for a group
-        /// the pattern names, that group's match (empty when it took no part).
-            if (null != _match && IsGroup(name))
-                return Result(_match.Groups[name].Value);
             }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
