@@ -1,11 +1,8 @@
 using Any;
 using Any.Com;
-using Any.Conf;
 using Any.Helper;
 using Any.IO;
 using Any.Model;
-using Any.Model.Enum;
-using Any.Util;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,10 +29,10 @@ namespace Com_StyleEditor
         /// <returns></returns>
         public string Create(string catalogPath, string styleName, string styleCode, string styleCodeA, string styleCodeALink, string styleCodeAVisited, string styleCodeAHover, string styleCodeAActive)
         {
-            // Create is allowed only when cd.Create() grants it; otherwise the caller gets status
-            // 2 with the Lang() message instead of status 0, so clients can tell a rights refusal
+            // Create is allowed only when iPermit.Create() grants it; otherwise the caller gets status
+            // 2 with the GetShowMsg() message instead of status 0, so clients can tell a rights refusal
             // from a validation failure.
-            if (cd.Create())
+            if (iPermit.Create())
             {
                 // The name check must come before ToLower and styleName[0], both of which throw on
                 // a null or empty name.
@@ -303,7 +300,7 @@ namespace Com_StyleEditor
             }
             else
             {
-                AjaxResult result = new AjaxResult(2, Lang());
+                AjaxResult result = new AjaxResult(2, GetShowMsg());
                 return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
             }
         }
@@ -323,7 +320,7 @@ namespace Com_StyleEditor
         {
             // The permission is checked first, but the name is normalized to lowercase or empty
             // either way so that later code never sees null.
-            bool isPermit = cd.Modify();
+            bool isPermit = iPermit.Modify();
             styleName = string.IsNullOrEmpty(styleName) ? string.Empty : styleName.ToLower();
             if (isPermit)
             {
@@ -486,7 +483,7 @@ namespace Com_StyleEditor
             }
             else
             {
-                AjaxResult result = new AjaxResult(2, Lang());
+                AjaxResult result = new AjaxResult(2, GetShowMsg());
                 return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
             }
         }
@@ -502,7 +499,7 @@ namespace Com_StyleEditor
         {
             // Unlike the other operations, ModifyOne returns plain strings, not AjaxResult JSON:
             // empty on success, a message text on failure or refusal.
-            if (cd.Modify())
+            if (iPermit.Modify())
             {
                 try
                 {
@@ -632,7 +629,7 @@ namespace Com_StyleEditor
         public string Copy(string catalogPath, List<string> styleIDs, string copyName)
         {
             // Copy needs Create rights, as it adds new rules to the sheet.
-            if (cd.Create())
+            if (iPermit.Create())
             {
                 TextManager t = new TextManager();
                 MPBase MPBase = new MPBase();
@@ -758,7 +755,7 @@ namespace Com_StyleEditor
             }
             else
             {
-                AjaxResult result = new AjaxResult(2, Lang());
+                AjaxResult result = new AjaxResult(2, GetShowMsg());
                 return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
             }
         }
@@ -831,7 +828,7 @@ namespace Com_StyleEditor
                 styleIDLower.Add(data);
             }
             // The catalog path passed on is not lowercased, unlike in Copy and Modify.
-            return Delete(styleIDLower, catalogPath);
+            return DeleteStyles(styleIDLower, catalogPath);
         }
         #endregion 接口
 

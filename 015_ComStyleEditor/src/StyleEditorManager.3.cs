@@ -25,7 +25,7 @@ namespace Com_StyleEditor
         {
             // The delete right is checked before anything else, and a refusal returns code 2.
             // Codes 0 (failure) and 1 (success) are only produced once the check has passed.
-            bool isRepeat = this.cd.Delete();
+            bool isRepeat = this.iPermit.Delete();
             AjaxResult result = null;
             if (isRepeat)
             {
@@ -139,7 +139,7 @@ namespace Com_StyleEditor
             {
                 // Code 2 marks a missing right, as distinct from code 0, which marks a failed
                 // operation.
-                result = new AjaxResult(2, GetNoPermitMessage());
+                result = new AjaxResult(2, GetShowMsg());
             }
             // Every outcome goes through the same step: serialize to JSON, then pass to
             // StringHelper.GetShort. Callers always receive the same shape of response.
@@ -152,7 +152,7 @@ namespace Com_StyleEditor
         /// </summary>
         public string GetStyleID(string catalogPath, List<string> styleIDs)
         {
-            bool isRepeat = this.cd.Browse();
+            bool isRepeat = this.iPermit.Browse();
             AjaxResult result = null;
             if (isRepeat)
             {
@@ -190,7 +190,7 @@ namespace Com_StyleEditor
             }
             else
             {
-                result = new AjaxResult(2, GetNoPermitMessage());
+                result = new AjaxResult(2, GetShowMsg());
             }
             return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
         }
@@ -201,7 +201,7 @@ namespace Com_StyleEditor
 
         public string SaveCss(string paras)
         {
-            bool isRepeat = this.cd.Modify();
+            bool isRepeat = this.iPermit.Modify();
             AjaxResult result = null;
             if (isRepeat)
             {
@@ -711,7 +711,7 @@ namespace Com_StyleEditor
             {
                 // This path builds a WinResult, but the result is still serialized as AjaxResult,
                 // the same type used on every other path.
-                result = new WinResult(2, GetNoPermitMessage());
+                result = new WinResult(2, GetShowMsg());
             }
             return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
         }

@@ -14,7 +14,7 @@ namespace Com_StyleEditor
     {
         public string GetPpCssModify(string cssType, string styleName, string cssNameDefault)
         {
-            bool rigch = rig.Modify();
+            bool rigch = iPermit.Modify();
             AjaxResult result = null;
             if (rigch)
             {
@@ -400,9 +400,9 @@ namespace Com_StyleEditor
             }
             else
             {
-                // Users without Modify rights get result code 2 with the text from act(), and no
+                // Users without Modify rights get result code 2 with the text from GetShowMsg(), and no
                 // style data is read.
-                result = new Any.WinResult(2, act());
+                result = new Any.WinResult(2, GetShowMsg());
             }
             // Both outcomes are serialized as AjaxResult and then passed through GetShort before
             // being returned.

@@ -57,7 +57,7 @@ namespace Com_StyleEditor
         {
             // Without permission this returns an empty string rather than the login message the
             // other public methods send back.
-            bool isPermit = cd.Modify();
+            bool isPermit = iPermit.Modify();
             if (isPermit == false) return string.Empty;
             StringBuilder a = new StringBuilder();
             TextManager tm = new TextManager();
@@ -245,7 +245,7 @@ namespace Com_StyleEditor
         /// <returns></returns>
         public string ModifyCssOne(string pagePathRel, string pageItemFullId, string cssName, string key, string val, string keyValsJson)
         {
-            bool isPermit = cd.Modify();
+            bool isPermit = iPermit.Modify();
             AjaxResult ajaxResult = null;
             if (isPermit == true)
             {
@@ -285,9 +285,9 @@ namespace Com_StyleEditor
             }
             else
             {
-                // Without permission the reply carries status Other with a message telling the
+                // Without permission the reply carries status 2 with a message telling the
                 // user how to proceed.
-                ajaxResult = new AjaxResult(AjaxResult.Other, GetShowMsg());
+                ajaxResult = new AjaxResult(2, GetShowMsg());
             }
             // The result is serialised to JSON and then shortened before it is returned. All three
             // outcomes go through this step.
@@ -305,7 +305,7 @@ namespace Com_StyleEditor
         /// <returns></returns>
         public string CreateCssEmpty(string pagePathRel, string pageItemFullId, string cssName, string key, string val, string keyValsJson)
         {
-            bool isPermit = cd.Modify();
+            bool isPermit = iPermit.Modify();
             AjaxResult ajaxResult = null;
             if (isPermit == true)
             {
@@ -355,7 +355,7 @@ namespace Com_StyleEditor
             }
             else
             {
-                ajaxResult = new AjaxResult(AjaxResult.Other, GetShowMsg());
+                ajaxResult = new AjaxResult(2, GetShowMsg());
             }
             return Any.Helper.StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(ajaxResult));
         }
@@ -367,7 +367,7 @@ namespace Com_StyleEditor
         /// <returns></returns>
         public string DeleteCss(string cssName,string val)
         {
-            bool isPermit = cd.Modify();
+            bool isPermit = iPermit.Modify();
             AjaxResult ajaxResult = null;
             if (isPermit == true)
             {
@@ -378,11 +378,11 @@ namespace Com_StyleEditor
                 // store. Every other name is deleted from the collection store.
                 if (string.IsNullOrEmpty(cssName) || -1 != cssName.ToLower().IndexOf(AppLang.LANG_FILTER_CLASS))//操作系统css
                 {
-                    msg = Delete(delValues, AppLang.LANG_CONFIG_NAME);
+                    msg = DeleteStyles(delValues, AppLang.LANG_CONFIG_NAME);
                 }
                 else//自用class
                 {
-                    msg = Delete(delValues, AppLang.LANG_COLLECTNAME);
+                    msg = DeleteStyles(delValues, AppLang.LANG_COLLECTNAME);
                 }
                 // Success is judged by the same marker inside the message that CreateCssEmpty
                 // uses.
@@ -397,7 +397,7 @@ namespace Com_StyleEditor
             }
             else
             {
-                ajaxResult = new AjaxResult(AjaxResult.Other, GetShowMsg());
+                ajaxResult = new AjaxResult(2, GetShowMsg());
             }
             return Any.Helper.StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(ajaxResult));
         }
