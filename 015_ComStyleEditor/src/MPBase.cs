@@ -52,7 +52,7 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// The selector of the style with the number or selector given, empty when there is none.
+        /// The name of the style with the number or name given, empty when there is none.
         /// </summary>
         public string GetRowToStyleName(string name, string catalogPath, string id)
         {
@@ -68,7 +68,7 @@ namespace Com_StyleEditor
 
     /// <summary>
     /// The same sheets under the names the selector editor (SaveCss, GetStyleID) gives them:
-    /// Finder reads a sheet, Coding writes it, Chase finds a style's selector.
+    /// Finder reads a sheet, Coding writes it, Chase finds a style's name.
     /// </summary>
     public class JsonDocument : MPBase
     {
@@ -99,7 +99,7 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// [selector, body] of each of the sheet's rules whose selector holds both the kind and
+        /// [name, body] of each of the sheet's styles whose name holds both the kind and
         /// the style name (case aside; an empty one holds for all).
         /// </summary>
         public List<string[]> GetCss(string name, string cssType, string styleName)
@@ -109,9 +109,9 @@ namespace Com_StyleEditor
                 .Select(r => new string[] { r[0], r[1] }).ToList();
         }
 
-        private static bool Holds(string selector, string part)
+        private static bool Holds(string name, string part)
         {
-            return string.IsNullOrEmpty(part) || -1 != selector.IndexOf(part, StringComparison.OrdinalIgnoreCase);
+            return string.IsNullOrEmpty(part) || -1 != name.IndexOf(part, StringComparison.OrdinalIgnoreCase);
         }
     }
 

@@ -12,7 +12,8 @@ namespace Com_StyleEditor
     /// The rules of the site's style sheets as rows. The main sheet (the "database" the callers
     /// name) lies in the style folder beside the other sheets; a catalog is the name of a sheet
     /// there (file name without ".css"), and an empty catalog is the main sheet. A row is one rule:
-    /// StyleName (its selector), PageFileEntity (the same, for the grid's path), PageFileNo (its
+    /// StyleName (its selector; a class's without the '.', "box" for ".box", as the editor names
+    /// styles and builds "a.box", "a:hover.box" from them), PageFileEntity (the same, for the grid's path), PageFileNo (its
     /// place in the sheet, from 1), PageFileSize (the length of its body) and PageFileModifyTime
     /// (when the sheet was written). Rows are kept per sheet until the cache is cleared or a sheet
     /// is written with a refresh.
@@ -36,7 +37,7 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// One page (pageIndex from 0) of the catalog's rules whose selector holds the search text,
+        /// One page (pageIndex from 0) of the catalog's styles whose name holds the search text,
         /// ordered by the named column; rows gets the count of all that match.
         /// </summary>
         public DataSet GetStyle(string dataBaseAlisaName, string catalogPath, int pageIndex, int pageSize, string sortKey, bool isAsc, string where, ref int rows)
@@ -75,7 +76,7 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// The selector of the rule with the number or selector given, or empty.
+        /// The name of the style with the number or name given, or empty.
         /// </summary>
         public string GetStyleValue(string dataBaseAlisaName, string catalogPath, string id)
         {
@@ -84,7 +85,7 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// The body of the rule with the selector given, or empty.
+        /// The body of the style with the name given, or empty.
         /// </summary>
         public string GetStyleValueNew(string dataBaseAlisaName, string catalogPath, string styleName)
         {
@@ -132,7 +133,7 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// The rule with the number or selector (case aside), or null.
+        /// The rule with the number or style name (case aside), or null.
         /// </summary>
         internal static string[] FindRow(string path, string id)
         {
@@ -141,22 +142,24 @@ namespace Com_StyleEditor
         }
 
         /// <summary>
-        /// The sheet's rules as [selector, body, number], comments left out.
+        /// The sheet's rules as [style name, body, number], comments left out.
         /// </summary>
         internal static List<string[]> GetRows(string path)
         {
+            string file = IOHelper.GetAbsolutePath(path);
             lock (_Cache)
             {
                 List<string[]> rows;
-                if (!_Cache.TryGetValue(path, out rows))
+                if (!_Cache.TryGetValue(file, out rows))
                 {
                     rows = new List<string[]>();
                     string text = Regex.Replace(IOHelper.GetFileText(path), @"/\*.*?\*/", string.Empty, RegexOptions.Singleline);
                     foreach (Match m in _Rule.Matches(text))
                     {
-                        rows.Add(new string[] { Regex.Replace(m.Groups[1].Value.Trim(), @"\s+", " "), m.Groups[2].Value.Trim(), (rows.Count + 1).ToString() });
+                        string selector = Regex.Replace(m.Groups[1].Value.Trim(), @"\s+", " ");
+                        rows.Add(new string[] { selector.StartsWith(".") ? selector.Substring(1) : selector, m.Groups[2].Value.Trim(), (rows.Count + 1).ToString() });
                     }
-                    _Cache[path] = rows;
+                    _Cache[file] = rows;
                 }
                 return rows;
             }

@@ -176,7 +176,7 @@ namespace Com_StyleEditor
         {
             bool isCreate = "Window_03" == winName;
             List<PannelProNode> fields = new List<PannelProNode>();
-            fields.Add(new PannelProNode("StyleName", GetNodeName("StyleName"), ParamsType.Style, string.Empty, 50, isCreate, styleName));
+            fields.Add(new PannelProNode("StyleName", GetNodeName("StyleName"), ParamsType.C_S_StringEdit, string.Empty, 50, isCreate, styleName));
             if ("code" == isCode)
             {
                 StyleEditorData db = new StyleEditorData();
@@ -185,7 +185,7 @@ namespace Com_StyleEditor
                 for (int i = 0; i < (isXslt ? 1 : ids.Length); i++)
                 {
                     string code = isCreate ? string.Empty : db.GetStyleValueNew(Const.DataBaseAlisaName, catalogPath, selectors[i]);
-                    fields.Add(new PannelProNode(ids[i], selectors[i], ParamsType.TextArea, string.Empty, 999, true, code));
+                    fields.Add(new PannelProNode(ids[i], selectors[i], ParamsType.C_S_StringCodeEdit, string.Empty, 999, true, code));
                 }
             }
             List<ModelWinPannelNode> panels = new List<ModelWinPannelNode>();
