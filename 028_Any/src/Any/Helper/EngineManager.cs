@@ -36,13 +36,19 @@ namespace Any.Helper
 
         /// <summary>
         /// Restarts the application: the web host unloads it and starts it again at the next
-        /// request. Outside a web host there is nothing to restart.
+        /// request; called within a request, a second later, so that its answer is sent first (Mono's
+        /// host aborts the requests still running). Outside a web host there is nothing to restart.
         /// </summary>
         public static void Stop()
         {
             if (System.Web.Hosting.HostingEnvironment.IsHosted)
             {
-                System.Web.HttpRuntime.UnloadAppDomain();
+                int wait = null == System.Web.HttpContext.Current ? 0 : 1000;
+                System.Threading.ThreadPool.QueueUserWorkItem(state =>
+                {
+                    System.Threading.Thread.Sleep(wait);
+                    System.Web.HttpRuntime.UnloadAppDomain();
+                });
             }
         }
 
@@ -107,6 +113,29 @@ namespace Any.Helper
         public static bool RegistClient(string client, bool isUpdate)
         {
             return LicenceServer.RegistClient(client, isUpdate);
+        }
+
+        /// <summary>
+        /// The engine's version (the version of the assembly the engine is built into), by part.
+        /// </summary>
+        public int SoftMajor
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Major; }
+        }
+
+        public int SoftMinor
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Minor; }
+        }
+
+        public int SoftBuild
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Build; }
+        }
+
+        public int SoftRevision
+        {
+            get { return typeof(EngineManager).Assembly.GetName().Version.Revision; }
         }
     }
 }
