@@ -327,14 +327,14 @@ namespace Com_MemberCenter
 
             if (string.IsNullOrEmpty(pathTreeKey))
             {
-                listresult = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(gridMode, ids, titles, images, subTitles, dataCount, pageIndex, pageSize, new FilePath(catalogPath, json, keyMd5.ToUpper()));
+                listresult = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(1 == gridMode, ids, titles, images, subTitles, dataCount, pageIndex, pageSize, new FilePath(catalogPath, json, keyMd5.ToUpper()));
             }
             else
             {
                 // When the client's key matches the current tree hash, the tree JSON is left out
                 // of the reply because the client already holds that tree. Otherwise the tree and
                 // its key are sent again.
-                listresult = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(gridMode, ids, titles, images, subTitles, dataCount, pageIndex, pageSize, pathTreeKey.ToUpper() == keyMd5 ? new FilePath(catalogPath) : new FilePath(catalogPath, json, keyMd5.ToUpper()));
+                listresult = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(1 == gridMode, ids, titles, images, subTitles, dataCount, pageIndex, pageSize, pathTreeKey.ToUpper() == keyMd5 ? new FilePath(catalogPath) : new FilePath(catalogPath, json, keyMd5.ToUpper()));
             }
 
             GlobalContext globalContext = new GlobalContext();

@@ -85,30 +85,30 @@ namespace Com_OrderSetting
             str.Append(WriteLine(ParamsType.Title, "shop 目录上下文：", "", string.Empty, labelWidth, labelWidth1, true, null));
             // The title argument becomes the element id, so ids such as shopFristPath must match
             // the selectors in SetFormControl for the value to reach Save.
-            str.Append(WriteLine(ParamsType.DropList, "shop 顺序目录存储级别：", "", (paySetting == null) ? "0" : paySetting.ShopFristPath.ToString(), labelWidth, labelWidth1, true, srcDirConst));
+            str.Append(WriteLine(ParamsType.DropList, "shopFristPath", "shop 顺序目录存储级别：", (paySetting == null) ? "0" : paySetting.ShopFristPath.ToString(), labelWidth, labelWidth1, true, srcDirConst));
             /* 线下支付相关 */
             str.Append(WebTag.WEBCODE_BR);
             str.Append(WebTag.WEBCODE_BR);
             str.Append("<span class=\"f16\">线下支付相关</span>");
-            str.Append(WriteLine(ParamsType.Normal, "支付说明：", "1.银行汇款/1.8.请联系客服.", (paySetting == null) ? string.Empty : paySetting.PayInfo, labelWidth, 200, true));
-            str.Append(WriteLine(ParamsType.Normal, "开户账号：", "如：1500 1500 1500", (paySetting == null) ? string.Empty : paySetting.PayAccount, labelWidth, 200, true));
-            str.Append(WriteLine(ParamsType.Normal, "收款人：", "如：示例网络有限公司", (paySetting == null) ? string.Empty: paySetting.PayPerson, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.Normal, "payInfo", "支付说明：1.银行汇款/1.8.请联系客服.", (paySetting == null) ? string.Empty : paySetting.PayInfo, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.Normal, "payAccount", "开户账号：如：1500 1500 1500", (paySetting == null) ? string.Empty : paySetting.PayAccount, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.Normal, "payPerson", "收款人：如：示例网络有限公司", (paySetting == null) ? string.Empty: paySetting.PayPerson, labelWidth, 200, true));
             /* 支付宝 */
             str.Append(WebTag.WEBCODE_BR);
             str.Append(WebTag.WEBCODE_BR);
             str.Append("<span class=\"f16\">支付宝</span>");
             str.Append(WriteLine(ParamsType.Title, "合作者身份(Partner):", "YOUR_PARTNER_ID", string.Empty, labelWidth, labelWidth1, true, null));
-            str.Append(WriteLine(ParamsType.Normal, "安全校验码(Partner):", "YOUR_PARTNER_CODE", (paySetting == null) ? string.Empty : paySetting.AlipayPartner, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.Normal, "alipayPartner", "安全校验码(Partner):YOUR_PARTNER_CODE", (paySetting == null) ? string.Empty : paySetting.AlipayPartner, labelWidth, 200, true));
             str.Append(WriteLine(ParamsType.Title, "安全密匙(Key)：", "YOUR_SECURITY_KEY", string.Empty, labelWidth, labelWidth1, true, null));
-            str.Append(WriteLine(ParamsType.Normal, "安全检验码(Key)：", "YOUR_SECURITY_CODE", (paySetting == null) ? string.Empty : paySetting.AlipayKey, labelWidth, 200, true));
-            str.Append(WriteLine(ParamsType.Normal, "支付宝账户(Key)：", "user@mail.example", (paySetting == null) ? string.Empty : paySetting.AlipayAccount, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.Normal, "alipayKey", "安全检验码(Key)：YOUR_SECURITY_CODE", (paySetting == null) ? string.Empty : paySetting.AlipayKey, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.Normal, "alipayAccount", "支付宝账户(Key)：user@mail.example", (paySetting == null) ? string.Empty : paySetting.AlipayAccount, labelWidth, 200, true));
 
             // Only one integration type is offered; if a stored AlipayType differs from "1", no
             // option gets marked as selected.
             List<string[]> aliPayType = new List<string[]>();
             aliPayType.Add(new string[] { "1", "标准双接口" });
-            str.Append(WriteLine(ParamsType.DropList, "网站集成类型：", "", (paySetting == null) ? "1" : paySetting.AlipayType.ToString(), labelWidth, 200, true, aliPayType));
-            str.Append(WriteLine(ParamsType.TextareaRows2, "信息：", "使用支付宝前，请收到跟认这些信息", (paySetting == null) ? string.Empty : paySetting.AlipayInfo, labelWidth, 200, true));
+            str.Append(WriteLine(ParamsType.DropList, "alipayType", "网站集成类型：", (paySetting == null) ? "1" : paySetting.AlipayType.ToString(), labelWidth, 200, true, aliPayType));
+            str.Append(WriteLine(ParamsType.TextareaRows2, "alipayInfo", "信息：使用支付宝前，请收到跟认这些信息", (paySetting == null) ? string.Empty : paySetting.AlipayInfo, labelWidth, 200, true));
 
             str.Append(WebTag.WEBCODE_TBODY_END);
             str.Append(WebTag.WEBCODE_TR_END);
@@ -125,9 +125,9 @@ namespace Com_OrderSetting
             script.Append("event.stopPropagation();});");
 
             script.Append(string.Format("var toolsNodes=["));//工具栏内容数据
-            // The toolbar node's onclick calls Save with only a callback; the button with id
-            // BtnSave is bound separately in SetFormControl, which passes all form values.
-            script.Append(string.Format("{{\"id\":\"3\",\"text\":\"{0}\",\"event\":\"onclick\",\"value\":function onclick(){{OrderSettingManager.Save(function(result){{GetSaveResult(result)}})}}", this.GetNodeName(Lang.Key)));
+            // The toolbar node makes the button with id BtnSave; its click is bound in SetFormControl,
+            // which passes all form values to Save, so the node's own onclick does nothing.
+            script.Append(string.Format("{{\"id\":\"3\",\"text\":\"{0}\",\"event\":\"onclick\",\"value\":function onclick(){{}}", this.GetNodeName(Lang.Key)));
             script.Append(string.Format(",PMDiv:tiptools,PMID:'BtnSave'}}"));
             script.Append(string.Format("];"));
             script.Append("\n");
