@@ -133,30 +133,43 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// The value of the name after the match (in an element: in its opening tag).
+        /// The value of the name after the match (in an element: in its opening tag); for a group
+        /// the pattern names, that group's match (empty when it took no part). A closing tag as
+        /// the name (such as "&lt;/bean&gt;") gives the text from the piece's start through the
+        /// next such tag, or the outer part when none follows.
         /// </summary>
         public TempClear Second(string name)
         {
+            if (null != _match && IsGroup(name))
+            {
+                return Result(_match.Groups[name].Value);
+            }
+            if (-1 != _pos && null != name && name.StartsWith("</") && name.EndsWith(">"))
+            {
+                int close = IndexOf(name, _matchEnd);
+                return Result(-1 == close ? _text.Substring(_pos, _length) : _text.Substring(_pos, close + name.Length - _pos));
+            }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
         }
 
         /// <summary>
         /// The text with the name's value set; an element without the name gets it as an attribute.
+        /// The result keeps the piece, so a further Second sets another name on it.
         /// </summary>
         public TempClear Second(string name, string value)
         {
             int[] found = FindInTag(name);
             if (null != found)
             {
-                return Result(Splice(found[0], found[1], value));
+                return Changed(Splice(found[0], found[1], value));
             }
             if (-1 == _tagEnd)
             {
                 return Result(_text);
             }
             int at = '/' == _text[_tagEnd - 1] ? _tagEnd - 1 : _tagEnd;
-            return Result(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
+            return Changed(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
         }
 
         /// <summary>
@@ -256,6 +269,7 @@ namespace Any.IO
         {
             _pos = -1;
             _tagEnd = -1;
+            _match = null;
             if (null != _end)
             {
                 int i = IndexOf(_start, from);
@@ -273,6 +287,7 @@ namespace Any.IO
                 return;
             }
             _matchStart = m.Index;
+            _match = m;
             if (0 <= _group)
             {
                 Group g = m.Groups[_group];
@@ -407,6 +422,27 @@ namespace Any.IO
                 i++;
             }
             return i;
+        }
+
+        /// <summary>
+        /// The changed text with the piece found in it again (the text before the piece is unchanged).
+        /// </summary>
+        private TempClear Changed(string text)
+        {
+            return new TempClear(text, _start, _end, _group);
+        }
+
+        /// <summary>
+        /// The pattern's match, when the piece was found by a pattern.
+        /// </summary>
+        private Match _match;
+
+        /// <summary>
+        /// Whether the pattern has a group of that name.
+        /// </summary>
+        private bool IsGroup(string name)
+        {
+            return -1 != new Regex(_start).GroupNumberFromName(name);
         }
     }
 }
