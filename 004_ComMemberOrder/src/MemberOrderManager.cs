@@ -152,7 +152,7 @@ namespace Com_MemberOrder
 
                 // 获取 Web表格 的初始化Html
                 IWebStage webStageManager = new WebStageManager();
-                return webStageManager.GetHtmlForWebGridInit("MemberOrder", GetNodeName("MemberOrder"), false, recordCount, string.Empty, sb.ToString(), sb2.ToString(), sb3.ToString());
+                return webStageManager.GetHtmlForWebGridInit("Com_MemberOrder", GetNodeName("MemberOrder"), false, recordCount, string.Empty, sb.ToString(), sb2.ToString(), sb3.ToString());
 
                 #endregion
             }
@@ -386,11 +386,11 @@ namespace Com_MemberOrder
 
             if (string.IsNullOrEmpty(pathTreeKey))
             {
-                fileData = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(gridMode, Id, Title, Images, Properties, recordCount, pageIndex, pageSize, new FilePath(catalogPath, sortTree, sortTreeKey.ToUpper()));
+                fileData = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(1 == gridMode, Id, Title, Images, Properties, recordCount, pageIndex, pageSize, new FilePath(catalogPath, sortTree, sortTreeKey.ToUpper()));
             }
             else
             {
-                fileData = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(gridMode, Id, Title, Images, Properties, recordCount, pageIndex, pageSize, (pathTreeKey.ToUpper() == sortTreeKey) ? new FilePath(catalogPath) : new FilePath(catalogPath, sortTree, sortTreeKey.ToUpper()));
+                fileData = webGridManager.GetWebGridPageHtml<FilePath, FileResult<FilePath>>(1 == gridMode, Id, Title, Images, Properties, recordCount, pageIndex, pageSize, (pathTreeKey.ToUpper() == sortTreeKey) ? new FilePath(catalogPath) : new FilePath(catalogPath, sortTree, sortTreeKey.ToUpper()));
             }
 
             GlobalContext globalContext = new GlobalContext();
@@ -1786,7 +1786,7 @@ namespace Com_MemberOrder
                                 WalletBase wallet = new WalletBase();
                                 decimal modify = wallet.GetMoney(userFamilyId.ToString());
                                 modify = p + modify;
-                                wallet.TopUp(userFamilyId, modify);
+                                wallet.TopUp(userFamilyId, p);
                             }
                         }
                         else
@@ -1795,7 +1795,7 @@ namespace Com_MemberOrder
                             WalletBase wallet = new WalletBase();
                             decimal modify = wallet.GetMoney(userFamilyId.ToString());
                             modify = p + modify;
-                            wallet.TopUp(userFamilyId, modify);
+                            wallet.TopUp(userFamilyId, p);
 
                             //购买
                             string[] nobase64 = nos.Split(new char[] { ',' });

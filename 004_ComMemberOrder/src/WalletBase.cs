@@ -7,6 +7,7 @@ namespace Com_MemberOrder
     using System;
     using System.Collections.Generic;
     using System.Web;
+    using ORM = Any.Core.ORM;
 
     public class WalletBase
     {
@@ -51,7 +52,7 @@ namespace Com_MemberOrder
                 }
                 else
                 {
-                    num = orm.UpdateBy<Wallet>(DBSource.Main, ORM.Expression.SetDefine("UserMoney+" + money.ToString("0.00")), ORM.Expression.WhereEqual("UserId", userId));
+                    num = orm.UpdateBy<Wallet>(DBSource.Main, ORM.Expression.SetDefine("UserMoney=UserMoney+" + money.ToString("0.00")), ORM.Expression.WhereEqual("UserId", userId));
                 }
                 return (num > 0);
             }

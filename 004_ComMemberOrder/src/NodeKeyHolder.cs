@@ -1,0 +1,18 @@
+using Any.Engine;
+
+namespace Com_MemberOrder
+{
+    public partial class MemberOrderManager
+    {
+        private sealed partial class NodeKeyHolder
+        {
+            /// <summary>
+            /// Whether the text is the one of the key held.
+            /// </summary>
+            public bool cl(LangNode node)
+            {
+                return node.Key == nodeKey;
+            }
+        }
+    }
+}
