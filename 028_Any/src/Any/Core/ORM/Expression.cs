@@ -28,7 +28,8 @@ namespace Any.Core.ORM
 
         /// <summary>
         /// The column a caller's field name stands for: the mapped column whose name or property
-        /// matches it, ignoring case; otherwise the name as given.
+        /// matches it, ignoring case; a name written with a one-letter qualifier ("O_Title",
+        /// "B_CatalogId") names the column of the rest; otherwise the name as given.
         /// </summary>
         internal static string Column(DbTable table, string field)
         {
@@ -39,6 +40,16 @@ namespace Any.Core.ORM
                     if (string.Equals(f.Name, field, StringComparison.OrdinalIgnoreCase))
                     {
                         return f.Name;
+                    }
+                }
+                if (null != field && 2 < field.Length && '_' == field[1] && char.IsLetter(field[0]))
+                {
+                    foreach (DbField f in table.FieldAttributes.Values)
+                    {
+                        if (string.Equals(f.Name, field.Substring(2), StringComparison.OrdinalIgnoreCase))
+                        {
+                            return f.Name;
+                        }
                     }
                 }
             }
