@@ -26,6 +26,8 @@ namespace Any.IO
         private readonly string _value;
         private readonly string _rest;
         private readonly string[] _parts;
+        private Regex _regex;
+        private Match _match;
 
         /// <summary>
         /// A piece of nothing: nothing found, every reading empty.
@@ -131,10 +133,16 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// The value of the name after the match (in an element: in its opening tag).
+        /// The value of the name after the match (in an element: in its opening tag); a name that
+        /// is a named group of the pattern gives the group's text ("" when it took no part).
         /// </summary>
         public TempClear Second(string name)
         {
+            if (null != _match && -1 != _regex.GroupNumberFromName(name))
+            {
+                Group group = _match.Groups[name];
+                return Result(group.Success ? group.Value : string.Empty);
+            }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
         }
@@ -257,7 +265,9 @@ namespace Any.IO
                 }
                 return;
             }
-            Match m = new Regex(_start, RegexOptions.IgnoreCase | RegexOptions.Singleline).Match(_text, Math.Min(from, _text.Length));
+            _regex = new Regex(_start, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            Match m = _regex.Match(_text, Math.Min(from, _text.Length));
+            _match = m.Success ? m : null;
             if (!m.Success)
             {
                 return;
