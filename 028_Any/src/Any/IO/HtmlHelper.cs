@@ -60,17 +60,17 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// A drop-down of keys (option texts) and values; the option whose value is selectedValue
-        /// is selected.
+        /// A drop-down of keys (option values, as posted) and values (option texts; the key when
+        /// missing); the option whose key is selectedValue is selected.
         /// </summary>
         public static string GetSelect(string id, string cssClass, List<string> keys, List<string> values, string selectedValue)
         {
             StringBuilder sb = new StringBuilder("<select" + Attrs(id, cssClass, null) + ">");
             for (int i = 0; null != keys && i < keys.Count; i++)
             {
-                string value = null != values && i < values.Count ? values[i] : keys[i];
-                sb.AppendFormat("<option value=\"{0}\"{1}>{2}</option>", Encode(value),
-                    value == selectedValue ? " selected=\"selected\"" : string.Empty, Encode(keys[i]));
+                string text = null != values && i < values.Count ? values[i] : keys[i];
+                sb.AppendFormat("<option value=\"{0}\"{1}>{2}</option>", Encode(keys[i]),
+                    keys[i] == selectedValue ? " selected=\"selected\"" : string.Empty, Encode(text));
             }
             return sb.Append("</select>").ToString();
         }
