@@ -585,10 +585,17 @@ namespace Com_Article
                     bool reValue = articleResult.Create(article, articleDetail, ref refId);
                     if (reValue)
                     {
-                        PluginManager loader = new PluginManager("Com_Central");
-                        loader.ExcuteMethodNone("RemoveMenu", null);
-                        PluginManager loaderSearch = new PluginManager("Com_Search");
-                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                        try
+                        {
+                            PluginManager loader = new PluginManager("Com_Central");
+                            loader.ExcuteMethodNone("RemoveMenu", null);
+                            PluginManager loaderSearch = new PluginManager("Com_Search");
+                            loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                            // The menu plugins are not in every build; the job goes on without them.
+                        }
                         ClearTablePageCache();
                         count++;
                         ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), refId));
@@ -788,10 +795,17 @@ namespace Com_Article
                     bool reValue = articleResult.Modify(article, articleDetail);
                     if (reValue)
                     {
-                        PluginManager loader = new PluginManager("Com_Central");
-                        loader.ExcuteMethodNone("RemoveMenu", null);
-                        PluginManager loaderSearch = new PluginManager("Com_Search");
-                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                        try
+                        {
+                            PluginManager loader = new PluginManager("Com_Central");
+                            loader.ExcuteMethodNone("RemoveMenu", null);
+                            PluginManager loaderSearch = new PluginManager("Com_Search");
+                            loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                            // The menu plugins are not in every build; the job goes on without them.
+                        }
                         ClearTablePageCache();
                         ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), article.Id));
                     }
@@ -846,10 +860,17 @@ namespace Com_Article
                 bool reValue = articleResult.UpdateModel(article);
                 if (reValue)
                 {
-                    PluginManager loader = new PluginManager("Com_Central");
-                    loader.ExcuteMethodNone("RemoveMenu", null);
-                    PluginManager loaderSearch = new PluginManager("Com_Search");
-                    loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    try
+                    {
+                        PluginManager loader = new PluginManager("Com_Central");
+                        loader.ExcuteMethodNone("RemoveMenu", null);
+                        PluginManager loaderSearch = new PluginManager("Com_Search");
+                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        // The menu plugins are not in every build; the job goes on without them.
+                    }
                     ClearTablePageCache();
                     ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), title));
                 }
@@ -894,10 +915,17 @@ namespace Com_Article
                     bool reValue = articleResult.UpdateModel(ids, catalogID);
                     if (reValue)
                     {
-                        PluginManager loader = new PluginManager("Com_Central");
-                        loader.ExcuteMethodNone("RemoveMenu", null);
-                        PluginManager loaderSearch = new PluginManager("Com_Search");
-                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                        try
+                        {
+                            PluginManager loader = new PluginManager("Com_Central");
+                            loader.ExcuteMethodNone("RemoveMenu", null);
+                            PluginManager loaderSearch = new PluginManager("Com_Search");
+                            loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                        }
+                        catch (KeyNotFoundException)
+                        {
+                            // The menu plugins are not in every build; the job goes on without them.
+                        }
                         ClearTablePageCache();
                         ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), ids.Count));
                     }
@@ -957,10 +985,17 @@ namespace Com_Article
                         int.TryParse(id, out articleID);
                         result.Copy(articleID, name);
                     }
-                    PluginManager loader = new PluginManager("Com_Central");
-                    loader.ExcuteMethodNone("RemoveMenu", null);
-                    PluginManager loaderSearch = new PluginManager("Com_Search");
-                    loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    try
+                    {
+                        PluginManager loader = new PluginManager("Com_Central");
+                        loader.ExcuteMethodNone("RemoveMenu", null);
+                        PluginManager loaderSearch = new PluginManager("Com_Search");
+                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        // The menu plugins are not in every build; the job goes on without them.
+                    }
                     ClearTablePageCache();
                     ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), ids.Count));
                     count += ids.Count;
@@ -1003,10 +1038,17 @@ namespace Com_Article
                 bool reValue = articleResult.UpdateModelAudit(ids);
                 if (reValue)
                 {
-                    PluginManager loader = new PluginManager("Com_Central");
-                    loader.ExcuteMethodNone("RemoveMenu", null);
-                    PluginManager loaderSearch = new PluginManager("Com_Search");
-                    loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    try
+                    {
+                        PluginManager loader = new PluginManager("Com_Central");
+                        loader.ExcuteMethodNone("RemoveMenu", null);
+                        PluginManager loaderSearch = new PluginManager("Com_Search");
+                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        // The menu plugins are not in every build; the job goes on without them.
+                    }
                     ClearTablePageCache();
                     ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), ids.Count));
                 }
@@ -1048,10 +1090,17 @@ namespace Com_Article
                 bool reValue = articleResult.DeleteModel(ids);
                 if (reValue)
                 {
-                    PluginManager loader = new PluginManager("Com_Central");
-                    loader.ExcuteMethodNone("RemoveMenu", null);
-                    PluginManager loaderSearch = new PluginManager("Com_Search");
-                    loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    try
+                    {
+                        PluginManager loader = new PluginManager("Com_Central");
+                        loader.ExcuteMethodNone("RemoveMenu", null);
+                        PluginManager loaderSearch = new PluginManager("Com_Search");
+                        loaderSearch.ExcuteMethodNone("RemoveMenu", null);
+                    }
+                    catch (KeyNotFoundException)
+                    {
+                        // The menu plugins are not in every build; the job goes on without them.
+                    }
                     ClearTablePageCache();
                     ajaxResult = new AjaxResult(1, string.Format(GetCssDefault(), ids.Count));
                     count -= ids.Count;
@@ -1843,33 +1892,33 @@ namespace Com_Article
                 string aAhrefNormal = helper.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgNormal))
                 {
-                    return new string[] { imgNormal, aAhrefNormal, imgAhrefNormal, aNormal };
+                    return new string[] { imgNormal, aNormal, imgAhrefNormal, aAhrefNormal };
                 }
 
                 TempClear helper2 = text.Test(content, string.Format(GetDoubleQuoteLinkRegex()));
                 string imgDouble = helper2.Second(GetTestValue()).ToString();
                 string aDouble = helper2.Second(GetUrlValue()).ToString();
-                string imgAhrefDouble = helper.Second(GetTargetValue()).ToString();
-                string aAhrefDouble = helper.Second(GetAltValue()).ToString();
+                string imgAhrefDouble = helper2.Second(GetTargetValue()).ToString();
+                string aAhrefDouble = helper2.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgDouble))
                 {
-                    return new string[] { imgDouble, aAhrefDouble, imgAhrefDouble, aDouble };
+                    return new string[] { imgDouble, aDouble, imgAhrefDouble, aAhrefDouble };
                 }
                 TempClear helper3 = text.Test(content, string.Format(GetSingleQuoteLinkRegex()));
                 string imgSingle = helper3.Second(GetTestValue()).ToString();
                 string aSingle = helper3.Second(GetUrlValue()).ToString();
-                string imgAhrefSingle = helper.Second(GetTargetValue()).ToString();
-                string aAhrefSingle = helper.Second(GetAltValue()).ToString();
+                string imgAhrefSingle = helper3.Second(GetTargetValue()).ToString();
+                string aAhrefSingle = helper3.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgSingle))
                 {
-                    return new string[] { imgSingle, aAhrefSingle, imgAhrefSingle, aSingle };
+                    return new string[] { imgSingle, aSingle, imgAhrefSingle, aAhrefSingle };
                 }
                 TempClear helper4 = text.Test(content, string.Format(GetNoQuoteLinkRegex()));
                 string imgNone = helper4.Second(GetTestValue()).ToString();
                 string aNone = helper4.Second(GetUrlValue()).ToString();
-                string imgAhrefNone = helper.Second(GetTargetValue()).ToString();
-                string aAhrefNone = helper.Second(GetAltValue()).ToString();
-                return new string[] { imgNone, aAhrefNone, imgAhrefNone, aNone };
+                string imgAhrefNone = helper4.Second(GetTargetValue()).ToString();
+                string aAhrefNone = helper4.Second(GetAltValue()).ToString();
+                return new string[] { imgNone, aNone, imgAhrefNone, aAhrefNone };
             }
             catch
             {
