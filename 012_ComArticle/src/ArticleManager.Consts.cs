@@ -95,9 +95,10 @@ namespace Com_Article
         #region 列表数据
         private string GetCssNormalDateTimeFormat() { return "yyyy-MM-dd"; }
         private string GetCssNormalDateTimeFormatShort() { return "HH:mm"; }
-        /// <summary>Row types for the grid's icons: an article without and with a thumbnail.</summary>
+        /// <summary>Row types for the grid: an article without and with a thumbnail. Both are pages,
+        /// as the grid takes an image type's name for an image file to make a thumbnail of.</summary>
         private string GetCssSmallImageContent() { return "html"; }
-        private string GetCssSmallImageImage() { return "jpg"; }
+        private string GetCssSmallImageImage() { return "htm"; }
         /// <summary>The mark of a row not audited yet.</summary>
         private string GetCssAduitImage() { return "[未审]"; }
         /// <summary>The catalogs the user may not use are left out of the list.</summary>
