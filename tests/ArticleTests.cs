@@ -21,13 +21,6 @@ namespace Any.Tests
         /// </summary>
         private sealed class Desk : IDisposable
         {
-            static Desk()
-            {
-                // The site's Web.config validates requests as 2.0 does (pages only), so the
-                // dispatcher takes HTML; outside a host System.Web reads no Web.config.
-                typeof(System.Web.HttpRequest).GetField("validateRequestNewMode", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
-            }
-
             private static int _Users;
             private readonly Site _Site = new Site();
             public readonly Browser Admin, User;

@@ -9,7 +9,8 @@ namespace Any.IO
     /// or the element's content). Methods without a value read; methods given a value return the
     /// whole text with the change made (the source itself is not changed). Names in Second and
     /// SecondClear are found case aside; a name's value follows it after an optional ':' or '=',
-    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space.
+    /// quoted, or up to one of ; , } &gt; &lt; quotes and white space; a name that ends with a quote
+    /// (such as content=" or a lone ") opens the value, which runs to the next such quote.
     /// </summary>
     public class TempClear
     {
@@ -20,14 +21,13 @@ namespace Any.IO
         private int _pos = -1;
         private int _length;
         private int _matchEnd;
+        private int _matchStart;
         private int _innerStart;
         private int _innerLength;
         private int _tagEnd = -1;
         private readonly string _value;
         private readonly string _rest;
         private readonly string[] _parts;
-        private Regex _regex;
-        private Match _match;
 
         /// <summary>
         /// A piece of nothing: nothing found, every reading empty.
@@ -133,15 +133,21 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// The value of the name after the match (in an element: in its opening tag); a name that
-        /// is a named group of the pattern gives the group's text ("" when it took no part).
+        /// The value of the name after the match (in an element: in its opening tag); for a group
+        /// the pattern names, that group's match (empty when it took no part). A closing tag as
+        /// the name (such as "&lt;/bean&gt;") gives the text from the piece's start through the
+        /// next such tag, or the outer part when none follows.
         /// </summary>
         public TempClear Second(string name)
         {
-            if (null != _match && -1 != _regex.GroupNumberFromName(name))
+            if (null != _match && IsGroup(name))
             {
-                Group group = _match.Groups[name];
-                return Result(group.Success ? group.Value : string.Empty);
+                return Result(_match.Groups[name].Value);
+            }
+            if (-1 != _pos && null != name && name.StartsWith("</") && name.EndsWith(">"))
+            {
+                int close = IndexOf(name, _matchEnd);
+                return Result(-1 == close ? _text.Substring(_pos, _length) : _text.Substring(_pos, close + name.Length - _pos));
             }
             int[] found = FindInTag(name);
             return Result(null == found ? string.Empty : _text.Substring(found[0], found[1]));
@@ -149,20 +155,21 @@ namespace Any.IO
 
         /// <summary>
         /// The text with the name's value set; an element without the name gets it as an attribute.
+        /// The result keeps the piece, so a further Second sets another name on it.
         /// </summary>
         public TempClear Second(string name, string value)
         {
             int[] found = FindInTag(name);
             if (null != found)
             {
-                return Result(Splice(found[0], found[1], value));
+                return Changed(Splice(found[0], found[1], value));
             }
             if (-1 == _tagEnd)
             {
                 return Result(_text);
             }
             int at = '/' == _text[_tagEnd - 1] ? _tagEnd - 1 : _tagEnd;
-            return Result(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
+            return Changed(_text.Substring(0, at).TrimEnd() + string.Format(" {0}=\"{1}\"", name, value) + _text.Substring(at));
         }
 
         /// <summary>
@@ -206,10 +213,17 @@ namespace Any.IO
         }
 
         /// <summary>
-        /// Same as SecondClear(owner, key).
+        /// The text between owner and the next key when the match itself holds both, as in a match
+        /// articleurl="a.html" read with ("=\"", "\"") giving a.html; else as SecondClear(owner, key).
         /// </summary>
         public TempClear ThirdClear(string owner, string key)
         {
+            int at = -1 == _pos ? -1 : IndexOf(owner, _matchStart);
+            int end = -1 == at ? -1 : IndexOf(key, at + owner.Length);
+            if (-1 != end && end + key.Length <= _matchEnd)
+            {
+                return Result(_text.Substring(at + owner.Length, end - at - owner.Length));
+            }
             return SecondClear(owner, key);
         }
 
@@ -255,23 +269,25 @@ namespace Any.IO
         {
             _pos = -1;
             _tagEnd = -1;
+            _match = null;
             if (null != _end)
             {
                 int i = IndexOf(_start, from);
                 int j = -1 == i ? -1 : IndexOf(_end, i + _start.Length);
                 if (-1 != j)
                 {
+                    _matchStart = i;
                     Set(i, j + _end.Length - i, i + _start.Length, j - i - _start.Length, i + _start.Length);
                 }
                 return;
             }
-            _regex = new Regex(_start, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            Match m = _regex.Match(_text, Math.Min(from, _text.Length));
-            _match = m.Success ? m : null;
+            Match m = new Regex(_start, RegexOptions.IgnoreCase | RegexOptions.Singleline).Match(_text, Math.Min(from, _text.Length));
             if (!m.Success)
             {
                 return;
             }
+            _matchStart = m.Index;
+            _match = m;
             if (0 <= _group)
             {
                 Group g = m.Groups[_group];
@@ -372,6 +388,11 @@ namespace Any.IO
                 return null;
             }
             int i = at + name.Length;
+            if (name.EndsWith("\"") || name.EndsWith("'"))
+            {
+                int quote = _text.IndexOf(name[name.Length - 1], i);
+                return -1 == quote ? null : new int[] { i, quote - i };
+            }
             if (i < _text.Length && ('"' == _text[i] || '\'' == _text[i]) && i + 1 < _text.Length && (':' == _text[i + 1] || '=' == _text[i + 1]))
             {
                 i++;
@@ -401,6 +422,27 @@ namespace Any.IO
                 i++;
             }
             return i;
+        }
+
+        /// <summary>
+        /// The changed text with the piece found in it again (the text before the piece is unchanged).
+        /// </summary>
+        private TempClear Changed(string text)
+        {
+            return new TempClear(text, _start, _end, _group);
+        }
+
+        /// <summary>
+        /// The pattern's match, when the piece was found by a pattern.
+        /// </summary>
+        private Match _match;
+
+        /// <summary>
+        /// Whether the pattern has a group of that name.
+        /// </summary>
+        private bool IsGroup(string name)
+        {
+            return -1 != new Regex(_start).GroupNumberFromName(name);
         }
     }
 }
