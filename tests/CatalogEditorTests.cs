@@ -14,8 +14,7 @@ namespace Any.Tests
         private const string Key = "Com_CatalogEditor";
 
         /// <summary>
-        /// A site with the administrator signed in, the two page plugins the editor tells of
-        /// changes (where the build lacks them) and a catalog plugin "Notes".
+        /// A site with the administrator signed in and a catalog plugin "Notes".
         /// </summary>
         private sealed class Editor : IDisposable
         {
@@ -25,14 +24,10 @@ namespace Any.Tests
 
             public Editor()
             {
-                foreach (string key in new[] { "Mod_Common", "Com_PageEditor", "Notes" })
+                if (!PluginManager.GetPluginContext().ContainsKey("Notes"))
                 {
-                    if (!PluginManager.GetPluginContext().ContainsKey(key))
-                    {
-                        Type type = "Notes" == key ? typeof(CatalogFixtures.NotesPlugin) : typeof(CatalogFixtures.PagesPlugin);
-                        new ORMManager().Save(DBSource.SysDB, new SoftPlugins(0, 90, "COM", key, "", "", type.FullName, 0, "", "", "", "", "", "1.0.0.0", 0));
-                        PluginManager.ClearRegistry();
-                    }
+                    new ORMManager().Save(DBSource.SysDB, new SoftPlugins(0, 90, "COM", "Notes", "", "", typeof(CatalogFixtures.NotesPlugin).FullName, 0, "", "", "", "", "", "1.0.0.0", 0));
+                    PluginManager.ClearRegistry();
                 }
                 new ORMManager().Save(DBSource.Main, new CatalogPlugins(0, "Notes", "Notes", ""));
                 CatalogFixtures.NotesPlugin.Counts.Clear();
@@ -203,18 +198,6 @@ namespace Any.Tests
 
 namespace Any.Tests.CatalogFixtures
 {
-    /// <summary>
-    /// Stands for the page plugins (Mod_Common, Com_PageEditor) that drop their caches.
-    /// </summary>
-    public class PagesPlugin : IPlugin
-    {
-        public string Name { get { return "Pages"; } }
-        public void Install() { }
-        public void Uninstall() { }
-        public void Update(string version) { }
-        public void CacheClear() { }
-    }
-
     /// <summary>
     /// A catalog plugin whose items per catalog are set by the test.
     /// </summary>
