@@ -209,18 +209,16 @@ namespace Com_Member
                 if (ids.Count == 0) { return false; }
                 WhereList wUser = WhereList.Begin(Expression.WhereKeyEqual(ids[0]));
                 WhereList wDetail = WhereList.Begin(Expression.WhereEqual("UserID", ids[0]));
-                WhereList wRelation = WhereList.Begin(Expression.WhereEqual("UserID", ids[0]));
                 for (int i = 1; i < ids.Count; i++)
                 {
                     wUser = wUser.Or(Expression.WhereKeyEqual(ids[i]));
                     wDetail = wDetail.Or(Expression.WhereEqual("UserID", ids[i]));
-                    wRelation = wRelation.Or(Expression.WhereEqual("UserID", ids[i]));
                 }
                 IORMSession orms = new ORMSessionManager();
                 orms.BeginTransaction();
                 orms.RemoveBys<User>(wUser);
                 orms.RemoveBys<UserDetail>(wDetail);
-                orms.RemoveBys<UserRoleRelation>(wRelation);
+                orms.RemoveBys<UserRoleRelation>(wDetail);
                 int result = orms.CommitTransaction(DBSource.MySql);
                 return (result != 0);
             }
