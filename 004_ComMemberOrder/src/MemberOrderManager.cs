@@ -1784,8 +1784,6 @@ namespace Com_MemberOrder
                             if (p > (decimal)0)
                             {
                                 WalletBase wallet = new WalletBase();
-                                decimal modify = wallet.GetMoney(userFamilyId.ToString());
-                                modify = p + modify;
                                 wallet.TopUp(userFamilyId, p);
                             }
                         }
