@@ -115,12 +115,12 @@ namespace Com_MemberOrder
             WhereList any = null;
             foreach (string value in values ?? new List<string>())
             {
-                int id;
+                int id = 0;
                 if (isId && !int.TryParse(value, out id))
                 {
                     continue;
                 }
-                WhereNode node = Expression.WhereEqual(field, isId ? (object)int.Parse(value) : value);
+                WhereNode node = Expression.WhereEqual(field, isId ? (object)id : value);
                 any = null == any ? WhereList.Begin(node) : any.Or(node);
             }
             return any;
