@@ -42,6 +42,15 @@ namespace DatabaseAccess
             return cmd;
         }
 
+        private static T Run<T>(string connectionString, string cmdText, int timeOut, SQLiteParameter[] commandParms, Func<SQLiteCommand, T> run)
+        {
+            using (SQLiteConnection conn = Open(connectionString))
+            using (SQLiteCommand cmd = CreateCommand(conn, null, cmdText, timeOut, commandParms))
+            {
+                return run(cmd);
+            }
+        }
+
         public int GetMaxID(string connectionString, string tableName, string idName)
         {
             object obj = ExecuteSingle(connectionString, string.Format("SELECT MAX({0}) FROM {1}", idName, tableName));
@@ -71,20 +80,12 @@ namespace DatabaseAccess
 
         public int ExecuteNonQueryByTime(string connectionString, string cmdText, int timeOut)
         {
-            using (SQLiteConnection conn = Open(connectionString))
-            using (SQLiteCommand cmd = CreateCommand(conn, null, cmdText, timeOut, null))
-            {
-                return cmd.ExecuteNonQuery();
-            }
+            return Run(connectionString, cmdText, timeOut, null, cmd => cmd.ExecuteNonQuery());
         }
 
         public int ExecuteNonQuery(string connectionString, string cmdText, params SQLiteParameter[] commandParms)
         {
-            using (SQLiteConnection conn = Open(connectionString))
-            using (SQLiteCommand cmd = CreateCommand(conn, null, cmdText, 0, commandParms))
-            {
-                return cmd.ExecuteNonQuery();
-            }
+            return Run(connectionString, cmdText, 0, commandParms, cmd => cmd.ExecuteNonQuery());
         }
 
         public int ExecuteNonQueryTran(string connectionString, List<string> commandList)
@@ -186,20 +187,12 @@ namespace DatabaseAccess
 
         public object ExecuteSingleByTime(string connectionString, string cmdText, int timeOut)
         {
-            using (SQLiteConnection conn = Open(connectionString))
-            using (SQLiteCommand cmd = CreateCommand(conn, null, cmdText, timeOut, null))
-            {
-                return cmd.ExecuteScalar();
-            }
+            return Run(connectionString, cmdText, timeOut, null, cmd => cmd.ExecuteScalar());
         }
 
         public object ExecuteSingle(string connectionString, string cmdText, params SQLiteParameter[] commandParms)
         {
-            using (SQLiteConnection conn = Open(connectionString))
-            using (SQLiteCommand cmd = CreateCommand(conn, null, cmdText, 0, commandParms))
-            {
-                return cmd.ExecuteScalar();
-            }
+            return Run(connectionString, cmdText, 0, commandParms, cmd => cmd.ExecuteScalar());
         }
 
         public DataSet ExecuteQuery(string connectionString, string cmdText)
@@ -246,14 +239,15 @@ namespace DatabaseAccess
 
         private static DataSet Fill(string connectionString, string cmdText, int timeOut, SQLiteParameter[] commandParms)
         {
-            using (SQLiteConnection conn = Open(connectionString))
-            using (SQLiteCommand cmd = CreateCommand(conn, null, cmdText, timeOut, commandParms))
-            using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd))
+            return Run(connectionString, cmdText, timeOut, commandParms, cmd =>
             {
-                DataSet ds = new DataSet();
-                adapter.Fill(ds);
-                return ds;
-            }
+                using (SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd))
+                {
+                    DataSet ds = new DataSet();
+                    adapter.Fill(ds);
+                    return ds;
+                }
+            });
         }
 
         public SQLiteParameter GetSQLiteParameter(string parameterName, DbType type, int size, object value)
