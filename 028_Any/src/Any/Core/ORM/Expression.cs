@@ -155,23 +155,31 @@ namespace Any.Core.ORM
     }
 
     /// <summary>
-    /// Sort keys, the first one first.
+    /// A clause begun with its node; callers begin it and add nothing more.
     /// </summary>
-    public class OrderList : IExpression
+    public abstract class NodeList : IExpression
     {
-        private readonly List<OrderNode> _Nodes = new List<OrderNode>();
+        private readonly IExpression _Node;
 
-        public static OrderList Begin(OrderNode node)
+        protected NodeList(IExpression node)
         {
-            OrderList list = new OrderList();
-            list._Nodes.Add(node);
-            return list;
+            _Node = node;
         }
 
         public string ToSql(DbTable table, List<SQLiteParameter> parms)
         {
-            return string.Join(",", _Nodes.ConvertAll(n => n.ToSql(table, parms)));
+            return _Node.ToSql(table, parms);
         }
+    }
+
+    /// <summary>
+    /// The sort key of a find.
+    /// </summary>
+    public class OrderList : NodeList
+    {
+        private OrderList(OrderNode node) : base(node) { }
+
+        public static OrderList Begin(OrderNode node) { return new OrderList(node); }
     }
 
     /// <summary>
@@ -202,22 +210,12 @@ namespace Any.Core.ORM
     }
 
     /// <summary>
-    /// Assignments made together.
+    /// The assignment of an update.
     /// </summary>
-    public class SetList : IExpression
+    public class SetList : NodeList
     {
-        private readonly List<SetNode> _Nodes = new List<SetNode>();
+        private SetList(SetNode node) : base(node) { }
 
-        public static SetList Begin(SetNode node)
-        {
-            SetList list = new SetList();
-            list._Nodes.Add(node);
-            return list;
-        }
-
-        public string ToSql(DbTable table, List<SQLiteParameter> parms)
-        {
-            return string.Join(",", _Nodes.ConvertAll(n => n.ToSql(table, parms)));
-        }
+        public static SetList Begin(SetNode node) { return new SetList(node); }
     }
 }
