@@ -74,15 +74,23 @@ namespace Any.Core
             _Commands.Add(new Dictionary<string, SQLiteParameter[]> { { sql, parms == null ? null : parms.ToArray() } });
         }
 
-        private void Add<T>(Func<EntityMap, List<SQLiteParameter>, string> build)
+        /// <summary>
+        /// The model's map, kept so that commit makes its table when it is missing.
+        /// </summary>
+        private EntityMap Track<T>()
         {
             EntityMap map = EntityMap.Get<T>();
             if (!_Maps.Contains(map))
             {
                 _Maps.Add(map);
             }
+            return map;
+        }
+
+        private void Add<T>(Func<EntityMap, List<SQLiteParameter>, string> build)
+        {
             List<SQLiteParameter> parms = new List<SQLiteParameter>();
-            Add(build(map, parms), parms);
+            Add(build(Track<T>(), parms), parms);
         }
 
         public void ExecuteSql(string sql) { Add(sql, null); }
@@ -100,11 +108,7 @@ namespace Any.Core
         public void UpdateTable<T>(string mainVersion, string tableVersion) where T : class, new()
         {
             // The table is made at commit when it is missing.
-            EntityMap map = EntityMap.Get<T>();
-            if (!_Maps.Contains(map))
-            {
-                _Maps.Add(map);
-            }
+            Track<T>();
             List<string> sqls = new SchemaSyncBuilder<T>().CompareTables(mainVersion, tableVersion);
             DbTable target = DbTableReader.Read(typeof(T)).Find(t => t.Version == tableVersion);
             foreach (string sql in sqls)
