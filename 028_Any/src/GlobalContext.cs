@@ -245,8 +245,7 @@ namespace Any
         /// </summary>
         private string FileIcon(string name)
         {
-            string root = string.IsNullOrEmpty(_SysRelativeUrl) ? "/" : _SysRelativeUrl;
-            return root + "Common/img/filetype/" + name + ".png";
+            return Any.Helper.IOHelper.GetRelativeRootPath("Common/img/filetype/" + name + ".png");
         }
 
         /// <summary>
