@@ -43,9 +43,10 @@ namespace Any.Helper
             DataView view = new DataView(data.Tables[0], filter ?? string.Empty, order ?? string.Empty, DataViewRowState.CurrentRows);
             recordCount = view.Count;
             DataTable page = data.Tables[0].Clone();
-            for (int i = Math.Max(0, pageIndex) * pageSize; i < view.Count && i < (Math.Max(0, pageIndex) + 1) * pageSize; i++)
+            long first = (long)Math.Max(0, pageIndex) * pageSize;
+            for (long i = first; i < view.Count && i < first + pageSize; i++)
             {
-                page.ImportRow(view[i].Row);
+                page.ImportRow(view[(int)i].Row);
             }
             DataSet result = new DataSet();
             result.Tables.Add(page);
