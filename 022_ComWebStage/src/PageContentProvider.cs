@@ -86,14 +86,15 @@ namespace Com_WebStage
             List<int> held = orm.FindBy<UserRoleRights>(DBSource.Master, Expression.WhereEqual("roleid", roleId), null).ConvertAll(r => r.RightsId);
             List<string> allowed = new List<string>();
             List<string> forbidden = new List<string>();
-            foreach (UserRoleRightsReg reg in orm.FindAll<UserRoleRightsReg>(DBSource.Master))
+            List<UserRoleRightsReg> regs = orm.FindAll<UserRoleRightsReg>(DBSource.Master);
+            foreach (UserRoleRightsReg reg in regs)
             {
                 if (held.Contains(reg.Id) && !allowed.Contains(reg.PluginKey))
                 {
                     allowed.Add(reg.PluginKey);
                 }
             }
-            foreach (UserRoleRightsReg reg in orm.FindAll<UserRoleRightsReg>(DBSource.Master))
+            foreach (UserRoleRightsReg reg in regs)
             {
                 if (!allowed.Contains(reg.PluginKey) && !forbidden.Contains(reg.PluginKey))
                 {
