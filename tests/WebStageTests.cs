@@ -136,6 +136,26 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void ModelWinDrawsThePlainFormTypesWithTheirValues()
+        {
+            using (new Site())
+            {
+                const string win = "{'FormName':'F','OnSubmitJs':'','OnCancelJs':'','PannelList':[{'PannelName':'Main','PannelProList':["
+                    + "{'ID':'pwd','Name':'P','Type':'PwdSingleN','MaxLength':50,'IsEnable':true,'DefaultValue':'s1'},"
+                    + "{'ID':'note','Name':'N','Type':'TextArea','MaxLength':500,'IsEnable':true,'DefaultValue':'gift wrap'},"
+                    + "{'ID':'role','Name':'R','Type':'Select','MaxLength':30,'IsEnable':true,'DefaultValue':'2','SelectDefaultValues':[['1','Admin'],['2','User']]},"
+                    + "{'ID':'ids','Name':'I','Type':'Hidden','MaxLength':100,'IsEnable':false,'DefaultValue':'3,4'},"
+                    + "{'ID':'sum','Name':'S','Type':'Static','MaxLength':20,'IsEnable':false,'DefaultValue':'<b>9</b>'}]}]}";
+                string html = new Browser().Call("Com_WebStage", "GetModelWin", win);
+                Assert.Contains("type=\"text\" id=\"pwd\" class=\"tb\" maxlength=\"50\" value=\"s1\"", html);
+                Assert.Contains("id=\"note\" class=\"ta\" maxlength=\"500\">gift wrap</textarea>", html);
+                Assert.Contains("<option value=\"2\" selected=\"selected\">User</option>", html);
+                Assert.Contains("<input type=\"hidden\" id=\"ids\" value=\"3,4\" />", html);
+                Assert.Contains("<span id=\"sum\"><b>9</b></span>", html);
+            }
+        }
+
+        [Fact]
         public void WebGridPageHasTheTitleAndTheCount()
         {
             using (new Site())

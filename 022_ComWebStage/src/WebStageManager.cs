@@ -525,6 +525,14 @@ namespace Com_WebStage
                     sb.Append("</select>");
                 }
             }
+            else if (node.Type == ParamsType.Hidden)
+            {
+                sb.Append(string.Format(" <input type=\"hidden\" id=\"{0}\" value=\"{1}\" />", node.ID, HttpUtility.HtmlEncode(node.DefaultValue)));
+            }
+            else if (node.Type == ParamsType.Static || node.Type == ParamsType.Label)
+            {
+                sb.Append(string.Format("<span id=\"{0}\">{1}</span>", node.ID, node.DefaultValue));
+            }
             return sb.ToString();
         }
         private string GetHtml(string type, string id, string maxLength, string arg0, string arg1, string input, string border)
