@@ -133,12 +133,12 @@ namespace Any.Tests
         [Fact]
         public void CssMergeWritesTheCacheFileAndItsCode()
         {
-            Write("Art/Theme/Default/CSS/main.css", "/***** main */body{color:red}");
-            Write("Art/Theme/Default/CSS/themestyle.css", "/***** theme */p{background:url(../theme/default/image/a.png)}");
+            Write("Art/Theme/Default/CSS/main.css", "<style type=\"text/css\">/***** main */body{color:red}");
+            Write("Art/Theme/Default/CSS/themestyle.css", "p{background:url(../theme/default/image/a.png)}");
             Seo("SetCssMerge", "1");
+            // Each sheet is cut at its banner; one without a banner is kept whole.
             string css = File.ReadAllText(_root + "Art/Sitefile/cache/info.css");
-            Assert.Contains("body{color:red}", css);
-            Assert.Contains("url(../image/a.png)", css);
+            Assert.Equal("/***** main */body{color:red}p{background:url(../image/a.png)}", css);
             Assert.Equal(10, Row().FastCssCode.Length);
             Seo("SetCssMerge", "0");
             Assert.Equal(string.Empty, Row().FastCssCode);

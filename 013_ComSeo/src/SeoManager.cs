@@ -1038,7 +1038,7 @@ namespace Com_Seo
                 }
                 else
                 {
-                    cutMin = cssMain.IndexOf("/*****") + 2;
+                    cutMin = Math.Max(0, cssMain.IndexOf("/*****"));
                     cssMain = cssMain.Substring(cutMin, cssMain.Length - cutMin);
                     cssMain = cssMain.Replace("<style type=\"text/css\">", string.Empty).Replace("</style>", string.Empty).Replace("../theme/default/image", "../image").Replace("../../theme/default/", "../").Replace("/admin/theme/default/", "../");
                 }
@@ -1050,7 +1050,7 @@ namespace Com_Seo
                 }
                 else
                 {
-                    cutMin = cssTheme.IndexOf("/*****") + 2;
+                    cutMin = Math.Max(0, cssTheme.IndexOf("/*****"));
                     cssTheme = cssTheme.Substring(cutMin, cssTheme.Length - cutMin);
                     cssTheme = cssTheme.Replace("<style type=\"text/css\">", string.Empty).Replace("</style>", string.Empty).Replace("../theme/default/image", "../image");
                 }
