@@ -55,10 +55,10 @@ namespace Any.Tests
             /// "_self" with alt "tip".
             /// </summary>
             public string Add(int catalog, string title, string content = "<p>Some body text</p>", string summary = "", string keywords = "",
-                string note = "", string auto = "0", string download = "0")
+                string note = "", string auto = "0", string download = "0", string image = "")
             {
                 return User.Call(Key, "Create", "", catalog.ToString(), title, content, "2024-01-02", "5", "short", "#ff0000", "1", "0", "0",
-                    "http://t.test/", "_self", "tip", auto, download, "", "", "_blank", "", "0", "sub", "author", "source", "copy", note, keywords, summary);
+                    "http://t.test/", "_self", "tip", auto, download, image, "", "_blank", "", "0", "sub", "author", "source", "copy", note, keywords, summary);
             }
 
             public List<Article> Articles()
@@ -285,6 +285,45 @@ namespace Any.Tests
                     Assert.Equal("http://link.test/|_top|pic", a.ImageUrl);
                     string kept = new ORMManager().FindAll<ArticleDetail>(DBSource.Main)[0].Content;
                     Assert.Contains("src=\"[#SiteUrl#]" + a.Image, System.Web.HttpUtility.HtmlDecode(kept), StringComparison.OrdinalIgnoreCase);
+                }
+            }
+            finally
+            {
+                gc.SysRootPath = oldRoot;
+                listener.Close();
+                try { Directory.Delete(root, true); } catch { }
+            }
+        }
+
+        /// <summary>
+        /// With download ticked, an outside title image (served from 127.0.0.1) is fetched under the
+        /// path the article keeps.
+        /// </summary>
+        [Fact]
+        public void DownloadOptionFetchesTheTitleImageUnderItsStoredPath()
+        {
+            GlobalContext gc = new GlobalContext();
+            string oldRoot = gc.SysRootPath;
+            string root = Path.Combine(Path.GetTempPath(), "any-article-" + Guid.NewGuid().ToString("N")) + "/";
+            HttpListener listener = new HttpListener();
+            int port = new Random().Next(20000, 40000);
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext context = listener.GetContext();
+                context.Response.OutputStream.Write(new byte[] { 137, 80, 78, 71 }, 0, 4);
+                context.Response.Close();
+            }) { IsBackground = true }.Start();
+            try
+            {
+                gc.SysRootPath = root;
+                using (Desk d = new Desk())
+                {
+                    Assert.Contains("\"IsSuccess\":1", d.Add(d.A, "Titled", download: "1", image: "http://127.0.0.1:" + port + "/Title.PNG"));
+                    string image = d.Articles()[0].Image;
+                    Assert.StartsWith("upload/", image);
+                    Assert.True(File.Exists(root + image), image);
                 }
             }
             finally

@@ -1988,7 +1988,7 @@ namespace Com_Article
                     string fileName = null;
                     WebClient client = new WebClient();
                     ext = IOHelper.GetFileExtName(image);
-                    fileName = string.Format(GetCssFileName(), SecurityHelper.GetMD5(image.ToLower()).ToUpper().Substring(6, 8), ext);
+                    fileName = string.Format(GetCssFileName(), SecurityHelper.GetMD5(image.ToLower()).Substring(6, 8), ext).ToLower();
                     IOHelper.DirectoryCreate(dir);
                     if (!System.IO.File.Exists(string.Format(GetJoinUrl(), dirAbsolute, fileName)))
                     {
