@@ -155,6 +155,21 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void GridTitleAndCreationTimeColumnsSortByTheirFields()
+        {
+            using (Desk d = new Desk())
+            {
+                Assert.Contains("sortKeyArr:['Id','ArticleControlTitle','CreateName','ArticleControlCreateTime'", d.User.Call(Key, "GetArticle", "A"));
+                d.Add(d.A, "Beta");
+                d.Add(d.A, "Alpha");
+                new ORMManager().UpdateBy<Article>(DBSource.Main, Expression.SetEqual("createtime", 20200101000000L), Expression.WhereEqual("title", "Beta"));
+                Assert.Matches("\"Title\":\"Alpha\".*\"Title\":\"Beta\"", d.User.Call(Key, "GetDataPaging", "0", "", "0", "10", "ArticleControlTitle", "true", "", ""));
+                Assert.Matches("\"Title\":\"Beta\".*\"Title\":\"Alpha\"", d.User.Call(Key, "GetDataPaging", "0", "", "0", "10", "ArticleControlTitle", "false", "", ""));
+                Assert.Matches("\"Title\":\"Beta\".*\"Title\":\"Alpha\"", d.User.Call(Key, "GetDataPaging", "0", "", "0", "10", "ArticleControlCreateTime", "true", "", ""));
+            }
+        }
+
+        [Fact]
         public void ModifyChangesTheFormFieldsAndKeepsTheCreator()
         {
             using (Desk d = new Desk())

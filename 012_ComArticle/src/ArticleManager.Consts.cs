@@ -70,6 +70,7 @@ namespace Com_Article
         private string GetCssColumnSplit() { return "','"; }
         // The grid's columns: number, title, creator, creation time, editor, edit time. Their keys
         // are the sort keys the grid sends back (fields of the article) and language keys.
+        // Title and creation time have language keys only; GetDataPaging drops their "ArticleControl".
         private string GetClientColumnKeyOne() { return "Id"; }
         private string GetClientColumnKeyThree() { return "CreateName"; }
         private string GetClientColumnKeyFive() { return "EditName"; }

@@ -182,7 +182,7 @@ namespace Com_Article
             string catalogMD5 = SecurityHelper.GetMD5(catalogJson).Substring(6, 10).ToUpper();
             if (!string.IsNullOrEmpty(sortKey))
             {
-                sortKey = Regex.Replace(sortKey, @"[^\w\.]", string.Empty);
+                sortKey = Regex.Replace(sortKey, @"[^\w\.]", string.Empty).Replace("ArticleControl", string.Empty);
             }
 
             IORM orm = new ORMManager();
