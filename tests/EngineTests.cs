@@ -137,7 +137,8 @@ namespace Any.Tests
         {
             using (new Site())
             {
-                Assert.Equal("COM", PluginManager.GetPluginContext()["Com_User"].Type);
+                // A plugin that lists no modules is entered under no type.
+                Assert.Equal(string.Empty, PluginManager.GetPluginContext()["Com_User"].Type);
                 Assert.Equal(3, new ORMManager().FindAllCount<UserRole>(DBSource.Master));
             }
         }

@@ -37,7 +37,10 @@ namespace Any.Tests
             _second = _orm.Save(DBSource.Main, new Article(0, 1, 2, "Second news", "", "", 0, 0, 0, 1, "", "", "", 0, 0, 0, 0, 1, "ed", 20240101000000, 1, "ed", 20240103000000));
             _orm.Save(DBSource.Main, new ArticleDetail(0, _first, "", "", "", "", "", "Sum one", "", "Body one<script>x()</script>"));
             _orm.Save(DBSource.Main, new ArticleDetail(0, _second, "", "", "", "", "", "Sum two", "", "Body two [MyTitle]"));
-            // The page's modules: the article detail through the plugin, the text block in place.
+            // The plugin's own modules (their ids are hidden lookups) load only while the registry
+            // is empty, so they are loaded before the page's modules are registered by hand: the
+            // article detail through the plugin, the text block in place.
+            _browser.Call("Mod_Common", "LoadAllMods");
             Regist("120", "Mod_Common", "mod_common_article_page");
             Regist("101", "taginfo", "content");
         }
@@ -169,7 +172,10 @@ namespace Any.Tests
         public void RegistryListsTheModulesAndSettingsComeFromTheDatabase()
         {
             Assert.Equal("CMOD", PluginManager.GetPluginContext()["Mod_Common"].Type);
-            Assert.Equal(25, JsonConvert.DeserializeObject<List<ModuleNode>>(_browser.Call("Mod_Common", "Regist")).Count);
+            // The loader has asked the CMOD plugin for its content modules.
+            List<ModuleNode> mods = JsonConvert.DeserializeObject<List<ModuleNode>>(_browser.Call("Mod_Common", "GetMods"));
+            Assert.Equal(25, mods.Count);
+            Assert.All(mods, m => Assert.True(Mod_Common.ModuleManager.GetModules().ContainsKey(m.ID.ToLower())));
             // The dispatcher's start loads the settings too, so this is called in-process.
             GlobalContext context = new GlobalContext();
             context.SysSetting = null;

@@ -72,6 +72,16 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void HeadWindowOpensWithNoModuleRegistered()
+        {
+            using (Editor e = new Editor())
+            {
+                // The module loader finds no plugin of its type on a new site and lets the window open.
+                Assert.StartsWith("{\"Title\":\"#-1346392476\",\"Content\":\"<div", e.Call("GetHeadWin", e.Page));
+            }
+        }
+
+        [Fact]
         public void UndoAndRedoStepThroughThePagesEdits()
         {
             using (Editor e = new Editor())

@@ -13,7 +13,7 @@ namespace Mod_Common
         /// panel. It returns a fresh list on every call, so callers may change it without touching
         /// later results.
         /// </summary>
-        public List<ModuleNode> Regist()
+        public List<ModuleNode> GetMods()
         {
             // Created outside the try so the return statement can reach it. On failure the partly
             // filled list is never returned, because the catch always throws.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Any.Core;
 using Any.DB;
 using Any.IO;
@@ -123,7 +124,7 @@ namespace Any.Engine
                 {
                     Step(key, "RegRights", () => RegRights(orm, key, rights));
                 }
-                orm.Save<SoftPlugins>(DBSource.SysDB, new SoftPlugins(0, ++sort, plugin is IMod ? "CMOD" : "COM", key,
+                orm.Save<SoftPlugins>(DBSource.SysDB, new SoftPlugins(0, ++sort, plugin is IMod && Answers(type, "GetMods") ? "CMOD" : Answers(type, "RegistModulesAll") ? "COM" : string.Empty, key,
                     key, type.Assembly.GetName().Name + ".dll", type.FullName, 0, string.Empty, string.Empty,
                     DateTime.Now.ToString("yyyy-MM-dd"), string.Empty, string.Empty, version, null == rights ? 0 : 1));
             }
@@ -142,6 +143,18 @@ namespace Any.Engine
                 orm.Save<UserRoleRightsReg>(DBSource.Master,
                     new UserRoleRightsReg(0, key, right.Name, right.Desc, right.Type, right.DefaultValue));
             }
+        }
+
+        /// <summary>
+        /// Whether the plugin answers the module loaders' call of that name (no arguments, a list
+        /// of ModuleNode): 020's loader asks CMOD plugins for GetMods, 021's COM plugins for
+        /// RegistModulesAll. A plugin that answers neither is entered under no type, so it is
+        /// still found by its key but neither loader asks it.
+        /// </summary>
+        private static bool Answers(Type type, string method)
+        {
+            MethodInfo found = type.GetMethod(method, Type.EmptyTypes);
+            return null != found && typeof(List<ModuleNode>) == found.ReturnType;
         }
 
         /// <summary>
