@@ -158,6 +158,16 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void NavigationBarListsTheSitesCatalogs()
+        {
+            _orm.Save(DBSource.Main, new CatalogSite(0, 0, "Home", 1, "index.htm", "", 0, 0, 0));
+            _orm.Save(DBSource.Main, new CatalogSite(0, 0, "About", 2, "about.htm", "", 0, 0, 0));
+            string bar = Excute("111", new { mod_common_nav_type = "0", mod_common_nav_way = "0" }, new { });
+            Assert.Contains("<a href=\"index.htm\">Home</a>", bar);
+            Assert.Contains("<a href=\"about.htm\">About</a>", bar);
+        }
+
+        [Fact]
         public void FrameWithTitleSetsSizeAndBorderInTheirPlaces()
         {
             string framed = _browser.Call("Mod_Common", "ExcuteModuleBase", "false", "index.htm", "", "m1", "300PX", "50%", "n", "T", "", "", "", "1px solid red", "BODY", "", "", "");

@@ -369,8 +369,8 @@ namespace Mod_Common
         {
             if (null == catalogSites || 0 == catalogSites.Count)
             {
-                PluginManager plugin = new PluginManager("Mod_Common.dll");
-                object lcFrist = plugin.ExcuteMethod("LoadMenu", null);
+                PluginManager plugin = new PluginManager("Com_CatalogEditor");
+                object lcFrist = plugin.ExcuteMethod("GetCatalogList", null);
 
                 if (null != lcFrist)
                 {

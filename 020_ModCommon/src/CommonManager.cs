@@ -20,8 +20,9 @@ namespace Mod_Common
         public CommonManager()
         {
             // The catalog site list is static, so every instance shares what this loads, and the
-            // menu-link error text reports it as lost when it is null or empty. No plugin here
-            // answers "LoadMenu", so the list stays null and the plugin is still made.
+            // menu-link error text reports it as lost when it is null or empty. At the first start,
+            // which makes every plugin while the registry is still empty, the catalog plugin is not
+            // found, so the list stays null and the plugin is still made.
             try { LoadCatalogSites(); } catch { }
         }
 
