@@ -201,6 +201,31 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void FinishedSetUpIsLoadedAgainAfterARestart()
+        {
+            using (new Site())
+            using (new Root())
+            {
+                GlobalContext gc = new GlobalContext();
+                string plugins = "{'Com_WebStage':{'Key':'Com_WebStage','Type':'COM'}}";
+                Browser browser = new Browser();
+                string mode = gc.InitMode;
+                try
+                {
+                    Assert.Contains("\"IsSuccess\":1", browser.Call("Com_WebStage", "Finish", "1", "-1", "0"));
+                    // A restart: the process's settings are back at their defaults and not loaded.
+                    gc.InitMode = mode;
+                    gc.SysSetting = null;
+                    Assert.Equal("[{\"Key\":\"Com_WebStage\",\"Type\":\"COM\",\"Name\":\"工作台\"}]", browser.Call("Com_WebStage", "Display", plugins));
+                }
+                finally
+                {
+                    gc.InitMode = mode;
+                }
+            }
+        }
+
+        [Fact]
         public void WelcomeAndForbiddenPluginsFollowTheUsersRole()
         {
             using (new Site())

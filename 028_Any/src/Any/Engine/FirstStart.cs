@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Any.Core;
+using Any.Core.ORM;
 using Any.DB;
 using Any.IO;
 using Any.Model;
@@ -49,7 +50,7 @@ namespace Any.Engine
 
         /// <summary>
         /// While the site's settings are not loaded, loads them from the settings row, once the
-        /// site's registration has written it.
+        /// site's registration has written it, and the set-up wizard's InitMode from SoftConfig row 1.
         /// </summary>
         private static void LoadSetting()
         {
@@ -60,6 +61,11 @@ namespace Any.Engine
                 if (0 != settings.Count)
                 {
                     context.SysSetting = settings[0];
+                }
+                List<SoftConfig> configs = new ORMManager().FindBy<SoftConfig>(DBSource.Default, Expression.WhereKeyEqual(1), null);
+                if (0 != configs.Count)
+                {
+                    context.InitMode = configs[0].InitMode;
                 }
             }
         }
@@ -127,6 +133,8 @@ namespace Any.Engine
                     key, type.Assembly.GetName().Name + ".dll", type.FullName, 0, string.Empty, string.Empty,
                     DateTime.Now.ToString("yyyy-MM-dd"), string.Empty, string.Empty, version, null == rights ? 0 : 1));
             }
+            GlobalContext context = new GlobalContext();
+            orm.Save<SoftConfig>(DBSource.Default, new SoftConfig { EngineVersion = context.SysVer, InitMode = context.InitMode });
             PluginManager.ClearRegistry();
         }
 
