@@ -110,6 +110,19 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void LoginFromASecondClientSignsItIn()
+        {
+            using (new Site())
+            {
+                Site.SignUp("tove", "Guest");
+                Browser first = Site.SignIn("tove");
+                Browser second = Site.SignIn("tove");
+                Assert.Equal("true", second.Call("Com_User", "IsLogin"));
+                Assert.Equal("true", first.Call("Com_User", "IsLogin"));
+            }
+        }
+
+        [Fact]
         public void RegistTypeSetsTheAudit()
         {
             using (new Site(1))

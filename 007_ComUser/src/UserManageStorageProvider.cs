@@ -12,11 +12,20 @@ namespace Com_User
     {
         private static readonly Dictionary<string, User> m_online = new Dictionary<string, User>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>
+        /// Puts the user online. A user already online who comes with a new dynamic key has signed
+        /// in again from another client (Login): that client is signed on as SetOnLineUser does it.
+        /// </summary>
         public static void AddOnLine(string passport, User user)
         {
+            User online = GetOnLineUser(passport);
             lock (m_online)
             {
                 m_online[passport] = user;
+            }
+            if (null != online && online.DynamicKey != user.DynamicKey)
+            {
+                SetOnLineUser(user.Name, user);
             }
         }
 
