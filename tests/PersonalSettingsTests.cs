@@ -85,5 +85,22 @@ namespace Any.Tests
                 Assert.Equal("pim@mail.example", new ORMManager().FindBy<User>(DBSource.Master, Expression.WhereEqual("name", "pim"), null)[0].Email1);
             }
         }
+
+        [Fact]
+        public void OwnSavesKeepTheForbidSetMeanwhile()
+        {
+            using (new Site())
+            {
+                Browser admin = Sign("pax");
+                string ids = "[\"" + Site.SignUp("pru", "Admin").Id + "\"]";
+                Browser pru = Site.SignIn("pru");
+                Assert.Equal(1, (int)JObject.Parse(admin.Call("Com_Member", "ForbidUser", "Admin", ids))["IsSuccess"]);
+                pru.Call("Com_User", "SetNotify", "1");
+                Assert.Equal(1, (int)Call(pru, "SaveEmail", "pru@mail.example")["IsSuccess"]);
+                Assert.Equal(1, (int)Call(pru, "Save", "secret1", "secret2", "secret2")["IsSuccess"]);
+                User row = new ORMManager().FindBy<User>(DBSource.Master, Expression.WhereEqual("name", "pru"), null)[0];
+                Assert.Equal(new object[] { 2, 1, "pru@mail.example" }, new object[] { row.AuditType, row.IsNotify, row.Email1 });
+            }
+        }
     }
 }

@@ -51,11 +51,19 @@ namespace Com_User
         }
 
         /// <summary>
-        /// Writes the user's row as the object holds it (dynamic key, password, settings).
+        /// Writes by the user's id the columns its callers change (dynamic key, last time, password,
+        /// notify, expert level), so that an audit or forbid set meanwhile stays.
         /// </summary>
         public void UpdateDynKey(User user)
         {
-            m_orm.Update<User>(DBSource.Master, user);
+            IORMSession session = new ORMSessionManager();
+            session.BeginTransaction();
+            session.UpdateBy<User>(new SetNode("DynamicKey", user.DynamicKey), Expression.WhereKeyEqual(user.Id));
+            session.UpdateBy<User>(new SetNode("LastTime", user.LastTime), Expression.WhereKeyEqual(user.Id));
+            session.UpdateBy<User>(new SetNode("Password", user.Password), Expression.WhereKeyEqual(user.Id));
+            session.UpdateBy<User>(new SetNode("IsNotify", user.IsNotify), Expression.WhereKeyEqual(user.Id));
+            session.UpdateBy<User>(new SetNode("ExpertLevel", user.ExpertLevel), Expression.WhereKeyEqual(user.Id));
+            session.CommitTransaction(DBSource.Master);
         }
 
         /// <summary>

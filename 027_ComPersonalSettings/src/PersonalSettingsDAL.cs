@@ -1,4 +1,5 @@
 using Any.Core;
+using Any.Core.ORM;
 using Any.Model;
 
 namespace Any.DAL
@@ -9,12 +10,17 @@ namespace Any.DAL
     public class PersonalSettingsDAL
     {
         /// <summary>
-        /// Writes the user's row as the object holds it; true when the row was found.
+        /// Writes by the user's id the columns the settings change (password with its dynamic key,
+        /// e-mail), so that an audit or forbid set meanwhile stays; true when the row was found.
         /// </summary>
         public bool UpdateUser(User user)
         {
-            IORM orm = new ORMManager();
-            return 0 < orm.Update<User>(DBSource.Master, user);
+            IORMSession session = new ORMSessionManager();
+            session.BeginTransaction();
+            session.UpdateBy<User>(new SetNode("Password", user.Password), Expression.WhereKeyEqual(user.Id));
+            session.UpdateBy<User>(new SetNode("DynamicKey", user.DynamicKey), Expression.WhereKeyEqual(user.Id));
+            session.UpdateBy<User>(new SetNode("Email1", user.Email1), Expression.WhereKeyEqual(user.Id));
+            return 0 < session.CommitTransaction(DBSource.Master);
         }
     }
 }
