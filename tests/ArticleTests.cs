@@ -295,11 +295,10 @@ namespace Any.Tests
                     Assert.Contains("\"IsSuccess\":1", d.Add(d.A, "Pictures", content, auto: "1", download: "1"));
                     Article a = d.Articles()[0];
                     Assert.StartsWith("upload/", a.Image);
-                    // The thumbnail's path is kept lower-case; the file is named in upper case.
-                    Assert.Equal(root + a.Image, Directory.GetFiles(root + "upload", "*", SearchOption.AllDirectories)[0], StringComparer.OrdinalIgnoreCase);
+                    Assert.Equal(root + a.Image, Directory.GetFiles(root + "upload", "*", SearchOption.AllDirectories)[0]);
                     Assert.Equal("http://link.test/|_top|pic", a.ImageUrl);
                     string kept = new ORMManager().FindAll<ArticleDetail>(DBSource.Main)[0].Content;
-                    Assert.Contains("src=\"[#SiteUrl#]" + a.Image, System.Web.HttpUtility.HtmlDecode(kept), StringComparison.OrdinalIgnoreCase);
+                    Assert.Contains("src=\"[#SiteUrl#]" + a.Image, System.Web.HttpUtility.HtmlDecode(kept));
                 }
             }
             finally

@@ -269,7 +269,7 @@ namespace Any.Tests
                 using (Shop s = new Shop())
                 {
                     string url = "http://127.0.0.1:" + port + "/";
-                    string saved = s.Save("Red shoes", image: url + "title.png", content: "<p><img src=\"" + url + "body.png\" alt=\"x\" /></p>", download: "true");
+                    string saved = s.Save("Red shoes", image: url + "Title.PNG", content: "<p><img src=\"" + url + "body.png\" alt=\"x\" /></p>", download: "true");
                     Product p = Row(int.Parse(Regex.Match(saved, "序列值:(\\d+)").Groups[1].Value));
                     Assert.StartsWith("/upload/", p.Image);
                     Assert.True(File.Exists(root + p.Image.Substring(1)));

@@ -2054,7 +2054,7 @@ namespace Com_Article
                         if (-1 != images[0].ToLower().IndexOf(GetCssHttp()) && -1 == images[0].ToLower().IndexOf(string.Format(GetJointUrlVirtual(), url.ToLower())))
                         {
                             oldUrls.Add(images[0]);
-                            fileName = string.Format(GetCssFileName(), SecurityHelper.GetMD5(images[0].ToLower()).ToUpper().Substring(6, 8), ext);
+                            fileName = string.Format(GetCssFileName(), SecurityHelper.GetMD5(images[0].ToLower()).Substring(6, 8), ext).ToLower();
                             newUrls.Add(string.Format(GetCssUploadUrl(), url.ToLower(), dir, fileName));
                             IOHelper.DirectoryCreate(dir);
                             if (!System.IO.File.Exists(string.Format(GetJoinUrl(), dirAbsolute, fileName)))

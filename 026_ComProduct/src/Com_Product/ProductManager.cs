@@ -1992,7 +1992,7 @@ namespace Com_Product
                         return image;
                     }
                     // Lower case: the title image's path is stored lower-cased, and file names are case-sensitive.
-                    fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).ToLower().Substring(6, 8), extName);
+                    fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).Substring(6, 8), extName).ToLower();
                     IOHelper.DirectoryCreate(directoryPath);
                     if (!System.IO.File.Exists(string.Format("{0}/{1}", absolutePath, fileName)))
                     {
@@ -2057,7 +2057,7 @@ namespace Com_Product
                         if (-1 != images[0].ToLower().IndexOf("http://") && -1 == images[0].ToLower().IndexOf(string.Format("<img src=\"{0}/", sitePath.ToLower())) && IsDownloadableImage(images[0], extName))
                         {
                             remoteImages.Add(images[0]);
-                            fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(images[0].ToLower()).ToUpper().Substring(6, 8), extName);
+                            fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(images[0].ToLower()).Substring(6, 8), extName).ToLower();
                             localImages.Add(string.Format("{0}{1}/{2}", sitePath.ToLower(), directoryPath, fileName));
                             IOHelper.DirectoryCreate(directoryPath);
                             if (!System.IO.File.Exists(string.Format("{0}/{1}", absolutePath, fileName)))
