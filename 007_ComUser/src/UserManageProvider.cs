@@ -51,18 +51,17 @@ namespace Com_User
         }
 
         /// <summary>
-        /// Writes by the user's id the columns its callers change (dynamic key, last time, password,
-        /// notify, expert level), so that an audit or forbid set meanwhile stays.
+        /// Writes by the user's id only the columns its caller names (the ones it changed), so that
+        /// an audit, a forbid or another client's change made meanwhile stays.
         /// </summary>
-        public void UpdateDynKey(User user)
+        public void UpdateDynKey(User user, params string[] columns)
         {
             IORMSession session = new ORMSessionManager();
             session.BeginTransaction();
-            session.UpdateBy<User>(new SetNode("DynamicKey", user.DynamicKey), Expression.WhereKeyEqual(user.Id));
-            session.UpdateBy<User>(new SetNode("LastTime", user.LastTime), Expression.WhereKeyEqual(user.Id));
-            session.UpdateBy<User>(new SetNode("Password", user.Password), Expression.WhereKeyEqual(user.Id));
-            session.UpdateBy<User>(new SetNode("IsNotify", user.IsNotify), Expression.WhereKeyEqual(user.Id));
-            session.UpdateBy<User>(new SetNode("ExpertLevel", user.ExpertLevel), Expression.WhereKeyEqual(user.Id));
+            foreach (string column in columns)
+            {
+                session.UpdateBy<User>(new SetNode(column, typeof(User).GetProperty(column).GetValue(user, null)), Expression.WhereKeyEqual(user.Id));
+            }
             session.CommitTransaction(DBSource.Master);
         }
 

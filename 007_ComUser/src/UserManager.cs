@@ -117,7 +117,7 @@ namespace Com_User
                     UserManageStorageProvider.AddOnLine(passport, user);
 
                     UserManageProvider manage = new UserManageProvider();
-                    manage.UpdateDynKey(user);
+                    manage.UpdateDynKey(user, "DynamicKey", "LastTime");
                     if (m_loginCache.ContainsKey(passport))
                     {
                         m_loginCache.Remove(passport);
@@ -185,7 +185,7 @@ namespace Com_User
                     {
                         user.DynamicKey = SecurityHelper.GetMD5(GetRandomHex(32)).Substring(0, 8) + dt.ToString("yyMMddHHmmss");
                         user.LastTime = DateHelper.GetLongFromDate(dt);
-                        manage.UpdateDynKey(user);
+                        manage.UpdateDynKey(user, "DynamicKey", "LastTime");
 
                         if (!UserManageStorageProvider.HasOnLine(passport))
                         {
@@ -205,7 +205,7 @@ namespace Com_User
                     else if (user.DynamicKey.ToUpper() == password.ToUpper())
                     {
                         user.LastTime = DateHelper.GetLongFromDate(dt);
-                        manage.UpdateDynKey(user);
+                        manage.UpdateDynKey(user, "LastTime");
                         UserManageStorageProvider.SetOnLineUser(user.Name, user);
                         if (m_loginCache.ContainsKey(passport))
                         {
@@ -544,7 +544,7 @@ namespace Com_User
                     User user = GetUser(string.Empty);
                     user.DynamicKey = string.Empty;
                     UserManageStorageProvider.RemoveOnLine(user.Name);
-                    manage.UpdateDynKey(user);
+                    manage.UpdateDynKey(user, "DynamicKey");
                 }
                 catch (Exception ex)
                 {
@@ -569,7 +569,7 @@ namespace Com_User
                     int id = 0;
                     int.TryParse(notify, out id);
                     user.IsNotify = id;
-                    manage.UpdateDynKey(user);
+                    manage.UpdateDynKey(user, "IsNotify");
                 }
                 catch (Exception ex)
                 {
@@ -676,7 +676,7 @@ namespace Com_User
                     string newPwd = SecurityHelper.GetMD5(GetRandomHex(32)).ToLower().Substring(0, 6);
                     string md5Password = SecurityHelper.GetMD5(SecurityHelper.GetMD5(key + newPwd).Substring(0, 28));
                     user.Password = md5Password;
-                    manage.UpdateDynKey(user);
+                    manage.UpdateDynKey(user, "Password");
 
                     int port = 587;
                     string emailPassport = string.Empty;
@@ -751,7 +751,7 @@ namespace Com_User
             UserManageProvider manage = new UserManageProvider();
             User user = GetUser(string.Empty);
             user.ExpertLevel = val;
-            manage.UpdateDynKey(user);
+            manage.UpdateDynKey(user, "ExpertLevel");
         }
 
         #region 角色权限
