@@ -156,12 +156,14 @@ namespace Any.Tests
             using (new Site())
             using (SmtpSink sink = Sink())
             {
-                Site.SignUp("hugo", "Guest");
+                Site.SignUp("hugo", "Admin");
                 Browser signedIn = Site.SignIn("hugo");
                 Assert.StartsWith("不是此用户", new Browser().Call("Com_User", "SendNewPwdToEmail", "hugo", "other@example.test"));
                 Assert.Contains("hugo@example.test", new Browser().Call("Com_User", "SendNewPwdToEmail", "hugo", "hugo@example.test"));
                 string password = Regex.Match(NextMail(sink), "为:<font color=\"red\">([0-9a-f]{6})<").Groups[1].Value;
-                signedIn.Call("Com_User", "SetNotify", "1"); // a session still signed in keeps the mailed password
+                // a session still signed in keeps the mailed password
+                signedIn.Call("Com_User", "SetNotify", "1");
+                signedIn.Call("Com_PersonalSettings", "SaveEmail", "hugo@example.test");
                 Assert.Contains("\"Name\":\"hugo\"", new Browser().Call("Com_User", "Login", "hugo", password));
             }
         }

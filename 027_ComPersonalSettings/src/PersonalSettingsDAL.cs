@@ -10,16 +10,17 @@ namespace Any.DAL
     public class PersonalSettingsDAL
     {
         /// <summary>
-        /// Writes by the user's id the columns the settings change (password with its dynamic key,
-        /// e-mail), so that an audit or forbid set meanwhile stays; true when the row was found.
+        /// Writes by the user's id only the columns its caller names (the ones it changed), so that
+        /// an audit, a forbid or a password reset made meanwhile stays; true when the row was found.
         /// </summary>
-        public bool UpdateUser(User user)
+        public bool UpdateUser(User user, params string[] columns)
         {
             IORMSession session = new ORMSessionManager();
             session.BeginTransaction();
-            session.UpdateBy<User>(new SetNode("Password", user.Password), Expression.WhereKeyEqual(user.Id));
-            session.UpdateBy<User>(new SetNode("DynamicKey", user.DynamicKey), Expression.WhereKeyEqual(user.Id));
-            session.UpdateBy<User>(new SetNode("Email1", user.Email1), Expression.WhereKeyEqual(user.Id));
+            foreach (string column in columns)
+            {
+                session.UpdateBy<User>(new SetNode(column, typeof(User).GetProperty(column).GetValue(user, null)), Expression.WhereKeyEqual(user.Id));
+            }
             return 0 < session.CommitTransaction(DBSource.Master);
         }
     }

@@ -197,7 +197,7 @@ namespace Com_PersonalSettings
                         user.Password = passwordNew;
                         user.DynamicKey = string.Empty;//重置动态密码
                         PersonalSettingsDAL dal = new PersonalSettingsDAL();
-                        var r2 = dal.UpdateUser(user);
+                        var r2 = dal.UpdateUser(user, "Password", "DynamicKey");
                         if (r2)
                         {
                             ajaxResult = new AjaxResult(1, string.Format(GetNodeName("saveSuccess"), GetNodeName("password")));
@@ -242,7 +242,7 @@ namespace Com_PersonalSettings
                     }
                     user.Email1 = email;
                     PersonalSettingsDAL dal = new PersonalSettingsDAL();
-                    var r2 = dal.UpdateUser(user);
+                    var r2 = dal.UpdateUser(user, "Email1");
                     if (r2)
                     {
                         ajaxResult = new AjaxResult(1, string.Format(GetNodeName("saveSuccess"), "email"));
