@@ -312,6 +312,17 @@ namespace Any.Tests
                 Assert.False(new GlobalContext().IsActioning);
             }
         }
+
+        [Fact]
+        public void FinishWindowShowsItsNoteInTheStagesLanguage()
+        {
+            using (new Site())
+            {
+                string win = new Browser().Call("Com_WebStage", "GetFinishWin");
+                Assert.Contains("\"Title\":\"欢迎\"", win);
+                Assert.Contains("<b>提示：</b>", win);
+            }
+        }
     }
 }
 

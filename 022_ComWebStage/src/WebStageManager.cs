@@ -792,7 +792,7 @@ namespace Com_WebStage
             if (netCheck)
             {
                 StringBuilder sb = new StringBuilder("<div class=\"setPannel\">");
-                sb.Append(string.Format("<b>{0}</b>这个$SOFT_NAME文件还不是用户自己的。下载首次使用的文件后才会变成自己的。$SOFT_NAME软件技术只有在文件配置后才会为用户提供最新的软件服务。", AP.NODE_INITNOTOR));
+                sb.Append(string.Format("<b>{0}</b>这个$SOFT_NAME文件还不是用户自己的。下载首次使用的文件后才会变成自己的。$SOFT_NAME软件技术只有在文件配置后才会为用户提供最新的软件服务。", GetNodeName(AP.NODE_INITNOTOR)));
                 sb.Append("</div>");
                 sb.Append("<div>");
                 sb.Append("<div class=\"in-FN-Ctrl\">");
