@@ -100,7 +100,11 @@ namespace Any.Tests
         [Fact]
         public void CopyAndDeleteWindows()
         {
-            Assert.Contains("\"Title\":\"复制样式\"", Call("GetCopyWin", "", "[\"1\"]"));
+            string copy = Call("GetCopyWin", "", "[\"1\"]");
+            Assert.Contains("\"Title\":\"复制样式\"", copy);
+            // The style's name, and an input for the copy's name.
+            Assert.Contains("id=\\\"WDCY\\\" class=\\\"tb\\\" maxlength=\\\"50\\\" value=\\\"box\\\"", copy);
+            Assert.Contains("type=\\\"text\\\" id=\\\"WDNR\\\"", copy);
             Assert.Contains("确定要删除选中的样式吗？", Call("GetDeleteWin", "", "[\"1\"]"));
         }
 

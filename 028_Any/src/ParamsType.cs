@@ -256,7 +256,6 @@ namespace Any
         SingleLineTextInputNeedCode,
         SpLabel,
         Static,
-        Style,
         TEXTH,
         TextGridView,
         TextareaRows2,
@@ -308,6 +307,11 @@ namespace Any
         TxtLine = C_S_StringEdit,
         TextArea = C_S_StringTextEdit,
         TxtArea = C_S_StringTextEdit,
-        LongText = C_S_StringTextEdit
+        LongText = C_S_StringTextEdit,
+
+        /// <summary>
+        /// 015's copy window: the style's name and the copy's name, each a text line.
+        /// </summary>
+        Style = C_S_StringEdit
     }
 }
