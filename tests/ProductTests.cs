@@ -151,6 +151,20 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void GridTitleAndCreationDateColumnsSortByTheirFields()
+        {
+            using (Shop s = new Shop())
+            {
+                int boots = s.Add("Boots");
+                s.Add("Anklets");
+                new ORMManager().UpdateBy<Product>(DBSource.Default, Expression.SetEqual("CreateTime", 20200101000000L), Expression.WhereKeyEqual(boots));
+                Assert.Matches("Anklets.*Boots", s.Admin.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "ProductTitle", "true", "", ""));
+                Assert.Matches("Boots.*Anklets", s.Admin.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "ProductTitle", "false", "", ""));
+                Assert.Matches("Boots.*Anklets", s.Admin.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "CommonDateTime", "true", "", ""));
+            }
+        }
+
+        [Fact]
         public void ModifyWritesTheFormAndKeepsTheRest()
         {
             using (Shop s = new Shop())

@@ -215,6 +215,8 @@ namespace Com_Product
             }
 
             List<Model::Product> dataModelList = null;
+            // The grid's title and creation-date columns (GetProduct) send their language keys.
+            sortKey = "ProductTitle" == sortKey ? "Title" : "CommonDateTime" == sortKey ? "CreateTime" : sortKey;
             _count = null == where1 ? orm.FindAllCount<Model::Product>(Model::DBSource.Default) : orm.FindCountBys<Model::Product>(Model::DBSource.Default, where1);
             if (0 != pageSize)
             {
