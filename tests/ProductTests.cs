@@ -41,10 +41,10 @@ namespace Any.Tests
             /// Create's 32 fields (Modify's, with the product's id, when id is given).
             /// </summary>
             public string Save(string title, int catalog = 0, string id = null, string image = "/upload/a.png", string content = "<p>Red shoes</p>",
-                string download = "false", string keywords = "shoe", string titleUrl = "http://")
+                string download = "false", string keywords = "shoe", string titleUrl = "http://", string auto = "false")
             {
                 List<string> args = new List<string> { "Root", (0 == catalog ? Shoes : catalog).ToString(), title, content, "2024-05-06", "1", "short", titleUrl, "_blank", "alt",
-                    "Acme", "42", "S,M", "#ff0000", "99.5", "89.5", "79.5", "12", "false", download, image, "http://", "", "", "/upload/b.png", "0",
+                    "Acme", "42", "S,M", "#ff0000", "99.5", "89.5", "79.5", "12", auto, download, image, "http://", "", "", "/upload/b.png", "0",
                     "Ann", "Acme Ltd", "(c)", "note", keywords, "" };
                 if (null != id)
                 {
@@ -289,6 +289,11 @@ namespace Any.Tests
                     Assert.True(File.Exists(root + p.Image.Substring(1)));
                     Assert.DoesNotContain("127.0.0.1:" + port, Detail(p.Id).Content);
                     Assert.Contains("upload/", Detail(p.Id).Content);
+                    // Its first content image, downloaded, as the title image: the copy's full address.
+                    saved = s.Save("Blue shoes", image: "", content: "<p><img src=\"" + url + "Blue.png\" alt=\"x\" /></p>", download: "true", auto: "true");
+                    string image = Row(int.Parse(Regex.Match(saved, "序列值:(\\d+)").Groups[1].Value)).Image;
+                    Assert.StartsWith("http://127.0.0.1/upload/", image);
+                    Assert.True(File.Exists(root + image.Substring("http://127.0.0.1/".Length)));
                 }
             }
             finally

@@ -289,8 +289,8 @@ namespace Com_Article
         /// <summary>Stands in the kept content for the site's own address, which may change.</summary>
         private string GetCssSrcReplace() { return "[#SiteUrl#]"; }
         private string GetJointUrlStatic() { return "[#siteurl#]"; }
-        /// <summary>The site's own address, from its host, port and folder ("host:port/").</summary>
-        private string GetJointUrlVirtual() { return "http://{0}"; }
+        /// <summary>The site's own address, with its closing '/' ("http://host:port/").</summary>
+        private string GetJointUrlVirtual() { return "{0}/"; }
         /// <summary>Attribute values that begin with the site's folder.</summary>
         private string GetJointUrlRelative() { return "=\"{0}"; }
         private string GetJointUrlSys() { return "=\"{0}"; }
@@ -313,7 +313,7 @@ namespace Com_Article
         /// <summary>The folder of the downloads, under the site's root, by month and day.</summary>
         private string GetCssUploadDir() { return "upload/{0}/{1}"; }
         /// <summary>A download's address: the site's own address, the folder and the file.</summary>
-        private string GetCssUploadUrl() { return "http://{0}{1}/{2}"; }
+        private string GetCssUploadUrl() { return "{0}/{1}/{2}"; }
         private string GetCssFileName() { return "{0}.{1}"; }
         #endregion
 

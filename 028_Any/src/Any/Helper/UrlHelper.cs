@@ -46,7 +46,7 @@ namespace Any.Helper
             {
                 return link;
             }
-            return HttpContext.Current.Request.Url.Scheme + "://" + site + link;
+            return site + "/" + link;
         }
 
         /// <summary>
@@ -60,8 +60,8 @@ namespace Any.Helper
         }
 
         /// <summary>
-        /// Host, port and the site's virtual folder, e.g. "example.com:8080/app/"; empty outside a
-        /// request.
+        /// The site's address: scheme, host, port and virtual folder without a closing '/', e.g.
+        /// "http://example.com:8080/app" (callers join "/" and a path to it); empty outside a request.
         /// </summary>
         public static string GetDomainAndPortAndVirtual()
         {
@@ -71,7 +71,7 @@ namespace Any.Helper
                 return string.Empty;
             }
             string url = new GlobalContext().SysRelativeUrl;
-            return host + (string.IsNullOrEmpty(url) ? "/" : url);
+            return HttpContext.Current.Request.Url.Scheme + "://" + host + (url ?? string.Empty).TrimEnd('/');
         }
     }
 }
