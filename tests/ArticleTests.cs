@@ -377,5 +377,27 @@ namespace Any.Tests
                 Assert.Equal(1, d.Articles()[1].IsAudit);
             }
         }
+
+        [Fact]
+        public void CatalogRangeOfTheRoleLimitsTheGridAndCreate()
+        {
+            using (Desk d = new Desk("User"))
+            {
+                IORM orm = new ORMManager();
+                int role = orm.FindBy<UserRole>(DBSource.Master, Expression.WhereEqual("name", "User"), null)[0].Id;
+                foreach (string right in new[] { "Article_Browse", "Article_Create", "Article_ArticleSize", "Article_ArticleSort" })
+                {
+                    int id = orm.FindBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("name", right), null)[0].Id;
+                    orm.Save(DBSource.Master, new UserRoleRights(0, role, id, 0, "Article_ArticleSort" == right ? "[\"" + d.B + "\"]" : "", 0));
+                }
+                d.Admin.Call(Key, "Create", "", d.A.ToString(), "In A", "<p>Some body text</p>", "2024-01-02", "", "", "", "0", "0", "0",
+                    "", "_blank", "", "0", "0", "", "", "_blank", "", "0", "", "", "", "", "", "", "");
+                Assert.Contains("\"IsSuccess\":2", d.Add(d.A, "Not mine"));
+                Assert.Contains("\"IsSuccess\":1", d.Add(d.B, "In B"));
+                string all = d.User.Call(Key, "GetDataPaging", "0", "", "0", "10", "EditTime", "false", "", "");
+                Assert.Contains("In B", all);
+                Assert.DoesNotContain("In A", all);
+            }
+        }
     }
 }
