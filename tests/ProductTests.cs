@@ -165,6 +165,31 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void RoleRightsLimitTheCatalogsAndTheAudit()
+        {
+            using (Shop s = new Shop())
+            {
+                s.Add("Boots");
+                int hat = s.Add("Hat one", s.Hats);
+                Unaudit(hat);
+                Site.SignUp(s.Name + "u", "User");
+                IORM orm = new ORMManager();
+                int role = orm.FindBy<UserRole>(DBSource.Master, Expression.WhereEqual("name", "User"), null)[0].Id;
+                // The rights the role window shows as browse and catalog range.
+                foreach (UserRoleRightsReg reg in orm.FindBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("pluginkey", Key), null)
+                    .FindAll(r => "BrowseDescription" == r.Desc || "SortRangeDescription" == r.Desc))
+                {
+                    orm.Save(DBSource.Master, new UserRoleRights(0, role, reg.Id, 0, 3 == reg.Type ? "[\"" + s.Hats + "\"]" : "", 0));
+                }
+                Browser user = Site.SignIn(s.Name + "u");
+                string page = user.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "Title", "true", "", "");
+                Assert.Contains("Hat one", page);
+                Assert.DoesNotContain("Boots", page);
+                Assert.Contains("\"IsSuccess\":2", user.Call(Key, "Audit", "Root", Ids(hat)));
+            }
+        }
+
+        [Fact]
         public void ModifyWritesTheFormAndKeepsTheRest()
         {
             using (Shop s = new Shop())

@@ -2349,14 +2349,15 @@ namespace Com_Product
         public Engine.RightsList RegRights()
         {
             Engine.RightsList result = new Engine.RightsList();
+            // Named as the permit's methods (IProductPermit), which the permission check asks by name.
             result.Add(new Engine.Rights(ComName, "Browse", "BrowseDescription"));
             result.Add(new Engine.Rights(ComName, "Create", "CreateDescription"));
-            result.Add(new Engine.Rights(ComName, "Copy", "CopyDescription"));
+            result.Add(new Engine.Rights(ComName, "Audit", "CopyDescription"));
             result.Add(new Engine.Rights(ComName, "Modify", "ModifyDescription"));
             result.Add(new Engine.Rights(ComName, "Delete", "DeleteDescription"));
-            result.Add(new Engine.RightsNumber(ComName, "PageSize", "PageSizeDescription", 999999, true));
+            result.Add(new Engine.RightsNumber(ComName, "ProductSize", "PageSizeDescription", 999999, true));
             List<string> allow = new List<string>();
-            result.Add(new Engine.RightsRange(ComName, "SortRange", "SortRangeDescription", allow));
+            result.Add(new Engine.RightsRange(ComName, "ProductSort", "SortRangeDescription", allow));
             return result;
         }
         #endregion
