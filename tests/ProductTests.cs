@@ -41,10 +41,10 @@ namespace Any.Tests
             /// Create's 32 fields (Modify's, with the product's id, when id is given).
             /// </summary>
             public string Save(string title, int catalog = 0, string id = null, string image = "/upload/a.png", string content = "<p>Red shoes</p>",
-                string download = "false", string keywords = "shoe", string titleUrl = "http://")
+                string download = "false", string keywords = "shoe", string titleUrl = "http://", string auto = "false")
             {
                 List<string> args = new List<string> { "Root", (0 == catalog ? Shoes : catalog).ToString(), title, content, "2024-05-06", "1", "short", titleUrl, "_blank", "alt",
-                    "Acme", "42", "S,M", "#ff0000", "99.5", "89.5", "79.5", "12", "false", download, image, "http://", "", "", "/upload/b.png", "0",
+                    "Acme", "42", "S,M", "#ff0000", "99.5", "89.5", "79.5", "12", auto, download, image, "http://", "", "", "/upload/b.png", "0",
                     "Ann", "Acme Ltd", "(c)", "note", keywords, "" };
                 if (null != id)
                 {
@@ -147,6 +147,45 @@ namespace Any.Tests
                 Assert.Contains("Hat one", hats);
                 Assert.DoesNotContain("Boots", hats);
                 Assert.Contains("verfiy.gif", hats);
+            }
+        }
+
+        [Fact]
+        public void GridTitleAndCreationDateColumnsSortByTheirFields()
+        {
+            using (Shop s = new Shop())
+            {
+                int boots = s.Add("Boots");
+                s.Add("Anklets");
+                new ORMManager().UpdateBy<Product>(DBSource.Default, Expression.SetEqual("CreateTime", 20200101000000L), Expression.WhereKeyEqual(boots));
+                Assert.Matches("Anklets.*Boots", s.Admin.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "ProductTitle", "true", "", ""));
+                Assert.Matches("Boots.*Anklets", s.Admin.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "ProductTitle", "false", "", ""));
+                Assert.Matches("Boots.*Anklets", s.Admin.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "CommonDateTime", "true", "", ""));
+            }
+        }
+
+        [Fact]
+        public void RoleRightsLimitTheCatalogsAndTheAudit()
+        {
+            using (Shop s = new Shop())
+            {
+                s.Add("Boots");
+                int hat = s.Add("Hat one", s.Hats);
+                Unaudit(hat);
+                Site.SignUp(s.Name + "u", "User");
+                IORM orm = new ORMManager();
+                int role = orm.FindBy<UserRole>(DBSource.Master, Expression.WhereEqual("name", "User"), null)[0].Id;
+                // The rights the role window shows as browse and catalog range.
+                foreach (UserRoleRightsReg reg in orm.FindBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("pluginkey", Key), null)
+                    .FindAll(r => "BrowseDescription" == r.Desc || "SortRangeDescription" == r.Desc))
+                {
+                    orm.Save(DBSource.Master, new UserRoleRights(0, role, reg.Id, 0, 3 == reg.Type ? "[\"" + s.Hats + "\"]" : "", 0));
+                }
+                Browser user = Site.SignIn(s.Name + "u");
+                string page = user.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "Title", "true", "", "");
+                Assert.Contains("Hat one", page);
+                Assert.DoesNotContain("Boots", page);
+                Assert.Contains("\"IsSuccess\":2", user.Call(Key, "Audit", "Root", Ids(hat)));
             }
         }
 
@@ -275,6 +314,11 @@ namespace Any.Tests
                     Assert.True(File.Exists(root + p.Image.Substring(1)));
                     Assert.DoesNotContain("127.0.0.1:" + port, Detail(p.Id).Content);
                     Assert.Contains("upload/", Detail(p.Id).Content);
+                    // Its first content image, downloaded, as the title image: the copy's full address.
+                    saved = s.Save("Blue shoes", image: "", content: "<p><img src=\"" + url + "Blue.png\" alt=\"x\" /></p>", download: "true", auto: "true");
+                    string image = Row(int.Parse(Regex.Match(saved, "序列值:(\\d+)").Groups[1].Value)).Image;
+                    Assert.StartsWith("http://127.0.0.1/upload/", image);
+                    Assert.True(File.Exists(root + image.Substring("http://127.0.0.1/".Length)));
                 }
             }
             finally
