@@ -90,8 +90,10 @@ namespace Any.Tests
         {
             using (Pages site = new Pages())
             {
-                int about = site.Catalog("About");
-                Assert.Equal(1, site.Code("Create", "//About", "about", "About us", "Who we are", "team, history"));
+                // Made as the catalog editor makes it (the name kept URL-encoded); the grid's path names it decoded.
+                site.Admin.Call("Com_CatalogEditor", "Create", "0", "\"Name-1\":\"About%20us\",\"IsHidden-1\":\"0\"", "1", "1");
+                int about = new ORMManager().FindAll<CatalogSite>(DBSource.And_ISE)[0].Id;
+                Assert.Equal(1, site.Code("Create", "//About us", "about", "About us", "Who we are", "team, history"));
                 Assert.Contains("<title>About us</title>", site.Page("about"));
                 Assert.Equal("about.html|blue", site.CatalogUrl(about));
                 Assert.Equal(1, site.Code("GetCreateWin"));

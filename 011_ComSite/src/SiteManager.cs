@@ -1608,7 +1608,7 @@ namespace Com_Site
             long nRetPid = 0;
             foreach (TreeNode<CatalogTreeNode> tn in treeList)
             {
-                if (tn.Value.Name.ToUpper() == arr[pos].ToUpper())
+                if (UrlHelper.GetUrlDecode(tn.Value.Name).ToUpper() == arr[pos].ToUpper())
                 {
                     if (arr.Length > pos + 1 && null != tn.Childs && 0 != tn.Childs.Count)
                     {
