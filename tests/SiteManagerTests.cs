@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using Any.Core;
 using Any.Core.ORM;
 using Any.Engine;
@@ -63,13 +64,12 @@ namespace Any.Tests
             }
 
             /// <summary>
-            /// A new catalog; the catalog plugin's kept trees are dropped, as it didn't make it.
+            /// A new top-level catalog, made by the catalog editor (which keeps the name URL-encoded).
             /// </summary>
             public int Catalog(string name)
             {
-                int id = new ORMManager().Save(DBSource.And_ISE, new CatalogSite(0, 0, name, 1, "", "", 0, 0, 0));
-                new PluginManager("Com_CatalogEditor").ExcuteMethod("ClearTree", "");
-                return id;
+                Admin.Call("Com_CatalogEditor", "Create", "0", "\"Name-1\":\"" + Uri.EscapeDataString(name) + "\",\"IsHidden-1\":\"0\"", "1", "1");
+                return new ORMManager().FindAll<CatalogSite>(DBSource.And_ISE).Max(c => c.Id);
             }
 
             public string CatalogUrl(int id)
@@ -90,9 +90,7 @@ namespace Any.Tests
         {
             using (Pages site = new Pages())
             {
-                // Made as the catalog editor makes it (the name kept URL-encoded); the grid's path names it decoded.
-                site.Admin.Call("Com_CatalogEditor", "Create", "0", "\"Name-1\":\"About%20us\",\"IsHidden-1\":\"0\"", "1", "1");
-                int about = new ORMManager().FindAll<CatalogSite>(DBSource.And_ISE)[0].Id;
+                int about = site.Catalog("About us");
                 Assert.Equal(1, site.Code("Create", "//About us", "about", "About us", "Who we are", "team, history"));
                 Assert.Contains("<title>About us</title>", site.Page("about"));
                 Assert.Equal("about.html|blue", site.CatalogUrl(about));
@@ -291,11 +289,11 @@ namespace Any.Tests
         {
             using (Pages site = new Pages())
             {
-                int news = site.Catalog("News");
+                int news = site.Catalog("Latest news");
                 site.Create("news");
-                Assert.Equal(1, site.Code("GetBindModifyWin", "", "[\"news\"]"));
                 Assert.Equal(1, site.Code("BindModify", "", "news", news.ToString()));
                 Assert.Equal("news.html|blue", site.CatalogUrl(news));
+                Assert.Contains("id=\"catalogList\" class=\"tb\" maxlength=\"200\" value=\"Latest news\"", (string)site.Call("GetBindModifyWin", "", "[\"news\"]")["Content"]);
                 Assert.Equal(0, site.Code("BindModify", "", "news", "x"));
             }
         }

@@ -651,7 +651,7 @@ namespace Com_Site
                     {
                         if (-1 != catalogSite.Url.ToLower().IndexOf(ids[0].ToLower() + ".html"))
                         {
-                            catalogName += string.IsNullOrEmpty(catalogName) ? catalogSite.Name : string.Format("，{0}", catalogSite.Name);
+                            catalogName += string.IsNullOrEmpty(catalogName) ? UrlHelper.GetUrlDecode(catalogSite.Name) : string.Format("，{0}", UrlHelper.GetUrlDecode(catalogSite.Name));
                         }
                     }
 
