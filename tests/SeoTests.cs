@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Any.Core;
 using Any.Core.ORM;
@@ -154,11 +155,13 @@ namespace Any.Tests
             Assert.False(File.Exists(_root + "Com_Html/Static/index.html"));
         }
 
-        private static int Catalog(string name, int parentId, string url, int isHidden = 0)
+        /// <summary>
+        /// A catalog made by the catalog editor (a child of parentId, else top-level); it keeps the name URL-encoded.
+        /// </summary>
+        private int Catalog(string name, int parentId, string url, int isHidden = 0)
         {
-            IORM orm = new ORMManager();
-            orm.Save(DBSource.Main, new CatalogSite { Name = name, ParentId = parentId, Url = url, Sort = 1, Bind = string.Empty, IsHidden = isHidden });
-            return orm.FindAll<CatalogSite>(DBSource.Main).Find(c => name == c.Name).Id;
+            _admin.Call("Com_CatalogEditor", "Create", parentId.ToString(), "\"Name-1\":\"" + Uri.EscapeDataString(name) + "\",\"IsHidden-1\":\"" + isHidden + "\",\"Url-1\":\"" + url + "\"", 0 == parentId ? "1" : "2", "1");
+            return new ORMManager().FindAll<CatalogSite>(DBSource.Main).Max(c => c.Id);
         }
 
         [Fact]
@@ -171,7 +174,7 @@ namespace Any.Tests
             Write("ArtPages/article.html", Page("Article"));
             Write("ArtPages/product.html", Page("Product"));
             int news = Catalog("News", 0, "~/ArtPages/news.html");
-            int tech = Catalog("Tech", news, "~/ArtPages/list.html");
+            int tech = Catalog("Tech news", news, "~/ArtPages/list.html");
             int shop = Catalog("Gadgets", news, "~/ArtPages/shop.html");
             int solo = Catalog("Solo", news, "~/ArtPages/index.html");
             Catalog("Secret", news, "~/ArtPages/list.html", 1);
@@ -190,7 +193,7 @@ namespace Any.Tests
             Assert.Contains("keywords\" content=\"文章,文章列表-k-Home\"", html);
             Assert.Contains("description\" content=\"d-Home\"", html);
             Assert.Contains(">News page</a>", html);
-            Assert.Contains("list.html?sort=" + tech + "\">Tech - List</a>", html);
+            Assert.Contains("list.html?sort=" + tech + "\">Tech news - List</a>", html);
             Assert.Contains(">First post - Article</a>", html);
             Assert.Contains(">Second box - Product</a>", html);
             // Fast load points the home page's catalog links at the generated pages.

@@ -573,7 +573,7 @@ namespace Com_Seo
                         {
                             if (1 != info.IsHidden)
                             {
-                                sortNode.Add(new CatalogTreeNode(info.Id, info.Name, info.ParentId, info.Sort, info.Bind, info.Url, 0, 0));
+                                sortNode.Add(new CatalogTreeNode(info.Id, UrlHelper.GetUrlDecode(info.Name), info.ParentId, info.Sort, info.Bind, info.Url, 0, 0));
                             }
                         }
 
