@@ -97,6 +97,9 @@ namespace Any.Tests
                 Assert.Equal("true", guide.Admin.Call("Com_PageGuide", "GetPermit"));
                 Assert.Equal("false", new Browser().Call("Com_PageGuide", "GetPermit"));
                 Assert.Contains("{\"id\":\"1002_2\",\"name\":\"Home\",\"url\":\"WebUI/index.html\"}", guide.Admin.Call("Com_PageGuide", "GetMenu"));
+                // A catalog made by the catalog editor, which keeps the name URL-encoded.
+                guide.Admin.Call("Com_CatalogEditor", "Create", "0", "\"Name-1\":\"Our%20team\",\"IsHidden-1\":\"0\",\"Url-1\":\"webui/team.html\"", "1", "1");
+                Assert.Contains("\"name\":\"Our team\",\"url\":\"webui/team.html\"}", guide.Admin.Call("Com_PageGuide", "GetMenu"));
             }
         }
 

@@ -197,7 +197,7 @@ namespace Com_PageGuide
                     // index is incremented before use, so the first child is 1002_2. 1002_0 is the
                     // header item and 1002_1 is never used.
                     index++;
-                    jsonString.Append(string.Format(",{{\"id\":\"1002_{0}\",\"name\":\"{1}\",\"url\":\"{2}\"}}", index, childNode.Value.Name, !string.IsNullOrEmpty(childNode.Value.Url) ? childNode.Value.Url.Split('|')[0].Split('?')[0] : string.Empty));
+                    jsonString.Append(string.Format(",{{\"id\":\"1002_{0}\",\"name\":\"{1}\",\"url\":\"{2}\"}}", index, UrlHelper.GetUrlDecode(childNode.Value.Name), !string.IsNullOrEmpty(childNode.Value.Url) ? childNode.Value.Url.Split('|')[0].Split('?')[0] : string.Empty));
                 }
             }
             return jsonString.ToString();
