@@ -169,20 +169,18 @@ namespace Any.Tests
         {
             Write("ArtPages/index.html", Page("Home"));
             Write("ArtPages/news.html", Page("News page"));
-            Write("ArtPages/list.html", Page("List", "<div articleurl=\"~/ArtPages/article.html\"></div>"));
-            Write("ArtPages/shop.html", Page("Shop", "<div producturl=\"~/ArtPages/product.html\"></div>"));
+            Write("ArtPages/list.html", Page("List", "<div articleurl=\"~/ArtPages/article.html\"></div><div producturl=\"~/ArtPages/product.html\"></div>"));
             Write("ArtPages/article.html", Page("Article"));
             Write("ArtPages/product.html", Page("Product"));
             int news = Catalog("News", 0, "~/ArtPages/news.html");
             int tech = Catalog("Tech news", news, "~/ArtPages/list.html");
-            int shop = Catalog("Gadgets", news, "~/ArtPages/shop.html");
             int solo = Catalog("Solo", news, "~/ArtPages/index.html");
             Catalog("Secret", news, "~/ArtPages/list.html", 1);
             IORM orm = new ORMManager();
             foreach (string title in new[] { "First post", "Second post" })
             {
                 orm.Save(DBSource.Main, new Article { Title = title, CatalogId = tech, EditId = 1, EditName = "ed" });
-                orm.Save(DBSource.Main, new Product { Title = title.Replace("post", "box"), CatalogId = shop, CreateName = "ed", EditId = 1, EditName = "ed" });
+                orm.Save(DBSource.Main, new Product { Title = title.Replace("post", "box"), CatalogId = tech, CreateName = "ed", EditId = 1, EditName = "ed" });
             }
             orm.Save(DBSource.Main, new Article { Title = "Lone post", CatalogId = solo, EditId = 1, EditName = "ed" });
             orm.UpdateBy<CompanySetting>(DBSource.Default, new SetNode("IsFastload", 1), Expression.WhereKeyEqual(1));

@@ -1147,6 +1147,7 @@ namespace Com_Seo
                             }
                             if (0 < productCount.Count)
                             {
+                                pageText = IOHelper.GetFileText(parentPath);
                                 string productList = textManager.Test(pageText, "producturl=\"(.|\n|\r)*?\"").ThirdClear("=\"", "\"").ToString();
                                 if (string.IsNullOrEmpty(productList))
                                 {
@@ -1220,6 +1221,7 @@ namespace Com_Seo
                                 }
                                 if (1 < productCount.Count)
                                 {
+                                    pageText = IOHelper.GetFileText(filePath);
                                     string productList = textManager.Test(pageText, "producturl=\"(.|\n|\r)*?\"").ThirdClear("=\"", "\"").ToString();
                                     if (string.IsNullOrEmpty(productList))
                                     {
