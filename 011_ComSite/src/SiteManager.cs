@@ -651,7 +651,7 @@ namespace Com_Site
                     {
                         if (-1 != catalogSite.Url.ToLower().IndexOf(ids[0].ToLower() + ".html"))
                         {
-                            catalogName += string.IsNullOrEmpty(catalogName) ? catalogSite.Name : string.Format("，{0}", catalogSite.Name);
+                            catalogName += string.IsNullOrEmpty(catalogName) ? UrlHelper.GetUrlDecode(catalogSite.Name) : string.Format("，{0}", UrlHelper.GetUrlDecode(catalogSite.Name));
                         }
                     }
 
@@ -1608,7 +1608,7 @@ namespace Com_Site
             long nRetPid = 0;
             foreach (TreeNode<CatalogTreeNode> tn in treeList)
             {
-                if (tn.Value.Name.ToUpper() == arr[pos].ToUpper())
+                if (UrlHelper.GetUrlDecode(tn.Value.Name).ToUpper() == arr[pos].ToUpper())
                 {
                     if (arr.Length > pos + 1 && null != tn.Childs && 0 != tn.Childs.Count)
                     {

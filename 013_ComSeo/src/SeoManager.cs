@@ -573,7 +573,7 @@ namespace Com_Seo
                         {
                             if (1 != info.IsHidden)
                             {
-                                sortNode.Add(new CatalogTreeNode(info.Id, info.Name, info.ParentId, info.Sort, info.Bind, info.Url, 0, 0));
+                                sortNode.Add(new CatalogTreeNode(info.Id, UrlHelper.GetUrlDecode(info.Name), info.ParentId, info.Sort, info.Bind, info.Url, 0, 0));
                             }
                         }
 
@@ -1147,6 +1147,7 @@ namespace Com_Seo
                             }
                             if (0 < productCount.Count)
                             {
+                                pageText = IOHelper.GetFileText(parentPath);
                                 string productList = textManager.Test(pageText, "producturl=\"(.|\n|\r)*?\"").ThirdClear("=\"", "\"").ToString();
                                 if (string.IsNullOrEmpty(productList))
                                 {
@@ -1220,6 +1221,7 @@ namespace Com_Seo
                                 }
                                 if (1 < productCount.Count)
                                 {
+                                    pageText = IOHelper.GetFileText(filePath);
                                     string productList = textManager.Test(pageText, "producturl=\"(.|\n|\r)*?\"").ThirdClear("=\"", "\"").ToString();
                                     if (string.IsNullOrEmpty(productList))
                                     {
