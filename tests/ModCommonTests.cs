@@ -74,9 +74,12 @@ namespace Any.Tests
         [Fact]
         public void TextBlockFillsTheSiteDetails()
         {
-            Assert.Equal("<a href=\"\" target=\"\" >Hello Test</a>", Excute("101", new { content = "Hello [MyTitle]" }, new { }));
+            Assert.Equal("Hello Test", Excute("101", new { content = "Hello [MyTitle]" }, new { }));
             // The op attribute other than "false" keeps the text as written.
-            Assert.Contains(">Hello [MyTitle]<", Excute("101", new { content = "Hello [MyTitle]", op = "raw" }, new { }));
+            Assert.Equal("Hello [MyTitle]", Excute("101", new { content = "Hello [MyTitle]", op = "raw" }, new { }));
+            // A link (the skin's "href|target", a list item's ";href;target") wraps the text in one anchor.
+            Assert.Equal("<a href=\"about.html\" target=\"_blank\">Hello</a>", Excute("101", new { content = "Hello", skin = "about.html|_blank" }, new { }));
+            Assert.Equal("<a href=\"a.html\" target=\"_blank\">One</a>Two", Excute("102", new { contents = "One;a.html;_blank|Two" }, new { }));
             Assert.Equal(string.Empty, Excute("101", new { link = "x" }, new { }));
             Assert.Equal(string.Empty, Excute("999", new { content = "x" }, new { }));
         }
@@ -154,7 +157,7 @@ namespace Any.Tests
             _browser.Call("Mod_Common", "CacheClear");
             Assert.Contains(">Renamed<", Module(false, "120001", "", "", "x=1", parms));
             // A module whose plugin is "taginfo" is drawn by this plugin itself.
-            Assert.Contains(">Hi</a>", Module(false, "101002", "", "", "content=Hi&other=1", ""));
+            Assert.Contains("overflow:auto;'>Hi", Module(false, "101002", "", "", "content=Hi&other=1", ""));
         }
 
         [Fact]

@@ -79,8 +79,7 @@ namespace Mod_Common
                 string[] links = null;
                 string start = string.Empty; string success = string.Empty; string error = string.Empty;
                 // The skin value is split into pipe fields. Only the first two are used, as href
-                // and target, and links[1] is later written into the target attribute rather than
-                // used as a closing tag.
+                // and target; links holds the anchor's opening and closing tags (none without href).
                 SplitPipeFields(isEdit, skin, ref start, ref success, ref error);
                 links = BuildHrefParts(start, success, string.Empty, string.Empty);
                 // Placeholder substitution runs only when op is empty or exactly "false". Any
@@ -240,7 +239,7 @@ namespace Mod_Common
                     }
                 }
                 /*组合*/
-                content = string.Format("<a href=\"{0}\" target=\"{2}\" >{1}</a>", links[0], content, links[1]);
+                content = links[0] + content + links[1];
                 /*链接*/
                 if (!isEdit)
                 {
@@ -429,7 +428,7 @@ namespace Mod_Common
                     }
                     // The text is URL-decoded after placeholder substitution, so substituted
                     // values are decoded too.
-                    text = string.Format("<a href=\"{0}\" target=\"{2}\" >{1}</a>", links[0], UrlHelper.GetUrlDecode(text), links[1]);
+                    text = links[0] + UrlHelper.GetUrlDecode(text) + links[1];
                     // When "link" is set, each item becomes an li carrying that value as its name.
                     // Otherwise the anchors are concatenated with no wrapper.
                     returnBuilder.Append(string.IsNullOrEmpty(link) ? text : string.Format("<li class=\"cms-link\" name=\"{0}\">{1}</li>", link, text));
