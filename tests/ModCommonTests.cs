@@ -179,6 +179,9 @@ namespace Any.Tests
             Assert.Contains("<div style='border:1px solid red;height:100%;dispaly:table;_overflow:auto;'>BODY", framed);
             Assert.StartsWith("<div id='m1' style='width:300px;height:50%;_height:100%;overflow:auto;'>BODY",
                 _browser.Call("Mod_Common", "ExcuteModuleBase", "false", "index.htm", "", "m1", "300PX", "50%", "n", "", "", "", "", "", "BODY", "", "", ""));
+            // An "auto" height stays automatic (no px suffix).
+            Assert.StartsWith("<div id='m1' style='width:300px;height:auto!important;_height:100%;overflow:hidden;'",
+                _browser.Call("Mod_Common", "ExcuteModuleBase", "true", "index.htm", "", "m1", "300", "auto", "n", "", "", "", "", "", "BODY", "", "", ""));
         }
 
         [Fact]

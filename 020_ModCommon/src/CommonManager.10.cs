@@ -551,8 +551,6 @@ namespace Mod_Common
                 height = height.ToLower().Replace("px", string.Empty).Trim();
                 catalogBind = string.IsNullOrEmpty(catalogBind) ? catalogPramsTran : catalogBind;
 
-                width = ((-1 != width.IndexOf("%")) || (-1 != width.IndexOf("!"))) ? width : width + "px";
-                height = ((-1 != height.IndexOf("%")) || (-1 != height.IndexOf("!"))) ? height : height + "px";
                 pageName = string.IsNullOrEmpty(pageListName) ? pageName : pageListName;
 
                 if (isEdit)
@@ -569,6 +567,9 @@ namespace Mod_Common
                     height = ("auto" == modheight.ToLower()) ? "%" : height;
                     height = ("auto" == height.ToLower()) ? "auto!important" : height;
                 }
+                // Suffixed after the "auto" check above, whose "auto!important" keeps no px.
+                width = ((-1 != width.IndexOf("%")) || (-1 != width.IndexOf("!"))) ? width : width + "px";
+                height = ((-1 != height.IndexOf("%")) || (-1 != height.IndexOf("!"))) ? height : height + "px";
                 // With neither a title nor a skin, the output is just one sized div around the
                 // module content, with no header bars.
                 if (string.IsNullOrEmpty(title) && string.IsNullOrEmpty(skin))
