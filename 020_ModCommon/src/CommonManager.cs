@@ -633,8 +633,8 @@ namespace Mod_Common
                     links = BuildHrefParts(start, success, string.Empty, string.Empty);
                 }
                 string prevSuspend = string.Empty;
-                // A random string is appended to the image URL so each render requests a distinct
-                // address.
+                // A random string is appended to the image URL as its query, so each render requests
+                // a distinct address of the same file.
                 string nonceToken = StringHelper.GetRandomDoubleString();
                 // The title and alt script is emitted only in live mode and only when keyword text
                 // is set. It targets images whose src contains "imgtemp/cms_" or "img/cms_" and
@@ -664,7 +664,7 @@ namespace Mod_Common
                     // CompressImage may rewrite imageRelativePath through the ref parameter. The
                     // src is built from the value it leaves there.
                     CompressImage(backTo, content, objectWidth, objectHeight, isSetting, ref imageRelativePath);
-                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}{1}\" width=\"{2}\" height=\"{3}\" title=\"{4}\" alt=\"{5}\" {6} />",
+                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}?{1}\" width=\"{2}\" height=\"{3}\" title=\"{4}\" alt=\"{5}\" {6} />",
                         IOHelper.GetUrlPath(imageRelativePath), nonceToken, titleText, altText, prevSuspend, next, (isEdit && !isHold && !isKeepRatio) ? "onload=\"" + onloadName + "(this);\"" : string.Empty));
                 }
                 returnBuilder.Append(links[1]);
