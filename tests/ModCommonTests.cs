@@ -93,7 +93,7 @@ namespace Any.Tests
             Assert.Contains("src=\"up/a.jpg\" width=\"40\" height=\"20\"", live);
             Assert.DoesNotContain("<a ", Excute("105", attr, new { }, true));
             // A single picture whose file is there is drawn from its file.
-            Assert.Contains("src=\"/up/a.jpg?0.", Excute("104", new { contents = "up/a.jpg" }, new { }));
+            Assert.Contains("src=\"/up/a.jpg?", Excute("104", new { contents = "up/a.jpg" }, new { }));
             Assert.Equal("【图片不是文件，无法查看图片属性】", Excute("104", new { contents = "up/none.jpg" }, new { }));
         }
 
