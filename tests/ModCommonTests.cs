@@ -74,9 +74,12 @@ namespace Any.Tests
         [Fact]
         public void TextBlockFillsTheSiteDetails()
         {
-            Assert.Equal("<a href=\"\" target=\"\" >Hello Test</a>", Excute("101", new { content = "Hello [MyTitle]" }, new { }));
+            Assert.Equal("Hello Test", Excute("101", new { content = "Hello [MyTitle]" }, new { }));
             // The op attribute other than "false" keeps the text as written.
-            Assert.Contains(">Hello [MyTitle]<", Excute("101", new { content = "Hello [MyTitle]", op = "raw" }, new { }));
+            Assert.Equal("Hello [MyTitle]", Excute("101", new { content = "Hello [MyTitle]", op = "raw" }, new { }));
+            // A link (the skin's "href|target", a list item's ";href;target") wraps the text in one anchor.
+            Assert.Equal("<a href=\"about.html\" target=\"_blank\">Hello</a>", Excute("101", new { content = "Hello", skin = "about.html|_blank" }, new { }));
+            Assert.Equal("<a href=\"a.html\" target=\"_blank\">One</a>Two", Excute("102", new { contents = "One;a.html;_blank|Two" }, new { }));
             Assert.Equal(string.Empty, Excute("101", new { link = "x" }, new { }));
             Assert.Equal(string.Empty, Excute("999", new { content = "x" }, new { }));
         }
@@ -90,7 +93,7 @@ namespace Any.Tests
             Assert.Contains("src=\"up/a.jpg\" width=\"40\" height=\"20\"", live);
             Assert.DoesNotContain("<a ", Excute("105", attr, new { }, true));
             // A single picture whose file is there is drawn from its file.
-            Assert.Contains("src=\"/up/a.jpg", Excute("104", new { contents = "up/a.jpg" }, new { }));
+            Assert.Contains("src=\"/up/a.jpg?", Excute("104", new { contents = "up/a.jpg" }, new { }));
             Assert.Equal("【图片不是文件，无法查看图片属性】", Excute("104", new { contents = "up/none.jpg" }, new { }));
         }
 
@@ -154,7 +157,7 @@ namespace Any.Tests
             _browser.Call("Mod_Common", "CacheClear");
             Assert.Contains(">Renamed<", Module(false, "120001", "", "", "x=1", parms));
             // A module whose plugin is "taginfo" is drawn by this plugin itself.
-            Assert.Contains(">Hi</a>", Module(false, "101002", "", "", "content=Hi&other=1", ""));
+            Assert.Contains("overflow:auto;'>Hi", Module(false, "101002", "", "", "content=Hi&other=1", ""));
         }
 
         [Fact]
@@ -176,6 +179,9 @@ namespace Any.Tests
             Assert.Contains("<div style='border:1px solid red;height:100%;dispaly:table;_overflow:auto;'>BODY", framed);
             Assert.StartsWith("<div id='m1' style='width:300px;height:50%;_height:100%;overflow:auto;'>BODY",
                 _browser.Call("Mod_Common", "ExcuteModuleBase", "false", "index.htm", "", "m1", "300PX", "50%", "n", "", "", "", "", "", "BODY", "", "", ""));
+            // An "auto" height stays automatic (no px suffix).
+            Assert.StartsWith("<div id='m1' style='width:300px;height:auto!important;_height:100%;overflow:hidden;'",
+                _browser.Call("Mod_Common", "ExcuteModuleBase", "true", "index.htm", "", "m1", "300", "auto", "n", "", "", "", "", "", "BODY", "", "", ""));
         }
 
         [Fact]

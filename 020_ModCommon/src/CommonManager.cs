@@ -79,8 +79,7 @@ namespace Mod_Common
                 string[] links = null;
                 string start = string.Empty; string success = string.Empty; string error = string.Empty;
                 // The skin value is split into pipe fields. Only the first two are used, as href
-                // and target, and links[1] is later written into the target attribute rather than
-                // used as a closing tag.
+                // and target; links holds the anchor's opening and closing tags (none without href).
                 SplitPipeFields(isEdit, skin, ref start, ref success, ref error);
                 links = BuildHrefParts(start, success, string.Empty, string.Empty);
                 // Placeholder substitution runs only when op is empty or exactly "false". Any
@@ -240,7 +239,7 @@ namespace Mod_Common
                     }
                 }
                 /*组合*/
-                content = string.Format("<a href=\"{0}\" target=\"{2}\" >{1}</a>", links[0], content, links[1]);
+                content = links[0] + content + links[1];
                 /*链接*/
                 if (!isEdit)
                 {
@@ -429,7 +428,7 @@ namespace Mod_Common
                     }
                     // The text is URL-decoded after placeholder substitution, so substituted
                     // values are decoded too.
-                    text = string.Format("<a href=\"{0}\" target=\"{2}\" >{1}</a>", links[0], UrlHelper.GetUrlDecode(text), links[1]);
+                    text = links[0] + UrlHelper.GetUrlDecode(text) + links[1];
                     // When "link" is set, each item becomes an li carrying that value as its name.
                     // Otherwise the anchors are concatenated with no wrapper.
                     returnBuilder.Append(string.IsNullOrEmpty(link) ? text : string.Format("<li class=\"cms-link\" name=\"{0}\">{1}</li>", link, text));
@@ -634,8 +633,8 @@ namespace Mod_Common
                     links = BuildHrefParts(start, success, string.Empty, string.Empty);
                 }
                 string prevSuspend = string.Empty;
-                // A random string is appended to the image URL so each render requests a distinct
-                // address.
+                // A random string is appended to the image URL as its query, so each render requests
+                // a distinct address of the same file.
                 string nonceToken = StringHelper.GetRandomDoubleString();
                 // The title and alt script is emitted only in live mode and only when keyword text
                 // is set. It targets images whose src contains "imgtemp/cms_" or "img/cms_" and
@@ -665,7 +664,7 @@ namespace Mod_Common
                     // CompressImage may rewrite imageRelativePath through the ref parameter. The
                     // src is built from the value it leaves there.
                     CompressImage(backTo, content, objectWidth, objectHeight, isSetting, ref imageRelativePath);
-                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}{1}\" width=\"{2}\" height=\"{3}\" title=\"{4}\" alt=\"{5}\" {6} />",
+                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}?{1}\" width=\"{2}\" height=\"{3}\" title=\"{4}\" alt=\"{5}\" {6} />",
                         IOHelper.GetUrlPath(imageRelativePath), nonceToken, titleText, altText, prevSuspend, next, (isEdit && !isHold && !isKeepRatio) ? "onload=\"" + onloadName + "(this);\"" : string.Empty));
                 }
                 returnBuilder.Append(links[1]);
