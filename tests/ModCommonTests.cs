@@ -164,10 +164,10 @@ namespace Any.Tests
         public void NavigationBarListsTheSitesCatalogs()
         {
             _orm.Save(DBSource.Main, new CatalogSite(0, 0, "Home", 1, "index.htm", "", 0, 0, 0));
-            _orm.Save(DBSource.Main, new CatalogSite(0, 0, "About", 2, "about.htm", "", 0, 0, 0));
+            _orm.Save(DBSource.Main, new CatalogSite(0, 0, "About+us", 2, "about.htm", "", 0, 0, 0)); // as the catalog editor keeps names
             string bar = Excute("111", new { mod_common_nav_type = "0", mod_common_nav_way = "0" }, new { });
             Assert.Contains("<a href=\"index.htm\">Home</a>", bar);
-            Assert.Contains("<a href=\"about.htm\">About</a>", bar);
+            Assert.Contains("<a href=\"about.htm\">About us</a>", bar);
         }
 
         [Fact]

@@ -210,7 +210,7 @@ namespace Mod_Common
                 {
                     if (1 != structure.IsHidden)
                     {
-                        tmpAcc.Add(new CatalogTreeNode(structure.Id, structure.Name
+                        tmpAcc.Add(new CatalogTreeNode(structure.Id, UrlHelper.GetUrlDecode(structure.Name)
                         , structure.ParentId, structure.Sort, structure.Bind, structure.Url, 0, 0));
                     }
                 }
@@ -504,7 +504,7 @@ namespace Mod_Common
                 {
                     if (1 != structure.IsHidden)
                     {
-                        tmpAcc.Add(new CatalogTreeNode(structure.Id, structure.Name
+                        tmpAcc.Add(new CatalogTreeNode(structure.Id, UrlHelper.GetUrlDecode(structure.Name)
                         , structure.ParentId, structure.Sort, structure.Bind, structure.Url, 0, 0));
                     }
                 }
