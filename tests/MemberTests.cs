@@ -143,6 +143,8 @@ namespace Any.Tests
                 string win = admin.Call("Com_Member", "GetViewWin", "", Id("vic"));
                 Assert.Contains("用户（vic）信息", win);
                 Assert.Contains("vic@example.test", win);
+                Site.SignUp("val", "Guest");
+                Assert.Contains("用户（val）信息", admin.Call("Com_Member", "GetViewWin", "", Id("val")));
             }
         }
 
