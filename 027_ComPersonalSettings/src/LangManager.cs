@@ -38,6 +38,8 @@ namespace Any.Local
             if (string.Equals("en-US", lang, StringComparison.OrdinalIgnoreCase))
             {
                 list.Add(new LangNode("PersonalSettings", "Personal settings"));
+                list.Add(new LangNode("Com_PersonalSettings", "Personal settings"));
+                list.Add(new LangNode("RightsOfPersonalSettings", "Use"));
                 list.Add(new LangNode("Manager", "Change "));
                 list.Add(new LangNode("oldPwd", "Old password"));
                 list.Add(new LangNode("newPwd", "New password"));
@@ -56,6 +58,8 @@ namespace Any.Local
             else
             {
                 list.Add(new LangNode("PersonalSettings", "个人设置"));
+                list.Add(new LangNode("Com_PersonalSettings", "个人设置"));
+                list.Add(new LangNode("RightsOfPersonalSettings", "使用"));
                 list.Add(new LangNode("Manager", "修改"));
                 list.Add(new LangNode("oldPwd", "原密码"));
                 list.Add(new LangNode("newPwd", "新密码"));
