@@ -298,7 +298,10 @@ namespace Any.Tests
                     Assert.Equal(root + a.Image, Directory.GetFiles(root + "upload", "*", SearchOption.AllDirectories)[0]);
                     Assert.Equal("http://link.test/|_top|pic", a.ImageUrl);
                     string kept = new ORMManager().FindAll<ArticleDetail>(DBSource.Main)[0].Content;
-                    Assert.Contains("src=\"[#SiteUrl#]" + a.Image, System.Web.HttpUtility.HtmlDecode(kept));
+                    Assert.Contains("src=\"$siteUrl$" + a.Image, System.Web.HttpUtility.HtmlDecode(kept));
+                    // The visitor's article module (020) puts the site's address in for the mark.
+                    Assert.Contains("src=\"" + gc.SysDomain + "/" + a.Image, new Browser().Call("Mod_Common", "Excute", "false", "false", "news.html", "", "120",
+                        "600", "400", "n", "t", "", "{\"mod_common_article_layout\":\"t\"}", "{\"a\":\"" + a.Id + "\"}"));
                 }
             }
             finally

@@ -286,9 +286,10 @@ namespace Com_Article
         private string GetUrlValue() { return "Second"; }
         private string GetTargetValue() { return "Target"; }
         private string GetAltValue() { return "Alt"; }
-        /// <summary>Stands in the kept content for the site's own address, which may change.</summary>
-        private string GetCssSrcReplace() { return "[#SiteUrl#]"; }
-        private string GetJointUrlStatic() { return "[#siteurl#]"; }
+        /// <summary>Stands in the kept content for the site's own address, which may change; 020's
+        /// article module puts the address in for the same mark (lower-cased: the second).</summary>
+        private string GetCssSrcReplace() { return "$siteUrl$"; }
+        private string GetJointUrlStatic() { return "$siteurl$"; }
         /// <summary>The site's own address, with its closing '/' ("http://host:port/").</summary>
         private string GetJointUrlVirtual() { return "{0}/"; }
         /// <summary>Attribute values that begin with the site's folder.</summary>
