@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using Any.Core;
@@ -148,6 +149,10 @@ namespace Any.Tests
                 string inB = d.User.Call(Key, "GetDataPaging", "0", "IndexRoot/B", "0", "10", "EditTime", "false", "", "");
                 Assert.Contains("Gamma", inB);
                 Assert.DoesNotContain("Alpha", inB);
+                // The catalog editor keeps names URL-encoded; the grid's path names them as its tree shows them.
+                d.Admin.Call("Com_CatalogEditor", "Create", "0", "\"Name-1\":\"Tech%20news\",\"IsHidden-1\":\"0\"", "1", "1");
+                d.Add(new ORMManager().FindAll<CatalogSite>(DBSource.Main).Max(c => c.Id), "Delta");
+                Assert.Contains("Delta", d.User.Call(Key, "GetDataPaging", "0", "IndexRoot/Tech news", "0", "10", "Title", "true", "", ""));
                 string found = d.User.Call(Key, "GetDataPaging", "0", "", "0", "10", "Title", "true", "<b>ALP</b>", "");
                 Assert.Contains("Alpha", found);
                 Assert.DoesNotContain("Beta", found);

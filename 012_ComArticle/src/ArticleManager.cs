@@ -1268,7 +1268,7 @@ namespace Com_Article
             long id = 0L;
             foreach (Any.Arithmetic.Tree.TreeNode<CatalogTreeNode> node in tree)
             {
-                if (node.Value.Name.ToUpper() == pahts[i].ToUpper())
+                if (UrlHelper.GetUrlDecode(node.Value.Name).ToUpper() == pahts[i].ToUpper())
                 {
                     if (pahts.Length > i + 1 && null != node.Childs && 0 != node.Childs.Count)
                     {
