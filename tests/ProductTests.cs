@@ -147,6 +147,10 @@ namespace Any.Tests
                 Assert.Contains("Hat one", hats);
                 Assert.DoesNotContain("Boots", hats);
                 Assert.Contains("verfiy.gif", hats);
+                // The catalog editor keeps names URL-encoded; the grid's path names them as its tree shows them.
+                s.Admin.Call("Com_CatalogEditor", "Create", "0", "\"Name-1\":\"Rain%20wear\",\"IsHidden-1\":\"0\"", "1", "1");
+                s.Add("Mac", new ORMManager().FindBy<CatalogSite>(DBSource.Main, Expression.WhereEqual("name", "Rain+wear"), null)[0].Id);
+                Assert.Contains("Mac", s.Admin.Call(Key, "GetDataPaging", "1", "Root/Rain wear", "0", "10", "Title", "true", "", ""));
             }
         }
 

@@ -1307,7 +1307,7 @@ namespace Com_Product
             long result = 0;
             foreach (TreeNode<CatalogTreeNode> node in listData)
             {
-                if (node.Value.Name.ToUpper() == pathIDs[depth].ToUpper())
+                if (UrlHelper.GetUrlDecode(node.Value.Name).ToUpper() == pathIDs[depth].ToUpper())
                 {
                     if (pathIDs.Length > depth + 1 && null != node.Childs && 0 != node.Childs.Count)
                     {
