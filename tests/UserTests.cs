@@ -76,6 +76,8 @@ namespace Any.Tests
                 Assert.False(browser.Cookies.ContainsKey(CommonConfig.SYS_PASSPORT));
                 Assert.Contains("\"Name\":\"lena\"", browser.Call("Com_User", "Login", "lena", "secret1"));
                 Assert.Equal("lena", browser.Cookies[CommonConfig.SYS_PASSPORT]);
+                // Regist keeps the name lower-cased; the member signs in with it as typed.
+                Assert.Contains("\"Name\":\"lena\"", new Browser().Call("Com_User", "Login", "Lena", "secret1"));
             }
         }
 

@@ -16,7 +16,8 @@ namespace Com_User
         private readonly IORM m_orm = new ORMManager();
 
         /// <summary>
-        /// The user of that name, or null.
+        /// The user of that name, the case aside (Regist keeps names lower-cased, MailActivate looks them
+        /// up so, and a member signs in with the name as typed), or null.
         /// </summary>
         public User GetUser(string passport)
         {
@@ -24,9 +25,8 @@ namespace Com_User
             {
                 return null;
             }
-            List<User> users = m_orm.FindBy<User>(DBSource.Master,
-                Expression.WhereEqual(CommonConfig.SYS_DBFIELD_NAME, passport), Expression.OrderAsc(CommonConfig.SYS_DBFIELD_ID));
-            return 0 == users.Count ? null : users[0];
+            return m_orm.FindBy<User>(DBSource.Master, null, Expression.OrderAsc(CommonConfig.SYS_DBFIELD_ID))
+                .Find(user => string.Equals(user.Name, passport, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>
