@@ -38,6 +38,9 @@ namespace Com_PageGuide
             bool en = string.Equals("en-US", lang, StringComparison.OrdinalIgnoreCase);
             LangList list = new LangList();
             list.Add(new LangNode(false, "Com.PageGuide", en ? "Site guide" : "后台向导"));
+            list.Add(new LangNode(false, "Com_PageGuide", en ? "Site guide" : "后台向导"));
+            list.Add(new LangNode(false, "Browse", en ? "Browse" : "浏览"));
+            list.Add(new LangNode(false, "Save", en ? "Save" : "保存"));
             PageGuideLang._NodeList = list;
         }
     }
