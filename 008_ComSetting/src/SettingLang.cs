@@ -50,6 +50,7 @@ namespace Com_Setting
             if (string.Equals("EN-US", lang, StringComparison.OrdinalIgnoreCase))
             {
                 list.Add(new LangNode(false, "Com_Setting_SettingManager", "Settings"));
+                list.Add(new LangNode(false, "Com_Setting", "Settings"));
                 list.Add(new LangNode(false, "Com_Setting_SettingManager_Browse", "Browse"));
                 list.Add(new LangNode(false, "Com_Setting_SettingManager_Save", "Save"));
                 list.Add(new LangNode(false, "Com_Setting_SettingManager_Setting", "Settings"));
@@ -57,6 +58,7 @@ namespace Com_Setting
             else
             {
                 list.Add(new LangNode(false, "Com_Setting_SettingManager", "系统设置"));
+                list.Add(new LangNode(false, "Com_Setting", "系统设置"));
                 list.Add(new LangNode(false, "Com_Setting_SettingManager_Browse", "浏览"));
                 list.Add(new LangNode(false, "Com_Setting_SettingManager_Save", "保存"));
                 list.Add(new LangNode(false, "Com_Setting_SettingManager_Setting", "系统设置"));
