@@ -11,6 +11,7 @@ namespace Com_Seo
         private static readonly LangList _NodeList = new LangList
         {
             new LangNode("Name", "SEO优化工具"),
+            new LangNode("Com_Seo", "SEO优化工具"),
             new LangNode("Operate", "操作失败"),
             new LangNode("Com_Seo_Browse", "浏览SEO优化工具"),
             new LangNode("Com_Seo_Save", "保存SEO设置")
