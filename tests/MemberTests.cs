@@ -115,6 +115,7 @@ namespace Any.Tests
                 Assert.Matches("<b>后台向导</b>: <input [^>]*id=\\\\\"com_pageguide_browse\\\\\"[^>]*>浏览", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
                 Assert.Matches("<b>系统设置</b>: <input [^>]*id=\\\\\"com_setting_com_setting_settingmanager_browse\\\\\"", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
                 Assert.Matches("<b>SEO优化工具</b>: <input [^>]*id=\\\\\"com_seo_com_seo_browse\\\\\"", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
+                Assert.Contains("文章大小上限:&nbsp;<input type=\\\"text\\\" id=\\\"com_article_article_articlesize\\\"", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
                 Assert.Contains("com_member_browse", win);
                 Assert.Contains("\"IsSuccess\":1", admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on"));
                 Assert.Contains("sortKey:'FristTime'", uma.Call("Com_Member", "GetMember"));

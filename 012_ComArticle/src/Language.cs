@@ -52,6 +52,8 @@ namespace Com_Article
             list.Add(new LangNode("IndexRightsBrowse", en ? "View articles" : "浏览文章"));
             list.Add(new LangNode("IndexRightsSize", en ? "Largest article size" : "文章大小上限"));
             list.Add(new LangNode("IndexRightsSort", en ? "Catalogs allowed" : "可管理的栏目"));
+            list.Add(new LangNode("Article_ArticleSize", en ? "Largest article size" : "文章大小上限"));
+            list.Add(new LangNode("Article_ArticleSort", en ? "Catalogs allowed" : "可管理的栏目"));
             list.Add(new LangNode("WinFormSelectSite", en ? "Content" : "文章内容"));
             list.Add(new LangNode("WinFormWidthCut", en ? "Options" : "文章属性"));
             list.Add(new LangNode("WinFormHeightCut", en ? "Search" : "搜索优化"));
