@@ -208,6 +208,13 @@ namespace Any.Tests
             using (Pages site = new Pages())
             {
                 site.Create("home");
+                // A role that may only browse the pages is refused their deletion (no right names Delete).
+                site.Admin.Call("Com_Member", "GetMember");
+                site.Admin.Call("Com_Member", "ModifyRoleRights", "User", "com_site_permit_site_browse=on");
+                Site.SignUp("viewer", "User");
+                Browser viewer = Site.SignIn("viewer");
+                Assert.Contains("\"IsSuccess\":1", viewer.Call("Com_Site", "GetPageChooseDialog", ""));
+                Assert.Contains("\"IsSuccess\":2", viewer.Call("Com_Site", "Delete", "", "[\"home.html\"]"));
                 Assert.Equal(1, site.Code("GetDeleteWin", "", "[\"home\"]"));
                 Assert.Equal(1, site.Code("GetDeletePageWin", "", "[\"home\"]"));
                 Assert.Equal(1, site.Code("Delete", "", "[\"home.html\"]"));

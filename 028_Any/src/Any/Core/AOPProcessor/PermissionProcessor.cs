@@ -23,6 +23,13 @@ namespace Any.Core.AOPProcessor
                     return false;
                 }
                 UserRoleNode node = new PluginManager("Com_User").ExcuteMethod("GetRoleRights", pluginKey, method.Name) as UserRoleNode;
+                // Any right opens a method that no right names only where the plugin's rights name none of the
+                // permit's methods; else (011 names Browse, Create and Modify, not Delete) it is the Admin role's only.
+                System.Collections.Generic.List<Any.Model.UserRoleRightsReg> regs = null == node || Names(node.RightsName, method.Name) ? null : new ORMManager().FindBy<Any.Model.UserRoleRightsReg>(Any.Model.DBSource.Master, Any.Core.ORM.Expression.WhereEqual("pluginkey", pluginKey), null);
+                if (null != regs && Array.Exists(method.DeclaringType.GetMethods(), m => regs.Exists(r => Names(r.Name, m.Name))))
+                {
+                    return false;
+                }
                 // A right with a range (e.g. the catalogs of a role) lets through only the values listed; an empty list lets all.
                 System.Collections.Generic.List<string> range = null == node || 1 != args.Length || string.IsNullOrEmpty(node.Range) ? null : Any.Helper.ConvertHelper.GetObjectFromJson<System.Collections.Generic.List<string>>(node.Range);
                 return null != node && (null == range || 0 == range.Count || range.Contains(Convert.ToString(args[0])));
@@ -31,6 +38,12 @@ namespace Any.Core.AOPProcessor
             {
                 return false;
             }
+        }
+
+        /// <summary>Whether the right's name names the method ("Browse", "X_Browse"), as 007's UserRoleStorageProvider reads it.</summary>
+        private static bool Names(string right, string method)
+        {
+            return string.Equals(right, method, StringComparison.OrdinalIgnoreCase) || (null != right && right.EndsWith("_" + method, StringComparison.OrdinalIgnoreCase));
         }
     }
 
