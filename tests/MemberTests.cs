@@ -120,6 +120,12 @@ namespace Any.Tests
                 Assert.Contains("\"IsSuccess\":1", admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on"));
                 Assert.Contains("sortKey:'FristTime'", uma.Call("Com_Member", "GetMember"));
                 Assert.Contains("\"IsSuccess\":2", uma.Call("Com_Member", "GetCreateRoleWin"));
+                // The audit right (AuditUser) audits a user; the right to modify users does not.
+                CreateUser(admin, "vic", "Guest");
+                admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on&com_member_modify=on");
+                Assert.Contains("\"IsSuccess\":2", uma.Call("Com_Member", "AuditUser", "Guest", "[\"" + Id("vic") + "\"]"));
+                admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on&com_member_audit=on");
+                Assert.Contains("\"IsSuccess\":1", uma.Call("Com_Member", "AuditUser", "Guest", "[\"" + Id("vic") + "\"]"));
                 admin.Call("Com_Member", "ModifyRoleRights", "User", "");
                 Assert.Contains("没有权限", uma.Call("Com_Member", "GetMember"));
             }

@@ -1313,7 +1313,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Request = _Obj.Audit();
             AjaxResult result = null;
             if (_Request)
             {
