@@ -112,10 +112,20 @@ namespace Any.Tests
                 string win = admin.Call("Com_Member", "GetModifyRoleRightsWin", "User");
                 Assert.Contains("<b>会员管理</b>", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
                 Assert.Matches("<b>个人设置</b>: <input [^>]*id=\\\\\"com_personalsettings_rightsofpersonalsettings\\\\\"[^>]*>使用", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
+                Assert.Matches("<b>后台向导</b>: <input [^>]*id=\\\\\"com_pageguide_browse\\\\\"[^>]*>浏览", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
+                Assert.Matches("<b>系统设置</b>: <input [^>]*id=\\\\\"com_setting_com_setting_settingmanager_browse\\\\\"", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
+                Assert.Matches("<b>SEO优化工具</b>: <input [^>]*id=\\\\\"com_seo_com_seo_browse\\\\\"", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
+                Assert.Contains("文章大小上限:&nbsp;<input type=\\\"text\\\" id=\\\"com_article_article_articlesize\\\"", win.Replace("\\u003c", "<").Replace("\\u003e", ">"));
                 Assert.Contains("com_member_browse", win);
                 Assert.Contains("\"IsSuccess\":1", admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on"));
                 Assert.Contains("sortKey:'FristTime'", uma.Call("Com_Member", "GetMember"));
                 Assert.Contains("\"IsSuccess\":2", uma.Call("Com_Member", "GetCreateRoleWin"));
+                // The audit right (AuditUser) audits a user; the right to modify users does not.
+                CreateUser(admin, "vic", "Guest");
+                admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on&com_member_modify=on");
+                Assert.Contains("\"IsSuccess\":2", uma.Call("Com_Member", "AuditUser", "Guest", "[\"" + Id("vic") + "\"]"));
+                admin.Call("Com_Member", "ModifyRoleRights", "User", "com_member_browse=on&com_member_audit=on");
+                Assert.Contains("\"IsSuccess\":1", uma.Call("Com_Member", "AuditUser", "Guest", "[\"" + Id("vic") + "\"]"));
                 admin.Call("Com_Member", "ModifyRoleRights", "User", "");
                 Assert.Contains("没有权限", uma.Call("Com_Member", "GetMember"));
             }
