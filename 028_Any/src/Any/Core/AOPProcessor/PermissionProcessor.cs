@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Any.Com;
+using Any.Core.ORM;
 using Any.Engine;
+using Any.Helper;
+using Any.Model;
 
 namespace Any.Core.AOPProcessor
 {
@@ -25,13 +29,13 @@ namespace Any.Core.AOPProcessor
                 UserRoleNode node = new PluginManager("Com_User").ExcuteMethod("GetRoleRights", pluginKey, method.Name) as UserRoleNode;
                 // Any right opens a method that no right names only where the plugin's rights name none of the
                 // permit's methods; else (011 names Browse, Create and Modify, not Delete) it is the Admin role's only.
-                System.Collections.Generic.List<Any.Model.UserRoleRightsReg> regs = null == node || Names(node.RightsName, method.Name) ? null : new ORMManager().FindBy<Any.Model.UserRoleRightsReg>(Any.Model.DBSource.Master, Any.Core.ORM.Expression.WhereEqual("pluginkey", pluginKey), null);
+                List<UserRoleRightsReg> regs = null == node || Names(node.RightsName, method.Name) ? null : new ORMManager().FindBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("pluginkey", pluginKey), null);
                 if (null != regs && Array.Exists(method.DeclaringType.GetMethods(), m => regs.Exists(r => Names(r.Name, m.Name))))
                 {
                     return false;
                 }
                 // A right with a range (e.g. the catalogs of a role) lets through only the values listed; an empty list lets all.
-                System.Collections.Generic.List<string> range = null == node || 1 != args.Length || string.IsNullOrEmpty(node.Range) ? null : Any.Helper.ConvertHelper.GetObjectFromJson<System.Collections.Generic.List<string>>(node.Range);
+                List<string> range = null == node || 1 != args.Length || string.IsNullOrEmpty(node.Range) ? null : ConvertHelper.GetObjectFromJson<List<string>>(node.Range);
                 return null != node && (null == range || 0 == range.Count || range.Contains(Convert.ToString(args[0])));
             }
             catch (Exception)
