@@ -111,6 +111,24 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void SavedLanguageReachesTheOtherPartsAndOutlivesARestart()
+        {
+            Browser admin = Admin();
+            try
+            {
+                Assert.Contains("\"IsSuccess\":1", admin.Call("Com_Setting", "Save", SaveArgs(new Dictionary<string, string> { { "softLan", "en-us" }, { "imageCompressQuality", "70" } })));
+                Assert.Equal("Articles", admin.Call("Com_Article", "GetNodeName", "Com_Article"));
+                new GlobalContext().SysSetting = null;
+                Assert.Equal("Feedback", admin.Call("Com_Feedback", "GetNodeName", "Com_Feedback"));
+            }
+            finally
+            {
+                new GlobalContext().SysSetting.SoftLan = null;
+                FirstStart.Run();
+            }
+        }
+
+        [Fact]
         public void SaveRefusesTagsBadQualityAndGuests()
         {
             Browser admin = Admin();

@@ -72,13 +72,15 @@ namespace Any.Engine
         }
 
         /// <summary>
-        /// Gives every language plugin (ILang) in this build the site's language (SysLan, "cn"
-        /// until set) when it is not the one given last (SysLanOld).
+        /// Gives every language plugin (ILang) in this build the site's language (the settings'
+        /// SoftLan, which 008's Save sets; else SysLan, "cn" until set) when it is not the one
+        /// given last (SysLanOld).
         /// </summary>
         private static void SetCulture()
         {
             GlobalContext context = new GlobalContext();
-            string lang = string.IsNullOrEmpty(context.SysLan) ? "cn" : context.SysLan;
+            string lang = null != context.SysSetting && !string.IsNullOrEmpty(context.SysSetting.SoftLan) ? context.SysSetting.SoftLan
+                : string.IsNullOrEmpty(context.SysLan) ? "cn" : context.SysLan;
             lock (_Done)
             {
                 if (lang == context.SysLanOld)
