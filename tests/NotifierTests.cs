@@ -49,6 +49,32 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void StartTimesTheNotifierByTheStoredTimeout()
+        {
+            using (new TestDb())
+            {
+                CompanySetting setting = new CompanySetting { SoftTimeOut = 3, ImageCompressQuality = 80 };
+                new ORMManager().Save<CompanySetting>(DBSource.Default, setting);
+                GlobalContext context = new GlobalContext();
+                context.SysSetting = null;
+                context.SysDomain = "http://127.0.0.1/";
+                FieldInfo timer = typeof(ASP.global_asax).GetField("feedbackTimer", BindingFlags.NonPublic | BindingFlags.Static);
+                try
+                {
+                    typeof(ASP.global_asax).GetMethod("Application_Start", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(new ASP.global_asax(), new object[] { null, null });
+                    Assert.Equal(120000, ((System.Timers.Timer)timer.GetValue(null)).Interval);
+                }
+                finally
+                {
+                    ((System.Timers.Timer)timer.GetValue(null))?.Dispose();
+                    timer.SetValue(null, null);
+                    context.SysDomain = string.Empty;
+                }
+            }
+        }
+
+        [Fact]
         public void FailedSendTurnsNotificationOff()
         {
             using (new TestDb())

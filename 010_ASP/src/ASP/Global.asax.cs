@@ -199,6 +199,8 @@ namespace ASP
             #region 检测服务
 
             InitializeSystem();
+            // The engine's start loads the site's settings, so the timer below takes their SoftTimeOut.
+            Any.Engine.FirstStart.Run();
 
             #endregion
 
