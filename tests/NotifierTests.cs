@@ -41,6 +41,7 @@ namespace Any.Tests
             {
                 IORM orm = Seed(1);
                 Tick();
+                Tick();
                 Assert.Single(sink.Messages);
                 Assert.Contains("RCPT TO:<admin@localhost>", sink.Messages[0]);
                 Feedback row = orm.FindAll<Feedback>(DBSource.Main)[0];

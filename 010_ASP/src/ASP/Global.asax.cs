@@ -43,7 +43,7 @@ namespace ASP
                     List<Feedback> feedbackList = orm.FindBys<Feedback>(DBSource.None,
                         ORM.WhereList.Begin(ORM.Expression
                         .WhereEqual("State", FeedbackState.Publish))
-                        .Or(ORM.Expression.WhereEqual("IsPass", 1)),
+                        .Or(ORM.Expression.WhereEqual("IsPass", 0)),
                         ORM.OrderList.Begin(ORM.Expression.OrderAsc("IsPass")));
 
                     if (feedbackList.Count != 0)
