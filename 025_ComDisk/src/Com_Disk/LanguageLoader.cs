@@ -3,8 +3,8 @@ using Any.Engine;
 namespace Com_Disk
 {
     /// <summary>
-    /// The disk's texts in the language SetCulture chose last (Chinese until then; "en" picks
-    /// English). The keys the disk looks its texts up with are hidden text (CallerVerifier), so
+    /// The disk's texts in the language SetCulture chose last (Chinese until then; "en" or "en-us",
+    /// the settings' SoftLan, picks English). The keys the disk looks its texts up with are hidden text (CallerVerifier), so
     /// the lists hold only what is looked up by a readable key: the headers of the file list's
     /// columns (DefaultDiskPermit's listing).
     /// </summary>
@@ -18,7 +18,7 @@ namespace Com_Disk
 
         public LanguageLoader(string lang)
         {
-            _List = "EN" == (lang ?? string.Empty).ToUpper() ? En() : Cn();
+            _List = (lang ?? string.Empty).ToUpper().StartsWith("EN") ? En() : Cn();
         }
 
         public LangList x()
