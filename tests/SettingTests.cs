@@ -119,6 +119,7 @@ namespace Any.Tests
                 Assert.Contains("\"IsSuccess\":1", admin.Call("Com_Setting", "Save", SaveArgs(new Dictionary<string, string> { { "softLan", "en-us" }, { "imageCompressQuality", "70" } })));
                 Assert.Equal("Articles", admin.Call("Com_Article", "GetNodeName", "Com_Article"));
                 Assert.Equal("Modified", admin.Call("Com_Disk", "GetNodeName", "UpdateTime"));
+                Assert.Equal("OK", admin.Call("Com_WebStage", "GetNodeName", "Ok"));
                 new GlobalContext().SysSetting = null;
                 Assert.Equal("Feedback", admin.Call("Com_Feedback", "GetNodeName", "Com_Feedback"));
             }

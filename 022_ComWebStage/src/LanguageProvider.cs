@@ -5,7 +5,7 @@ namespace Com_WebStage
 {
     /// <summary>
     /// The admin stage's texts. new LanguageProvider(lang) chooses the language for the whole
-    /// process ("EN" English, anything else Chinese); new LanguageProvider() reads the language
+    /// process ("EN" or "en-us" English, anything else Chinese); new LanguageProvider() reads the language
     /// chosen last, Chinese while none was chosen.
     /// </summary>
     internal sealed class LanguageProvider
@@ -60,11 +60,11 @@ namespace Com_WebStage
         }
 
         /// <summary>
-        /// Chooses the language: "EN" (any case) English, anything else Chinese.
+        /// Chooses the language: "EN" or "en-us" (any case; the settings' SoftLan) English, anything else Chinese.
         /// </summary>
         public LanguageProvider(string lang)
         {
-            _LangList = Build(string.Equals(lang, "EN", StringComparison.OrdinalIgnoreCase) ? 2 : 1);
+            _LangList = Build(null != lang && lang.StartsWith("EN", StringComparison.OrdinalIgnoreCase) ? 2 : 1);
         }
 
         public LangList GetLangList()
