@@ -41,10 +41,37 @@ namespace Any.Tests
             {
                 IORM orm = Seed(1);
                 Tick();
+                Tick();
                 Assert.Single(sink.Messages);
                 Assert.Contains("RCPT TO:<admin@localhost>", sink.Messages[0]);
                 Feedback row = orm.FindAll<Feedback>(DBSource.Main)[0];
                 Assert.Equal(new[] { 3, 1 }, new[] { row.State, row.IsPass });
+            }
+        }
+
+        [Fact]
+        public void StartTimesTheNotifierByTheStoredTimeout()
+        {
+            using (new TestDb())
+            {
+                CompanySetting setting = new CompanySetting { SoftTimeOut = 3, ImageCompressQuality = 80 };
+                new ORMManager().Save<CompanySetting>(DBSource.Default, setting);
+                GlobalContext context = new GlobalContext();
+                context.SysSetting = null;
+                context.SysDomain = "http://127.0.0.1/";
+                FieldInfo timer = typeof(ASP.global_asax).GetField("feedbackTimer", BindingFlags.NonPublic | BindingFlags.Static);
+                try
+                {
+                    typeof(ASP.global_asax).GetMethod("Application_Start", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(new ASP.global_asax(), new object[] { null, null });
+                    Assert.Equal(120000, ((System.Timers.Timer)timer.GetValue(null)).Interval);
+                }
+                finally
+                {
+                    ((System.Timers.Timer)timer.GetValue(null))?.Dispose();
+                    timer.SetValue(null, null);
+                    context.SysDomain = string.Empty;
+                }
             }
         }
 

@@ -43,7 +43,7 @@ namespace ASP
                     List<Feedback> feedbackList = orm.FindBys<Feedback>(DBSource.None,
                         ORM.WhereList.Begin(ORM.Expression
                         .WhereEqual("State", FeedbackState.Publish))
-                        .Or(ORM.Expression.WhereEqual("IsPass", 1)),
+                        .Or(ORM.Expression.WhereEqual("IsPass", 0)),
                         ORM.OrderList.Begin(ORM.Expression.OrderAsc("IsPass")));
 
                     if (feedbackList.Count != 0)
@@ -199,6 +199,8 @@ namespace ASP
             #region 检测服务
 
             InitializeSystem();
+            // The engine's start loads the site's settings, so the timer below takes their SoftTimeOut.
+            Any.Engine.FirstStart.Run();
 
             #endregion
 
