@@ -77,6 +77,15 @@ namespace Any.Tests
                 return new ORMManager().FindBy<CatalogSite>(DBSource.And_ISE, Expression.WhereKeyEqual(id), null)[0].Url;
             }
 
+            /// <summary>
+            /// The navigation bar module (020), which lists the catalogs with their addresses.
+            /// </summary>
+            public string Nav()
+            {
+                return Admin.Call("Mod_Common", "Excute", "false", "false", "page.html", "", "111", "300", "50", "n", "t", "",
+                    "{\"mod_common_nav_type\":\"0\",\"mod_common_nav_way\":\"0\"}", "{}");
+            }
+
             public void Dispose()
             {
                 new GlobalContext().SysRootPath = _OldRoot;
@@ -91,7 +100,9 @@ namespace Any.Tests
             using (Pages site = new Pages())
             {
                 int about = site.Catalog("About us");
+                Assert.DoesNotContain("about.html", site.Nav());
                 Assert.Equal(1, site.Code("Create", "//About us", "about", "About us", "Who we are", "team, history"));
+                Assert.Contains("href=\"about.html\"", site.Nav());
                 Assert.Contains("<title>About us</title>", site.Page("about"));
                 Assert.Equal("about.html|blue", site.CatalogUrl(about));
                 Assert.Equal(1, site.Code("GetCreateWin"));
@@ -298,7 +309,9 @@ namespace Any.Tests
             {
                 int news = site.Catalog("Latest news");
                 site.Create("news");
+                Assert.DoesNotContain("news.html", site.Nav());
                 Assert.Equal(1, site.Code("BindModify", "", "news", news.ToString()));
+                Assert.Contains("href=\"news.html\"", site.Nav());
                 Assert.Equal("news.html|blue", site.CatalogUrl(news));
                 Assert.Contains("id=\"catalogList\" class=\"tb\" maxlength=\"200\" value=\"Latest news\"", (string)site.Call("GetBindModifyWin", "", "[\"news\"]")["Content"]);
                 Assert.Equal(0, site.Code("BindModify", "", "news", "x"));

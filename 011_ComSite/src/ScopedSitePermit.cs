@@ -319,8 +319,9 @@ namespace Com_Site
             {
                 count += orm.UpdateBy<CatalogSite>(DBSource.And_ISE, ORM.Expression.SetEqual("url", url), ORM.Expression.WhereKeyEqual(id));
             }
-            // The catalog plugin keeps its trees; they hold the old addresses.
+            // The catalog plugin keeps its trees and the navigation its catalogs; they hold the old addresses.
             new PluginManager("Com_CatalogEditor").ExcuteMethod("ClearTree", string.Empty);
+            new PluginManager("Mod_Common").ExcuteMethodNone("CacheClear", null);
             return 0 != ids.Count && ids.Count == count;
         }
 

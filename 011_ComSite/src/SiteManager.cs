@@ -1054,6 +1054,7 @@ namespace Com_Site
                             IORM orm = new ORMManager();
                             orm.UpdateBy<CatalogSite>(DBSource.And_ISE, new Any.Core.ORM.SetNode(@"url = '" + pageName.Replace("'", "''") + @".html|blue'"), Any.Core.ORM.Expression.WhereEqual("id", pid));
                             new Any.Engine.PluginManager("Com_CatalogEditor").ExcuteMethod("ClearTree", string.Empty);
+                            new Any.Engine.PluginManager("Mod_Common").ExcuteMethodNone("CacheClear", null);
                         }
 
                         res = new AjaxResult(1, string.Format("succsavetext", pageName));
