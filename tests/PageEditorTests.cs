@@ -22,8 +22,9 @@ namespace Any.Tests
             private readonly Site _Site = new Site();
             public readonly Browser Admin;
             public readonly string Root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pe-" + Guid.NewGuid().ToString("N")) + "/";
-            // The editor keeps page texts by name for the process, so each page has a name of its own.
-            public readonly string Page = "p" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".html";
+            // The editor keeps page texts by name for the process, so each page has a name of its own
+            // (with a capital, as the site's page names may have).
+            public readonly string Page = "P" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".html";
             public readonly string Text;
 
             public Editor()

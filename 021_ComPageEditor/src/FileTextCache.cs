@@ -16,18 +16,19 @@ internal sealed class FileTextCache
     private static Dictionary<string, string> UIXmlCache = new Dictionary<string, string>();
     public string ReadFileText(string xmlpath)
     {
-        // Keys are lowercased so paths that differ only in case share one cache entry.
-        xmlpath = xmlpath.ToLower();
-        if (UIXmlCache.ContainsKey(xmlpath))
+        // Keys are lowercased so paths that differ only in case share one cache entry; the file
+        // is read under the path as given (Linux paths keep their case).
+        string key = xmlpath.ToLower();
+        if (UIXmlCache.ContainsKey(key))
         {
-            return UIXmlCache[xmlpath];
+            return UIXmlCache[key];
         }
         else
         {
             string _str = IOHelper.GetFileText(xmlpath);
             // Text is read from disk only on the first request for a path; later reads return the
             // cached copy even if the file changes on disk.
-            UIXmlCache.Add(xmlpath, _str);
+            UIXmlCache.Add(key, _str);
             return _str;
 
         }
@@ -42,14 +43,14 @@ internal sealed class FileTextCache
     /// </summary>
     public void WriteFileText(string xmlpath, string xmltext, bool isRefreshDom, bool needbackup)
     {
-        xmlpath = xmlpath.ToLower();
-        if (UIXmlCache.ContainsKey(xmlpath))
+        string key = xmlpath.ToLower();
+        if (UIXmlCache.ContainsKey(key))
         {
-            UIXmlCache[xmlpath] = xmltext;
+            UIXmlCache[key] = xmltext;
         }
         else
         {
-            UIXmlCache.Add(xmlpath, xmltext);
+            UIXmlCache.Add(key, xmltext);
         }
         IOHelper.FileUpdateText(xmlpath, xmltext, isRefreshDom);
     }
