@@ -276,6 +276,52 @@ namespace Any.Tests
         [Fact]
         public void DownloadOptionFetchesOutsideImagesAndTheFirstBecomesTheThumbnail()
         {
+            WithImageServer((root, port) =>
+            {
+                GlobalContext gc = new GlobalContext();
+                using (Desk d = new Desk())
+                {
+                    string image = "http://127.0.0.1:" + port + "/pic.png";
+                    string content = "<p>Look <a href=\"http://link.test/\" target=\"_top\"><img src=\"" + image + "\" alt=\"Pic\" /></a></p>";
+                    Assert.Contains("\"IsSuccess\":1", d.Add(d.A, "Pictures", content, auto: "1", download: "1"));
+                    Article a = d.Articles()[0];
+                    Assert.StartsWith("upload/", a.Image);
+                    Assert.Equal(root + a.Image, Directory.GetFiles(root + "upload", "*", SearchOption.AllDirectories)[0]);
+                    Assert.Equal("http://link.test/|_top|pic", a.ImageUrl);
+                    string kept = new ORMManager().FindAll<ArticleDetail>(DBSource.Main)[0].Content;
+                    Assert.Contains("src=\"$siteUrl$" + a.Image, System.Web.HttpUtility.HtmlDecode(kept));
+                    // The visitor's article module (020) puts the site's address in for the mark.
+                    Assert.Contains("src=\"" + gc.SysDomain + "/" + a.Image, new Browser().Call("Mod_Common", "Excute", "false", "false", "news.html", "", "120",
+                        "600", "400", "n", "t", "", "{\"mod_common_article_layout\":\"t\"}", "{\"a\":\"" + a.Id + "\"}"));
+                }
+            });
+        }
+
+        /// <summary>
+        /// With download ticked, an outside title image (served from 127.0.0.1) is fetched under the
+        /// path the article keeps.
+        /// </summary>
+        [Fact]
+        public void DownloadOptionFetchesTheTitleImageUnderItsStoredPath()
+        {
+            WithImageServer((root, port) =>
+            {
+                using (Desk d = new Desk())
+                {
+                    Assert.Contains("\"IsSuccess\":1", d.Add(d.A, "Titled", download: "1", image: "http://127.0.0.1:" + port + "/Title.PNG"));
+                    string image = d.Articles()[0].Image;
+                    Assert.StartsWith("upload/", image);
+                    Assert.True(File.Exists(root + image), image);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Runs the body with the site's root in a new folder and a PNG served once from 127.0.0.1
+        /// (the body gets the root and the port), then puts the root back.
+        /// </summary>
+        private static void WithImageServer(Action<string, int> body)
+        {
             GlobalContext gc = new GlobalContext();
             string oldRoot = gc.SysRootPath;
             string root = Path.Combine(Path.GetTempPath(), "any-article-" + Guid.NewGuid().ToString("N")) + "/";
@@ -293,60 +339,7 @@ namespace Any.Tests
             try
             {
                 gc.SysRootPath = root;
-                using (Desk d = new Desk())
-                {
-                    string image = "http://127.0.0.1:" + port + "/pic.png";
-                    string content = "<p>Look <a href=\"http://link.test/\" target=\"_top\"><img src=\"" + image + "\" alt=\"Pic\" /></a></p>";
-                    Assert.Contains("\"IsSuccess\":1", d.Add(d.A, "Pictures", content, auto: "1", download: "1"));
-                    Article a = d.Articles()[0];
-                    Assert.StartsWith("upload/", a.Image);
-                    Assert.Equal(root + a.Image, Directory.GetFiles(root + "upload", "*", SearchOption.AllDirectories)[0]);
-                    Assert.Equal("http://link.test/|_top|pic", a.ImageUrl);
-                    string kept = new ORMManager().FindAll<ArticleDetail>(DBSource.Main)[0].Content;
-                    Assert.Contains("src=\"$siteUrl$" + a.Image, System.Web.HttpUtility.HtmlDecode(kept));
-                    // The visitor's article module (020) puts the site's address in for the mark.
-                    Assert.Contains("src=\"" + gc.SysDomain + "/" + a.Image, new Browser().Call("Mod_Common", "Excute", "false", "false", "news.html", "", "120",
-                        "600", "400", "n", "t", "", "{\"mod_common_article_layout\":\"t\"}", "{\"a\":\"" + a.Id + "\"}"));
-                }
-            }
-            finally
-            {
-                gc.SysRootPath = oldRoot;
-                listener.Close();
-                try { Directory.Delete(root, true); } catch { }
-            }
-        }
-
-        /// <summary>
-        /// With download ticked, an outside title image (served from 127.0.0.1) is fetched under the
-        /// path the article keeps.
-        /// </summary>
-        [Fact]
-        public void DownloadOptionFetchesTheTitleImageUnderItsStoredPath()
-        {
-            GlobalContext gc = new GlobalContext();
-            string oldRoot = gc.SysRootPath;
-            string root = Path.Combine(Path.GetTempPath(), "any-article-" + Guid.NewGuid().ToString("N")) + "/";
-            HttpListener listener = new HttpListener();
-            int port = new Random().Next(20000, 40000);
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            new Thread(() =>
-            {
-                HttpListenerContext context = listener.GetContext();
-                context.Response.OutputStream.Write(new byte[] { 137, 80, 78, 71 }, 0, 4);
-                context.Response.Close();
-            }) { IsBackground = true }.Start();
-            try
-            {
-                gc.SysRootPath = root;
-                using (Desk d = new Desk())
-                {
-                    Assert.Contains("\"IsSuccess\":1", d.Add(d.A, "Titled", download: "1", image: "http://127.0.0.1:" + port + "/Title.PNG"));
-                    string image = d.Articles()[0].Image;
-                    Assert.StartsWith("upload/", image);
-                    Assert.True(File.Exists(root + image), image);
-                }
+                body(root, port);
             }
             finally
             {
