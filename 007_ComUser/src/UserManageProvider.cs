@@ -53,9 +53,9 @@ namespace Com_User
 
         /// <summary>
         /// Writes by the user's id only the columns its caller names (the ones it changed), so that
-        /// an audit, a forbid or another client's change made meanwhile stays.
+        /// an audit, a forbid or another client's change made meanwhile stays; true when the row was found.
         /// </summary>
-        public void UpdateDynKey(User user, params string[] columns)
+        public bool UpdateDynKey(User user, params string[] columns)
         {
             IORMSession session = new ORMSessionManager();
             session.BeginTransaction();
@@ -63,7 +63,7 @@ namespace Com_User
             {
                 session.UpdateBy<User>(new SetNode(column, typeof(User).GetProperty(column).GetValue(user, null)), Expression.WhereKeyEqual(user.Id));
             }
-            session.CommitTransaction(DBSource.Master);
+            return 0 < session.CommitTransaction(DBSource.Master);
         }
 
         /// <summary>

@@ -1,5 +1,3 @@
-using Any.Core;
-using Any.Core.ORM;
 using Any.Model;
 
 namespace Any.DAL
@@ -15,13 +13,7 @@ namespace Any.DAL
         /// </summary>
         public bool UpdateUser(User user, params string[] columns)
         {
-            IORMSession session = new ORMSessionManager();
-            session.BeginTransaction();
-            foreach (string column in columns)
-            {
-                session.UpdateBy<User>(new SetNode(column, typeof(User).GetProperty(column).GetValue(user, null)), Expression.WhereKeyEqual(user.Id));
-            }
-            return 0 < session.CommitTransaction(DBSource.Master);
+            return new Com_User.UserManageProvider().UpdateDynKey(user, columns);
         }
     }
 }
