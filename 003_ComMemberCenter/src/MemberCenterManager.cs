@@ -226,7 +226,7 @@ namespace Com_MemberCenter
             // member-rights plugin call in GetPermission.
             string[] permit = GetPermission(user.Id);
             int permitType = 0;
-            int.TryParse(permit[1], out permitType);
+            int.TryParse(null == permit ? null : permit[1], out permitType);
 
             // permit[1] is a discount percentage: 85 gives 0.85. A non-numeric value leaves
             // permitType at 0, which gives a 0 factor. The value is formatted with the shared
@@ -669,7 +669,11 @@ namespace Com_MemberCenter
                     IORM orm = new ORMManager();
                     string[] permit = GetPermission(user.Id);
                     int permitType = 0;
-                    int.TryParse(permit[1], out permitType);
+                    if (!int.TryParse(permit[1], out permitType))
+                    {
+                        listresult = new AjaxResult(0, TextResolver.ap(1196910821));
+                        return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(listresult));
+                    }
 
                     decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
 
