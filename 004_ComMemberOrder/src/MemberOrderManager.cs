@@ -46,6 +46,11 @@ namespace Com_MemberOrder
         /// </summary>
         private static Dictionary<int, bool> payStates = new Dictionary<int, bool>();
 
+        /// <summary>
+        /// 支付结束操作的同步对象
+        /// </summary>
+        private static readonly object payFinishLock = new object();
+
         #region IMemberOrderManager 成员
 
         /// <summary>
@@ -208,6 +213,10 @@ namespace Com_MemberOrder
             User userFamily = user.GetUser();
             IORM orm = new ORMManager();
             string[] shopMode = GetUserGrade(userFamily.Id);
+            if (shopMode == null)
+            {
+                shopMode = new string[] { string.Empty, "100", string.Empty };
+            }
             int score = 0;
             int.TryParse(shopMode[1], out score);
             decimal memberDiscount = Convert.ToDecimal((1.00 * (score / 100.00)));
@@ -677,6 +686,10 @@ namespace Com_MemberOrder
                     User userFamily = user.GetUser();
                     IORM orm = new ORMManager();
                     string[] shopMode = GetUserGrade(userFamily.Id);
+                    if (shopMode == null)
+                    {
+                        shopMode = new string[] { string.Empty, "100", string.Empty };
+                    }
                     int score = 0;
                     int.TryParse(shopMode[1], out score);
                     decimal memberDiscount = Convert.ToDecimal((1.00 * (score / 100.00)));
@@ -752,7 +765,7 @@ namespace Com_MemberOrder
                         StringBuilder sb1 = new StringBuilder();
                         sb1.Append(string.Format(StringTable.al(-2081706505), string.IsNullOrEmpty(orderss[0].ProductInfo) ? orderss[0].ProductTitle : orderss[0].ProductInfo));
                         sb1.Append(string.Format(StringTable.al(-2081706858), orderss[0].ProductTitle, orderss[0].OrderNumber, type0, orderss[0].OrderPrice.ToString("f2", nfi).Replace("," + "00", string.Empty).Replace("." + "00", string.Empty)));
-                        sb1.Append(string.Format(StringTable.al(-2081709090), orderss[0].Note));
+                        sb1.Append(string.Format(StringTable.al(-2081709090), System.Net.WebUtility.HtmlEncode(orderss[0].Note)));
                         sb1.Append(string.Format(StringTable.al(-2081709083), string.Concat(orderss[0].CreateName, StringTable.al(-2081709518), orderss[0].CreateId, ")")));
                         sb1.Append(string.Format(StringTable.al(-2081709536), DateHelper.GetDateFromLong(orderss[0].CreateTime).ToString(StringTable.al(-2081709457))));
                         sb1.Append(string.Format(StringTable.al(-2081702197)));
@@ -926,21 +939,24 @@ namespace Com_MemberOrder
                 IUser user = new UserManager();
                 User userFamily = user.GetUser();
 
-                if (payStates != null && payStates.ContainsKey(userFamily.Id))
+                lock (payStates)
                 {
-                    if (payStates[userFamily.Id])
+                    if (payStates != null && payStates.ContainsKey(userFamily.Id))
                     {
-                        payStates.Remove(userFamily.Id);
-                        ajaxResult = new AjaxResult(1, string.Empty);
+                        if (payStates[userFamily.Id])
+                        {
+                            payStates.Remove(userFamily.Id);
+                            ajaxResult = new AjaxResult(1, string.Empty);
+                        }
+                        else
+                        {
+                            ajaxResult = new AjaxResult(0, string.Empty);
+                        }
                     }
                     else
                     {
                         ajaxResult = new AjaxResult(0, string.Empty);
                     }
-                }
-                else
-                {
-                    ajaxResult = new AjaxResult(0, string.Empty);
                 }
             }
             else
@@ -1059,13 +1075,16 @@ namespace Com_MemberOrder
                     User userFamily = user.GetUser();
 
                     //记录状态
-                    if (!payStates.ContainsKey(userFamily.Id))
+                    lock (payStates)
                     {
-                        payStates.Add(userFamily.Id, false);
-                    }
-                    else
-                    {
-                        payStates[userFamily.Id] = false;
+                        if (!payStates.ContainsKey(userFamily.Id))
+                        {
+                            payStates.Add(userFamily.Id, false);
+                        }
+                        else
+                        {
+                            payStates[userFamily.Id] = false;
+                        }
                     }
 
                     ids = string.IsNullOrEmpty(ids) ? string.Empty : ids;
@@ -1230,13 +1249,16 @@ namespace Com_MemberOrder
                     User userFamily = user.GetUser();
 
                     //记录状态
-                    if (!payStates.ContainsKey(userFamily.Id))
+                    lock (payStates)
                     {
-                        payStates.Add(userFamily.Id, false);
-                    }
-                    else
-                    {
-                        payStates[userFamily.Id] = false;
+                        if (!payStates.ContainsKey(userFamily.Id))
+                        {
+                            payStates.Add(userFamily.Id, false);
+                        }
+                        else
+                        {
+                            payStates[userFamily.Id] = false;
+                        }
                     }
 
                     GlobalContext sys = new GlobalContext();
@@ -1739,8 +1761,10 @@ namespace Com_MemberOrder
         private void GetPayFinish(string payType, string out_trade_no, string trade_status, string trade_no)
         {
             ILog iLog = new LogManager();
+            bool lockTaken = false;
             try
             {
+                System.Threading.Monitor.Enter(payFinishLock, ref lockTaken);
                 bool handled = false;
                 IORM orm = new ORMManager();
 
@@ -1832,15 +1856,26 @@ namespace Com_MemberOrder
                 }
 
                 //1 更新到提示支付的窗口
-                if (userFamilyId != 0 && payStates != null && payStates.ContainsKey(userFamilyId))
+                lock (payStates)
                 {
-                    payStates[userFamilyId] = true;
+                    if (userFamilyId != 0 && payStates != null && payStates.ContainsKey(userFamilyId))
+                    {
+                        payStates[userFamilyId] = true;
+                    }
                 }
             }
             catch (Exception ex)
             {
                 string log = string.Format(StringTable.al(-2081714304), ex.Message);
                 iLog.Append(log, LogLevel.Error);
+                throw;
+            }
+            finally
+            {
+                if (lockTaken)
+                {
+                    System.Threading.Monitor.Exit(payFinishLock);
+                }
             }
         }
         #endregion
