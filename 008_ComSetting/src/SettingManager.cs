@@ -519,8 +519,7 @@ namespace Com_Setting
                     objCompanySetting.CompanyZipCode = HttpUtility.HtmlEncode(companyZipCode);
                     objCompanySetting.CompanyRecord = HttpUtility.HtmlEncode(companyRecord);
 
-                    // MasterName is stored without HTML encoding, unlike the neighbouring fields.
-                    objCompanySetting.MasterName = masterName;
+                    objCompanySetting.MasterName = HttpUtility.HtmlEncode(masterName);
                     objCompanySetting.MasterTel = HttpUtility.HtmlEncode(masterTel);
                     objCompanySetting.MasterEmail = HttpUtility.HtmlEncode(masterEmail);
 
