@@ -233,12 +233,12 @@ namespace Com_Site {
                 iDbConfig.Add(new LangNode(false, "KKi_noTelephone", "db_KKi_noTelephone"));
                 iDbConfig.Add(new LangNode(false, "KKi_field08", "db_KKi_field08"));
                 iDbConfig.Add(new LangNode(false, "KKi_noIdentitas", "db_KKi_noIdentitas"));
-                iDbConfig.Add(new LangNode(false, "KKi_tanggalLahir", "db_KKi_noTelephone"));
-                iDbConfig.Add(new LangNode(false, "KKi_keterangan", "KKi_diTipeOrangnya"));
+                iDbConfig.Add(new LangNode(false, "KKi_tanggalLahir", "db_KKi_tanggalLahir"));
+                iDbConfig.Add(new LangNode(false, "KKi_keterangan", "KKi_keterangan"));
                 iDbConfig.Add(new LangNode(false, "KKi_countryCode", "KKi_countryCode"));
                 iDbConfig.Add(new LangNode(false, "KKi_KdNegara", "KKi_KdNegara"));
                 iDbConfig.Add(new LangNode(false, "KKi_kodePropinsi", "KKi_kodePropinsi"));
-                iDbConfig.Add(new LangNode(false, "KKi_kodeKota", "KKi_namaOrangnya"));
+                iDbConfig.Add(new LangNode(false, "KKi_kodeKota", "KKi_kodeKota"));
                 iDbConfig.Add(new LangNode(false, "KKi_alamat", "KKi_alamat"));
                 iDbConfig.Add(new LangNode(false, "KKi_zipCode", "db_KKi_zipCode"));
                 iDbConfig.Add(new LangNode(false, "KKi_KKi_temaIkonImage", "db_KKi_KKi_temaIkonImage"));
