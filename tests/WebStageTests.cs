@@ -160,11 +160,18 @@ namespace Any.Tests
         {
             using (new Site())
             {
-                string html = new Browser().Call("Com_WebGrid", "GetWebGridHtml", "Files", "true", "3", "head-part", "", "", "");
+                string html = new Browser().Call("Com_WebGrid", "GetWebGridHtml", "Bob's files", "true", "3", "head-part", "", "", "");
                 Assert.StartsWith("<!DOCTYPE html>", html);
                 Assert.Contains("head-part</head>", html);
                 Assert.Contains("var isControlHide = true;", html);
                 Assert.Contains("var sourceTotalCount = 3;", html);
+                // One script block: the ready handler opens and closes in it, the bar goes into the page, the title is escaped.
+                string script = html.Substring(html.IndexOf("<script type=\"text/javascript\">"));
+                Assert.StartsWith("<script type=\"text/javascript\">\r\n$(document).ready(function () {", script);
+                Assert.EndsWith("}); \r\n</script></body> </html> ", script);
+                Assert.Equal(2, script.Split(new[] { "</script>" }, System.StringSplitOptions.None).Length);
+                Assert.Contains("$('body').prepend(barHtmlSource);", script);
+                Assert.Contains(">Bob\\'s files</a>", script);
             }
         }
 

@@ -67,9 +67,9 @@ namespace Com_WebGrid
 
             // The bar script is placed inside this ready handler, so it runs after the DOM is
             // loaded.
-            htmlHead.Append("$(document).ready(function () { ");
+            htmlBarHead.Append("$(document).ready(function () { ");
 
-            htmlHead.Append(" var barHtml=''; ");
+            htmlBarHead.Append(" var barHtml=''; ");
 
             htmlBarHead.Append(" var controlHtml=''; ");
             htmlBarHead.Append(" var barHtmlSource = '';");
@@ -78,9 +78,9 @@ namespace Com_WebGrid
             htmlBarHead.Append(" barHtmlSource += '    <div class=\"container-fluid\">';");
             htmlBarHead.Append(" barHtmlSource += '        <div class=\"\">';");
 
-            // The title goes inside a single-quoted JavaScript string, so a single quote in the
-            // title would end that string early.
-            htmlBarHead.Append(" barHtmlSource += ' <a class=\"navbar-brand\" href=\"#\">{0}</a> '; ".FormatStr(title));
+            // The title goes inside a single-quoted JavaScript string, so backslashes and single
+            // quotes in the title are escaped first.
+            htmlBarHead.Append(" barHtmlSource += ' <a class=\"navbar-brand\" href=\"#\">{0}</a> '; ".FormatStr((title ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'")));
             // bool.ToString() gives "True" or "False", and lowercasing turns it into a JavaScript
             // literal.
             htmlBarHead.Append(" var isControlHide = {0}; ".FormatStr(isControlHide.ToString().ToLower()));
@@ -91,8 +91,12 @@ namespace Com_WebGrid
             htmlBarHead.Append(" barHtmlSource += ' <button class=\"navbar-btn btn btn-default active\" id=\"btnShowImgList\"title=\"{0}\">	<i class=\"fa fa-picture-o\"></i></button>'; ".FormatStr(this.GetNodeName("ImgList")));
             htmlBarHead.Append(" barHtmlSource += ' <button class=\"navbar-btn btn btn-default\" id=\"btnShowArea\"title=\"{0}\"> <i class=\"fa fa-sliders\"></i></button>'; ".FormatStr(this.GetNodeName("Infomation")));
             htmlBarHead.Append(" barHtmlSource += ' <button class=\"navbar-btn btn btn-default\" id=\"btnShowUpload\"title=\"{0}\"> <i class=\"fa fa-upload\"></i></button>'; ".FormatStr(this.GetNodeName("Upload")));
-            htmlBarHead.Append("<script src='{0}jquery.js'></script> ".FormatStr(jQueryRelPath));
+            htmlHead.Append("<script src='{0}jquery.js'></script> ".FormatStr(jQueryRelPath));
             htmlBarHead.Append(" barHtmlSource += ' <link href=\"{0}jq_webgrid.css\"rel=\"stylesheet\" type=\"text/css\" />';".FormatStr(jqWebGridRelPath)); 
+            htmlBarHead.Append(" barHtmlSource += '        </div>';");
+            htmlBarHead.Append(" barHtmlSource += '    </div>';");
+            htmlBarHead.Append(" barHtmlSource += '</div>';");
+            htmlBarHead.Append(" $('body').prepend(barHtmlSource); ");
             htmlBarHead.Append(" var sourceTotalCount = {0}; ".FormatStr(sourceTotalCount));
 
             // addJs is written as it stands between the array brackets, so it must be valid array
@@ -108,12 +112,13 @@ namespace Com_WebGrid
             htmlBarHead.Append(string.Format(" if($('.webGrid').webGrid) {{$('.webGrid').webGrid(wsRelUrl,'{0}');}} ", sWsFileMultipleRelUrl));
 
             //JS同步
-            htmlBarHead.Append(string.IsNullOrEmpty(addJsSync) ? string.Empty : "   $(\"head\").append('<script>{0}</script>');  ".FormatStr(addJsSync));
+            htmlBarHead.Append(string.IsNullOrEmpty(addJsSync) ? string.Empty : "   $(\"head\").append('<script>{0}<\\/script>');  ".FormatStr(addJsSync));
 
             //JS异步
-            htmlBarHead.Append(string.Format("  $(\"head\").append('{0}{2}{1}');  ", "<script>", "</script>", addJsDelay));
-            // Everything built in htmlBarHead goes through GetJavaScriptCode and is appended after
-            // the document.ready opener from htmlHead.
+            htmlBarHead.Append(string.Format("  $(\"head\").append('{0}{2}{1}');  ", "<script>", "<\\/script>", addJsDelay));
+            htmlBarHead.Append(" }); ");
+            // Everything built in htmlBarHead, from the document.ready opener to its close, goes
+            // through GetJavaScriptCode and is appended to htmlHead.
             htmlHead.Append(Any.Helper.StringHelper.GetJavaScriptCode(htmlBarHead.ToString()));
             return GetHtmlWithBar(addHeadHtml, htmlHead.ToString());
         }
