@@ -703,9 +703,9 @@ namespace Com_StyleEditor
                     sourceText = Replace(sourceText, styleNameOld, copyName, _.g(33879));//类特殊修改，替换
                     sourceText = Replace(sourceText, styleNameOld, copyName, _.g(33889));//类特殊修改，替换
                     MPBase.Set(_.g(41546), sourceText, true);
-                    // The index row is looked up by the old name, not the copy's name, both here
-                    // and on the other path.
-                    jsonIndexRow = MPBase.GetRowToKey(_.g(41546), catalogPath, styleNameOld);
+                    // The index row is looked up by the copy's name, both here and on the other
+                    // path.
+                    jsonIndexRow = MPBase.GetRowToKey(_.g(41546), catalogPath, string.Format(_.g(33753), _.g(41120), copyName));
                 }
                 else
                 {
@@ -747,7 +747,7 @@ namespace Com_StyleEditor
                     sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName19), sourceCodeAActive, styleNameOldNew);
                     MPBase.Set(_.g(41546), sourceText, true);
 
-                    jsonIndexRow = MPBase.GetRowToKey(_.g(41546), catalogPath, styleNameOld);
+                    jsonIndexRow = MPBase.GetRowToKey(_.g(41546), catalogPath, copyName);
                 }
 
                 AjaxResult resultSuccess = new AjaxResult(1, string.Format(_.g(33668), styleNameOld), jsonIndexRow);
