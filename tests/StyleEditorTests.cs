@@ -128,6 +128,17 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void DeletingAStyleLeavesTheOthersAsSaved()
+        {
+            Call("SaveCss", "StyleID=btn&Color=red&x_end=1");
+            Call("SaveCss", "StyleID=tip&TextAlign=center&FontFamily=Arial&x_end=1");
+            Assert.Contains("text-align:center;font-family:Arial;", Sheet("class"));
+            Call("DeleteCss", "", "btn");
+            Assert.DoesNotContain("[class=\"btn\"]", Sheet("class"));
+            Assert.Contains("text-align:center;font-family:Arial;", Sheet("class"));
+        }
+
+        [Fact]
         public void GetStyleIDNamesTheStylesOfTheSelectorSheet()
         {
             File.WriteAllText(_Root + "Style/class.css", "[class=\"btn\"]{color:red;}\n.tip{}");

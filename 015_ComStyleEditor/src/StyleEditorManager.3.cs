@@ -52,15 +52,13 @@ namespace Com_StyleEditor
                         // one string, and it is saved only once at the end.
                         JsonDocument jsonDocument = new JsonDocument();
                         string json = jsonDocument.Finder("class");
-                        // The text is lower-cased so it matches the lower-cased style IDs. A null
-                        // or empty document becomes an empty string, so every search below fails
-                        // and an empty document is written back.
-                        json = string.IsNullOrEmpty(json) ? string.Empty : json.ToLower();
+                        // A null or empty document becomes an empty string, so every search below
+                        // fails and an empty document is written back.
+                        json = string.IsNullOrEmpty(json) ? string.Empty : json;
                         foreach (string item in styleIDs)
                         {
-                            // IDs are compared in lower case. Because the whole document was
-                            // lower-cased above, the write at the end stores every rule in lower
-                            // case, including rules for IDs that were not deleted.
+                            // IDs are compared in lower case, matching the lower-cased IDs that
+                            // SaveCss stores. The rest of the document keeps its original case.
                             styleID = item.ToLower();
                             // An ID is only processed if it appears quoted somewhere in the
                             // document, either exactly or followed by one trailing space. IDs that
@@ -554,7 +552,7 @@ namespace Com_StyleEditor
                 // Collected properties are added in this fixed order, after any CSS_Color text and
                 // after unknown keys, no matter what order they arrived in. Padding, width,
                 // height, text-decoration and background-position use hard-coded formats. The rest
-                // use CSEConstant format strings. text-align is collected but never written.
+                // use CSEConstant format strings.
                 style += string.IsNullOrEmpty(paddingLeft) ? string.Empty : string.Format("padding-left:{0};", paddingLeft);
                 style += string.IsNullOrEmpty(paddingRight) ? string.Empty : string.Format("padding-right:{0};", paddingRight);
                 style += string.IsNullOrEmpty(paddingTop) ? string.Empty : string.Format("padding-top:{0};", paddingTop);
@@ -565,6 +563,7 @@ namespace Com_StyleEditor
                 style += string.IsNullOrEmpty(backgroundPosition) ? string.Empty : string.Format("background-position:{0};", backgroundPosition);
                 style += string.IsNullOrEmpty(backgroundColor) ? string.Empty : string.Format(CSEConstant.BackgroundColorFormat, backgroundColor);
                 style += string.IsNullOrEmpty(color) ? string.Empty : string.Format(CSEConstant.ColorFormat, color);
+                style += string.IsNullOrEmpty(textAlign) ? string.Empty : string.Format("text-align:{0};", textAlign);
                 style += string.IsNullOrEmpty(verticalAlign) ? string.Empty : string.Format(CSEConstant.VerticalAlignFormat, verticalAlign);
                 style += string.IsNullOrEmpty(fontFamily) ? string.Empty : string.Format(CSEConstant.FontFamilyFormat, fontFamily);
                 style += string.IsNullOrEmpty(fontSize) ? string.Empty : string.Format(CSEConstant.FontSizeFormat, fontSize);
@@ -575,8 +574,8 @@ namespace Com_StyleEditor
                 style += string.IsNullOrEmpty(cursor) ? string.Empty : string.Format(CSEConstant.CursorFormat, cursor);
                 style += string.IsNullOrEmpty(floatValue) ? string.Empty : string.Format(CSEConstant.FloatFormat, floatValue);
 
-                // The ID is lower-cased, so it matches the lower-cased document that DeleteStyles
-                // writes. All five selector names are derived from this lower-cased ID.
+                // The ID is lower-cased, so it matches the lower-cased IDs that DeleteStyles
+                // searches for. All five selector names are derived from this lower-cased ID.
                 styleID = styleID.ToLower();
                 string classSelector = string.Format(CSEConstant.ClassSelectorFormat, styleID);
                 string classTagSelector = string.Format(CSEConstant.ClassTagSelectorFormat, styleID);
