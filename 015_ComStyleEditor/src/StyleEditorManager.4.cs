@@ -104,9 +104,9 @@ namespace Com_StyleEditor
                         string[] valuesDefaultR = tm.Test(valuesDefault, f.ba(-1032543573) + cssNameDefault, f.ba(-1032543581)).FristClear().ToStringArr();
                         string valuesDefaultCss = string.Empty;
                         // Substring runs only when the lookup did not return the not-found
-                        // constant at index 2. Otherwise valuesDefaultCss stays empty and the
+                        // constant at index 1. Otherwise valuesDefaultCss stays empty and the
                         // field still appears with an empty body.
-                        if (f.ba(-1032543557) != valuesDefaultR[2])
+                        if (f.ba(-1032543557) != valuesDefaultR[1])
                         {
                             // The length is end offset minus start offset. For example, 10 and 42
                             // give 32 characters starting at offset 10.
