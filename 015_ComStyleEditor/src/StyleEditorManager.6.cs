@@ -58,7 +58,7 @@ namespace Com_StyleEditor
 						// Strips the type and sysid entries and every "id," so the visible list
 						// holds only the field names. Any field whose name ends in "id" also loses
 						// that text, because the replace is not anchored.
-						columns = columnJson.Replace (moduleName + "_types", string.Empty).Replace (moduleName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						columns = StripIdEntries (columnJson.Replace (moduleName + "_types", string.Empty).Replace (moduleName + "_sysid", string.Empty));
 						columnFilter = columns;//过滤绑定到表格
 						// Turns "name_types" pairs into quoted JSON keys and values. Since the
 						// text was lowercased first, later lookups on these keys must be lowercase
@@ -68,7 +68,7 @@ namespace Com_StyleEditor
 						// The leading comma keeps "news" from also matching fields of longer
 						// module names that merely contain it, such as "xnews_title".
 						columnJson = textManager.Test (tableText,","+moduleName,"_types").FristClear ().ToString ().ToLower ();
-						columns = columnJson.Replace (","+moduleName + "_types", string.Empty).Replace (","+moduleName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						columns = StripIdEntries (columnJson.Replace (","+moduleName + "_types", string.Empty).Replace (","+moduleName + "_sysid", string.Empty));
 						columnFilter = columns;//过滤绑定到表格
 						columnJson = "{" + columnJson.Replace ("," + moduleName, moduleName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 
@@ -76,27 +76,27 @@ namespace Com_StyleEditor
 						// the same four steps as the main list, with "{module}_{kind}" as the
 						// prefix; for module "shop", the title prefix is "shop_title".
 						titleJson = textManager.Test (tableText, ","+titleName, "_types").FristClear ().ToString ().ToLower ();
-						titleColumns = titleJson.Replace (","+titleName + "_types", string.Empty).Replace (","+titleName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						titleColumns = StripIdEntries (titleJson.Replace (","+titleName + "_types", string.Empty).Replace (","+titleName + "_sysid", string.Empty));
 						titleFilter = titleColumns;//过滤绑定到表格
 						titleJson = "{" + titleJson.Replace ("," + titleName, titleName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 
 						contentJson = textManager.Test (tableText, ","+contentName, "_types").FristClear ().ToString ().ToLower ();
-						contentColumns = contentJson.Replace (","+contentName + "_types", string.Empty).Replace (","+contentName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						contentColumns = StripIdEntries (contentJson.Replace (","+contentName + "_types", string.Empty).Replace (","+contentName + "_sysid", string.Empty));
 						contentFilter = contentColumns;//过滤绑定到表格
 						contentJson = "{" + contentJson.Replace ("," + contentName, contentName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 
 						imageJson = textManager.Test (tableText, ","+imageName, "_types").FristClear ().ToString ().ToLower ();
-						imageColumns = imageJson.Replace (","+imageName + "_types", string.Empty).Replace (","+imageName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						imageColumns = StripIdEntries (imageJson.Replace (","+imageName + "_types", string.Empty).Replace (","+imageName + "_sysid", string.Empty));
 						imageFilter = imageColumns;//过滤绑定到表格
 						imageJson = "{" + imageJson.Replace ("," + imageName, imageName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 
 						urlJson = textManager.Test (tableText, ","+urlName, "_types").FristClear ().ToString ().ToLower ();
-						urlColumns = urlJson.Replace (","+urlName + "_types", string.Empty).Replace (","+urlName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						urlColumns = StripIdEntries (urlJson.Replace (","+urlName + "_types", string.Empty).Replace (","+urlName + "_sysid", string.Empty));
 						urlFilter = urlColumns;//过滤绑定到表格
 						urlJson = "{" + urlJson.Replace (","+urlName, urlName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 
 						idJson = textManager.Test (tableText,","+idName,"_types").FristClear ().ToString ().ToLower ();
-						idColumns = idJson.Replace (","+idName + "_types", string.Empty).Replace (","+idName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+						idColumns = StripIdEntries (idJson.Replace (","+idName + "_types", string.Empty).Replace (","+idName + "_sysid", string.Empty));
 						idFilter = idColumns;//过滤绑定到表格
 						idJson = "{" + idJson.Replace (","+idName, idName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 					}
@@ -119,7 +119,7 @@ namespace Com_StyleEditor
 					b tableProvider = new b ();
 					string tableText = tableProvider.ab ("sys.businesstable");
 					columnJson = textManager.Test (tableText, ","+moduleName,"_types").FristClear ().ToString ().ToLower ();
-					columns = columnJson.Replace ("," + moduleName + "_types", string.Empty).Replace ("," + moduleName + "_sysid", string.Empty).Replace ("id,", string.Empty);
+					columns = StripIdEntries (columnJson.Replace ("," + moduleName + "_types", string.Empty).Replace ("," + moduleName + "_sysid", string.Empty));
 					columnFilter = columns;//过滤绑定到表格
 					columnJson = "{" + columnJson.Replace ("," + moduleName, moduleName).Replace ("_types", "\":\"").Replace ('}', '"') + "\"}";
 					columnClear = textManager.Test (columnJson, string.Format ("GetJson(\"{0}\")", "moduletemplate.templatesystemcodelist"));
@@ -256,5 +256,20 @@ namespace Com_StyleEditor
 				throw ex;
 			}
         }
+
+		// Removes whole "id" entries that are followed by a comma, leaving other names intact.
+		private static string StripIdEntries (string list)
+		{
+			string[] parts = list.Split (',');
+			System.Text.StringBuilder kept = new System.Text.StringBuilder ();
+			for (int i = 0; i < parts.Length; i++) {
+				if (i < parts.Length - 1 && "id" == parts[i])
+					continue;
+				kept.Append (parts[i]);
+				if (i < parts.Length - 1)
+					kept.Append (',');
+			}
+			return kept.ToString ();
+		}
 	}
 }
