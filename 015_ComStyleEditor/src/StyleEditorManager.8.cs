@@ -352,6 +352,7 @@ namespace Com_StyleEditor
 		{
 			int intParamLen=strParam.Length;
 			int intParamIndex=-1;
+			int intParamEnd=-1;
 			string newStylefileContent=string.Empty;
 			for(int i=0;i<intParamLen;i++)
 			{
@@ -380,6 +381,7 @@ namespace Com_StyleEditor
 							if(m==strVal.Length)
 							{
 								intParamIndex=i;
+								intParamEnd=j+1;
 								break;
 							}
 						}
@@ -393,6 +395,7 @@ namespace Com_StyleEditor
 								if(strParam[i-1].ToString()==CS.m3("S"))
 								{
 									isNoteItem=false;
+									intParamIndex=-1;
 								}
 							}
 							if(isNoteItem)
@@ -403,11 +406,11 @@ namespace Com_StyleEditor
 								}
 								// When the match reaches the end of the string, only the prefix is
 								// kept.
-								if(intParamIndex+strVal.Length>=intParamLen)
+								if(intParamEnd>=intParamLen)
 								{
 									break;
 								}
-								newStylefileContent+=strParam.Substring(intParamIndex+strVal.Length,intParamLen-intParamIndex-strVal.Length);
+								newStylefileContent+=strParam.Substring(intParamEnd,intParamLen-intParamEnd);
 								break;
 							}
 						}
