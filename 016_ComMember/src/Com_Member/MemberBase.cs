@@ -99,12 +99,19 @@ namespace Com_Member
             {
                 if (ids.Count == 0) { return false; }
                 IORM orm = new ORMManager();
-                feedback = orm.FindBy<User>(DBSource.MySql,
-                        Expression.WhereKeyEqual(ids[ids.Count - 1]),
-                        Expression.OrderAsc("ID"));
-                detail = orm.FindBy<UserDetail>(DBSource.MySql,
-                        Expression.WhereEqual("UserID", ids[ids.Count - 1]),
-                        Expression.OrderAsc("ID"));
+                feedback = new List<User>();
+                detail = new List<UserDetail>();
+                foreach (string id in ids)
+                {
+                    List<User> users = orm.FindBy<User>(DBSource.MySql,
+                            Expression.WhereKeyEqual(id),
+                            Expression.OrderAsc("ID"));
+                    if (users != null) { feedback.AddRange(users); }
+                    List<UserDetail> details = orm.FindBy<UserDetail>(DBSource.MySql,
+                            Expression.WhereEqual("UserID", id),
+                            Expression.OrderAsc("ID"));
+                    if (details != null) { detail.AddRange(details); }
+                }
                 return true;
             }
             catch
