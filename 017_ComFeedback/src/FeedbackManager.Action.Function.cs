@@ -71,8 +71,10 @@ namespace Com_Feedback
                         }
                     }
  
-                    string address = HttpUtility.HtmlEncode(email).ToLower();
+                    string address = HttpUtility.HtmlEncode(email ?? string.Empty).ToLower();
                     DateTime time = DateTime.Now;
+                    lock (feedback_dic)
+                    {
                     if (feedback_dic.ContainsKey(address))
                     {
                         DateTime feedbackTime = feedback_dic[address];
@@ -87,6 +89,7 @@ namespace Com_Feedback
                     else
                     {
                         feedback_dic.Add(address, time);
+                    }
                     }
 
                     FeedbackAction manager = new  FeedbackAction ();
@@ -126,6 +129,7 @@ namespace Com_Feedback
                         theme.Content = HttpUtility.HtmlEncode(content);
 
                         int feedbackId = -1;
+                        UpdateFeedbackTotalCount();
                         bool isSave = manager.Save(po, theme, ref feedbackId) ;
                         if (isSave)
                         {
@@ -141,7 +145,6 @@ namespace Com_Feedback
 
 
                             array = new AjaxResult(1, post_success);
-                            UpdateFeedbackTotalCount();
                             total_count++;
                         }
                         else
@@ -210,6 +213,7 @@ namespace Com_Feedback
             if (permit)
             {
                 FeedbackAction manager = new FeedbackAction();
+                UpdateFeedbackTotalCount();
                 bool isDelete = manager.Delete(ids);
                 if (isDelete)
                 {
