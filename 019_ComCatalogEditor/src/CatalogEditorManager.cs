@@ -203,6 +203,10 @@ namespace Com_CatalogEditor
                 CatalogSiteBLL csBLL = new CatalogSiteBLL();
                 List<CatalogSite> clist = csBLL.GetModelList();
                 CatalogSite selected = clist.Find(delegate(CatalogSite item) { return catalogId == item.Id.ToString(); });
+                if (null == selected)
+                {
+                    return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(new WinResult(0, _dpfCatalogIdError)));
+                }
                 object o = selected;
                 IWebStage iweb = new WebStageManager();
                 List<PannelProNode> cataPropertyNodes = new List<PannelProNode>();
