@@ -134,7 +134,7 @@ namespace Mod_Common
                             sLevel.Replace(LangMold.Serialize() + sLen, string.Empty).Replace(LangMold.Serialize(Null.NullString) + sLen, string.Empty)));
                         sLevel = string.IsNullOrEmpty(sLevel) ? string.Empty : sLevel.Replace(" ", string.Empty).Replace(">", string.Empty).Replace("'", string.Empty).Replace("\"", string.Empty).Replace("{", string.Empty).Replace("}", string.Empty).Trim();
 
-                        mold = isLangMold ? ((tm.Test(mold, RegexHelper.RegexOuts, 2).Frist(BuildCatalogPath(catalogSites, sLevel, true, sLevel, pageName, isSmall, nNum)).ToString())) : tm.Test(mold, RegexHelper.RegexOuts, 2).Frist(sLevel).ToString();
+                        mold = isLangMold ? ((tm.Test(mold, RegexHelper.RegexOuts, 2).Frist(BuildCatalogPath(catalogSites, sLevel, true, null, pageName, isSmall, nNum)).ToString())) : tm.Test(mold, RegexHelper.RegexOuts, 2).Frist(sLevel).ToString();
                     }
                     else
                     {
