@@ -582,17 +582,16 @@ namespace Mod_Common
 
                 List<ModuleProNode> module21 = new List<ModuleProNode>();
                 List<string[]> relations26 = new List<string[]>();
-                // relations26 has the same keys as relations23 (lines 324 to 331). In lines 438 to
-                // 443, each pair of option texts on the same template has its two display strings
-                // swapped, so the same key shows different text on this panel than on module15.
+                // relations26 has the same keys and option texts as relations23 (lines 324 to 331),
+                // so each key shows the same text on this panel as on module15.
                 relations26.Add(new string[] { StringTable.at(1942890322), String.Format(StringTable.at(1942911960), GetNodeName(StringTable.at(1942911996))) });
                 relations26.Add(new string[] { StringTable.at(1942889420), String.Format(StringTable.at(1942911960), GetNodeName(StringTable.at(1942911976))) });
-                relations26.Add(new string[] { StringTable.at(1942901969), String.Format(StringTable.at(1942911805), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911996))) });
-                relations26.Add(new string[] { StringTable.at(1942911745), String.Format(StringTable.at(1942911805), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911976))) });
-                relations26.Add(new string[] { StringTable.at(1942890949), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911408))) });
-                relations26.Add(new string[] { StringTable.at(1942889662), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911408))) });
-                relations26.Add(new string[] { StringTable.at(1942902396), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942889216))) });
-                relations26.Add(new string[] { StringTable.at(1942911363), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942889216))) });
+                relations26.Add(new string[] { StringTable.at(1942901969), String.Format(StringTable.at(1942911805), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911976))) });
+                relations26.Add(new string[] { StringTable.at(1942911745), String.Format(StringTable.at(1942911805), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911996))) });
+                relations26.Add(new string[] { StringTable.at(1942890949), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911408))) });
+                relations26.Add(new string[] { StringTable.at(1942889662), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911408))) });
+                relations26.Add(new string[] { StringTable.at(1942902396), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942889216))) });
+                relations26.Add(new string[] { StringTable.at(1942911363), String.Format(StringTable.at(1942911884), GetNodeName(StringTable.at(1942911976)), GetNodeName(StringTable.at(1942911996)), GetNodeName(StringTable.at(1942889216))) });
                 // The preselected key 1942901969 is the third pair of relations26.
                 module21.Add(new ModuleProNode(SettingSort.Normal, StringTable.at(1942889835), ParamsType.ComboBoxSelfHold, StringTable.at(1942906619), 50, true, StringTable.at(1942901969), relations26));
                 module21.Add(new ModuleProNode(SettingSort.Normal, StringTable.at(1942894632), ParamsType.CodeSettingEx, StringTable.at(1942912650), 500, false));
