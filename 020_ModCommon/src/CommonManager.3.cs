@@ -790,12 +790,12 @@ namespace Mod_Common
                     }
                     else
                     {
-                        sb.Append(string.Format(HTML.RuntimeModLoginUserInput, captchaId, string.Empty, submitTitle));
+                        sb.Append(string.Format(HTML.RuntimeModLoginUserInputInput, captchaId, string.Empty, submitTitle));
                     }
                     sb.Append(HTML.RuntimeModLoginEnd);
                     sb.Append(string.Format(HTML.RuntimeModLoginAlignLeft, captchaImageHeight));
                     sb.Append(passwordTitle);
-                    sb.Append(string.Format(HTML.RuntimeModLoginPasswordInput, captchaId, submitTitle));
+                    sb.Append(string.Format(HTML.RuntimeModLoginPasswordInputInput, captchaId, submitTitle));
                     sb.Append(HTML.RuntimeModLoginEnd);
                     sb.Append(string.Format(HTML.RuntimeModLoginAlignLeft, displayAlign));
                     sb.Append(string.Format(HTML.RuntimeModLoginCaptchaInput, captchaId, submitUrl, captchaTitle));

@@ -64,15 +64,15 @@ namespace Mod_Common
         public const string RuntimeModLoginFormBodyInTable = "<div id=\"cms_login_{0}\" class=\"cms-login cms-login-table\">";
         /// <summary>One row of the login box.</summary>
         public const string RuntimeModLoginAlignLeft = "<div class=\"cms-login-row\" style=\"text-align:left;\">";
-        /// <summary>The user field: {0} the box's number.</summary>
-        public const string RuntimeModLoginUserInput = "<input type=\"text\" id=\"cms_login_user{0}\" name=\"user\" />";
+        /// <summary>The user field's title (table layout): {0} the title.</summary>
+        public const string RuntimeModLoginUserInput = "<label>{0}</label>";
         /// <summary>The user field in edit mode: {0} the box's number.</summary>
         public const string RuntimeModLoginUserEditInput = "<input type=\"text\" id=\"cms_login_user{0}\" name=\"user\" disabled=\"disabled\" />";
         /// <summary>The user field with a value: {0} the box's number, {1} the value.</summary>
         public const string RuntimeModLoginUserInputInput = "<input type=\"text\" id=\"cms_login_user{0}\" name=\"user\" value=\"{1}\" />";
+        /// <summary>The password field's title (table layout): {0} the title.</summary>
+        public const string RuntimeModLoginPasswordInput = "<label>{0}</label>";
         /// <summary>The password field: {0} the box's number.</summary>
-        public const string RuntimeModLoginPasswordInput = "<input type=\"password\" id=\"cms_login_pass{0}\" name=\"pass\" />";
-        /// <summary>The password field (table layout): {0} the box's number.</summary>
         public const string RuntimeModLoginPasswordInputInput = "<input type=\"password\" id=\"cms_login_pass{0}\" name=\"pass\" />";
         /// <summary>Captcha and button: {0} the box's number, {1} the URL the form goes to, {2} the
         /// button's text.</summary>
