@@ -387,8 +387,8 @@ namespace Mod_Common
                         if (!String.IsNullOrEmpty(data11[0].TitleUrl) && '|' != data11[0].TitleUrl[0])
                         {
                             // The url, caption and attr refs are shared with the "next" link
-                            // below. Because SplitPipeFields fills only empty fields, values found
-                            // here carry over to it.
+                            // below. They are cleared before the "next" link is filled, because
+                            // SplitPipeFields fills only empty fields.
                             SplitPipeFields(isEdit, data11[0].TitleUrl, ref urlValue, ref captionValue, ref attrValue);
                         }
                         else
@@ -411,6 +411,7 @@ namespace Mod_Common
                                                                                    OrderList.Begin(Expression.OrderAsc(StringTable.at(1942888284))));
                     if (0 != data22.Count)
                     {
+                        urlValue = captionValue = attrValue = String.Empty;
                         if (!String.IsNullOrEmpty(data22[0].TitleUrl) && '|' != data22[0].TitleUrl[0])
                         {
                             SplitPipeFields(isEdit, data22[0].TitleUrl, ref urlValue, ref captionValue, ref attrValue);
