@@ -186,7 +186,7 @@ sealed class LanguageMap
         _LIST_CN.Add(new LangNode("C5", ""));
         _LIST_CN.Add(new LangNode("C6", ""));
         _LIST_CN.Add(new LangNode("C7", ""));
-        _LIST_CN.Add(new LangNode("I114", ""));
+        _LIST_CN.Add(new LangNode("C8", ""));
         _LIST_CN.Add(new LangNode("C9", ""));
         _LIST_CN.Add(new LangNode("C10", ""));
         _LIST_CN.Add(new LangNode("C11", ""));
@@ -238,7 +238,7 @@ sealed class LanguageMap
         _LIST_CN.Add(new LangNode("C57", ""));
         _LIST_CN.Add(new LangNode("C58", ""));
         _LIST_CN.Add(new LangNode("C59", ""));
-        _LIST_CN.Add(new LangNode("C9", ""));
+        _LIST_CN.Add(new LangNode("C60", ""));
         _LIST_CN.Add(new LangNode("C61", ""));
         _LIST_CN.Add(new LangNode("C62", ""));
         _LIST_CN.Add(new LangNode("C63", ""));
@@ -250,7 +250,7 @@ sealed class LanguageMap
         _LIST_CN.Add(new LangNode("C69", ""));
         _LIST_CN.Add(new LangNode("C70", ""));
         _LIST_CN.Add(new LangNode("C71", ""));
-        _LIST_CN.Add(new LangNode("C35", ""));
+        _LIST_CN.Add(new LangNode("C72", ""));
         _LIST_CN.Add(new LangNode("C73", ""));
         _LIST_CN.Add(new LangNode("C74", ""));
         _LIST_CN.Add(new LangNode("C75", ""));
@@ -269,7 +269,7 @@ sealed class LanguageMap
         // repeats an identifier, that string is exactly what the English table holds for the key.
         // No value is drawn from the Chinese table here.
         _LIST_EN.Add(new LangNode("I1", ""));
-        _LIST_EN.Add(new LangNode("I1", ""));
+        _LIST_EN.Add(new LangNode("I4", ""));
         _LIST_EN.Add(new LangNode("I2", ""));
         _LIST_EN.Add(new LangNode("I3", ""));
         _LIST_EN.Add(new LangNode("I5", ""));
@@ -401,10 +401,11 @@ sealed class LanguageMap
         _LIST_EN.Add(new LangNode("C5", "C5"));
         _LIST_EN.Add(new LangNode("C6", "C6"));
         _LIST_EN.Add(new LangNode("C7", "C7"));
-        _LIST_EN.Add(new LangNode("I114", "I114"));
+        _LIST_EN.Add(new LangNode("C8", "C8"));
         _LIST_EN.Add(new LangNode("C9", ""));
         _LIST_EN.Add(new LangNode("C10", ""));
         _LIST_EN.Add(new LangNode("C11", ""));
+        _LIST_EN.Add(new LangNode("C12", ""));
         _LIST_EN.Add(new LangNode("C13", ""));
         _LIST_EN.Add(new LangNode("C14", ""));
         _LIST_EN.Add(new LangNode("C15", ""));
@@ -452,6 +453,7 @@ sealed class LanguageMap
         _LIST_EN.Add(new LangNode("C57", ""));
         _LIST_EN.Add(new LangNode("C58", ""));
         _LIST_EN.Add(new LangNode("C59", ""));
+        _LIST_EN.Add(new LangNode("C60", ""));
         _LIST_EN.Add(new LangNode("C61", ""));
         _LIST_EN.Add(new LangNode("C62", ""));
         _LIST_EN.Add(new LangNode("C63", ""));
@@ -463,7 +465,7 @@ sealed class LanguageMap
         _LIST_EN.Add(new LangNode("C69", ""));
         _LIST_EN.Add(new LangNode("C70", ""));
         _LIST_EN.Add(new LangNode("C71", ""));
-        _LIST_EN.Add(new LangNode("C35", ""));
+        _LIST_EN.Add(new LangNode("C72", ""));
         _LIST_EN.Add(new LangNode("C73", ""));
         _LIST_EN.Add(new LangNode("C74", ""));
         _LIST_EN.Add(new LangNode("C75", ""));
