@@ -35,7 +35,7 @@ namespace Com_PageEditor
                         FileTextCache tableReader = new FileTextCache();
                         string pageHtml = tableReader.ReadFileText(pagePathRel);
 
-                        string modMapID = plgId.Replace("Mod", String.Empty).Replace("$", String.Empty).Substring(0, 3);
+                        string modMapID = modID.Replace("Mod", String.Empty).Replace("$", String.Empty).Substring(0, 3);
                         ModuleNode moduleNode = dictModules[modMapID];
 
                         TempClear tempClear = textManager.Test(pageHtml, "id=\"{0}\"".FormatWith(plgId));
@@ -336,20 +336,21 @@ namespace Com_PageEditor
                                 resultPlgId = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetNewViewId())).FristClear()
                                     .ToString();
 
-                                if (unit.GetOldViewId() == unit.GetNewViewId() || -1 != pageHtml.IndexOf("Mod" + unit.GetOldViewId()))
+                                string copyViewId = unit.GetOldViewId();
+                                if (copyViewId == unit.GetNewViewId() || -1 != pageHtml.IndexOf("Mod" + copyViewId))
                                 {
-                                    unit.SetNewViewId(unit.GetOldViewId().Substring(0, 3) + StringHelper.GetRandomInt32String(6));
+                                    copyViewId = unit.GetOldViewId().Substring(0, 3) + StringHelper.GetRandomInt32String(6);
                                 }
-                                if (unit.GetOldViewId() == unit.GetNewViewId() || -1 != pageHtml.IndexOf("Mod" + unit.GetOldViewId()))
+                                if (copyViewId == unit.GetNewViewId() || -1 != pageHtml.IndexOf("Mod" + copyViewId))
                                 {
-                                    unit.SetNewViewId(unit.GetOldViewId().Substring(0, 3) + StringHelper.GetRandomInt32String(6));
+                                    copyViewId = unit.GetOldViewId().Substring(0, 3) + StringHelper.GetRandomInt32String(6);
                                 }
-                                if (unit.GetOldViewId() == unit.GetNewViewId() || -1 != pageHtml.IndexOf("Mod" + unit.GetOldViewId()))
+                                if (copyViewId == unit.GetNewViewId() || -1 != pageHtml.IndexOf("Mod" + copyViewId))
                                 {
-                                    unit.SetNewViewId(unit.GetOldViewId().Substring(0, 3) + StringHelper.GetRandomInt32String(6));
+                                    copyViewId = unit.GetOldViewId().Substring(0, 3) + StringHelper.GetRandomInt32String(6);
                                 }
 
-                                pageHtml = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetNewViewId())).Zero("\r\n" + resultPlgId.Replace("Mod" + unit.GetNewViewId(), "Mod" + unit.GetOldViewId()))
+                                pageHtml = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetNewViewId())).Zero("\r\n" + resultPlgId.Replace("Mod" + unit.GetNewViewId(), "Mod" + copyViewId))
                                         .ToString();
                             }
                             else if (-3 == unit.GetMuchInto())//Module
