@@ -730,7 +730,7 @@ namespace Com_WebStage
                 int.TryParse(curTemplateListCount, out templateListCount);
                 if (curTemplateList != null && templateListCount != 0 && TemplatesPack != null)
                 {
-                    string key = string.Format("_index_{0}_{1}_business_", "-1", -1, 15, string.Empty).ToLower();
+                    string key = string.Format("_index_{0}_{1}_{3}_business_", "-1", -1, 15, string.Empty).ToLower();
                     if (!TemplatesPack.ContainsKey(key))
                     {
                         TemplatesPack.Add(key, ConvertHelper.GetObjectFromJson<TemplateList>(curTemplateList));
@@ -907,7 +907,7 @@ namespace Com_WebStage
                 int[] dimensionms = null;
                 int maxPrice = 0;
                 int minPrice = 0;
-                string key = string.Format("_index_{0}_{1}_business_", industryType, pageIndex, pageSize, where).ToLower();
+                string key = string.Format("_index_{0}_{1}_{3}_business_", industryType, pageIndex, pageSize, where).ToLower();
                 if (!TemplatesPack.ContainsKey(key) || pageSize != WebPageCacheSize || industryType != CurIndustry || 1==reflash)
                 {
                     string[] templateConfigs = null;
