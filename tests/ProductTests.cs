@@ -178,17 +178,27 @@ namespace Any.Tests
                 Unaudit(hat);
                 Site.SignUp(s.Name + "u", "User");
                 IORM orm = new ORMManager();
+                // Under Wear: Caps in the range, then Socks (with a child) out of it.
+                int wear = orm.Save(DBSource.Main, new CatalogSite(0, 0, "Wear", 3, "wear.aspx", "", 0, 1, 0));
+                int caps = orm.Save(DBSource.Main, new CatalogSite(0, wear, "Caps", 1, "caps.aspx", "", 0, 1, 0));
+                int socks = orm.Save(DBSource.Main, new CatalogSite(0, wear, "Socks", 2, "socks.aspx", "", 0, 1, 0));
+                orm.Save(DBSource.Main, new CatalogSite(0, socks, "Wool", 1, "wool.aspx", "", 0, 1, 0));
+                new PluginManager("Com_CatalogEditor").ExcuteMethodNone("ClearTree", "");
+                s.Add("Cap one", caps);
+                s.Add("Sock one", socks);
                 int role = orm.FindBy<UserRole>(DBSource.Master, Expression.WhereEqual("name", "User"), null)[0].Id;
                 // The rights the role window shows as browse and catalog range.
                 foreach (UserRoleRightsReg reg in orm.FindBy<UserRoleRightsReg>(DBSource.Master, Expression.WhereEqual("pluginkey", Key), null)
                     .FindAll(r => "BrowseDescription" == r.Desc || "SortRangeDescription" == r.Desc))
                 {
-                    orm.Save(DBSource.Master, new UserRoleRights(0, role, reg.Id, 0, 3 == reg.Type ? "[\"" + s.Hats + "\"]" : "", 0));
+                    orm.Save(DBSource.Master, new UserRoleRights(0, role, reg.Id, 0, 3 == reg.Type ? "[\"" + s.Hats + "\",\"" + caps + "\"]" : "", 0));
                 }
                 Browser user = Site.SignIn(s.Name + "u");
                 string page = user.Call(Key, "GetDataPaging", "1", "Root", "0", "10", "Title", "true", "", "");
                 Assert.Contains("Hat one", page);
+                Assert.Contains("Cap one", page);
                 Assert.DoesNotContain("Boots", page);
+                Assert.DoesNotContain("Sock one", page);
                 Assert.Contains("\"IsSuccess\":2", user.Call(Key, "Audit", "Root", Ids(hat)));
             }
         }

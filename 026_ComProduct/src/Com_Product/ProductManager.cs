@@ -891,7 +891,7 @@ namespace Com_Product
             AjaxResult result = null;
             LanguageDefaults bllManager = new LanguageDefaults();
             Model::Product dataModel = bllManager.GetModel(ids);
-            dataModel.Title = title;
+            dataModel.Title = HttpUtility.HtmlEncode(title);
 
             bool sign = bllManager.Update(dataModel);
             if (sign)
@@ -2195,8 +2195,10 @@ namespace Com_Product
                 }
                 else if (null != item.Childs && 0 != item.Childs.Count)
                 {
-                    TreeList<CatalogTreeNode> childs = GetRightTreeNode(item.Childs, ref where, ref subCatalog);
-                    if (subCatalog)
+                    bool childCatalog = false;
+                    TreeList<CatalogTreeNode> childs = GetRightTreeNode(item.Childs, ref where, ref childCatalog);
+                    subCatalog |= childCatalog;
+                    if (childCatalog)
                     {
                         temp = new TreeNode<CatalogTreeNode>();
                         temp.ID = item.ID;
