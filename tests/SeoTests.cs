@@ -126,6 +126,8 @@ namespace Any.Tests
             Seo("Set", "http://a.example/<x>");
             CompanySetting row = Row();
             Assert.Equal(new object[] { 1, 1, "http://a.example/&lt;x&gt;/" }, new object[] { row.IsFastload, row.IsUrlRewrite, row.Rewrite301 });
+            Seo("Set", "https://a.example/");
+            Assert.Equal("https://a.example/", Row().Rewrite301);
             Seo("SetFast", "0");
             Seo("Open", "0");
             Assert.Equal(new[] { 0, 0 }, new[] { Row().IsFastload, Row().IsUrlRewrite });

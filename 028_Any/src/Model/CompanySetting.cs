@@ -871,9 +871,9 @@ namespace Any.Model {
             get { return _Rewrite301; }
             set {
                 if ( string.IsNullOrEmpty(value) ) _Rewrite301 = string.Empty;
-                else if ( -1 != value.ToLower ().IndexOf ("http://"))_Rewrite301 = string.Format ("http://{0}/", value.ToLower ().Replace ("http://", string.Empty));
-                else if ( -1 != value.ToLower().IndexOf("https://")) _Rewrite301= string.Format("https://{0}/", value.ToLower().Replace("https://", string.Empty));
-                else _Rewrite301 = string.Format("http://{0}/", value.ToLower());
+                else if ( -1 != value.ToLower ().IndexOf ("http://"))_Rewrite301 = string.Format ("http://{0}/", value.ToLower ().Replace ("http://", string.Empty).TrimEnd('/'));
+                else if ( -1 != value.ToLower().IndexOf("https://")) _Rewrite301= string.Format("https://{0}/", value.ToLower().Replace("https://", string.Empty).TrimEnd('/'));
+                else _Rewrite301 = string.Format("http://{0}/", value.ToLower().TrimEnd('/'));
             }
         }
 
