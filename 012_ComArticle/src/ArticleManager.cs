@@ -856,7 +856,7 @@ namespace Com_Article
             {
                 ArticleResult articleResult = new ArticleResult();
                 Article article = articleResult.GetModel(ids);
-                article.Title = title;
+                article.Title = HttpUtility.HtmlEncode(title);
                 bool reValue = articleResult.UpdateModel(article);
                 if (reValue)
                 {
