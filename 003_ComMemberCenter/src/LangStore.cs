@@ -28,7 +28,7 @@ namespace Com_MemberCenter
         }
 
         /// <summary>节点列表</summary>
-        public LangList aa()
+        public LangList GetList()
         {
             return LangStore._NodeList;
         }

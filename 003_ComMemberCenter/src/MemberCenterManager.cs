@@ -393,7 +393,7 @@ namespace Com_MemberCenter
                     ProductRepository pcontroller = new ProductRepository();
                     // Fills both lists from the ids. An empty result makes the [0] access below
                     // throw, which the catch turns into the error window.
-                    pcontroller.ae(ids, ref pList, ref pdList);
+                    pcontroller.FindWithDetails(ids, ref pList, ref pdList);
 
                     StringBuilder ret = new StringBuilder();
                     string inputId = StringHelper.GetRandomInt32String(8);
@@ -435,7 +435,7 @@ namespace Com_MemberCenter
                     IWebStage webStage = new WebStageManager();
                     ProductRepository pcontroller = new ProductRepository();
 
-                    Product product = pcontroller.ae(new List<string>() { pId });
+                    Product product = pcontroller.FindFirst(new List<string>() { pId });
                     System.Globalization.NumberFormatInfo num = new System.Globalization.CultureInfo(TextResolver.ap(1196909743), false).NumberFormat;
 
                     List<PannelProNode> infos = new List<PannelProNode>();
@@ -521,7 +521,7 @@ namespace Com_MemberCenter
                     OrderRepository ocontroller = new OrderRepository();
                     // A repeat purchase reuses the product of the earlier order. isAgain switches
                     // Buy to its repeat-order check.
-                    Orders order = ocontroller.w(pId);
+                    Orders order = ocontroller.FindOrder(pId);
                     return Buy(path, order.ProductId.ToString(), pNumber, pInfo, true);
                 }
                 catch
@@ -571,7 +571,7 @@ namespace Com_MemberCenter
                     long endTimeL = 0;
 
                     ProductRepository controller = new ProductRepository();
-                    Product product = controller.ae(new List<string>() { pId });
+                    Product product = controller.FindFirst(new List<string>() { pId });
                     OrderRepository orderController = new OrderRepository();
                     // Order type 0 cannot be bought. Type 1 is one-off, type 2 is monthly and type
                     // 3 is yearly.
@@ -595,7 +595,7 @@ namespace Com_MemberCenter
                         // Earlier orders are looked up by the buyer-entered info text, not by user
                         // or product. That text is the key that links renewals to the first
                         // purchase.
-                        buyedList = orderController.v(pInfo);
+                        buyedList = orderController.FindLastByInfo(pInfo);
 
                         // A first purchase is refused when any order already exists for this info,
                         // whether paid or unpaid. Each case returns its own message.
@@ -619,7 +619,7 @@ namespace Com_MemberCenter
                         {
                             // A repeat purchase is refused when this check on the info returns
                             // true.
-                            if (orderController.bx(pInfo))
+                            if (orderController.HasUnpaid(pInfo))
                             {
                                 listresult = new AjaxResult(0, TextResolver.ap(1196910931));
                                 return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(listresult));
@@ -715,7 +715,7 @@ namespace Com_MemberCenter
                         DateHelper.GetLongFromDate(startTime),
                         endTimeL);
 
-                    orderController.v(data);
+                    orderController.Add(data);
 
                     // The new order's id is not taken from the insert. Instead the newest order
                     // (id descending) for this product and user whose third condition field is 0
@@ -1451,7 +1451,7 @@ namespace Com_MemberCenter
                 LangStore nature_mgr = new LangStore();
                 // A missing key returns an empty string. Any failure is rethrown with the key in
                 // the message.
-                date = nature_mgr.aa().Count == 0 ? null : nature_mgr.aa().Find(n => n.Key == nodeKey);
+                date = nature_mgr.GetList().Count == 0 ? null : nature_mgr.GetList().Find(n => n.Key == nodeKey);
                 return null == date ? string.Empty : date.Name;
             }
             catch
@@ -1463,7 +1463,7 @@ namespace Com_MemberCenter
         public LangList GetNodeList()
         {
             LangStore nature_mgr = new LangStore();
-            return nature_mgr.aa();
+            return nature_mgr.GetList();
         }
         #endregion
 

@@ -14,7 +14,7 @@ namespace Com_MemberCenter
     internal class OrderRepository
     {
         /// <summary>The order of that id, or null.</summary>
-        public Orders w(string orderId)
+        public Orders FindOrder(string orderId)
         {
             int id;
             if (!int.TryParse(orderId, out id))
@@ -26,7 +26,7 @@ namespace Com_MemberCenter
         }
 
         /// <summary>The order with this info that ends last, or null.</summary>
-        public Orders v(string productInfo)
+        public Orders FindLastByInfo(string productInfo)
         {
             List<Orders> orders = new ORMManager().FindBys<Orders>(DBSource.Plugin, WhereList.Begin(Expression.WhereEqual("productinfo", productInfo)),
                 OrderList.Begin(Expression.OrderDesc("endtime")));
@@ -34,13 +34,13 @@ namespace Com_MemberCenter
         }
 
         /// <summary>Adds the order; gives its id.</summary>
-        public int v(Orders order)
+        public int Add(Orders order)
         {
             return new ORMManager().Save(DBSource.Plugin, order);
         }
 
         /// <summary>Whether an order with this info is still unpaid, so it can't be renewed yet.</summary>
-        public bool bx(string productInfo)
+        public bool HasUnpaid(string productInfo)
         {
             return 0 < new ORMManager().FindCountBys<Orders>(DBSource.Plugin, WhereList.Begin(Expression.WhereEqual("productinfo", productInfo)).And(Expression.WhereEqual("ispay", 0)));
         }

@@ -11,11 +11,11 @@ namespace Com_MemberCenter
     internal class ProductRepository
     {
         /// <summary>The first of the products named, or null when none is there.</summary>
-        public Product ae(List<string> ids)
+        public Product FindFirst(List<string> ids)
         {
             List<Product> pList = new List<Product>();
             List<ProductDetail> pdList = new List<ProductDetail>();
-            ae(ids, ref pList, ref pdList);
+            FindWithDetails(ids, ref pList, ref pdList);
             return 0 == pList.Count ? null : pList[0];
         }
 
@@ -23,7 +23,7 @@ namespace Com_MemberCenter
         /// Adds each product named that is there to pList, and its detail (null when it has none)
         /// at the same place in pdList.
         /// </summary>
-        public void ae(List<string> ids, ref List<Product> pList, ref List<ProductDetail> pdList)
+        public void FindWithDetails(List<string> ids, ref List<Product> pList, ref List<ProductDetail> pdList)
         {
             IORM orm = new ORMManager();
             foreach (string id in ids ?? new List<string>())
