@@ -30,7 +30,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// The texts of the chosen culture.
         /// </summary>
-        public LangList aa()
+        public LangList GetList()
         {
             return _List;
         }

@@ -31,7 +31,7 @@ namespace Com_MemberOrder
             try
             {
                 CultureLangService langService = new CultureLangService();
-                LangNode node = langService.aa().Count != 0 ? langService.aa().Find(holder.cl) : null;
+                LangNode node = langService.GetList().Count != 0 ? langService.GetList().Find(holder.IsKey) : null;
 
                 return node == null ? string.Empty : node.Name;
             }
@@ -48,7 +48,7 @@ namespace Com_MemberOrder
         public LangList GetNodeList()
         {
             CultureLangService langService = new CultureLangService();
-            return langService.aa();
+            return langService.GetList();
         }
 
         private sealed partial class NodeKeyHolder

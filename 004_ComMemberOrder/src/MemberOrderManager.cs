@@ -469,7 +469,7 @@ namespace Com_MemberOrder
 
                     NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                     OrderService funcs = new OrderService();
-                    List<Orders> orders = funcs.u(ids);
+                    List<Orders> orders = funcs.FindUnpaid(ids);
 
                     DateTime now = DateTime.Now;
                     foreach (Orders entity in orders)
@@ -654,7 +654,7 @@ namespace Com_MemberOrder
                     }
 
                     OrderService funcs = new OrderService();
-                    List<Orders> orders = funcs.w(ids);
+                    List<Orders> orders = funcs.FindByIds(ids);
                     if (null == orders || 0 == orders.Count)
                     {
                         winResult = new WinResult(0, StringTable.al(-2081707926));
@@ -669,12 +669,12 @@ namespace Com_MemberOrder
                     }
 
                     ProductService funcsProduct = new ProductService();
-                    Product product = funcsProduct.ab(new List<string>() { orders0.ProductId.ToString() });
+                    Product product = funcsProduct.FindFirst(new List<string>() { orders0.ProductId.ToString() });
                     NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                     List<PannelProNode> pannelNodes0 = new List<PannelProNode>();
                     if (2 == product.OrderType || 3 == product.OrderType)
                     {
-                        Orders orders1 = funcs.v(orders0.ProductInfo);
+                        Orders orders1 = funcs.FindLastPaidByInfo(orders0.ProductInfo);
 
                         pannelNodes0.Add(new PannelProNode(StringTable.al(-2081707858), string.Empty, ParamsType.Static, string.Empty, 20, false, string.Format(StringTable.al(-2081707815), DateHelper.GetDateFromLong(orders1.EndTime).ToString(StringTable.al(-2081706186))), null));
                         pannelNodes0.Add(new PannelProNode(StringTable.al(-2081702490), StringTable.al(-2081706147), ParamsType.Hidden, string.Empty, 100, false, orders0.ProductInfo, null));
@@ -740,7 +740,7 @@ namespace Com_MemberOrder
 
                     NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                     OrderService funcsOrders = new OrderService();
-                    List<Orders> orderss = funcsOrders.w(ids);
+                    List<Orders> orderss = funcsOrders.FindByIds(ids);
                     if (orderss.Count != 0)
                     {
                         string type0 = string.Empty;
@@ -811,7 +811,7 @@ namespace Com_MemberOrder
 
                 NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                 OrderService funcsOrders = new OrderService();
-                List<Orders> orderss = funcsOrders.w(ids);
+                List<Orders> orderss = funcsOrders.FindByIds(ids);
                 if (orderss.Count != 0)
                 {
                     pannelNodes0.Add(new PannelProNode(StringTable.al(-2081709359), string.Empty, ParamsType.Static, string.Empty, 20, true, StringTable.al(-2081709376), null));
@@ -871,7 +871,7 @@ namespace Com_MemberOrder
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(winResult));
                     }
 
-                    List<Orders> orders = funcs.u(ids);
+                    List<Orders> orders = funcs.FindUnpaid(ids);
                     if (null == orders)
                     {
                         winResult = new WinResult(0, StringTable.al(-2081709609));
@@ -993,7 +993,7 @@ namespace Com_MemberOrder
                     OrderService funcs = new OrderService();
                     ids = string.IsNullOrEmpty(ids) ? string.Empty : ids;
                     string[] idArray = ids.Split(new char[] { ',' });
-                    List<Orders> orders = funcs.u(new List<string>(idArray));
+                    List<Orders> orders = funcs.FindUnpaid(new List<string>(idArray));
 
                     //1 使用余额支付
                     decimal p0 = new decimal(0);
@@ -1012,7 +1012,7 @@ namespace Com_MemberOrder
                         decimal money = wallet.GetMoney(userFamily.Id.ToString());
                         if (money >= p0)
                         {
-                            funcs.u(userFamily.Id, new List<string>(idArray), money - p0);
+                            funcs.PayUnpaid(userFamily.Id, new List<string>(idArray), money - p0);
 
                             ajaxResult = new AjaxResult(1, StringTable.al(-2081708124));
                         }
@@ -1090,7 +1090,7 @@ namespace Com_MemberOrder
                     ids = string.IsNullOrEmpty(ids) ? string.Empty : ids;
                     OrderService funcs = new OrderService();
                     string[] idArray = ids.Split(new char[] { ',' });
-                    List<Orders> orders = funcs.u(new List<string>(idArray));
+                    List<Orders> orders = funcs.FindUnpaid(new List<string>(idArray));
 
                     decimal p0 = new decimal(0);
                     string note = string.Empty;
@@ -1514,7 +1514,7 @@ namespace Com_MemberOrder
             {
                 OrderService funcs = new OrderService();
                 string[] idArray = ids.Split(new char[] { ',' });
-                bool b0 = funcs.u(idArray);
+                bool b0 = funcs.DeleteUnpaid(idArray);
                 if (b0)
                 {
                     ajaxResult = new AjaxResult(1, StringTable.al(-2081710495));
@@ -1552,7 +1552,7 @@ namespace Com_MemberOrder
                 string[] idArray = ids.Split(new char[] { ',' });
                 if (idArray.Length != 0)
                 {
-                    bool b0 = funcs.u(idArray[0], note);
+                    bool b0 = funcs.SetNote(idArray[0], note);
                     if (b0)
                     {
                         ajaxResult = new AjaxResult(1, StringTable.al(-2081710429));
@@ -1822,7 +1822,7 @@ namespace Com_MemberOrder
                             //购买
                             string[] nobase64 = nos.Split(new char[] { ',' });
                             OrderService funcs = new OrderService();
-                            List<Orders> payOrders = funcs.v(new List<string>(nobase64));
+                            List<Orders> payOrders = funcs.FindUnpaidByNumbers(new List<string>(nobase64));
 
                             decimal payMoney = new decimal(0);
                             foreach (Orders entity in payOrders)
@@ -1833,7 +1833,7 @@ namespace Com_MemberOrder
                             //支付的钱和支付之前钱包中的钱
                             if (modify >= payMoney)
                             {
-                                funcs.v(userFamilyId, new List<string>(nobase64), modify - payMoney);
+                                funcs.PayUnpaidByNumbers(userFamilyId, new List<string>(nobase64), modify - payMoney);
                             }
                             else
                             {

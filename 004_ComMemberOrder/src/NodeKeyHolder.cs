@@ -9,7 +9,7 @@ namespace Com_MemberOrder
             /// <summary>
             /// Whether the text is the one of the key held.
             /// </summary>
-            public bool cl(LangNode node)
+            public bool IsKey(LangNode node)
             {
                 return node.Key == nodeKey;
             }

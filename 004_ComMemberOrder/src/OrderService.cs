@@ -17,7 +17,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// The unpaid orders among the ids.
         /// </summary>
-        public List<Orders> u(List<string> ids)
+        public List<Orders> FindUnpaid(List<string> ids)
         {
             WhereList where = Unpaid(ByKeys(ModelColumn.Orders.Id, ids, true));
             return null == where ? new List<Orders>() : _Orm.FindBys<Orders>(DBSource.Master, where, OrderList.Begin(Expression.OrderAsc(ModelColumn.Orders.Id)));
@@ -26,7 +26,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// Deletes the unpaid orders among the ids; false when none was deleted.
         /// </summary>
-        public bool u(string[] ids)
+        public bool DeleteUnpaid(string[] ids)
         {
             WhereList where = Unpaid(ByKeys(ModelColumn.Orders.Id, null == ids ? null : new List<string>(ids), true));
             return null != where && 0 < _Orm.RemoveBy<Orders>(DBSource.Master, where);
@@ -35,7 +35,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// Sets the order's note.
         /// </summary>
-        public bool u(string id, string note)
+        public bool SetNote(string id, string note)
         {
             int key;
             return int.TryParse(id, out key) && 0 < _Orm.UpdateBy<Orders>(DBSource.Master, Expression.SetEqual(ModelColumn.Orders.Note, note), Expression.WhereKeyEqual(key));
@@ -44,7 +44,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// Marks the unpaid orders among the ids paid and sets the user's wallet to the balance.
         /// </summary>
-        public void u(int userId, List<string> ids, decimal balance)
+        public void PayUnpaid(int userId, List<string> ids, decimal balance)
         {
             Pay(userId, Unpaid(ByKeys(ModelColumn.Orders.Id, ids, true)), balance);
         }
@@ -52,7 +52,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// The paid order with that order information (e.g. a domain) that ends last, or null.
         /// </summary>
-        public Orders v(string productInfo)
+        public Orders FindLastPaidByInfo(string productInfo)
         {
             List<Orders> orders = _Orm.FindBys<Orders>(DBSource.Master,
                 WhereList.Begin(Expression.WhereEqual(ModelColumn.Orders.ProductInfo, productInfo ?? string.Empty)).And(Expression.WhereEqual(ModelColumn.Orders.IsPay, 1)),
@@ -63,7 +63,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// The unpaid orders with those order numbers.
         /// </summary>
-        public List<Orders> v(List<string> orderNumbers)
+        public List<Orders> FindUnpaidByNumbers(List<string> orderNumbers)
         {
             WhereList where = Unpaid(ByKeys(ModelColumn.Orders.OrderNumber, orderNumbers, false));
             return null == where ? new List<Orders>() : _Orm.FindBys<Orders>(DBSource.Master, where, OrderList.Begin(Expression.OrderAsc(ModelColumn.Orders.Id)));
@@ -72,7 +72,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// Marks the unpaid orders with those order numbers paid and sets the user's wallet to the balance.
         /// </summary>
-        public void v(int userId, List<string> orderNumbers, decimal balance)
+        public void PayUnpaidByNumbers(int userId, List<string> orderNumbers, decimal balance)
         {
             Pay(userId, Unpaid(ByKeys(ModelColumn.Orders.OrderNumber, orderNumbers, false)), balance);
         }
@@ -80,7 +80,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// The orders with those ids, paid or not.
         /// </summary>
-        public List<Orders> w(List<string> ids)
+        public List<Orders> FindByIds(List<string> ids)
         {
             WhereList keys = ByKeys(ModelColumn.Orders.Id, ids, true);
             return null == keys ? new List<Orders>() : _Orm.FindBys<Orders>(DBSource.Master, keys, OrderList.Begin(Expression.OrderAsc(ModelColumn.Orders.Id)));

@@ -13,7 +13,7 @@ namespace Com_MemberOrder
         /// <summary>
         /// The product of the first id, or null.
         /// </summary>
-        public Product ab(List<string> ids)
+        public Product FindFirst(List<string> ids)
         {
             if (null == ids || 0 == ids.Count)
             {
