@@ -1444,15 +1444,15 @@ namespace Com_MemberCenter
 
         public string GetNodeName(string nodeKey)
         {
-            LangNode date = null;
+            LangNode node = null;
 
             try
             {
-                LangStore nature_mgr = new LangStore();
+                LangStore langStore = new LangStore();
                 // A missing key returns an empty string. Any failure is rethrown with the key in
                 // the message.
-                date = nature_mgr.GetList().Count == 0 ? null : nature_mgr.GetList().Find(n => n.Key == nodeKey);
-                return null == date ? string.Empty : date.Name;
+                node = langStore.GetList().Count == 0 ? null : langStore.GetList().Find(n => n.Key == nodeKey);
+                return null == node ? string.Empty : node.Name;
             }
             catch
             {
@@ -1462,8 +1462,8 @@ namespace Com_MemberCenter
 
         public LangList GetNodeList()
         {
-            LangStore nature_mgr = new LangStore();
-            return nature_mgr.GetList();
+            LangStore langStore = new LangStore();
+            return langStore.GetList();
         }
         #endregion
 
