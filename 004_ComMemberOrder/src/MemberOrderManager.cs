@@ -1820,9 +1820,9 @@ namespace Com_MemberOrder
                             wallet.TopUp(userFamilyId, p);
 
                             //购买
-                            string[] nobase64 = nos.Split(new char[] { ',' });
+                            string[] orderNumbers = nos.Split(new char[] { ',' });
                             OrderService funcs = new OrderService();
-                            List<Orders> payOrders = funcs.FindUnpaidByNumbers(new List<string>(nobase64));
+                            List<Orders> payOrders = funcs.FindUnpaidByNumbers(new List<string>(orderNumbers));
 
                             decimal payMoney = new decimal(0);
                             foreach (Orders entity in payOrders)
@@ -1833,7 +1833,7 @@ namespace Com_MemberOrder
                             //支付的钱和支付之前钱包中的钱
                             if (modify >= payMoney)
                             {
-                                funcs.PayUnpaidByNumbers(userFamilyId, new List<string>(nobase64), modify - payMoney);
+                                funcs.PayUnpaidByNumbers(userFamilyId, new List<string>(orderNumbers), modify - payMoney);
                             }
                             else
                             {
