@@ -608,7 +608,7 @@ namespace Com_PageGuide
                                 // then tested below.
                                 DataSet dsIO = IOHelper.ExecuteQuery(string.Empty, null, null, errorCodeList);
                                 List<string> catalogPages = LoadCatalogPages(catalogSite);
-                                bool isError = false;
+                                bool isReferenced = false;
                                 foreach (DataRow dr in dsIO.Tables[0].Rows)
                                 {
                                     // A path that exists as a folder is reported under errorCode.
@@ -621,17 +621,17 @@ namespace Com_PageGuide
                                     }
                                     else if (!catalogPages.Contains(dr["Path"].ToString().ToLower()) && string.Empty != dr["Path"].ToString().ToLower())
                                     {
-                                        isError = false;
+                                        isReferenced = false;
                                         foreach (var item in dicPage)
                                         {
                                             // 页面中是否引用了该文件
                                             if (-1 != item.Value.ToLower().IndexOf(dr["Path"].ToString().ToLower()))
                                             {
-                                                isError = true;
+                                                isReferenced = true;
                                                 break;
                                             }
                                         }
-                                        if (!isError)
+                                        if (!isReferenced)
                                         {
                                             errorPage = errorPage + "】" + dr["Path"].ToString() + "、";
                                         }
