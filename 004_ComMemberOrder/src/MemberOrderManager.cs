@@ -1643,23 +1643,23 @@ namespace Com_MemberOrder
         {
             List<TreeNode> orderssTrees = new List<TreeNode>();
 
-            TreeNode c3 = null;
-            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> Catalog0 in orderss)
+            TreeNode node = null;
+            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> item in orderss)
             {
-                c3 = new TreeNode();
-                c3.Name = string.Format("{0}", UrlHelper.GetUrlDecode(Catalog0.Value.Name));
-                c3.ID = Catalog0.ID;
-                c3.IsHead = Catalog0.IsHead == true ? 1 : 0;
-                c3.IsFoot = Catalog0.IsFoot == true ? 1 : 0;
-                c3.Depth = Catalog0.Depth;
-                c3.Count = Catalog0.Value.Count;
+                node = new TreeNode();
+                node.Name = string.Format("{0}", UrlHelper.GetUrlDecode(item.Value.Name));
+                node.ID = item.ID;
+                node.IsHead = item.IsHead == true ? 1 : 0;
+                node.IsFoot = item.IsFoot == true ? 1 : 0;
+                node.Depth = item.Depth;
+                node.Count = item.Value.Count;
 
-                if (null != Catalog0.Childs)
+                if (null != item.Childs)
                 {
-                    c3.Childs = this.BuildTreeNodes(Catalog0.Childs);
+                    node.Childs = this.BuildTreeNodes(item.Childs);
                 }
 
-                orderssTrees.Add(c3);
+                orderssTrees.Add(node);
             }
 
             return orderssTrees;
@@ -1682,17 +1682,17 @@ namespace Com_MemberOrder
             string[] pathNodesName = catalogPath.Split(new char[] { '/' });
             long Id = 0;
 
-            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> Catalog0 in orderss)
+            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> item in orderss)
             {
-                if (Catalog0.Value.Name.ToUpper() == pathNodesName[IdKey].ToUpper())
+                if (item.Value.Name.ToUpper() == pathNodesName[IdKey].ToUpper())
                 {
-                    if (pathNodesName.Length > (IdKey + 1) && null != Catalog0.Childs && Catalog0.Childs.Count != 0)
+                    if (pathNodesName.Length > (IdKey + 1) && null != item.Childs && item.Childs.Count != 0)
                     {
-                        Id = this.GetCatalogId(Catalog0.Childs, catalogPath, IdKey + 1);
+                        Id = this.GetCatalogId(item.Childs, catalogPath, IdKey + 1);
                     }
                     else
                     {
-                        Id = Catalog0.ID;
+                        Id = item.ID;
                     }
                     break;
                 }
