@@ -200,10 +200,9 @@ namespace Com_MemberCenter
         {
             catalogPath = string.IsNullOrEmpty(catalogPath) ? string.Empty : catalogPath;
 
-            string catalogPath_Temp = catalogPath;
             // Only the part before the first '-' is used as the catalogue path, e.g. "a/b-2"
             // becomes "a/b".
-            catalogPath = catalogPath_Temp.Split('-')[0];
+            catalogPath = catalogPath.Split('-')[0];
             sortKey = GetShopPaging(sortKey);
 
             WhereList wheres = WhereList.Begin(Expression.WhereGt(TextResolver.ap(1196909588), TextResolver.ap(1196909796)));
@@ -231,7 +230,7 @@ namespace Com_MemberCenter
             // permit[1] is a discount percentage: 85 gives 0.85. A non-numeric value leaves
             // permitType at 0, which gives a 0 factor. The value is formatted with the shared
             // pattern and parsed back so the decimal and double copies agree.
-            decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+            decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
             string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
             decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -466,7 +465,7 @@ namespace Com_MemberCenter
                     int permitType = 0;
                     int.TryParse(permit[1], out permitType);
 
-                    decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+                    decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
                     string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
                     decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -675,7 +674,7 @@ namespace Com_MemberCenter
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(listresult));
                     }
 
-                    decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+                    decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
                     string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
                     decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -769,7 +768,7 @@ namespace Com_MemberCenter
             int permitType = 0;
             int.TryParse(permit[1], out permitType);
 
-            decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+            decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
             string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
             decimal.TryParse(permitDiscountStr, out permitDiscount);
