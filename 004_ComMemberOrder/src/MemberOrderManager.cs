@@ -547,7 +547,7 @@ namespace Com_MemberOrder
 
                             pannelNodes0.Add(new PannelProNode(string.Empty, string.Empty, ParamsType.Static, string.Empty, 20, false, GetLabelRichText(string.Empty, StringTable.al(-2081704767), StringTable.al(-2081707245), string.Format(StringTable.al(-2081707262), money.ToString("f2", nfi).Replace("," + "00", string.Empty).Replace("." + "00", string.Empty), price2.ToString("f2", nfi).Replace("," + "00", string.Empty).Replace("." + "00", string.Empty))), null));
 
-                            if ((decimal)0 != price && 1 == ids.Count)
+                            if (0 != price && 1 == ids.Count)
                             {
                                 pannelNodes0.Add(new PannelProNode(string.Empty, string.Empty, ParamsType.Static, string.Empty, 20, false, GetLabelRichText(string.Format(StringTable.al(-2081707173) + idStr + StringTable.al(-2081707139), relativeRootPath), StringTable.al(-2081707149), StringTable.al(-2081707075), string.Empty), null));
                             }
@@ -555,7 +555,7 @@ namespace Com_MemberOrder
                         else
                         {
                             //2.2 不够支付
-                            if ((decimal)0 != money)
+                            if (0 != money)
                             {
                                 decimal price2 = price - money;
 
@@ -1004,7 +1004,7 @@ namespace Com_MemberOrder
                     string p0Str = p0.ToString("f2");
                     Decimal.TryParse(p0Str, out p0);
 
-                    if ((decimal)0 == p0 || 1 == pt)
+                    if (0 == p0 || 1 == pt)
                     {
                         IUser user = new UserManager();
                         User userFamily = user.GetUser();
@@ -1240,7 +1240,7 @@ namespace Com_MemberOrder
 
                     double topMoney = 0;
                     double.TryParse(money, out topMoney);
-                    if (topMoney > (double)9999999 || topMoney <= (double)0)
+                    if (topMoney > 9999999 || topMoney <= 0)
                     {
                         return HtmlHelper.GetPageHtml(StringTable.al(-2081711509), StringTable.al(-2081711478), string.Format(StringTable.al(-2081711439)));
                     }
@@ -1265,15 +1265,10 @@ namespace Com_MemberOrder
 
                     //充值的钱数
                     decimal p = new decimal(0);
-                    string subject = string.Empty;
-                    string body = string.Empty;
-                    string return_url = string.Empty;
-                    string tradeNo = string.Empty;
-
-                    subject = StringTable.al(-2081707418);
-                    body = StringTable.al(-2081707418);
-                    return_url = string.Format(StringTable.al(-2081708662), sys.SysDomain, sys.SysRelativeUrl);
-                    tradeNo = StringTable.al(-2081708629) + System.DateTime.Now.ToString(StringTable.al(-2081708577)) + StringHelper.GetRandomInt32String(3);
+                    string subject = StringTable.al(-2081707418);
+                    string body = StringTable.al(-2081707418);
+                    string return_url = string.Format(StringTable.al(-2081708662), sys.SysDomain, sys.SysRelativeUrl);
+                    string tradeNo = StringTable.al(-2081708629) + System.DateTime.Now.ToString(StringTable.al(-2081708577)) + StringHelper.GetRandomInt32String(3);
 
                     p = Convert.ToDecimal(topMoney);
                     if (!MathHelper.IsRightAmount(p.ToString()))
@@ -1473,7 +1468,7 @@ namespace Com_MemberOrder
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(ajaxResult));
                     }
 
-                    if (p > (decimal)9999999)
+                    if (p > 9999999)
                     {
                         ajaxResult = new AjaxResult(0, StringTable.al(-2081710556));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(ajaxResult));
@@ -1805,7 +1800,7 @@ namespace Com_MemberOrder
                         if (string.IsNullOrEmpty(nos))
                         {
                             //充值
-                            if (p > (decimal)0)
+                            if (p > 0)
                             {
                                 WalletBase wallet = new WalletBase();
                                 wallet.TopUp(userFamilyId, p);
@@ -1841,7 +1836,7 @@ namespace Com_MemberOrder
                             }
                         }
                     }
-                    else if ((decimal)0 != p)
+                    else if (0 != p)
                     {
                         //在线支付
                         List<Orders> orddatas = orm.FindBy<Orders>(DBSource.Master, Expression.WhereEqual(StringTable.al(-2081702448), out_trade_no), Expression.OrderAsc(ModelColumn.Orders.Id));
