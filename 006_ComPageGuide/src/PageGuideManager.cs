@@ -1255,9 +1255,8 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
         // 检测
         private AjaxResult Check14()
         {
-            AjaxResult result = null;
             // This step always returns code 1 with a fixed hint.
-            result = new AjaxResult(1, GetIconLinkString("check_success_140", string.Format("check_config_140", string.Empty, string.Empty)) + string.Format("check_success_141"));
+            AjaxResult result = new AjaxResult(1, GetIconLinkString("check_success_140", string.Format("check_config_140", string.Empty, string.Empty)) + string.Format("check_success_141"));
             return result;
         }
 
@@ -1897,17 +1896,15 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
             try
             {
                 lang = new PageGuideLang();
-                LangNode found;
                 // An empty language list returns "" instead of searching.
                 if (0 != lang.GetLangList().Count)
                 {
-                    found = lang.GetLangList().Find(n => n.Key == nodeKey);
+                    node = lang.GetLangList().Find(n => n.Key == nodeKey);
                 }
                 else
                 {
-                    found = null;
+                    node = null;
                 }
-                node = found;
                 return null == node ? string.Empty : node.Name;
             }
             catch
