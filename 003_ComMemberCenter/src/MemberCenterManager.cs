@@ -200,10 +200,9 @@ namespace Com_MemberCenter
         {
             catalogPath = string.IsNullOrEmpty(catalogPath) ? string.Empty : catalogPath;
 
-            string catalogPath_Temp = catalogPath;
             // Only the part before the first '-' is used as the catalogue path, e.g. "a/b-2"
             // becomes "a/b".
-            catalogPath = catalogPath_Temp.Split('-')[0];
+            catalogPath = catalogPath.Split('-')[0];
             sortKey = GetShopPaging(sortKey);
 
             WhereList wheres = WhereList.Begin(Expression.WhereGt(TextResolver.ap(1196909588), TextResolver.ap(1196909796)));
@@ -231,7 +230,7 @@ namespace Com_MemberCenter
             // permit[1] is a discount percentage: 85 gives 0.85. A non-numeric value leaves
             // permitType at 0, which gives a 0 factor. The value is formatted with the shared
             // pattern and parsed back so the decimal and double copies agree.
-            decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+            decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
             string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
             decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -393,7 +392,7 @@ namespace Com_MemberCenter
                     ProductRepository pcontroller = new ProductRepository();
                     // Fills both lists from the ids. An empty result makes the [0] access below
                     // throw, which the catch turns into the error window.
-                    pcontroller.ae(ids, ref pList, ref pdList);
+                    pcontroller.FindWithDetails(ids, ref pList, ref pdList);
 
                     StringBuilder ret = new StringBuilder();
                     string inputId = StringHelper.GetRandomInt32String(8);
@@ -435,7 +434,7 @@ namespace Com_MemberCenter
                     IWebStage webStage = new WebStageManager();
                     ProductRepository pcontroller = new ProductRepository();
 
-                    Product product = pcontroller.ae(new List<string>() { pId });
+                    Product product = pcontroller.FindFirst(new List<string>() { pId });
                     System.Globalization.NumberFormatInfo num = new System.Globalization.CultureInfo(TextResolver.ap(1196909743), false).NumberFormat;
 
                     List<PannelProNode> infos = new List<PannelProNode>();
@@ -466,7 +465,7 @@ namespace Com_MemberCenter
                     int permitType = 0;
                     int.TryParse(permit[1], out permitType);
 
-                    decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+                    decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
                     string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
                     decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -521,7 +520,7 @@ namespace Com_MemberCenter
                     OrderRepository ocontroller = new OrderRepository();
                     // A repeat purchase reuses the product of the earlier order. isAgain switches
                     // Buy to its repeat-order check.
-                    Orders order = ocontroller.w(pId);
+                    Orders order = ocontroller.FindOrder(pId);
                     return Buy(path, order.ProductId.ToString(), pNumber, pInfo, true);
                 }
                 catch
@@ -571,7 +570,7 @@ namespace Com_MemberCenter
                     long endTimeL = 0;
 
                     ProductRepository controller = new ProductRepository();
-                    Product product = controller.ae(new List<string>() { pId });
+                    Product product = controller.FindFirst(new List<string>() { pId });
                     OrderRepository orderController = new OrderRepository();
                     // Order type 0 cannot be bought. Type 1 is one-off, type 2 is monthly and type
                     // 3 is yearly.
@@ -595,7 +594,7 @@ namespace Com_MemberCenter
                         // Earlier orders are looked up by the buyer-entered info text, not by user
                         // or product. That text is the key that links renewals to the first
                         // purchase.
-                        buyedList = orderController.v(pInfo);
+                        buyedList = orderController.FindLastByInfo(pInfo);
 
                         // A first purchase is refused when any order already exists for this info,
                         // whether paid or unpaid. Each case returns its own message.
@@ -619,7 +618,7 @@ namespace Com_MemberCenter
                         {
                             // A repeat purchase is refused when this check on the info returns
                             // true.
-                            if (orderController.bx(pInfo))
+                            if (orderController.HasUnpaid(pInfo))
                             {
                                 listresult = new AjaxResult(0, TextResolver.ap(1196910931));
                                 return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(listresult));
@@ -675,7 +674,7 @@ namespace Com_MemberCenter
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(listresult));
                     }
 
-                    decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+                    decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
                     string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
                     decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -715,7 +714,7 @@ namespace Com_MemberCenter
                         DateHelper.GetLongFromDate(startTime),
                         endTimeL);
 
-                    orderController.v(data);
+                    orderController.Add(data);
 
                     // The new order's id is not taken from the insert. Instead the newest order
                     // (id descending) for this product and user whose third condition field is 0
@@ -769,7 +768,7 @@ namespace Com_MemberCenter
             int permitType = 0;
             int.TryParse(permit[1], out permitType);
 
-            decimal permitDiscount = Convert.ToDecimal((double)((double)permitType / 100));
+            decimal permitDiscount = Convert.ToDecimal((double)permitType / 100);
 
             string permitDiscountStr = permitDiscount.ToString(TextResolver.ap(1196909814));
             decimal.TryParse(permitDiscountStr, out permitDiscount);
@@ -1444,15 +1443,15 @@ namespace Com_MemberCenter
 
         public string GetNodeName(string nodeKey)
         {
-            LangNode date = null;
+            LangNode node = null;
 
             try
             {
-                LangStore nature_mgr = new LangStore();
+                LangStore langStore = new LangStore();
                 // A missing key returns an empty string. Any failure is rethrown with the key in
                 // the message.
-                date = nature_mgr.aa().Count == 0 ? null : nature_mgr.aa().Find(n => n.Key == nodeKey);
-                return null == date ? string.Empty : date.Name;
+                node = langStore.GetList().Count == 0 ? null : langStore.GetList().Find(n => n.Key == nodeKey);
+                return null == node ? string.Empty : node.Name;
             }
             catch
             {
@@ -1462,8 +1461,8 @@ namespace Com_MemberCenter
 
         public LangList GetNodeList()
         {
-            LangStore nature_mgr = new LangStore();
-            return nature_mgr.aa();
+            LangStore langStore = new LangStore();
+            return langStore.GetList();
         }
         #endregion
 

@@ -469,7 +469,7 @@ namespace Com_MemberOrder
 
                     NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                     OrderService funcs = new OrderService();
-                    List<Orders> orders = funcs.u(ids);
+                    List<Orders> orders = funcs.FindUnpaid(ids);
 
                     DateTime now = DateTime.Now;
                     foreach (Orders entity in orders)
@@ -547,7 +547,7 @@ namespace Com_MemberOrder
 
                             pannelNodes0.Add(new PannelProNode(string.Empty, string.Empty, ParamsType.Static, string.Empty, 20, false, GetLabelRichText(string.Empty, StringTable.al(-2081704767), StringTable.al(-2081707245), string.Format(StringTable.al(-2081707262), money.ToString("f2", nfi).Replace("," + "00", string.Empty).Replace("." + "00", string.Empty), price2.ToString("f2", nfi).Replace("," + "00", string.Empty).Replace("." + "00", string.Empty))), null));
 
-                            if ((decimal)0 != price && 1 == ids.Count)
+                            if (0 != price && 1 == ids.Count)
                             {
                                 pannelNodes0.Add(new PannelProNode(string.Empty, string.Empty, ParamsType.Static, string.Empty, 20, false, GetLabelRichText(string.Format(StringTable.al(-2081707173) + idStr + StringTable.al(-2081707139), relativeRootPath), StringTable.al(-2081707149), StringTable.al(-2081707075), string.Empty), null));
                             }
@@ -555,7 +555,7 @@ namespace Com_MemberOrder
                         else
                         {
                             //2.2 不够支付
-                            if ((decimal)0 != money)
+                            if (0 != money)
                             {
                                 decimal price2 = price - money;
 
@@ -654,7 +654,7 @@ namespace Com_MemberOrder
                     }
 
                     OrderService funcs = new OrderService();
-                    List<Orders> orders = funcs.w(ids);
+                    List<Orders> orders = funcs.FindByIds(ids);
                     if (null == orders || 0 == orders.Count)
                     {
                         winResult = new WinResult(0, StringTable.al(-2081707926));
@@ -669,12 +669,12 @@ namespace Com_MemberOrder
                     }
 
                     ProductService funcsProduct = new ProductService();
-                    Product product = funcsProduct.ab(new List<string>() { orders0.ProductId.ToString() });
+                    Product product = funcsProduct.FindFirst(new List<string>() { orders0.ProductId.ToString() });
                     NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                     List<PannelProNode> pannelNodes0 = new List<PannelProNode>();
                     if (2 == product.OrderType || 3 == product.OrderType)
                     {
-                        Orders orders1 = funcs.v(orders0.ProductInfo);
+                        Orders orders1 = funcs.FindLastPaidByInfo(orders0.ProductInfo);
 
                         pannelNodes0.Add(new PannelProNode(StringTable.al(-2081707858), string.Empty, ParamsType.Static, string.Empty, 20, false, string.Format(StringTable.al(-2081707815), DateHelper.GetDateFromLong(orders1.EndTime).ToString(StringTable.al(-2081706186))), null));
                         pannelNodes0.Add(new PannelProNode(StringTable.al(-2081702490), StringTable.al(-2081706147), ParamsType.Hidden, string.Empty, 100, false, orders0.ProductInfo, null));
@@ -740,7 +740,7 @@ namespace Com_MemberOrder
 
                     NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                     OrderService funcsOrders = new OrderService();
-                    List<Orders> orderss = funcsOrders.w(ids);
+                    List<Orders> orderss = funcsOrders.FindByIds(ids);
                     if (orderss.Count != 0)
                     {
                         string type0 = string.Empty;
@@ -811,7 +811,7 @@ namespace Com_MemberOrder
 
                 NumberFormatInfo nfi = new System.Globalization.CultureInfo("zh-CN", false).NumberFormat;
                 OrderService funcsOrders = new OrderService();
-                List<Orders> orderss = funcsOrders.w(ids);
+                List<Orders> orderss = funcsOrders.FindByIds(ids);
                 if (orderss.Count != 0)
                 {
                     pannelNodes0.Add(new PannelProNode(StringTable.al(-2081709359), string.Empty, ParamsType.Static, string.Empty, 20, true, StringTable.al(-2081709376), null));
@@ -871,7 +871,7 @@ namespace Com_MemberOrder
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(winResult));
                     }
 
-                    List<Orders> orders = funcs.u(ids);
+                    List<Orders> orders = funcs.FindUnpaid(ids);
                     if (null == orders)
                     {
                         winResult = new WinResult(0, StringTable.al(-2081709609));
@@ -993,7 +993,7 @@ namespace Com_MemberOrder
                     OrderService funcs = new OrderService();
                     ids = string.IsNullOrEmpty(ids) ? string.Empty : ids;
                     string[] idArray = ids.Split(new char[] { ',' });
-                    List<Orders> orders = funcs.u(new List<string>(idArray));
+                    List<Orders> orders = funcs.FindUnpaid(new List<string>(idArray));
 
                     //1 使用余额支付
                     decimal p0 = new decimal(0);
@@ -1004,7 +1004,7 @@ namespace Com_MemberOrder
                     string p0Str = p0.ToString("f2");
                     Decimal.TryParse(p0Str, out p0);
 
-                    if ((decimal)0 == p0 || 1 == pt)
+                    if (0 == p0 || 1 == pt)
                     {
                         IUser user = new UserManager();
                         User userFamily = user.GetUser();
@@ -1012,7 +1012,7 @@ namespace Com_MemberOrder
                         decimal money = wallet.GetMoney(userFamily.Id.ToString());
                         if (money >= p0)
                         {
-                            funcs.u(userFamily.Id, new List<string>(idArray), money - p0);
+                            funcs.PayUnpaid(userFamily.Id, new List<string>(idArray), money - p0);
 
                             ajaxResult = new AjaxResult(1, StringTable.al(-2081708124));
                         }
@@ -1090,7 +1090,7 @@ namespace Com_MemberOrder
                     ids = string.IsNullOrEmpty(ids) ? string.Empty : ids;
                     OrderService funcs = new OrderService();
                     string[] idArray = ids.Split(new char[] { ',' });
-                    List<Orders> orders = funcs.u(new List<string>(idArray));
+                    List<Orders> orders = funcs.FindUnpaid(new List<string>(idArray));
 
                     decimal p0 = new decimal(0);
                     string note = string.Empty;
@@ -1240,7 +1240,7 @@ namespace Com_MemberOrder
 
                     double topMoney = 0;
                     double.TryParse(money, out topMoney);
-                    if (topMoney > (double)9999999 || topMoney <= (double)0)
+                    if (topMoney > 9999999 || topMoney <= 0)
                     {
                         return HtmlHelper.GetPageHtml(StringTable.al(-2081711509), StringTable.al(-2081711478), string.Format(StringTable.al(-2081711439)));
                     }
@@ -1265,15 +1265,10 @@ namespace Com_MemberOrder
 
                     //充值的钱数
                     decimal p = new decimal(0);
-                    string subject = string.Empty;
-                    string body = string.Empty;
-                    string return_url = string.Empty;
-                    string tradeNo = string.Empty;
-
-                    subject = StringTable.al(-2081707418);
-                    body = StringTable.al(-2081707418);
-                    return_url = string.Format(StringTable.al(-2081708662), sys.SysDomain, sys.SysRelativeUrl);
-                    tradeNo = StringTable.al(-2081708629) + System.DateTime.Now.ToString(StringTable.al(-2081708577)) + StringHelper.GetRandomInt32String(3);
+                    string subject = StringTable.al(-2081707418);
+                    string body = StringTable.al(-2081707418);
+                    string return_url = string.Format(StringTable.al(-2081708662), sys.SysDomain, sys.SysRelativeUrl);
+                    string tradeNo = StringTable.al(-2081708629) + System.DateTime.Now.ToString(StringTable.al(-2081708577)) + StringHelper.GetRandomInt32String(3);
 
                     p = Convert.ToDecimal(topMoney);
                     if (!MathHelper.IsRightAmount(p.ToString()))
@@ -1473,7 +1468,7 @@ namespace Com_MemberOrder
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(ajaxResult));
                     }
 
-                    if (p > (decimal)9999999)
+                    if (p > 9999999)
                     {
                         ajaxResult = new AjaxResult(0, StringTable.al(-2081710556));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(ajaxResult));
@@ -1514,7 +1509,7 @@ namespace Com_MemberOrder
             {
                 OrderService funcs = new OrderService();
                 string[] idArray = ids.Split(new char[] { ',' });
-                bool b0 = funcs.u(idArray);
+                bool b0 = funcs.DeleteUnpaid(idArray);
                 if (b0)
                 {
                     ajaxResult = new AjaxResult(1, StringTable.al(-2081710495));
@@ -1552,7 +1547,7 @@ namespace Com_MemberOrder
                 string[] idArray = ids.Split(new char[] { ',' });
                 if (idArray.Length != 0)
                 {
-                    bool b0 = funcs.u(idArray[0], note);
+                    bool b0 = funcs.SetNote(idArray[0], note);
                     if (b0)
                     {
                         ajaxResult = new AjaxResult(1, StringTable.al(-2081710429));
@@ -1643,23 +1638,23 @@ namespace Com_MemberOrder
         {
             List<TreeNode> orderssTrees = new List<TreeNode>();
 
-            TreeNode c3 = null;
-            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> Catalog0 in orderss)
+            TreeNode node = null;
+            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> item in orderss)
             {
-                c3 = new TreeNode();
-                c3.Name = string.Format("{0}", UrlHelper.GetUrlDecode(Catalog0.Value.Name));
-                c3.ID = Catalog0.ID;
-                c3.IsHead = Catalog0.IsHead == true ? 1 : 0;
-                c3.IsFoot = Catalog0.IsFoot == true ? 1 : 0;
-                c3.Depth = Catalog0.Depth;
-                c3.Count = Catalog0.Value.Count;
+                node = new TreeNode();
+                node.Name = string.Format("{0}", UrlHelper.GetUrlDecode(item.Value.Name));
+                node.ID = item.ID;
+                node.IsHead = item.IsHead == true ? 1 : 0;
+                node.IsFoot = item.IsFoot == true ? 1 : 0;
+                node.Depth = item.Depth;
+                node.Count = item.Value.Count;
 
-                if (null != Catalog0.Childs)
+                if (null != item.Childs)
                 {
-                    c3.Childs = this.BuildTreeNodes(Catalog0.Childs);
+                    node.Childs = this.BuildTreeNodes(item.Childs);
                 }
 
-                orderssTrees.Add(c3);
+                orderssTrees.Add(node);
             }
 
             return orderssTrees;
@@ -1682,17 +1677,17 @@ namespace Com_MemberOrder
             string[] pathNodesName = catalogPath.Split(new char[] { '/' });
             long Id = 0;
 
-            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> Catalog0 in orderss)
+            foreach (Any.Arithmetic.Tree.TreeNode<OrdersTreeNode> item in orderss)
             {
-                if (Catalog0.Value.Name.ToUpper() == pathNodesName[IdKey].ToUpper())
+                if (item.Value.Name.ToUpper() == pathNodesName[IdKey].ToUpper())
                 {
-                    if (pathNodesName.Length > (IdKey + 1) && null != Catalog0.Childs && Catalog0.Childs.Count != 0)
+                    if (pathNodesName.Length > (IdKey + 1) && null != item.Childs && item.Childs.Count != 0)
                     {
-                        Id = this.GetCatalogId(Catalog0.Childs, catalogPath, IdKey + 1);
+                        Id = this.GetCatalogId(item.Childs, catalogPath, IdKey + 1);
                     }
                     else
                     {
-                        Id = Catalog0.ID;
+                        Id = item.ID;
                     }
                     break;
                 }
@@ -1805,7 +1800,7 @@ namespace Com_MemberOrder
                         if (string.IsNullOrEmpty(nos))
                         {
                             //充值
-                            if (p > (decimal)0)
+                            if (p > 0)
                             {
                                 WalletBase wallet = new WalletBase();
                                 wallet.TopUp(userFamilyId, p);
@@ -1820,9 +1815,9 @@ namespace Com_MemberOrder
                             wallet.TopUp(userFamilyId, p);
 
                             //购买
-                            string[] nobase64 = nos.Split(new char[] { ',' });
+                            string[] orderNumbers = nos.Split(new char[] { ',' });
                             OrderService funcs = new OrderService();
-                            List<Orders> payOrders = funcs.v(new List<string>(nobase64));
+                            List<Orders> payOrders = funcs.FindUnpaidByNumbers(new List<string>(orderNumbers));
 
                             decimal payMoney = new decimal(0);
                             foreach (Orders entity in payOrders)
@@ -1833,7 +1828,7 @@ namespace Com_MemberOrder
                             //支付的钱和支付之前钱包中的钱
                             if (modify >= payMoney)
                             {
-                                funcs.v(userFamilyId, new List<string>(nobase64), modify - payMoney);
+                                funcs.PayUnpaidByNumbers(userFamilyId, new List<string>(orderNumbers), modify - payMoney);
                             }
                             else
                             {
@@ -1841,7 +1836,7 @@ namespace Com_MemberOrder
                             }
                         }
                     }
-                    else if ((decimal)0 != p)
+                    else if (0 != p)
                     {
                         //在线支付
                         List<Orders> orddatas = orm.FindBy<Orders>(DBSource.Master, Expression.WhereEqual(StringTable.al(-2081702448), out_trade_no), Expression.OrderAsc(ModelColumn.Orders.Id));

@@ -608,7 +608,7 @@ namespace Com_PageGuide
                                 // then tested below.
                                 DataSet dsIO = IOHelper.ExecuteQuery(string.Empty, null, null, errorCodeList);
                                 List<string> catalogPages = LoadCatalogPages(catalogSite);
-                                bool isError = false;
+                                bool isReferenced = false;
                                 foreach (DataRow dr in dsIO.Tables[0].Rows)
                                 {
                                     // A path that exists as a folder is reported under errorCode.
@@ -621,17 +621,17 @@ namespace Com_PageGuide
                                     }
                                     else if (!catalogPages.Contains(dr["Path"].ToString().ToLower()) && string.Empty != dr["Path"].ToString().ToLower())
                                     {
-                                        isError = false;
+                                        isReferenced = false;
                                         foreach (var item in dicPage)
                                         {
                                             // 页面中是否引用了该文件
                                             if (-1 != item.Value.ToLower().IndexOf(dr["Path"].ToString().ToLower()))
                                             {
-                                                isError = true;
+                                                isReferenced = true;
                                                 break;
                                             }
                                         }
-                                        if (!isError)
+                                        if (!isReferenced)
                                         {
                                             errorPage = errorPage + "】" + dr["Path"].ToString() + "、";
                                         }
@@ -1255,9 +1255,8 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
         // 检测
         private AjaxResult Check14()
         {
-            AjaxResult result = null;
             // This step always returns code 1 with a fixed hint.
-            result = new AjaxResult(1, GetIconLinkString("check_success_140", string.Format("check_config_140", string.Empty, string.Empty)) + string.Format("check_success_141"));
+            AjaxResult result = new AjaxResult(1, GetIconLinkString("check_success_140", string.Format("check_config_140", string.Empty, string.Empty)) + string.Format("check_success_141"));
             return result;
         }
 
@@ -1897,17 +1896,15 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
             try
             {
                 lang = new PageGuideLang();
-                LangNode found;
                 // An empty language list returns "" instead of searching.
                 if (0 != lang.GetLangList().Count)
                 {
-                    found = lang.GetLangList().Find(n => n.Key == nodeKey);
+                    node = lang.GetLangList().Find(n => n.Key == nodeKey);
                 }
                 else
                 {
-                    found = null;
+                    node = null;
                 }
-                node = found;
                 return null == node ? string.Empty : node.Name;
             }
             catch
