@@ -20,19 +20,19 @@ namespace Com_StyleEditor
 
         #region Names for methods of the other pieces
 
-        // A panel field (.4) is a skin row (.5).
+        // A panel field (.PropertyPanel) is a skin row (.CssSkins).
         private string agputf(bool islevel, string cls, string id, string val, int tl, string txt, string txtweb, string valueStr, bool isEmpty, string noTxt)
         {
             return GetPpCssSkinArrHelp(islevel, cls, id, val, tl, txt, txtweb, valueStr, isEmpty, noTxt);
         }
 
-        // A widget part's section (.4) is a property section (.8) of the part's rule.
+        // A widget part's section (.PropertyPanel) is a property section (.FieldsAndRules) of the part's rule.
         private string agputf(bool isBool, string flag, string tag, TempClear widget, ref string widgetCss)
         {
             return ParseLink(isBool, tag, widget, widgetCss, flag);
         }
 
-        // A value with unit choices, a choice, a fixed value: [marker, field, rule left, text] (.8).
+        // A value with unit choices, a choice, a fixed value: [marker, field, rule left, text] (.FieldsAndRules).
         private string[] GetCssValue(bool isBool, bool isFile, TempClear css, string styleName, string key, string rule, string[] values, string[] names)
         {
             return ParseFolder(isBool, isFile, css, styleName, key, rule, values, names);
@@ -58,7 +58,7 @@ namespace Com_StyleEditor
             return ParseFolder(islevel, isFile, tc, path, key, rule, values, names);
         }
 
-        // The list of a style's rules, the chosen one first (.8).
+        // The list of a style's rules, the chosen one first (.FieldsAndRules).
         private string GetStyleMenu(List<string[]> rules, string styleName)
         {
             return ParseStyle(rules, styleName);
@@ -69,13 +69,13 @@ namespace Com_StyleEditor
             return ParseStyle(rules, styleName);
         }
 
-        // The rule text without one declaration (.8).
+        // The rule text without one declaration (.FieldsAndRules).
         private string cg(string remainingStyle, string declaration)
         {
             return ParseLink(remainingStyle, declaration);
         }
 
-        // The right markers (.8).
+        // The right markers (.FieldsAndRules).
         private string cg(bool blHas)
         {
             return ChkRight(blHas);
@@ -91,7 +91,7 @@ namespace Com_StyleEditor
             return ChkRightScript();
         }
 
-        // The edit panel of five sections (.8), and of one rule (.7).
+        // The edit panel of five sections (.FieldsAndRules), and of one rule (.RulePanel).
         private string cg(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
         {
             return ParseLink(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
@@ -107,7 +107,7 @@ namespace Com_StyleEditor
             return cg(parseStyle, style, ref remainingStyle, styleReader);
         }
 
-        // A rule put into, or replaced in, a sheet's text (.8).
+        // A rule put into, or replaced in, a sheet's text (.FieldsAndRules).
         private string Set(bool isCreate, string sourceText, string styleName, string styleCode, string styleNameParent)
         {
             return PreConfigStyle(isCreate, sourceText, styleName, styleCode, styleNameParent);
@@ -118,7 +118,7 @@ namespace Com_StyleEditor
             return PreConfigStyle(isCreate, json, styleName, style, styleNameParent);
         }
 
-        // The checks of a rule's code and of one value (.8): an error text, or empty.
+        // The checks of a rule's code and of one value (.FieldsAndRules): an error text, or empty.
         private string GetTestCodeError(string styleCode)
         {
             return ParseStyle(styleCode);
@@ -134,7 +134,7 @@ namespace Com_StyleEditor
             return CheckStyle(val);
         }
 
-        // The catalog tree (.5).
+        // The catalog tree (.CssSkins).
         private TreeList<CatalogTreeNode> GetTypeList()
         {
             return GetColumnsHelpBase();
