@@ -48,8 +48,8 @@ namespace Com_StyleEditor
 				string idFilter = string.Empty;//模版标识列-过滤
 				Any.IO.TempClear idClear = null;
 				if (isTemplate) {
-					b tableProvider = new b ();
-					string tableText = tableProvider.ab ("sys.statictemplate");
+					TableProvider tableProvider = new TableProvider ();
+					string tableText = tableProvider.GetColumns ("sys.statictemplate");
 					// These four module names are matched without the leading comma, so a match at
 					// the very start of the table text is found; only the other modules also build
 					// the title, content, image, url and identification lists.
@@ -116,8 +116,8 @@ namespace Com_StyleEditor
 					pluginName = "shortcut";
 					isCustomModel = true;
 
-					b tableProvider = new b ();
-					string tableText = tableProvider.ab ("sys.businesstable");
+					TableProvider tableProvider = new TableProvider ();
+					string tableText = tableProvider.GetColumns ("sys.businesstable");
 					columnJson = textManager.Test (tableText, ","+moduleName,"_types").FristClear ().ToString ().ToLower ();
 					columns = StripIdEntries (columnJson.Replace ("," + moduleName + "_types", string.Empty).Replace ("," + moduleName + "_sysid", string.Empty));
 					columnFilter = columns;//过滤绑定到表格

@@ -5,9 +5,9 @@ namespace Com_StyleEditor
     /// template editor's script (.DesignEditor) as ",name,name_types,…". Those tables are not part of this
     /// build's database, so every list is empty.
     /// </summary>
-    internal class b
+    internal class TableProvider
     {
-        public string ab(string tableName)
+        public string GetColumns(string tableName)
         {
             return string.Empty;
         }
