@@ -21,13 +21,13 @@ namespace Com_StyleEditor
         #region Names for methods of the other pieces
 
         // A panel field (.PropertyPanel) is a skin row (.CssSkins).
-        private string agputf(bool islevel, string cls, string id, string val, int tl, string txt, string txtweb, string valueStr, bool isEmpty, string noTxt)
+        private string GetPanelField(bool islevel, string cls, string id, string val, int tl, string txt, string txtweb, string valueStr, bool isEmpty, string noTxt)
         {
             return GetPpCssSkinArrHelp(islevel, cls, id, val, tl, txt, txtweb, valueStr, isEmpty, noTxt);
         }
 
         // A widget part's section (.PropertyPanel) is a property section (.FieldsAndRules) of the part's rule.
-        private string agputf(bool isBool, string flag, string tag, TempClear widget, ref string widgetCss)
+        private string GetWidgetSection(bool isBool, string flag, string tag, TempClear widget, ref string widgetCss)
         {
             return ParseLink(isBool, tag, widget, widgetCss, flag);
         }

@@ -76,23 +76,23 @@ namespace Com_StyleEditor
                 // 新样式：
                 if (isCss)
                 {
-                    jarr.Append(agputf(true, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032538262), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(true, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032538262), string.Empty, string.Empty, true, string.Empty));
                     // The name has three substrings replaced before it is shown in the title.
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, string.Format(f.ba(-1032538881), (isCss ? f.ba(-1032539080) : cssType), styleName.Replace(f.ba(-1032536331), f.ba(-1032543673)).Replace(f.ba(-1032536432), f.ba(-1032543673)).Replace(f.ba(-1032536442), f.ba(-1032543673))) + f.ba(-1032538680), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, string.Format(f.ba(-1032538881), (isCss ? f.ba(-1032539080) : cssType), styleName.Replace(f.ba(-1032536331), f.ba(-1032543673)).Replace(f.ba(-1032536432), f.ba(-1032543673)).Replace(f.ba(-1032536442), f.ba(-1032543673))) + f.ba(-1032538680), string.Empty, string.Empty, true, string.Empty));
 
-                    jarr.Append(agputf(false, f.ba(-1032538859), f.ba(-1032538824), f.ba(-1032549687), 50, styleName, string.Empty, string.Empty, false, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538859), f.ba(-1032538824), f.ba(-1032549687), 50, styleName, string.Empty, string.Empty, false, string.Empty));
                 }
                 else
                 {
                     // 样式名称
                     if (!string.IsNullOrEmpty(styleName))
                     {
-                        jarr.Append(agputf(true, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032538262), string.Empty, string.Empty, true, string.Empty));
-                        jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, string.Format(f.ba(-1032538881), (isCss ? f.ba(-1032539080) : cssType), styleName) + f.ba(-1032549691), string.Empty, string.Empty, true, string.Empty));
+                        jarr.Append(GetPanelField(true, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032538262), string.Empty, string.Empty, true, string.Empty));
+                        jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, string.Format(f.ba(-1032538881), (isCss ? f.ba(-1032539080) : cssType), styleName) + f.ba(-1032549691), string.Empty, string.Empty, true, string.Empty));
                     }
                     else
                     {
-                        jarr.Append(agputf(true, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032549847), string.Empty, string.Empty, true, string.Empty));
+                        jarr.Append(GetPanelField(true, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032549847), string.Empty, string.Empty, true, string.Empty));
                     }
 
                     // 默认样式
@@ -115,14 +115,14 @@ namespace Com_StyleEditor
                         // Quotes are changed for the same reason as the main rule: so the text can
                         // be embedded in JSON.
                         valuesDefaultCss = valuesDefaultCss.ToLower().Replace('"', '\'').Replace(f.ba(-1032549444), f.ba(-1032549452));
-                        jarr.Append(agputf(false, f.ba(-1032549566), f.ba(-1032549548), f.ba(-1032538280), 50, string.Format(f.ba(-1032549531), cssNameDefault, valuesDefaultCss), string.Empty, string.Empty, true, string.Empty));
+                        jarr.Append(GetPanelField(false, f.ba(-1032549566), f.ba(-1032549548), f.ba(-1032538280), 50, string.Format(f.ba(-1032549531), cssNameDefault, valuesDefaultCss), string.Empty, string.Empty, true, string.Empty));
                     }
 
                     // 样式菜单
                     List<string[]> valuesMenuR = cssManager.GetCss(f.ba(-1032544099), cssType, styleName);
                     // The menu is built from every rule that matches cssType and styleName.
                     string valuesMenu = GetStyleMenu(valuesMenuR, styleName);
-                    jarr.Append(agputf(false, f.ba(-1032538859), f.ba(-1032538824), f.ba(-1032537041), 50, valuesMenu, string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538859), f.ba(-1032538824), f.ba(-1032537041), 50, valuesMenu, string.Empty, string.Empty, true, string.Empty));
                 }
 
                 // Every field below depends on a style name. With an empty name, the list holds
@@ -157,7 +157,7 @@ namespace Com_StyleEditor
                     widgetDxCss = ((object)tm.Test(values, f.ba(-1032543573) + widgetDxFlag, f.ba(-1032543581)).FristClear()).ToString().ToLower();
                     // The name is what is left after removing both opening forms of the selector
                     // and the trailing token. It also becomes the starting value of
-                    // widgetDxCssNew, which agputf later receives by ref.
+                    // widgetDxCssNew, which GetWidgetSection later receives by ref.
                     widgetDxName = widgetDxCss.Replace(f.ba(-1032543573) + widgetDxFlag + f.ba(-1032543581), string.Empty).Replace(f.ba(-1032543573) + widgetDxFlag + f.ba(-1032537769), string.Empty).Replace(f.ba(-1032550222), string.Empty);
                     widgetDxCssNew = widgetDxName;
                     // Rewraps the part's rule into the same shape as ccssChanged, so it can be
@@ -200,35 +200,35 @@ namespace Com_StyleEditor
                     jarr.Append(f.ba(-1032550326));
                     // Size 4 and the two parallel arrays (option values and their labels) describe
                     // a value field with unit choices.
-                    jarr.Append(agputf(false, f.ba(-1032550313), f.ba(-1032550297), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550309), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613) }, new string[] { f.ba(-1032540219), f.ba(-1032540621) }))[0], 4, aArr[1], f.ba(-1032550297), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032550313), f.ba(-1032550297), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550309), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613) }, new string[] { f.ba(-1032540219), f.ba(-1032540621) }))[0], 4, aArr[1], f.ba(-1032550297), string.Empty, true, string.Empty));
                     // Each GetCssValue or GetCssSelect call takes the current rule text in cRv and
                     // returns a new one in aArr[2]. That value must be stored back into cRv before
                     // the next call, so the calls form a chain and their order matters. Skipping
                     // one reassignment drops that field's change from the text the next field sees
                     // and from the final hidden field.
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032550385), f.ba(-1032550370), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550276), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613) }, new string[] { f.ba(-1032540219), f.ba(-1032540621) }))[0], 4, aArr[1], f.ba(-1032550370), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032550385), f.ba(-1032550370), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550276), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613) }, new string[] { f.ba(-1032540219), f.ba(-1032540621) }))[0], 4, aArr[1], f.ba(-1032550370), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032550343), f.ba(-1032549940), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550357), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613) }, new string[] { f.ba(-1032540219), f.ba(-1032540621) }))[0], 4, aArr[1], f.ba(-1032549940), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032550343), f.ba(-1032549940), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550357), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613) }, new string[] { f.ba(-1032540219), f.ba(-1032540621) }))[0], 4, aArr[1], f.ba(-1032549940), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     // The value-form call takes a fixed extra argument instead of option arrays.
-                    // Its aArr[3] is passed as the last argument of agputf.
-                    jarr.Append(agputf(false, f.ba(-1032549898), f.ba(-1032549988), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032549927), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032549971), string.Empty, true, aArr[3]));
+                    // Its aArr[3] is passed as the last argument of GetPanelField.
+                    jarr.Append(GetPanelField(false, f.ba(-1032549898), f.ba(-1032549988), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032549927), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032549971), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
                     // The value is HTML-decoded for this property before it is shown.
-                    jarr.Append(agputf(false, f.ba(-1032550024), f.ba(-1032550138), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032549956), f.ba(-1032550075), cRv))[0], 50, Any.Helper.StyleHelper.GetProHtmlDecode(f.ba(-1032550039), aArr[1]), f.ba(-1032550121), string.Empty, true, aArr[3]));
+                    jarr.Append(GetPanelField(false, f.ba(-1032550024), f.ba(-1032550138), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032549956), f.ba(-1032550075), cRv))[0], 50, Any.Helper.StyleHelper.GetProHtmlDecode(f.ba(-1032550039), aArr[1]), f.ba(-1032550121), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032548775), f.ba(-1032548764), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032550106), cRv, new string[] { f.ba(-1032548660), f.ba(-1032548647), f.ba(-1032548651), f.ba(-1032548637), f.ba(-1032548610), f.ba(-1032548727) }, new string[] { f.ba(-1032548709), f.ba(-1032548720), f.ba(-1032548691), f.ba(-1032548678), f.ba(-1032548681), f.ba(-1032548788) }))[0], 50, aArr[1], f.ba(-1032548747), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032548775), f.ba(-1032548764), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032550106), cRv, new string[] { f.ba(-1032548660), f.ba(-1032548647), f.ba(-1032548651), f.ba(-1032548637), f.ba(-1032548610), f.ba(-1032548727) }, new string[] { f.ba(-1032548709), f.ba(-1032548720), f.ba(-1032548691), f.ba(-1032548678), f.ba(-1032548681), f.ba(-1032548788) }))[0], 50, aArr[1], f.ba(-1032548747), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032548461), f.ba(-1032548424), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032548860), cRv, new string[] { f.ba(-1032548820), f.ba(-1032548804), f.ba(-1032548403), f.ba(-1032548386), f.ba(-1032548727) }, new string[] { f.ba(-1032548375), f.ba(-1032548380), f.ba(-1032548363), f.ba(-1032548474), f.ba(-1032548788) }))[0], 50, aArr[1], f.ba(-1032548535), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032548461), f.ba(-1032548424), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032548860), cRv, new string[] { f.ba(-1032548820), f.ba(-1032548804), f.ba(-1032548403), f.ba(-1032548386), f.ba(-1032548727) }, new string[] { f.ba(-1032548375), f.ba(-1032548380), f.ba(-1032548363), f.ba(-1032548474), f.ba(-1032548788) }))[0], 50, aArr[1], f.ba(-1032548535), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     // For this select, the value array and the label array are identical, so each
                     // option shows its own value.
-                    jarr.Append(agputf(false, f.ba(-1032549354), f.ba(-1032549319), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032548516), cRv, new string[] { f.ba(-1032548510), f.ba(-1032548483), f.ba(-1032548594), f.ba(-1032548582), f.ba(-1032548568), f.ba(-1032548550), f.ba(-1032548553), f.ba(-1032549172), f.ba(-1032549141), f.ba(-1032549134), f.ba(-1032549233), f.ba(-1032548510), f.ba(-1032549244), f.ba(-1032549225), f.ba(-1032549215), f.ba(-1032549188), f.ba(-1032549297), f.ba(-1032549286), f.ba(-1032549291), f.ba(-1032549280), f.ba(-1032549252), f.ba(-1032549370) }, new string[] { f.ba(-1032548510), f.ba(-1032548483), f.ba(-1032548594), f.ba(-1032548582), f.ba(-1032548568), f.ba(-1032548550), f.ba(-1032548553), f.ba(-1032549172), f.ba(-1032549141), f.ba(-1032549134), f.ba(-1032549233), f.ba(-1032548510), f.ba(-1032549244), f.ba(-1032549225), f.ba(-1032549215), f.ba(-1032549188), f.ba(-1032549297), f.ba(-1032549286), f.ba(-1032549291), f.ba(-1032549280), f.ba(-1032549252), f.ba(-1032549370) }))[0], 50, aArr[1], f.ba(-1032549322), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032549354), f.ba(-1032549319), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032548516), cRv, new string[] { f.ba(-1032548510), f.ba(-1032548483), f.ba(-1032548594), f.ba(-1032548582), f.ba(-1032548568), f.ba(-1032548550), f.ba(-1032548553), f.ba(-1032549172), f.ba(-1032549141), f.ba(-1032549134), f.ba(-1032549233), f.ba(-1032548510), f.ba(-1032549244), f.ba(-1032549225), f.ba(-1032549215), f.ba(-1032549188), f.ba(-1032549297), f.ba(-1032549286), f.ba(-1032549291), f.ba(-1032549280), f.ba(-1032549252), f.ba(-1032549370) }, new string[] { f.ba(-1032548510), f.ba(-1032548483), f.ba(-1032548594), f.ba(-1032548582), f.ba(-1032548568), f.ba(-1032548550), f.ba(-1032548553), f.ba(-1032549172), f.ba(-1032549141), f.ba(-1032549134), f.ba(-1032549233), f.ba(-1032548510), f.ba(-1032549244), f.ba(-1032549225), f.ba(-1032549215), f.ba(-1032549188), f.ba(-1032549297), f.ba(-1032549286), f.ba(-1032549291), f.ba(-1032549280), f.ba(-1032549252), f.ba(-1032549370) }))[0], 50, aArr[1], f.ba(-1032549322), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032548877), f.ba(-1032548992), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032548923), cRv, new string[] { f.ba(-1032548907) }, new string[] { f.ba(-1032548884) }))[0], 5, aArr[1], f.ba(-1032548975), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032548877), f.ba(-1032548992), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032548923), cRv, new string[] { f.ba(-1032548907) }, new string[] { f.ba(-1032548884) }))[0], 5, aArr[1], f.ba(-1032548975), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032548932), f.ba(-1032549044), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032548960), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032549027), string.Empty, true, aArr[3]));
+                    jarr.Append(GetPanelField(false, f.ba(-1032548932), f.ba(-1032549044), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032548960), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032549027), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
 
                     //补充属性
@@ -238,19 +238,19 @@ namespace Com_StyleEditor
 
                     // Left and right fields go into separate builders. They are placed into the
                     // group field only after addTgj has been decided.
-                    iLeft1.Append(agputf(true, f.ba(-1032549005), f.ba(-1032549113), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032549012), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032549092), string.Empty, true, string.Empty));
+                    iLeft1.Append(GetPanelField(true, f.ba(-1032549005), f.ba(-1032549113), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032549012), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032549092), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft1.Append(agputf(false, f.ba(-1032551730), f.ba(-1032551728), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032549063), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551699), string.Empty, true, string.Empty));
+                    iLeft1.Append(GetPanelField(false, f.ba(-1032551730), f.ba(-1032551728), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032549063), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551699), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft1.Append(agputf(false, f.ba(-1032551778), f.ba(-1032551769), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551798), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551748), string.Empty, true, string.Empty));
+                    iLeft1.Append(GetPanelField(false, f.ba(-1032551778), f.ba(-1032551769), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551798), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551748), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft1.Append(agputf(false, f.ba(-1032551825), f.ba(-1032551822), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551847), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551921), string.Empty, true, string.Empty));
+                    iLeft1.Append(GetPanelField(false, f.ba(-1032551825), f.ba(-1032551822), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551847), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551921), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iRight1.Append(agputf(true, f.ba(-1032551897), f.ba(-1032551882), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551916), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551487), string.Empty, true, string.Empty));
+                    iRight1.Append(GetPanelField(true, f.ba(-1032551897), f.ba(-1032551882), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551916), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551487), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     // addTgj is true only if at least one left-hand field returned a non-empty
                     // aArr[3] and the right-hand field returned an empty one. When it is true, the
@@ -260,7 +260,7 @@ namespace Com_StyleEditor
                     // addTgj test, so the first option always matches the first panel. If you
                     // change one ordering, change the other to match. This select is built with
                     // its first two flags set to false, unlike the fields around it.
-                    jarr.Append(agputf(false, f.ba(-1032551533), f.ba(-1032551882), (aArr = GetCssSelect(false, false, widgetCcss, styleName, f.ba(-1032537041), cRv, addTgj ? new string[] { f.ba(-1032551916), f.ba(-1032551448) } : new string[] { f.ba(-1032551448), f.ba(-1032551916) }, addTgj ? new string[] { f.ba(-1032551540), f.ba(-1032551427) } : new string[] { f.ba(-1032551427), f.ba(-1032551540) }))[0], 50, aArr[1], f.ba(-1032551516), string.Format(f.ba(-1032551601), addTgj ? iLeft1.ToString() : iRight1.ToString(), addTgj ? iRight1.ToString() : iLeft1.ToString()), true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032551533), f.ba(-1032551882), (aArr = GetCssSelect(false, false, widgetCcss, styleName, f.ba(-1032537041), cRv, addTgj ? new string[] { f.ba(-1032551916), f.ba(-1032551448) } : new string[] { f.ba(-1032551448), f.ba(-1032551916) }, addTgj ? new string[] { f.ba(-1032551540), f.ba(-1032551427) } : new string[] { f.ba(-1032551427), f.ba(-1032551540) }))[0], 50, aArr[1], f.ba(-1032551516), string.Format(f.ba(-1032551601), addTgj ? iLeft1.ToString() : iRight1.ToString(), addTgj ? iRight1.ToString() : iLeft1.ToString()), true, string.Empty));
 
                     StringBuilder iLeft2 = new StringBuilder();
                     StringBuilder iRight2 = new StringBuilder();
@@ -268,88 +268,88 @@ namespace Com_StyleEditor
                     // result would carry over.
                     addTgj = false;
 
-                    iLeft2.Append(agputf(true, f.ba(-1032551578), f.ba(-1032549113), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551600), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551671), string.Empty, true, string.Empty));
+                    iLeft2.Append(GetPanelField(true, f.ba(-1032551578), f.ba(-1032549113), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551600), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551671), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft2.Append(agputf(false, f.ba(-1032551622), f.ba(-1032551728), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551658), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032552253), string.Empty, true, string.Empty));
+                    iLeft2.Append(GetPanelField(false, f.ba(-1032551622), f.ba(-1032551728), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551658), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032552253), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft2.Append(agputf(false, f.ba(-1032552205), f.ba(-1032551769), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032552216), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032552293), string.Empty, true, string.Empty));
+                    iLeft2.Append(GetPanelField(false, f.ba(-1032552205), f.ba(-1032551769), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032552216), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032552293), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft2.Append(agputf(false, f.ba(-1032552267), f.ba(-1032551822), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032552288), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032552353), string.Empty, true, string.Empty));
+                    iLeft2.Append(GetPanelField(false, f.ba(-1032552267), f.ba(-1032551822), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032552288), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032552353), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iRight2.Append(agputf(true, f.ba(-1032552330), f.ba(-1032552444), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032552348), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551487), string.Empty, true, string.Empty));
+                    iRight2.Append(GetPanelField(true, f.ba(-1032552330), f.ba(-1032552444), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032552348), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 4, aArr[1], f.ba(-1032551487), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     // Same rule as the first group: the left fields must report a non-empty
                     // aArr[3], and the right field must report an empty one, for this group to
                     // open on its left panel.
                     addTgj = addTgj && string.IsNullOrEmpty(aArr[3]);
-                    jarr.Append(agputf(false, f.ba(-1032551975), f.ba(-1032552444), (aArr = GetCssSelect(false, false, widgetCcss, styleName, f.ba(-1032537041), cRv, addTgj ? new string[] { f.ba(-1032552348), f.ba(-1032552425) } : new string[] { f.ba(-1032552425), f.ba(-1032552348) }, addTgj ? new string[] { f.ba(-1032551990), f.ba(-1032552389) } : new string[] { f.ba(-1032552389), f.ba(-1032551990) }))[0], 50, aArr[1], f.ba(-1032551967), string.Format(f.ba(-1032551601), addTgj ? iLeft2.ToString() : iRight2.ToString(), addTgj ? iRight2.ToString() : iLeft2.ToString()), true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032551975), f.ba(-1032552444), (aArr = GetCssSelect(false, false, widgetCcss, styleName, f.ba(-1032537041), cRv, addTgj ? new string[] { f.ba(-1032552348), f.ba(-1032552425) } : new string[] { f.ba(-1032552425), f.ba(-1032552348) }, addTgj ? new string[] { f.ba(-1032551990), f.ba(-1032552389) } : new string[] { f.ba(-1032552389), f.ba(-1032551990) }))[0], 50, aArr[1], f.ba(-1032551967), string.Format(f.ba(-1032551601), addTgj ? iLeft2.ToString() : iRight2.ToString(), addTgj ? iRight2.ToString() : iLeft2.ToString()), true, string.Empty));
 
                     StringBuilder iLeft3 = new StringBuilder();
                     StringBuilder iRight3 = new StringBuilder();
                     // Reset for this group, for the same reason as above.
                     addTgj = false;
 
-                    iLeft3.Append(agputf(true, f.ba(-1032552168), f.ba(-1032552153), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032551948), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032552142), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(true, f.ba(-1032552168), f.ba(-1032552153), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032551948), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032552142), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft3.Append(agputf(false, f.ba(-1032550676), f.ba(-1032550773), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550693), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032550784), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550676), f.ba(-1032550773), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550693), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032550784), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032550734), f.ba(-1032550823), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032550743), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032550828), string.Empty, true, aArr[3]));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550734), f.ba(-1032550823), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032550743), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032550828), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032550908), f.ba(-1032550879), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032550787), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032550852), string.Empty, true, string.Empty));
-                    cRv = aArr[2];
-                    addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft3.Append(agputf(false, f.ba(-1032550420), f.ba(-1032550519), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550459), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032550522), string.Empty, true, string.Empty));
-                    cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032550474), f.ba(-1032550573), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032550481), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032550546), string.Empty, true, aArr[3]));
-                    cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032550627), f.ba(-1032550599), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032550537), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032550604), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550908), f.ba(-1032550879), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032550787), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032550852), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft3.Append(agputf(false, f.ba(-1032551173), f.ba(-1032551289), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551203), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032551268), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550420), f.ba(-1032550519), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550459), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032550522), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032551357), f.ba(-1032551313), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032551259), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032551302), string.Empty, true, aArr[3]));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550474), f.ba(-1032550573), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032550481), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032550546), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032551381), f.ba(-1032551375), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032551421), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032550964), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550627), f.ba(-1032550599), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032550537), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032550604), string.Empty, true, string.Empty));
                     cRv = aArr[2];
                     addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
-                    iLeft3.Append(agputf(false, f.ba(-1032550915), f.ba(-1032551013), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550955), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032551024), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032551173), f.ba(-1032551289), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032551203), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032551268), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    iLeft3.Append(agputf(false, f.ba(-1032551103), f.ba(-1032551057), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032550983), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032551046), string.Empty, true, aArr[3]));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032551357), f.ba(-1032551313), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032551259), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032551302), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
-                    iRight3.Append(agputf(true, f.ba(-1032551152), f.ba(-1032551110), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032551165), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032552142), string.Empty, true, string.Empty));
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032551381), f.ba(-1032551375), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032551421), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032550964), string.Empty, true, string.Empty));
+                    cRv = aArr[2];
+                    addTgj = addTgj || !string.IsNullOrEmpty(aArr[3]);
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032550915), f.ba(-1032551013), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032550955), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032551024), string.Empty, true, string.Empty));
+                    cRv = aArr[2];
+                    iLeft3.Append(GetPanelField(false, f.ba(-1032551103), f.ba(-1032551057), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032550983), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032551046), string.Empty, true, aArr[3]));
+                    cRv = aArr[2];
+                    iRight3.Append(GetPanelField(true, f.ba(-1032551152), f.ba(-1032551110), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032551165), cRv, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }, new string[] { f.ba(-1032552035), f.ba(-1032552024), f.ba(-1032552005), f.ba(-1032552009), f.ba(-1032552126), f.ba(-1032552099), f.ba(-1032552088), f.ba(-1032552092), f.ba(-1032552073), f.ba(-1032548727), f.ba(-1032552189) }))[0], 50, aArr[1], f.ba(-1032552142), string.Empty, true, string.Empty));
                     cRv = aArr[2];
 
                     // In this group addTgj is collected only from the GetCssSelect fields. The
                     // width fields (size 2) and colour fields in between never change it.
                     addTgj = addTgj && string.IsNullOrEmpty(aArr[3]);
-                    iRight3.Append(agputf(false, f.ba(-1032545576), f.ba(-1032545566), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032545589), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032545539), string.Empty, true, string.Empty));
+                    iRight3.Append(GetPanelField(false, f.ba(-1032545576), f.ba(-1032545566), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032545589), cRv, new string[] { f.ba(-1032540210) }, new string[] { f.ba(-1032540219) }))[0], 2, aArr[1], f.ba(-1032545539), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    iRight3.Append(agputf(false, f.ba(-1032545643), f.ba(-1032545601), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032545664), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032545720), string.Empty, true, aArr[3]));
+                    iRight3.Append(GetPanelField(false, f.ba(-1032545643), f.ba(-1032545601), (aArr = GetCssValue(isBool, true, widgetCcss, styleName, f.ba(-1032545664), f.ba(-1032549918), cRv))[0], 50, aArr[1], f.ba(-1032545720), string.Empty, true, aArr[3]));
                     cRv = aArr[2];
                     // Option order and panel order follow addTgj together, as in the two groups
                     // above.
-                    jarr.Append(agputf(false, f.ba(-1032545763), f.ba(-1032545754), (aArr = GetCssSelect(false, false, widgetCcss, styleName, f.ba(-1032537041), cRv, addTgj ? new string[] { f.ba(-1032545696), f.ba(-1032545709) } : new string[] { f.ba(-1032545709), f.ba(-1032545696) }, addTgj ? new string[] { f.ba(-1032545780), f.ba(-1032545677) } : new string[] { f.ba(-1032545677), f.ba(-1032545780) }))[0], 50, aArr[1], f.ba(-1032545741), string.Format(f.ba(-1032551601), addTgj ? iLeft3.ToString() : iRight3.ToString(), addTgj ? iRight3.ToString() : iLeft3.ToString()), true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032545763), f.ba(-1032545754), (aArr = GetCssSelect(false, false, widgetCcss, styleName, f.ba(-1032537041), cRv, addTgj ? new string[] { f.ba(-1032545696), f.ba(-1032545709) } : new string[] { f.ba(-1032545709), f.ba(-1032545696) }, addTgj ? new string[] { f.ba(-1032545780), f.ba(-1032545677) } : new string[] { f.ba(-1032545677), f.ba(-1032545780) }))[0], 50, aArr[1], f.ba(-1032545741), string.Format(f.ba(-1032551601), addTgj ? iLeft3.ToString() : iRight3.ToString(), addTgj ? iRight3.ToString() : iLeft3.ToString()), true, string.Empty));
 
 
                     //动效
-                    jarr.Append(agputf(false, f.ba(-1032545328), f.ba(-1032545285), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032545342), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 3, aArr[1], f.ba(-1032545292), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032545328), f.ba(-1032545285), (aArr = GetCssValue(isBool, false, widgetCcss, styleName, f.ba(-1032545342), cRv, new string[] { f.ba(-1032540210), f.ba(-1032540613), f.ba(-1032540206) }, new string[] { f.ba(-1032540219), f.ba(-1032540621), f.ba(-1032540206) }))[0], 3, aArr[1], f.ba(-1032545292), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032545481), f.ba(-1032546082), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032545407), cRv, new string[] { f.ba(-1032552189), f.ba(-1032545365), f.ba(-1032545349), f.ba(-1032545356), f.ba(-1032545453), f.ba(-1032545440) }, new string[] { f.ba(-1032552189), f.ba(-1032545412), f.ba(-1032545521), f.ba(-1032545510), f.ba(-1032545493), f.ba(-1032545498) }))[0], 50, aArr[1], f.ba(-1032546065), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032545481), f.ba(-1032546082), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032545407), cRv, new string[] { f.ba(-1032552189), f.ba(-1032545365), f.ba(-1032545349), f.ba(-1032545356), f.ba(-1032545453), f.ba(-1032545440) }, new string[] { f.ba(-1032552189), f.ba(-1032545412), f.ba(-1032545521), f.ba(-1032545510), f.ba(-1032545493), f.ba(-1032545498) }))[0], 50, aArr[1], f.ba(-1032546065), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032546114), f.ba(-1032546239), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032546050), cRv, new string[] { f.ba(-1032546164), f.ba(-1032546145) }, new string[] { f.ba(-1032546156), f.ba(-1032546143) }))[0], 50, aArr[1], f.ba(-1032546222), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032546114), f.ba(-1032546239), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032546050), cRv, new string[] { f.ba(-1032546164), f.ba(-1032546145) }, new string[] { f.ba(-1032546156), f.ba(-1032546143) }))[0], 50, aArr[1], f.ba(-1032546222), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032546265), f.ba(-1032545845), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032546207), cRv, new string[] { f.ba(-1032546164), f.ba(-1032546192), f.ba(-1032546301) }, new string[] { f.ba(-1032546156), f.ba(-1032546275), f.ba(-1032546262) }))[0], 50, aArr[1], f.ba(-1032545852), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032546265), f.ba(-1032545845), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032546207), cRv, new string[] { f.ba(-1032546164), f.ba(-1032546192), f.ba(-1032546301) }, new string[] { f.ba(-1032546156), f.ba(-1032546275), f.ba(-1032546262) }))[0], 50, aArr[1], f.ba(-1032545852), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032545884), f.ba(-1032545976), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032545813), cRv, new string[] { f.ba(-1032548660), f.ba(-1032548647), f.ba(-1032548610), f.ba(-1032545798) }, new string[] { f.ba(-1032545804), f.ba(-1032545919), f.ba(-1032545890), f.ba(-1032545877) }))[0], 50, aArr[1], f.ba(-1032545959), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032545884), f.ba(-1032545976), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032545813), cRv, new string[] { f.ba(-1032548660), f.ba(-1032548647), f.ba(-1032548610), f.ba(-1032545798) }, new string[] { f.ba(-1032545804), f.ba(-1032545919), f.ba(-1032545890), f.ba(-1032545877) }))[0], 50, aArr[1], f.ba(-1032545959), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032546026), f.ba(-1032546012), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032545944), cRv, new string[] { f.ba(-1032545926), f.ba(-1032545931), f.ba(-1032546047) }, new string[] { f.ba(-1032545926), f.ba(-1032545931), f.ba(-1032546047) }))[0], 50, aArr[1], f.ba(-1032545999), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032546026), f.ba(-1032546012), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032545944), cRv, new string[] { f.ba(-1032545926), f.ba(-1032545931), f.ba(-1032546047) }, new string[] { f.ba(-1032545926), f.ba(-1032545931), f.ba(-1032546047) }))[0], 50, aArr[1], f.ba(-1032545999), string.Empty, true, string.Empty));
                     cRv = aArr[2];
-                    jarr.Append(agputf(false, f.ba(-1032544523), f.ba(-1032544541), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032544574), cRv, new string[] { f.ba(-1032544559), f.ba(-1032552099) }, new string[] { f.ba(-1032544541), f.ba(-1032544520) }))[0], 50, aArr[1], f.ba(-1032544616), string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032544523), f.ba(-1032544541), (aArr = GetCssSelect(isBool, true, widgetCcss, styleName, f.ba(-1032544574), cRv, new string[] { f.ba(-1032544559), f.ba(-1032552099) }, new string[] { f.ba(-1032544541), f.ba(-1032544520) }))[0], 50, aArr[1], f.ba(-1032544616), string.Empty, true, string.Empty));
                     cRv = aArr[2];
 
                     //详细 Widget
@@ -357,39 +357,39 @@ namespace Com_StyleEditor
                     {
                         // The same header is appended again at line 315 when styleName is set, so
                         // a named style gets it twice in a row here.
-                        jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032544599), string.Empty, string.Empty, true, string.Empty));
+                        jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032544599), string.Empty, string.Empty, true, string.Empty));
                     }
 
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544718), string.Empty, string.Empty, true, string.Empty));
-                    // widgetDxCssNew is passed by ref, so agputf may update it. It starts out
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544718), string.Empty, string.Empty, true, string.Empty));
+                    // widgetDxCssNew is passed by ref, so GetWidgetSection may update it. It starts out
                     // holding the part name taken above.
-                    jarr.Append(agputf(isBool, widgetDxFlag, f.ba(-1032541252), widgetDx, ref widgetDxCssNew));
+                    jarr.Append(GetWidgetSection(isBool, widgetDxFlag, f.ba(-1032541252), widgetDx, ref widgetDxCssNew));
 
 
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544297), string.Empty, string.Empty, true, string.Empty));
-                    jarr.Append(agputf(isBool, widgetExFlag, f.ba(-1032544382), widgetEx, ref widgetExCssNew));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544297), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetWidgetSection(isBool, widgetExFlag, f.ba(-1032544382), widgetEx, ref widgetExCssNew));
 
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544354), string.Empty, string.Empty, true, string.Empty));
-                    jarr.Append(agputf(isBool, widgetFxFlag, f.ba(-1032544445), widgetFx, ref widgetFxCssNew));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544354), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetWidgetSection(isBool, widgetFxFlag, f.ba(-1032544445), widgetFx, ref widgetFxCssNew));
 
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544420), string.Empty, string.Empty, true, string.Empty));
-                    jarr.Append(agputf(isBool, widgetXxFlag, f.ba(-1032544499), widgetXx, ref widgetXxCssNew));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544420), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetWidgetSection(isBool, widgetXxFlag, f.ba(-1032544499), widgetXx, ref widgetXxCssNew));
 
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544488), string.Empty, string.Empty, true, string.Empty));
-                    jarr.Append(agputf(isBool, widgetCleanFlag, f.ba(-1032545073), widgetClean, ref widgetCleanCssNew));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032541260), f.ba(-1032538280), 50, f.ba(-1032544488), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetWidgetSection(isBool, widgetCleanFlag, f.ba(-1032545073), widgetClean, ref widgetCleanCssNew));
                     // cRv has now passed through every field call above, so this hidden field
                     // carries the rule text after all of them have had their turn. Adding a new
                     // field call after this line would leave its changes out of the saved text.
-                    ccssr.Append(agputf(false, f.ba(-1032545063), f.ba(-1032545042), f.ba(-1032549687), 999, cRv, f.ba(-1032545025), string.Empty, true, string.Empty));
+                    ccssr.Append(GetPanelField(false, f.ba(-1032545063), f.ba(-1032545042), f.ba(-1032549687), 999, cRv, f.ba(-1032545025), string.Empty, true, string.Empty));
 
 
                 }
 
                 if (!string.IsNullOrEmpty(styleName))
                 {
-                    jarr.Append(agputf(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032544599), string.Empty, string.Empty, true, string.Empty));
+                    jarr.Append(GetPanelField(false, f.ba(-1032538189), f.ba(-1032538301), f.ba(-1032538280), 50, f.ba(-1032544599), string.Empty, string.Empty, true, string.Empty));
                 }
-                jarr.Append(agputf(false, f.ba(-1032545146), f.ba(-1032545130), f.ba(-1032538280), 50, f.ba(-1032545117), string.Empty, string.Empty, true, string.Empty));
+                jarr.Append(GetPanelField(false, f.ba(-1032545146), f.ba(-1032545130), f.ba(-1032538280), 50, f.ba(-1032545117), string.Empty, string.Empty, true, string.Empty));
                 jarr.Append(']');
 
                 // The marker appended just before the first base field is swapped here for the
