@@ -8,7 +8,7 @@ namespace Com_StyleEditor
 		/// code-generation handlers. The template path is taken for any table other than
 		/// "sys.xmltable", compared without case.
 		/// </summary>
-		string cg(string tableName, string toolbarName, string moduleName, bool withContent, string pluginName)//在工具条上增加代码编辑器
+		string GetDesignEditorScript(string tableName, string toolbarName, string moduleName, bool withContent, string pluginName)//在工具条上增加代码编辑器
         {
 			try {
 				// Everything below branches on this flag: template columns come from
@@ -144,16 +144,16 @@ namespace Com_StyleEditor
 						// Each of the four panels gets the group list only when its kind matches;
 						// every other panel gets signle(). Kind 0 gives the group list to the
 						// first panel alone.
-						script.Append (string.Format (f.ba (-1032524987), GetNodeName (f.ba (-1032542132)), (moduleKind == 0 ? "+acp.mg.ir(grouplist)" : "+signle()"), ci ()));
-						script.Append (string.Format (f.ba (-1032525683), GetNodeName (f.ba (-1032542098)), (1 == moduleKind ? "+acp.mg.ir(grouplist)" : "+signle()"), ci ()));
-						script.Append (string.Format (f.ba (-1032525786), GetNodeName (f.ba (-1032542194)), (2 == moduleKind ? "+acp.mg.ir(grouplist)" : "+signle()"), ci ()));
-						script.Append (string.Format (f.ba (-1032525475), GetNodeName (f.ba (-1032542164)), (3 == moduleKind ? "+acp.mg.ir(grouplist)" : "+signle()"), ci ()));
+						script.Append (string.Format (f.ba (-1032524987), GetNodeName (f.ba (-1032542132)), (moduleKind == 0 ? "+acp.mg.ir(grouplist)" : "+signle()"), GetRightScript ()));
+						script.Append (string.Format (f.ba (-1032525683), GetNodeName (f.ba (-1032542098)), (1 == moduleKind ? "+acp.mg.ir(grouplist)" : "+signle()"), GetRightScript ()));
+						script.Append (string.Format (f.ba (-1032525786), GetNodeName (f.ba (-1032542194)), (2 == moduleKind ? "+acp.mg.ir(grouplist)" : "+signle()"), GetRightScript ()));
+						script.Append (string.Format (f.ba (-1032525475), GetNodeName (f.ba (-1032542164)), (3 == moduleKind ? "+acp.mg.ir(grouplist)" : "+signle()"), GetRightScript ()));
 					}
 					else{
-						script.Append (string.Format (f.ba (-1032524041), GetNodeName (f.ba (-1032542132)), ci ()));
-						script.Append (string.Format (f.ba (-1032524227), GetNodeName (f.ba (-1032542098)), ci ()));
-						script.Append (string.Format (f.ba (-1032523912), GetNodeName (f.ba (-1032542194)), ci ()));
-						script.Append (string.Format (f.ba (-1032524615), GetNodeName (f.ba (-1032542164)), ci ()));
+						script.Append (string.Format (f.ba (-1032524041), GetNodeName (f.ba (-1032542132)), GetRightScript ()));
+						script.Append (string.Format (f.ba (-1032524227), GetNodeName (f.ba (-1032542098)), GetRightScript ()));
+						script.Append (string.Format (f.ba (-1032523912), GetNodeName (f.ba (-1032542194)), GetRightScript ()));
+						script.Append (string.Format (f.ba (-1032524615), GetNodeName (f.ba (-1032542164)), GetRightScript ()));
 					}
 				}
 				// The script closes blocks with bare "});" strings, so the number of closers must
@@ -162,17 +162,17 @@ namespace Com_StyleEditor
 				script.Append ("});");
 				script.Append ("");
 				if (!isTemplate) {
-					script.Append (string.Format (f.ba (-1032524412), GetNodeName (f.ba (-1032541579)), cg (false)));
-					script.Append (string.Format (f.ba (-1032524538), GetNodeName (f.ba (-1032541481)), cg (false)));
-					script.Append (string.Format (f.ba (-1032527119), GetNodeName (f.ba (-1032541567)), cg (false)));
-					script.Append (string.Format (f.ba (-1032527242), f.ba (-1032541863), cg (false)));
+					script.Append (string.Format (f.ba (-1032524412), GetNodeName (f.ba (-1032541579)), GetRightMarker (false)));
+					script.Append (string.Format (f.ba (-1032524538), GetNodeName (f.ba (-1032541481)), GetRightMarker (false)));
+					script.Append (string.Format (f.ba (-1032527119), GetNodeName (f.ba (-1032541567)), GetRightMarker (false)));
+					script.Append (string.Format (f.ba (-1032527242), f.ba (-1032541863), GetRightMarker (false)));
 				} else {
-					script.Append (string.Format (f.ba (-1032526858), GetNodeName (f.ba (-1032541579)), cg (false)));
-					script.Append (string.Format (f.ba (-1032526994), GetNodeName (f.ba (-1032541481)), cg (false)));
-					script.Append (string.Format (f.ba (-1032527645), GetNodeName (f.ba (-1032541567)), cg (false)));
-					script.Append (string.Format (f.ba (-1032527778), f.ba (-1032541863), cg (false)));
+					script.Append (string.Format (f.ba (-1032526858), GetNodeName (f.ba (-1032541579)), GetRightMarker (false)));
+					script.Append (string.Format (f.ba (-1032526994), GetNodeName (f.ba (-1032541481)), GetRightMarker (false)));
+					script.Append (string.Format (f.ba (-1032527645), GetNodeName (f.ba (-1032541567)), GetRightMarker (false)));
+					script.Append (string.Format (f.ba (-1032527778), f.ba (-1032541863), GetRightMarker (false)));
 				}
-				script.Append (string.Format (f.ba (-1032527820), GetNodeName (f.ba (-1032541805)), cg (true)));
+				script.Append (string.Format (f.ba (-1032527820), GetNodeName (f.ba (-1032541805)), GetRightMarker (true)));
 				script.Append ("});");
 				script.Append ("});");
 				script.Append (f.ba (-1032527442));
@@ -192,7 +192,7 @@ namespace Com_StyleEditor
 				script.Append (f.ba (-1032526699));
 				// columnFilter is passed by ref, so this call may rewrite it before it is handed
 				// on to the later code-generation call.
-				script.Append (cg (isTemplate, moduleName, ref columnFilter, columnClear));
+				script.Append (GetRulePanel (isTemplate, moduleName, ref columnFilter, columnClear));
 				script.Append ("});");
 				script.Append (f.ba (-1032526763));
 				script.Append (f.ba (-1032526831));
@@ -207,7 +207,7 @@ namespace Com_StyleEditor
 				script.Append (f.ba (-1032521052));
 				// Must come after the call above so it sees any change that call made to
 				// columnFilter.
-				script.Append (cg (isTemplate, columnFilter, titleClear, titleFilter, titleName, contentClear, contentFilter, contentName, imageClear, imageFilter, imageName, urlClear, urlFilter, urlName, idClear, idFilter, idName));
+				script.Append (GetSectionsPanel (isTemplate, columnFilter, titleClear, titleFilter, titleName, contentClear, contentFilter, contentName, imageClear, imageFilter, imageName, urlClear, urlFilter, urlName, idClear, idFilter, idName));
 				script.Append ("});");
 				script.Append (f.ba (-1032521093));
 				script.Append (f.ba (-1032521167));

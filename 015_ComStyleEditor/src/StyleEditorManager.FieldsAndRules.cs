@@ -651,8 +651,8 @@ namespace Com_StyleEditor
 		{
 			get
 			{
-				// The display name is the localized text for the key held in cf.
-				return this.GetNodeName(this.cf);
+				// The display name is the localized text for the key held in pluginKey.
+				return this.GetNodeName(this.pluginKey);
 			}
 		}
 		public void Update(string version)
@@ -681,10 +681,10 @@ namespace Com_StyleEditor
 		}
 		public RightsList RegRights()
 		{
-			// Registers four access rights under the key held in cf.
+			// Registers four access rights under the key held in pluginKey.
 			return new RightsList
 			{
-				new Rights(this.cf,CS.m3("\t"),CS.m3("\\MÄFðà®Û")),new Rights(this.cf,CS.m3("\t"),CS.m3("\\ßìÍñìê¶Ï")),new Rights(this.cf,CS.m3("\f"),CS.m3("\\ßìÍñìê¶ê±çë")),new Rights(this.cf,CS.m3("\t"),CS.m3("\\ßìÍñìê¶É³Õ´"))
+				new Rights(this.pluginKey,CS.m3("\t"),CS.m3("\\MÄFðà®Û")),new Rights(this.pluginKey,CS.m3("\t"),CS.m3("\\ßìÍñìê¶Ï")),new Rights(this.pluginKey,CS.m3("\f"),CS.m3("\\ßìÍñìê¶ê±çë")),new Rights(this.pluginKey,CS.m3("\t"),CS.m3("\\ßìÍñìê¶É³Õ´"))
 			};
 		}
 		public ChannelList RegTopbarChannel()

@@ -16,7 +16,7 @@ namespace Com_StyleEditor
         /// <summary>
         /// The plugin's key (its namespace); also the key of its name and the group of its rights.
         /// </summary>
-        private readonly string cf = typeof(StyleEditorManager).Namespace;
+        private readonly string pluginKey = typeof(StyleEditorManager).Namespace;
 
         #region Names for methods of the other pieces
 
@@ -70,29 +70,29 @@ namespace Com_StyleEditor
         }
 
         // The rule text without one declaration (.FieldsAndRules).
-        private string cg(string remainingStyle, string declaration)
+        private string RemoveDeclaration(string remainingStyle, string declaration)
         {
             return ParseLink(remainingStyle, declaration);
         }
 
         // The right markers (.FieldsAndRules).
-        private string cg(bool blHas)
+        private string GetRightMarker(bool blHas)
         {
             return ChkRight(blHas);
         }
 
-        private string ch()
+        private string GetRightMarker()
         {
             return ChkRight();
         }
 
-        private string ci()
+        private string GetRightScript()
         {
             return ChkRightScript();
         }
 
         // The edit panel of five sections (.FieldsAndRules), and of one rule (.RulePanel).
-        private string cg(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
+        private string GetSectionsPanel(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
         {
             return ParseLink(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
         }
@@ -104,7 +104,7 @@ namespace Com_StyleEditor
 
         private string GetModelWinMainCode(bool parseStyle, string style, ref string remainingStyle, TempClear styleReader)
         {
-            return cg(parseStyle, style, ref remainingStyle, styleReader);
+            return GetRulePanel(parseStyle, style, ref remainingStyle, styleReader);
         }
 
         // A rule put into, or replaced in, a sheet's text (.FieldsAndRules).

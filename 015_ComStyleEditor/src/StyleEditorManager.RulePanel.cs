@@ -9,14 +9,14 @@ namespace Com_StyleEditor {
     public partial class StyleEditorManager : IWebStageTopbar, IWebStageToolbar, IPlugin, ILang, IRights {
         /// <summary>
         /// Builds the style editor panel markup section by section. When parseStyle is true, each
-        /// rule is read from style with styleReader, and remainingStyle is reassigned from cg using
+        /// rule is read from style with styleReader, and remainingStyle is reassigned from RemoveDeclaration using
         /// text built from that rule's raw value. When parseStyle is false, every field stays
         /// empty, no option is marked from parsed values, and remainingStyle is returned unchanged.
         /// Sections are appended in a fixed order: sizes, text, layout, a single value, extra
         /// choices, outer spacing, inner spacing, then edges. The client side markup depends on
         /// that order, so keep it.
         /// </summary>
-        private string cg(bool parseStyle, string style, ref string remainingStyle, TempClear styleReader) {
+        private string GetRulePanel(bool parseStyle, string style, ref string remainingStyle, TempClear styleReader) {
             StringBuilder html = new StringBuilder();
 
             // All parsed values start as empty strings, not null. That lets the HtmlEncode,
@@ -33,9 +33,9 @@ namespace Com_StyleEditor {
                 firstSize = styleReader.SecondClear(style, f.ba(-1032550309)).ToString();
                 firstSizeUnit = -1 == firstSize.IndexOf(f.ba(-1032540613)) ? f.ba(-1032540210) : f.ba(-1032540613);
                 // The removal text is built from the raw value before the unit tokens are
-                // stripped. If the strip moved above this call, the text handed to cg would no
+                // stripped. If the strip moved above this call, the text handed to RemoveDeclaration would no
                 // longer match what was read from the style.
-                remainingStyle = cg(remainingStyle, f.ba(-1032522767) + firstSize + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032522767) + firstSize + f.ba(-1032522868));
                 // Both unit tokens are removed so the input shows only the number. The unit
                 // survives only in firstSizeUnit.
                 firstSize = firstSize.Replace(f.ba(-1032540613), string.Empty).Replace(f.ba(-1032540210), string.Empty).Trim();
@@ -44,7 +44,7 @@ namespace Com_StyleEditor {
                 // detected. Both steps read the unchanged raw value, so their relative order here
                 // does not matter. The strip must still come last.
                 secondSize = styleReader.SecondClear(style, f.ba(-1032550276)).ToString();
-                remainingStyle = cg(remainingStyle, f.ba(-1032522876) + secondSize + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032522876) + secondSize + f.ba(-1032522868));
                 secondSizeUnit = -1 == secondSize.IndexOf(f.ba(-1032540613)) ? f.ba(-1032540210) : f.ba(-1032540613);
                 secondSize = secondSize.Replace(f.ba(-1032540613), string.Empty).Replace(f.ba(-1032540210), string.Empty).Trim();
             }
@@ -84,7 +84,7 @@ namespace Com_StyleEditor {
             if (parseStyle) {
                 thirdSize = styleReader.SecondClear(style, f.ba(-1032550357)).ToString();
                 thirdSizeUnit = -1 == thirdSize.IndexOf(f.ba(-1032540613)) ? f.ba(-1032540210) : f.ba(-1032540613);
-                remainingStyle = cg(remainingStyle, f.ba(-1032522567) + thirdSize + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032522567) + thirdSize + f.ba(-1032522868));
                 thirdSize = thirdSize.Replace(f.ba(-1032540613), string.Empty).Replace(f.ba(-1032540210), string.Empty).Trim();
 
                 fourthSize = styleReader.SecondClear(style, f.ba(-1032545342)).ToString();
@@ -93,7 +93,7 @@ namespace Com_StyleEditor {
                 // This differs from the other sizes, which have two choices with the opposite
                 // fallback.
                 fourthSizeUnit = -1 == fourthSize.IndexOf(f.ba(-1032540206)) ? -1 == fourthSize.IndexOf(f.ba(-1032540210)) ? f.ba(-1032540613) : f.ba(-1032540210) : f.ba(-1032540206);
-                remainingStyle = cg(remainingStyle, f.ba(-1032522674) + fourthSize + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032522674) + fourthSize + f.ba(-1032522868));
                 // All three unit tokens are stripped so the input shows only the number, whichever
                 // unit was found.
                 fourthSize = fourthSize.Replace(f.ba(-1032540206), string.Empty).Replace(f.ba(-1032540613), string.Empty).Replace(f.ba(-1032540210), string.Empty).Trim();
@@ -132,13 +132,13 @@ namespace Com_StyleEditor {
                 // values below only match when those values are lowercase too. The removal text on
                 // the next line is also built from the lowercased value, not the text as written.
                 textChoice1 = styleReader.SecondClear(style, f.ba(-1032548516)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032533555) + textChoice1 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032533555) + textChoice1 + f.ba(-1032522868));
 
                 textChoice2 = styleReader.SecondClear(style, f.ba(-1032548923)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032533550) + textChoice2 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032533550) + textChoice2 + f.ba(-1032522868));
 
                 textValue = styleReader.SecondClear(style, f.ba(-1032548960)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032533535) + textValue + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032533535) + textValue + f.ba(-1032522868));
             }
 
             html.Append(f.ba(-1032522858));
@@ -245,13 +245,13 @@ namespace Com_StyleEditor {
                 // The three block choices are read and removed in the same way as the text
                 // choices. Their removal text is built from the lowercased values.
                 blockChoice1 = styleReader.SecondClear(style, f.ba(-1032546207)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032528714) + blockChoice1 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032528714) + blockChoice1 + f.ba(-1032522868));
 
                 blockChoice2 = styleReader.SecondClear(style, f.ba(-1032545407)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032528828) + blockChoice2 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032528828) + blockChoice2 + f.ba(-1032522868));
 
                 blockChoice3 = styleReader.SecondClear(style, f.ba(-1032546050)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032528787) + blockChoice3 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032528787) + blockChoice3 + f.ba(-1032522868));
             }
 
             html.Append(f.ba(-1032522858));
@@ -311,13 +311,13 @@ namespace Com_StyleEditor {
                 // The line choices follow the same read-then-remove pattern, with lowercased
                 // values.
                 lineChoice1 = styleReader.SecondClear(style, f.ba(-1032548860)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032530014) + lineChoice1 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032530014) + lineChoice1 + f.ba(-1032522868));
 
                 lineChoice2 = styleReader.SecondClear(style, f.ba(-1032550106)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032530103) + lineChoice2 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032530103) + lineChoice2 + f.ba(-1032522868));
 
                 lineText = styleReader.SecondClear(style, f.ba(-1032549927)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032530090) + lineText + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032530090) + lineText + f.ba(-1032522868));
             }
 
             html.Append(f.ba(-1032522858));
@@ -364,7 +364,7 @@ namespace Com_StyleEditor {
                 // tokens are stripped. The input shows the stripped form, while the removal used
                 // the full text.
                 singleValue = styleReader.SecondClear(style, f.ba(-1032549956)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032573342) + singleValue + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032573342) + singleValue + f.ba(-1032522868));
                 singleValue = singleValue.Replace(f.ba(-1032573430), string.Empty).Replace(f.ba(-1032573434), string.Empty);
             }
 
@@ -374,9 +374,9 @@ namespace Com_StyleEditor {
             html.Append(f.ba(-1032573411));
 
             html.Append(string.Format(f.ba(-1032573402), WebUtility.HtmlEncode(singleValue)));
-            // The output of ch is inserted between two fixed fragments without encoding, so the
-            // caller is responsible for what ch returns.
-            html.Append(f.ba(-1032573794) + ch() + f.ba(-1032573883));
+            // The output of GetRightMarker() is inserted between two fixed fragments without encoding, so the
+            // caller is responsible for what GetRightMarker() returns.
+            html.Append(f.ba(-1032573794) + GetRightMarker() + f.ba(-1032573883));
             html.Append(f.ba(-1032543994));
             html.Append(f.ba(-1032543994));
 
@@ -388,13 +388,13 @@ namespace Com_StyleEditor {
                 // The three extra choices are read, removed and rendered as fixed lists, with no
                 // text fallback for unmatched values.
                 extraChoice1 = styleReader.SecondClear(style, f.ba(-1032545813)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032573599) + extraChoice1 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032573599) + extraChoice1 + f.ba(-1032522868));
 
                 extraChoice2 = styleReader.SecondClear(style, f.ba(-1032545944)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032573577) + extraChoice2 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032573577) + extraChoice2 + f.ba(-1032522868));
 
                 extraChoice3 = styleReader.SecondClear(style, f.ba(-1032544574)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032573696) + extraChoice3 + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032573696) + extraChoice3 + f.ba(-1032522868));
             }
 
             html.Append(f.ba(-1032522858));
@@ -454,7 +454,7 @@ namespace Com_StyleEditor {
                 if (outerKeep) {
                     // Removal uses the raw lowercased shorthand, which still includes its unit.
                     // When the shorthand was empty, the removal text is built from an empty value.
-                    remainingStyle = cg(remainingStyle, f.ba(-1032575032) + outerAll + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032575032) + outerAll + f.ba(-1032522868));
                     // Only the unit token is stripped for display. Other unit text, if any, stays
                     // in the field.
                     outerAll = outerAll.Replace(f.ba(-1032540210), string.Empty).Trim();
@@ -463,19 +463,19 @@ namespace Com_StyleEditor {
                     // side rules are left in remainingStyle.
                     if (string.IsNullOrEmpty(outerAll)) {
                         outerSide1 = styleReader.SecondClear(style, f.ba(-1032549012)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032575014) + outerSide1 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032575014) + outerSide1 + f.ba(-1032522868));
                         outerSide1 = outerSide1.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         outerSide2 = styleReader.SecondClear(style, f.ba(-1032549063)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032575000) + outerSide2 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032575000) + outerSide2 + f.ba(-1032522868));
                         outerSide2 = outerSide2.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         outerSide3 = styleReader.SecondClear(style, f.ba(-1032551798)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032574980) + outerSide3 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032574980) + outerSide3 + f.ba(-1032522868));
                         outerSide3 = outerSide3.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         outerSide4 = styleReader.SecondClear(style, f.ba(-1032551847)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032575097) + outerSide4 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032575097) + outerSide4 + f.ba(-1032522868));
                         outerSide4 = outerSide4.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         // outerHasSides is true when at least one side had a value after
@@ -543,23 +543,23 @@ namespace Com_StyleEditor {
                 }
 
                 if (innerKeep) {
-                    remainingStyle = cg(remainingStyle, f.ba(-1032569391) + innerAll + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032569391) + innerAll + f.ba(-1032522868));
                     innerAll = innerAll.Replace(f.ba(-1032540210), string.Empty).Trim();
                     if (string.IsNullOrEmpty(innerAll)) {
                         innerSide1 = styleReader.SecondClear(style, f.ba(-1032551600)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032569374) + innerSide1 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032569374) + innerSide1 + f.ba(-1032522868));
                         innerSide1 = innerSide1.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         innerSide2 = styleReader.SecondClear(style, f.ba(-1032551658)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032569353) + innerSide2 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032569353) + innerSide2 + f.ba(-1032522868));
                         innerSide2 = innerSide2.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         innerSide3 = styleReader.SecondClear(style, f.ba(-1032552216)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032569446) + innerSide3 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032569446) + innerSide3 + f.ba(-1032522868));
                         innerSide3 = innerSide3.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         innerSide4 = styleReader.SecondClear(style, f.ba(-1032552288)).ToString().ToLower();
-                        remainingStyle = cg(remainingStyle, f.ba(-1032569428) + innerSide4 + f.ba(-1032522868));
+                        remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032569428) + innerSide4 + f.ba(-1032522868));
                         innerSide4 = innerSide4.Replace(f.ba(-1032540210), string.Empty).Trim();
 
                         // innerHasSides switches the visible block in the same way as
@@ -622,15 +622,15 @@ namespace Com_StyleEditor {
                 // The edge shorthand has three parts: a choice, a text value and a mode. Each part
                 // is read, removed using its untrimmed lowercased value, and then trimmed.
                 edgeAllChoice = styleReader.SecondClear(style, f.ba(-1032545589)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032582417) + edgeAllChoice + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582417) + edgeAllChoice + f.ba(-1032522868));
                 edgeAllChoice = edgeAllChoice.Trim();
 
                 edgeAllText = styleReader.SecondClear(style, f.ba(-1032545664)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032582413) + edgeAllText + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582413) + edgeAllText + f.ba(-1032522868));
                 edgeAllText = edgeAllText.Trim();
 
                 edgeAllMode = styleReader.SecondClear(style, f.ba(-1032551165)).ToString().ToLower();
-                remainingStyle = cg(remainingStyle, f.ba(-1032582521) + edgeAllMode + f.ba(-1032522868));
+                remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582521) + edgeAllMode + f.ba(-1032522868));
                 edgeAllMode = edgeAllMode.Trim();
 
                 // The twelve per-side edge values are read only when all three shorthand parts are
@@ -640,51 +640,51 @@ namespace Com_StyleEditor {
                     // built from the trimmed value, unlike the shorthand parts above. The second
                     // Trim after removal has no further effect.
                     edge1Choice = styleReader.SecondClear(style, f.ba(-1032550693)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582485) + edge1Choice + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582485) + edge1Choice + f.ba(-1032522868));
                     edge1Choice = edge1Choice.Trim();
 
                     edge1Text = styleReader.SecondClear(style, f.ba(-1032550743)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582477) + edge1Text + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582477) + edge1Text + f.ba(-1032522868));
                     edge1Text = edge1Text.Trim();
 
                     edge1Mode = styleReader.SecondClear(style, f.ba(-1032551948)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582565) + edge1Mode + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582565) + edge1Mode + f.ba(-1032522868));
                     edge1Mode = edge1Mode.Trim();
 
                     edge2Choice = styleReader.SecondClear(style, f.ba(-1032550459)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582557) + edge2Choice + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582557) + edge2Choice + f.ba(-1032522868));
                     edge2Choice = edge2Choice.Trim();
 
                     edge2Text = styleReader.SecondClear(style, f.ba(-1032550481)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582647) + edge2Text + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582647) + edge2Text + f.ba(-1032522868));
                     edge2Text = edge2Text.Trim();
 
                     edge2Mode = styleReader.SecondClear(style, f.ba(-1032550787)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582633) + edge2Mode + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582633) + edge2Mode + f.ba(-1032522868));
                     edge2Mode = edge2Mode.Trim();
 
                     edge3Choice = styleReader.SecondClear(style, f.ba(-1032551203)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582595) + edge3Choice + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582595) + edge3Choice + f.ba(-1032522868));
                     edge3Choice = edge3Choice.Trim();
 
                     edge3Text = styleReader.SecondClear(style, f.ba(-1032551259)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582182) + edge3Text + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582182) + edge3Text + f.ba(-1032522868));
                     edge3Text = edge3Text.Trim();
 
                     edge3Mode = styleReader.SecondClear(style, f.ba(-1032550537)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582169) + edge3Mode + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582169) + edge3Mode + f.ba(-1032522868));
                     edge3Mode = edge3Mode.Trim();
 
                     edge4Choice = styleReader.SecondClear(style, f.ba(-1032550955)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582260) + edge4Choice + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582260) + edge4Choice + f.ba(-1032522868));
                     edge4Choice = edge4Choice.Trim();
 
                     edge4Text = styleReader.SecondClear(style, f.ba(-1032550983)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582229) + edge4Text + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582229) + edge4Text + f.ba(-1032522868));
                     edge4Text = edge4Text.Trim();
 
                     edge4Mode = styleReader.SecondClear(style, f.ba(-1032551421)).ToString().Trim().ToLower();
-                    remainingStyle = cg(remainingStyle, f.ba(-1032582222) + edge4Mode + f.ba(-1032522868));
+                    remainingStyle = RemoveDeclaration(remainingStyle, f.ba(-1032582222) + edge4Mode + f.ba(-1032522868));
                     edge4Mode = edge4Mode.Trim();
 
                     // edgeHasSides is true if any of the twelve per-side parts is non-empty, even

@@ -190,7 +190,7 @@ namespace Com_StyleEditor
             ///===============================================================================================================
             IWebStage webStageManager = new WebStageManager();
             // rows is passed on as the total record count for the grid.
-            return webStageManager.GetHtmlForWebGridInit(this.cf, this.GetNodeName(dbNameCss), false, rows, string.Empty, sb.ToString(), sbJb.ToString(), sbJs.ToString());
+            return webStageManager.GetHtmlForWebGridInit(this.pluginKey, this.GetNodeName(dbNameCss), false, rows, string.Empty, sb.ToString(), sbJb.ToString(), sbJs.ToString());
         }
 
         /// <summary>
