@@ -25,9 +25,9 @@ namespace Com_StyleEditor
         {
             // The delete right is checked before anything else, and a refusal returns code 2.
             // Codes 0 (failure) and 1 (success) are only produced once the check has passed.
-            bool isRepeat = this.iPermit.Delete();
+            bool isPermit = this.iPermit.Delete();
             AjaxResult result = null;
-            if (isRepeat)
+            if (isPermit)
             {
                 // The catalogs DEFAULT and MASTER are matched without regard to case. For DEFAULT
                 // the method returns code 0 and never touches the store. MASTER reaches this
@@ -150,9 +150,9 @@ namespace Com_StyleEditor
         /// </summary>
         public string GetStyleID(string catalogPath, List<string> styleIDs)
         {
-            bool isRepeat = this.iPermit.Browse();
+            bool isPermit = this.iPermit.Browse();
             AjaxResult result = null;
-            if (isRepeat)
+            if (isPermit)
             {
                 try
                 {
@@ -199,9 +199,9 @@ namespace Com_StyleEditor
 
         public string SaveCss(string paras)
         {
-            bool isRepeat = this.iPermit.Modify();
+            bool isPermit = this.iPermit.Modify();
             AjaxResult result = null;
-            if (isRepeat)
+            if (isPermit)
             {
                 // Values are not decoded, and the pairs are split on raw '&' and '='. A value that
                 // itself contains '=' is cut short at index 1. A pair with no '=' has no

@@ -189,14 +189,14 @@ namespace Com_StyleEditor
             StringBuilder a = new StringBuilder();
             StringBuilder s = new StringBuilder();
             TempClearManager tcm = new TempClearManager();
-            // f holds the rows matching styleName in the global CSS configuration, and GetCssExist
+            // rows are the entries matching styleName in the global CSS configuration, and GetCssExist
             // turns them into the current value.
-            List<string[]> f = tcm.GetHelpContent(AppLang.COM_CONFIG_CSS_GLOBAL, AppLang.LANG_FILTER_CLASS, styleName);
-            string v = GetCssExist(f,styleName);
+            List<string[]> rows = tcm.GetHelpContent(AppLang.COM_CONFIG_CSS_GLOBAL, AppLang.LANG_FILTER_CLASS, styleName);
+            string currentValue = GetCssExist(rows,styleName);
 
             // The first row, with the existing value, is always written, whether the class is
             // being created or modified.
-            a.Append(GetPpCssSkinArrHelp(false, AppLang.COM_CM08020145, GetNodeName(AppLang.LANG_CONFIG_NAME), AppLang.COM_CM08020144, 50, v, string.Empty,
+            a.Append(GetPpCssSkinArrHelp(false, AppLang.COM_CM08020145, GetNodeName(AppLang.LANG_CONFIG_NAME), AppLang.COM_CM08020144, 50, currentValue, string.Empty,
                 string.Empty, true, string.Empty));
             if (isCreate)//新建css时
             {

@@ -548,7 +548,7 @@ namespace Com_StyleEditor
             {
                 try
                 {
-                    bool isdos = true;
+                    bool parseStyle = true;
                     TextManager manager = new TextManager();
 
                     #region 定义变量
@@ -686,7 +686,7 @@ namespace Com_StyleEditor
                     // newCssA is passed by ref to the first GetModelWinMainCode call, and the
                     // second call reads it afterwards. The two calls must stay in this order, or
                     // the second call gets the value from before the first call changed it.
-                    result = new Any.AjaxResult(1, GetModelWinMainCode(isdos, styleName, ref newCssA, tempClearA), GetModelWinMainCode(isdos, newCssA, tempCleara, newa, oldStyleA, tempClearALink, newCssALink, oldStyleALink, tempClearAVisited, newCssAVisited, oldStyleAVisited, tempClearAHover, newCssAHover, oldStyleAHover, tempClearAActive, newCssAActive, oldStyleAActive));
+                    result = new Any.AjaxResult(1, GetModelWinMainCode(parseStyle, styleName, ref newCssA, tempClearA), GetModelWinMainCode(parseStyle, newCssA, tempCleara, newa, oldStyleA, tempClearALink, newCssALink, oldStyleALink, tempClearAVisited, newCssAVisited, oldStyleAVisited, tempClearAHover, newCssAHover, oldStyleAHover, tempClearAActive, newCssAActive, oldStyleAActive));
                 }
                 catch
                 {
