@@ -154,7 +154,7 @@ namespace Com_StyleEditor
                     widgetCcss = tm.Test(ccssChanged, string.Format(f.ba(-1032542741), f.ba(-1032541252)));
 
                     //widget
-                    widgetDxCss = ((object)tm.Test(values, f.ba(-1032543573) + widgetDxFlag, f.ba(-1032543581)).FristClear()).ToString().ToLower();
+                    widgetDxCss = tm.Test(values, f.ba(-1032543573) + widgetDxFlag, f.ba(-1032543581)).FristClear().ToString().ToLower();
                     // The name is what is left after removing both opening forms of the selector
                     // and the trailing token. It also becomes the starting value of
                     // widgetDxCssNew, which GetWidgetSection later receives by ref.
@@ -164,25 +164,25 @@ namespace Com_StyleEditor
                     // parsed with the same pattern in the widgetDx lookup below.
                     widgetDxCss = f.ba(-1032543171) + widgetDxCss.Replace(f.ba(-1032543573) + widgetDxFlag, widgetDxFlag).Replace(f.ba(-1032543581), f.ba(-1032542782)).Replace('}', '"') + f.ba(-1032542759);
 
-                    widgetExCss = ((object)tm.Test(values, f.ba(-1032543573) + widgetExFlag, f.ba(-1032543581)).FristClear()).ToString().ToLower();
+                    widgetExCss = tm.Test(values, f.ba(-1032543573) + widgetExFlag, f.ba(-1032543581)).FristClear().ToString().ToLower();
                     // Same steps as the Dx part, applied to the Ex flag.
                     widgetExName = widgetExCss.Replace(f.ba(-1032543573) + widgetExFlag + f.ba(-1032543581), string.Empty).Replace(f.ba(-1032543573) + widgetExFlag + f.ba(-1032537769), string.Empty).Replace(f.ba(-1032550222), string.Empty);
                     widgetExCssNew = widgetExName;
                     widgetExCss = f.ba(-1032543171) + widgetExCss.Replace(f.ba(-1032543573) + widgetExFlag, widgetExFlag).Replace(f.ba(-1032543581), f.ba(-1032542782)).Replace('}', '"') + f.ba(-1032542759);
 
-                    widgetFxCss = ((object)tm.Test(values, f.ba(-1032543573) + widgetFxFlag, f.ba(-1032543581)).FristClear()).ToString().ToLower();
+                    widgetFxCss = tm.Test(values, f.ba(-1032543573) + widgetFxFlag, f.ba(-1032543581)).FristClear().ToString().ToLower();
                     // Same steps as the Dx part, applied to the Fx flag.
                     widgetFxName = widgetFxCss.Replace(f.ba(-1032543573) + widgetFxFlag + f.ba(-1032543581), string.Empty).Replace(f.ba(-1032543573) + widgetFxFlag + f.ba(-1032537769), string.Empty).Replace(f.ba(-1032550222), string.Empty);
                     widgetFxCssNew = widgetFxName;
                     widgetFxCss = f.ba(-1032543171) + widgetFxCss.Replace(f.ba(-1032543573) + widgetFxFlag, widgetFxFlag).Replace(f.ba(-1032543581), f.ba(-1032542782)).Replace('}', '"') + f.ba(-1032542759);
 
-                    widgetXxCss = ((object)tm.Test(values, f.ba(-1032543573) + widgetXxFlag, f.ba(-1032543581)).FristClear()).ToString().ToLower();
+                    widgetXxCss = tm.Test(values, f.ba(-1032543573) + widgetXxFlag, f.ba(-1032543581)).FristClear().ToString().ToLower();
                     // Same steps as the Dx part, applied to the Xx flag.
                     widgetXxName = widgetXxCss.Replace(f.ba(-1032543573) + widgetXxFlag + f.ba(-1032543581), string.Empty).Replace(f.ba(-1032543573) + widgetXxFlag + f.ba(-1032537769), string.Empty).Replace(f.ba(-1032550222), string.Empty);
                     widgetXxCssNew = widgetXxName;
                     widgetXxCss = f.ba(-1032543171) + widgetXxCss.Replace(f.ba(-1032543573) + widgetXxFlag, widgetXxFlag).Replace(f.ba(-1032543581), f.ba(-1032542782)).Replace('}', '"') + f.ba(-1032542759);
 
-                    widgetCleanCss = ((object)tm.Test(values, f.ba(-1032543573) + widgetCleanFlag, f.ba(-1032543581)).FristClear()).ToString().ToLower();
+                    widgetCleanCss = tm.Test(values, f.ba(-1032543573) + widgetCleanFlag, f.ba(-1032543581)).FristClear().ToString().ToLower();
                     // Same steps as the Dx part, applied to the Clean flag.
                     widgetCleanName = widgetCleanCss.Replace(f.ba(-1032543573) + widgetCleanFlag + f.ba(-1032543581), string.Empty).Replace(f.ba(-1032543573) + widgetCleanFlag + f.ba(-1032537769), string.Empty).Replace(f.ba(-1032550222), string.Empty);
                     widgetCleanCssNew = widgetCleanName;
