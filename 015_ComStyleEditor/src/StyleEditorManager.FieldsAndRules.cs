@@ -356,8 +356,7 @@ namespace Com_StyleEditor
 			string newStylefileContent=string.Empty;
 			for(int i=0;i<intParamLen;i++)
 			{
-				char strCharOrgin=strParam[i];
-				char c=strCharOrgin;
+				char c=strParam[i];
 				if(c.ToString().ToLower()==strVal[0].ToString())
 				{
 					int m=1;
@@ -365,8 +364,7 @@ namespace Com_StyleEditor
 					{
 						for(int j=i+1;j<intParamLen;j++)
 						{
-							char strCharIn=strParam[j];
-							char c2=strCharIn;
+							char c2=strParam[j];
 							if(c2.ToString().ToLower()==strVal[m].ToString())
 							{
 								m++;
@@ -522,9 +520,8 @@ namespace Com_StyleEditor
 			{
 				if(string.IsNullOrEmpty(tmpText))
 				{
-					string strCont=cont;
 					string[] strParts=new string[6];
-					strParts[0]=strCont;
+					strParts[0]=cont;
 					strParts[1]=CS.m3("\\a");
 					strParts[2]=span;
 					strParts[3]=CS.m3("\\Ë");
@@ -577,9 +574,8 @@ namespace Com_StyleEditor
 					{
 						if(string.IsNullOrEmpty(tmpText))
 						{
-							string strCont2=cont;
 							string[] strParts2=new string[6];
-							strParts2[0]=strCont2;
+							strParts2[0]=cont;
 							strParts2[1]=CS.m3("\\a");
 							strParts2[2]=span;
 							strParts2[3]=CS.m3("\\Ë");
