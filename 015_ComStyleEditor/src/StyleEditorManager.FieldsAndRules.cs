@@ -12,10 +12,10 @@ namespace Com_StyleEditor
 	{
 		/// <summary>
 		/// Builds the full edit panel: a header row, then five property sections in fixed order,
-		/// each drawn by the five-argument overload from its own TempClear, content and parameter
+		/// each drawn by GetPropertySection from its own TempClear, content and parameter
 		/// string.
 		/// </summary>
-		private string ParseLink(bool IsPostBack,string strLink,TempClear Right,string strRight,string strParam,TempClear Style,string strStyle,string strResult,TempClear Form,string strForm,string strCheck,TempClear Text,string strText,string strOption,TempClear Upload,string strUpload,string strAttach)
+		private string GetSectionsPanel(bool IsPostBack,string strLink,TempClear Right,string strRight,string strParam,TempClear Style,string strStyle,string strResult,TempClear Form,string strForm,string strCheck,TempClear Text,string strText,string strOption,TempClear Upload,string strUpload,string strAttach)
 		{
 			StringBuilder sb=new StringBuilder(CS.m3("\v\u0487\b"));
 			sb.Append(CS.m3("\v\u0435\u000b\b"));
@@ -23,11 +23,11 @@ namespace Com_StyleEditor
 			sb.Append(string.Format(CS.m3("\v\u0439\v\b\b"),strLink));
 			sb.Append(CS.m3("\v\u048d\u000e\u000f"));
 			sb.Append(CS.m3("\v\u048d\u000e\u000f"));
-			sb.Append(this.ParseLink(IsPostBack,CS.m3("\v\u044b\t\u0015\u000f"),Right,strRight,strParam));
-			sb.Append(this.ParseLink(IsPostBack,CS.m3("\v\u044b\t\u0016\u000f"),Style,strStyle,strResult));
-			sb.Append(this.ParseLink(IsPostBack,CS.m3("\v\u044b\b\u0015\u000f"),Form,strForm,strCheck));
-			sb.Append(this.ParseLink(IsPostBack,CS.m3("\v\u044b\b\u0016\u000f"),Text,strText,strOption));
-			sb.Append(this.ParseLink(IsPostBack,CS.m3("\v\u044b\b\u0017\u000f"),Upload,strUpload,strAttach));
+			sb.Append(this.GetPropertySection(IsPostBack,CS.m3("\v\u044b\t\u0015\u000f"),Right,strRight,strParam));
+			sb.Append(this.GetPropertySection(IsPostBack,CS.m3("\v\u044b\t\u0016\u000f"),Style,strStyle,strResult));
+			sb.Append(this.GetPropertySection(IsPostBack,CS.m3("\v\u044b\b\u0015\u000f"),Form,strForm,strCheck));
+			sb.Append(this.GetPropertySection(IsPostBack,CS.m3("\v\u044b\b\u0016\u000f"),Text,strText,strOption));
+			sb.Append(this.GetPropertySection(IsPostBack,CS.m3("\v\u044b\b\u0017\u000f"),Upload,strUpload,strAttach));
 			return sb.ToString();
 		}
 		/// <summary>
@@ -35,7 +35,7 @@ namespace Com_StyleEditor
 		/// and the part after it is the visible label. A tag without '|' throws
 		/// IndexOutOfRangeException.
 		/// </summary>
-		private string ParseLink(bool blHas,string strTag,TempClear tmpClear,string strContent,string strParam)
+		private string GetPropertySection(bool blHas,string strTag,TempClear tmpClear,string strContent,string strParam)
 		{
 			StringBuilder sb=new StringBuilder();
 			string[] tagArray=strTag.Split(new char[]
@@ -58,13 +58,13 @@ namespace Com_StyleEditor
 				strbyte=tmpClear.SecondClear(strParam,CS.m3("\v\u0431\t\u0015")).ToString().ToLower();
 				// Removing each setting from the content keeps it from appearing twice, once as a
 				// field and once in the raw text.
-				strContent=this.ParseLink(strContent,CS.m3("\v\u0473\v")+strbyte+CS.m3("\v\u048d\n"));
+				strContent=this.RemoveDeclaration(strContent,CS.m3("\v\u0473\v")+strbyte+CS.m3("\v\u048d\n"));
 				strori=tmpClear.SecondClear(strParam,CS.m3("\v\u0432\t\u0015")).ToString().ToLower();
-				strContent=this.ParseLink(strContent,CS.m3("\v\u046e\b")+strori+CS.m3("\v\u048d\n"));
+				strContent=this.RemoveDeclaration(strContent,CS.m3("\v\u046e\b")+strori+CS.m3("\v\u048d\n"));
 				strIsBackup=tmpClear.SecondClear(strParam,CS.m3("\v\u0414\t\u0017")).ToString().ToLower();
-				strContent=this.ParseLink(strContent,CS.m3("\v\u043a\u0015")+strIsBackup+CS.m3("\v\u048d\n"));
+				strContent=this.RemoveDeclaration(strContent,CS.m3("\v\u043a\u0015")+strIsBackup+CS.m3("\v\u048d\n"));
 				strnums=tmpClear.SecondClear(strParam,CS.m3("\v\u0414\t\u0018")).ToString().ToLower();
-				strContent=this.ParseLink(strContent,CS.m3("\v\u0426\t")+strnums+CS.m3("\v\u048d\n"));
+				strContent=this.RemoveDeclaration(strContent,CS.m3("\v\u0426\t")+strnums+CS.m3("\v\u048d\n"));
 			}
 			sb.Append(CS.m3("\v\u0492\u0012\f"));
 			sb.Append(string.Format(CS.m3("\v\u045c\u0015\b\b"),strShowTag));
@@ -118,11 +118,11 @@ namespace Com_StyleEditor
 			sb.Append(CS.m3("\v\u048d\u000e\u000f"));
 			return sb.ToString();
 		}
-		private string ChkRight()
+		private string GetRightMarker()
 		{
 			return CS.m3("¯íÏÞÊô½");
 		}
-		private string ChkRight(bool blHas)
+		private string GetRightMarker(bool blHas)
 		{
 			if(blHas)
 			{
@@ -130,7 +130,7 @@ namespace Com_StyleEditor
 			}
 			return CS.m3("½óÓõÊÂÁ");
 		}
-		private string ChkRightScript()
+		private string GetRightScript()
 		{
 			return CS.m3("Òíáò¤ì)");
 		}
@@ -139,7 +139,7 @@ namespace Com_StyleEditor
 		/// entry removed, [3] the matched or displayed text. replaceArray must be at least as long
 		/// as searchArray.
 		/// </summary>
-		private string[] ParseFolder(bool blHas,bool blFile,TempClear tmpClear,string tmpDir,string tmpText,string tmpLink,string[] searchArray,string[] replaceArray)
+		private string[] GetUnitValue(bool blHas,bool blFile,TempClear tmpClear,string tmpDir,string tmpText,string tmpLink,string[] searchArray,string[] replaceArray)
 		{
 			if(blHas)
 			{
@@ -159,7 +159,7 @@ namespace Com_StyleEditor
 						break;
 					}
 				}
-				tmpLink=this.ParseLink(tmpLink,string.Format(CS.m3("½óÍõÊÂÁ³í©¦±®³ÖÓ¡"),tmpText,tmpLabel));
+				tmpLink=this.RemoveDeclaration(tmpLink,string.Format(CS.m3("½óÍõÊÂÁ³í©¦±®³ÖÓ¡"),tmpText,tmpLabel));
 				StringBuilder sbOption=new StringBuilder();
 				for(int i=0;i<searchArray.Length;i++)
 				{
@@ -238,17 +238,17 @@ namespace Com_StyleEditor
 			}
 		}
 		/// <summary>
-		/// Like ParseFolder, but the label must equal a search term, ignoring case and surrounding
+		/// Like GetUnitValue, but the label must equal a search term, ignoring case and surrounding
 		/// spaces. The matched term is left out of the option list so it is not offered twice.
 		/// </summary>
-		private string[] ParseValue(bool blHas,bool blFile,TempClear tmpClear,string tmpDir,string tmpText,string tmpLink,string[] searchArray,string[] replaceArray)
+		private string[] GetChoiceValue(bool blHas,bool blFile,TempClear tmpClear,string tmpDir,string tmpText,string tmpLink,string[] searchArray,string[] replaceArray)
 		{
 			if(blHas)
 			{
 				string tmpLabel=tmpClear.SecondClear(tmpDir,tmpText).ToString();
 				string tmpText2=tmpLabel;
 				string tmpValue=string.Empty;
-				tmpLink=this.ParseLink(tmpLink,string.Format(CS.m3("½óÍõÊÂÁ³í©¦±®³ÖÓ¡"),tmpText,tmpLabel));
+				tmpLink=this.RemoveDeclaration(tmpLink,string.Format(CS.m3("½óÍõÊÂÁ³í©¦±®³ÖÓ¡"),tmpText,tmpLabel));
 				StringBuilder sbOption=new StringBuilder();
 				for(int i=0;i<searchArray.Length;i++)
 				{
@@ -322,12 +322,12 @@ namespace Com_StyleEditor
 		/// [0] always echoes tmpValue. Without postback data the label is empty and the link is
 		/// returned unchanged.
 		/// </summary>
-		private string[] ParseBOOL(bool blHas,bool blFile,TempClear tmpClear,string tmpDir,string tmpText,string tmpValue,string tmpLink)
+		private string[] GetFixedValue(bool blHas,bool blFile,TempClear tmpClear,string tmpDir,string tmpText,string tmpValue,string tmpLink)
 		{
 			if(blHas)
 			{
 				string tmpLabel=tmpClear.SecondClear(tmpDir,tmpText).ToString();
-				tmpLink=this.ParseLink(tmpLink,string.Format(CS.m3("½óÍõÊÂÁ³í©¦±®³ÖÓ¡"),tmpText,tmpLabel));
+				tmpLink=this.RemoveDeclaration(tmpLink,string.Format(CS.m3("½óÍõÊÂÁ³í©¦±®³ÖÓ¡"),tmpText,tmpLabel));
 				string[] r=new string[4];
 				r[0]=tmpValue;
 				r[1]=tmpLabel;
@@ -348,7 +348,7 @@ namespace Com_StyleEditor
 		/// before comparison, so strVal must already be lowercase and at least two characters long.
 		/// Spaces inside a match are skipped, so "a b" still matches "ab".
 		/// </summary>
-		private string ParseLink(string strParam,string strVal)
+		private string RemoveDeclaration(string strParam,string strVal)
 		{
 			int intParamLen=strParam.Length;
 			int intParamIndex=-1;
@@ -425,7 +425,7 @@ namespace Com_StyleEditor
 		/// Checks CSS text and returns an error message, or an empty string if it passes; empty
 		/// input passes. Bodies and comments are removed before counting.
 		/// </summary>
-		private string ParseStyle(string cont)
+		private string CheckRuleCode(string cont)
 		{
 			if(string.IsNullOrEmpty(cont))
 			{
@@ -509,7 +509,7 @@ namespace Com_StyleEditor
 		/// Sets span to strValue inside cont and returns the new text. span is lower-cased first,
 		/// and the alternative separators after it are normalized so the searches below match.
 		/// </summary>
-		private string PreConfigStyle(bool IsPostBack,string cont,string span,string strValue,string tmpText)
+		private string SetRule(bool IsPostBack,string cont,string span,string strValue,string tmpText)
 		{
 			TextManager txt=new TextManager();
 			span=span.ToLower();
@@ -603,7 +603,7 @@ namespace Com_StyleEditor
 		/// Builds a bracketed list with the entry whose key equals conn first, carrying its state,
 		/// followed by every other entry once. An empty list gets a single fixed entry.
 		/// </summary>
-		private string ParseStyle(List<string[]> arrList,string conn)
+		private string GetRuleList(List<string[]> arrList,string conn)
 		{
 			StringBuilder sbList=new StringBuilder();
 			string tmpState=string.Empty;

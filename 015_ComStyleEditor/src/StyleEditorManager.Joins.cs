@@ -29,77 +29,50 @@ namespace Com_StyleEditor
         // A widget part's section (.PropertyPanel) is a property section (.FieldsAndRules) of the part's rule.
         private string GetWidgetSection(bool isBool, string flag, string tag, TempClear widget, ref string widgetCss)
         {
-            return ParseLink(isBool, tag, widget, widgetCss, flag);
+            return GetPropertySection(isBool, tag, widget, widgetCss, flag);
         }
 
         // A value with unit choices, a choice, a fixed value: [marker, field, rule left, text] (.FieldsAndRules).
         private string[] GetCssValue(bool isBool, bool isFile, TempClear css, string styleName, string key, string rule, string[] values, string[] names)
         {
-            return ParseFolder(isBool, isFile, css, styleName, key, rule, values, names);
+            return GetUnitValue(isBool, isFile, css, styleName, key, rule, values, names);
         }
 
         private string[] GetCssSelect(bool isBool, bool isFile, TempClear css, string styleName, string key, string rule, string[] values, string[] names)
         {
-            return ParseValue(isBool, isFile, css, styleName, key, rule, values, names);
+            return GetChoiceValue(isBool, isFile, css, styleName, key, rule, values, names);
         }
 
         private string[] GetCssValue(bool isBool, bool isFile, TempClear css, string styleName, string key, string value, string rule)
         {
-            return ParseBOOL(isBool, isFile, css, styleName, key, value, rule);
+            return GetFixedValue(isBool, isFile, css, styleName, key, value, rule);
         }
 
         private string[] GetStyleEditorDataOneHelp(bool islevel, bool isFile, TempClear tc, string path, string key, string value, string rule)
         {
-            return ParseBOOL(islevel, isFile, tc, path, key, value, rule);
+            return GetFixedValue(islevel, isFile, tc, path, key, value, rule);
         }
 
         private string[] GetStyleEditorDataOneHelp(bool islevel, bool isFile, TempClear tc, string path, string key, string rule, string[] values, string[] names)
         {
-            return ParseFolder(islevel, isFile, tc, path, key, rule, values, names);
+            return GetUnitValue(islevel, isFile, tc, path, key, rule, values, names);
         }
 
         // The list of a style's rules, the chosen one first (.FieldsAndRules).
         private string GetStyleMenu(List<string[]> rules, string styleName)
         {
-            return ParseStyle(rules, styleName);
+            return GetRuleList(rules, styleName);
         }
 
         private string GetCssExist(List<string[]> rules, string styleName)
         {
-            return ParseStyle(rules, styleName);
-        }
-
-        // The rule text without one declaration (.FieldsAndRules).
-        private string RemoveDeclaration(string remainingStyle, string declaration)
-        {
-            return ParseLink(remainingStyle, declaration);
-        }
-
-        // The right markers (.FieldsAndRules).
-        private string GetRightMarker(bool blHas)
-        {
-            return ChkRight(blHas);
-        }
-
-        private string GetRightMarker()
-        {
-            return ChkRight();
-        }
-
-        private string GetRightScript()
-        {
-            return ChkRightScript();
+            return GetRuleList(rules, styleName);
         }
 
         // The edit panel of five sections (.FieldsAndRules), and of one rule (.RulePanel).
-        private string GetSectionsPanel(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
-        {
-            return ParseLink(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
-        }
-
         private string GetModelWinMainCode(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
         {
-            return ParseLink(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
+            return GetSectionsPanel(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
         }
 
         private string GetModelWinMainCode(bool parseStyle, string style, ref string remainingStyle, TempClear styleReader)
@@ -110,23 +83,23 @@ namespace Com_StyleEditor
         // A rule put into, or replaced in, a sheet's text (.FieldsAndRules).
         private string Set(bool isCreate, string sourceText, string styleName, string styleCode, string styleNameParent)
         {
-            return PreConfigStyle(isCreate, sourceText, styleName, styleCode, styleNameParent);
+            return SetRule(isCreate, sourceText, styleName, styleCode, styleNameParent);
         }
 
         private string ReplaceStyle(bool isCreate, string json, string styleName, string style, string styleNameParent)
         {
-            return PreConfigStyle(isCreate, json, styleName, style, styleNameParent);
+            return SetRule(isCreate, json, styleName, style, styleNameParent);
         }
 
         // The checks of a rule's code and of one value (.FieldsAndRules): an error text, or empty.
         private string GetTestCodeError(string styleCode)
         {
-            return ParseStyle(styleCode);
+            return CheckRuleCode(styleCode);
         }
 
         private string ParamHelper(string styleCode)
         {
-            return ParseStyle(styleCode);
+            return CheckRuleCode(styleCode);
         }
 
         private string GetReservedError(string val)
