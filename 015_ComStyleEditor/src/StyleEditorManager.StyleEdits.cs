@@ -698,10 +698,10 @@ namespace Com_StyleEditor
                 // Replace. The sheet is saved after all four; nothing is saved in between.
                 if (_.g(41117) == catalogPath)
                 {
-                    sourceText = Replace(sourceText, styleNameOld, copyName, _.g(41120));//类特殊修改，替换
-                    sourceText = Replace(sourceText, styleNameOld, copyName, _.g(33778));//类特殊修改，替换
-                    sourceText = Replace(sourceText, styleNameOld, copyName, _.g(33879));//类特殊修改，替换
-                    sourceText = Replace(sourceText, styleNameOld, copyName, _.g(33889));//类特殊修改，替换
+                    sourceText = AddCopyForType(sourceText, styleNameOld, copyName, _.g(41120));//类特殊修改，替换
+                    sourceText = AddCopyForType(sourceText, styleNameOld, copyName, _.g(33778));//类特殊修改，替换
+                    sourceText = AddCopyForType(sourceText, styleNameOld, copyName, _.g(33879));//类特殊修改，替换
+                    sourceText = AddCopyForType(sourceText, styleNameOld, copyName, _.g(33889));//类特殊修改，替换
                     MPBase.Set(_.g(41546), sourceText, true);
                     // The index row is looked up by the copy's name, both here and on the other
                     // path.
@@ -763,19 +763,13 @@ namespace Com_StyleEditor
         /// Adds a copy of a style under a new name for one type token: the source selector's type
         /// tokens become that token, and the new name is prefixed with it.
         /// </summary>
-        private string Replace(string sourceText, string sourceCode, string styleNameNew, string styleCodeN)
+        private string AddCopyForType(string sourceText, string styleNameOld, string styleNameNew, string typeToken)
         {
             TextManager t = new TextManager();
-            styleNameNew = string.Format(_.g(33753), styleCodeN, styleNameNew);
+            styleNameNew = string.Format(_.g(33753), typeToken, styleNameNew);
             // All four type tokens in the source selector are turned into the requested one, so
             // the rule is found under that token's form.
-            sourceCode = sourceCode.Replace(_.g(41120), styleCodeN).Replace(_.g(33778), styleCodeN).Replace(_.g(33879), styleCodeN).Replace(_.g(33889), styleCodeN);
-            string styleName1 = string.Empty;
-            string styleName2 = string.Empty;
-            string styleName3 = string.Empty;
-            string styleName4 = string.Empty;
-            string styleName5 = string.Empty;
-            string styleName6 = string.Empty;
+            styleNameOld = styleNameOld.Replace(_.g(41120), typeToken).Replace(_.g(33778), typeToken).Replace(_.g(33879), typeToken).Replace(_.g(33889), typeToken);
             // The variant names are built from the already prefixed new name, so each variant
             // carries the token too.
             string styleName = string.Format( _.g(40610), styleNameNew);
@@ -783,25 +777,24 @@ namespace Com_StyleEditor
             string styleName23 = string.Format(_.g(40583), styleNameNew);
             string styleName20 = string.Format(_.g(40563), styleNameNew);
             string styleName19 = string.Format(_.g(40653), styleNameNew);
-            // These hold rule bodies read from the sheet, despite their names.
-            styleName1 = t.Test(sourceText, sourceCode, _.g(41028)).Frist().ToString();//自己
-            styleName2 = t.Test(sourceText, sourceCode + _.g(33974), _.g(41028)).Frist().ToString();
-            styleName3 = t.Test(sourceText, sourceCode + _.g(33606), _.g(41028)).Frist().ToString();
-            styleName4 = t.Test(sourceText, sourceCode + _.g(33588), _.g(41028)).Frist().ToString();
-            styleName5 = t.Test(sourceText, sourceCode + _.g(33701), _.g(41028)).Frist().ToString();
-            styleName6 = t.Test(sourceText, sourceCode + _.g(33684), _.g(41028)).Frist().ToString();
+            // The bodies of the source rule and its five link-state rules.
+            string sourceCode = t.Test(sourceText, styleNameOld, _.g(41028)).Frist().ToString();//自己
+            string sourceCodeA = t.Test(sourceText, styleNameOld + _.g(33974), _.g(41028)).Frist().ToString();
+            string sourceCodeALink = t.Test(sourceText, styleNameOld + _.g(33606), _.g(41028)).Frist().ToString();
+            string sourceCodeAVisited = t.Test(sourceText, styleNameOld + _.g(33588), _.g(41028)).Frist().ToString();
+            string sourceCodeAHover = t.Test(sourceText, styleNameOld + _.g(33701), _.g(41028)).Frist().ToString();
+            string sourceCodeAActive = t.Test(sourceText, styleNameOld + _.g(33684), _.g(41028)).Frist().ToString();
 
             //现将原有数据加上源新样式a,a：link，a：visited，a：hover，a:active
             string tmpStyleName = string.Format(_.g(35294), styleNameNew);
-            string tmpStyleNameNew = tmpStyleName;
             // Each call adds to the sheet text returned by the one before, so the order decides
             // where the new rules end up.
-            sourceText = Set(true, sourceText, tmpStyleName, styleName1, null);
-            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName), styleName2, tmpStyleNameNew);
-            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName59), styleName3, tmpStyleNameNew);
-            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName23), styleName4, tmpStyleNameNew);
-            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName20), styleName5, tmpStyleNameNew);
-            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName19), styleName6, tmpStyleNameNew);
+            sourceText = Set(true, sourceText, tmpStyleName, sourceCode, null);
+            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName), sourceCodeA, tmpStyleName);
+            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName59), sourceCodeALink, tmpStyleName);
+            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName23), sourceCodeAVisited, tmpStyleName);
+            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName20), sourceCodeAHover, tmpStyleName);
+            sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName19), sourceCodeAActive, tmpStyleName);
             return sourceText;
         }
         /// <summary>
