@@ -97,11 +97,6 @@ namespace Com_StyleEditor
             return CheckRuleCode(styleCode);
         }
 
-        private string ParamHelper(string styleCode)
-        {
-            return CheckRuleCode(styleCode);
-        }
-
         private string GetReservedError(string val)
         {
             return CheckStyle(val);

@@ -596,42 +596,42 @@ namespace Com_StyleEditor
                     // Each code block is checked in turn and the first failure returns at once.
                     // The message is a format string whose {0} is filled with the selector that
                     // failed.
-                    string strResult = ParamHelper(styleCode);
+                    string strResult = GetTestCodeError(styleCode);
                     if (!string.IsNullOrEmpty(strResult))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResult, styleName));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultA = ParamHelper(styleCodeA);
+                    string strResultA = GetTestCodeError(styleCodeA);
                     if (!string.IsNullOrEmpty(strResultA))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultA, oldStyleA));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultALink = ParamHelper(styleCodeALink);
+                    string strResultALink = GetTestCodeError(styleCodeALink);
                     if (!string.IsNullOrEmpty(strResultALink))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultALink, oldStyleALink));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultAVisited = ParamHelper(styleCodeAVisited);
+                    string strResultAVisited = GetTestCodeError(styleCodeAVisited);
                     if (!string.IsNullOrEmpty(strResultAVisited))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultAVisited, oldStyleAVisited));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultAHover = ParamHelper(styleCodeAHover);
+                    string strResultAHover = GetTestCodeError(styleCodeAHover);
                     if (!string.IsNullOrEmpty(strResultAHover))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultAHover, oldStyleAHover));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultAActive = ParamHelper(styleCodeAActive);
+                    string strResultAActive = GetTestCodeError(styleCodeAActive);
                     if (!string.IsNullOrEmpty(strResultAActive))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultAActive, oldStyleAActive));
