@@ -736,15 +736,15 @@ namespace Com_StyleEditor
                     #endregion
 
                     string styleNameNew = string.Format(_.g(35294), copyName);
-                    string styleNameOldNew = styleNameNew;
+                    string styleNameParent = styleNameNew;
                     // Same order as Create: the base rule first, then each variant with the new
                     // base selector as its parent.
                     sourceText = Set(true, sourceText, styleNameNew, sourceCode, null);
-                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName), sourceCodeA, styleNameOldNew);
-                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName59), sourceCodeALink, styleNameOldNew);
-                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName23), sourceCodeAVisited, styleNameOldNew);
-                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName20), sourceCodeAHover, styleNameOldNew);
-                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName19), sourceCodeAActive, styleNameOldNew);
+                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName), sourceCodeA, styleNameParent);
+                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName59), sourceCodeALink, styleNameParent);
+                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName23), sourceCodeAVisited, styleNameParent);
+                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName20), sourceCodeAHover, styleNameParent);
+                    sourceText = Set(true, sourceText, string.Format(_.g(35294), styleName19), sourceCodeAActive, styleNameParent);
                     MPBase.Set(_.g(41546), sourceText, true);
 
                     jsonIndexRow = MPBase.GetRowToKey(_.g(41546), catalogPath, copyName);
