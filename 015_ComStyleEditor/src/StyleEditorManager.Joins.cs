@@ -16,117 +16,85 @@ namespace Com_StyleEditor
         /// <summary>
         /// The plugin's key (its namespace); also the key of its name and the group of its rights.
         /// </summary>
-        private readonly string cf = typeof(StyleEditorManager).Namespace;
+        private readonly string pluginKey = typeof(StyleEditorManager).Namespace;
 
         #region Names for methods of the other pieces
 
-        // A panel field (.4) is a skin row (.5).
-        private string agputf(bool islevel, string cls, string id, string val, int tl, string txt, string txtweb, string valueStr, bool isEmpty, string noTxt)
+        // A panel field (.PropertyPanel) is a skin row (.CssSkins).
+        private string GetPanelField(bool islevel, string cls, string id, string val, int tl, string txt, string txtweb, string valueStr, bool isEmpty, string noTxt)
         {
             return GetPpCssSkinArrHelp(islevel, cls, id, val, tl, txt, txtweb, valueStr, isEmpty, noTxt);
         }
 
-        // A widget part's section (.4) is a property section (.8) of the part's rule.
-        private string agputf(bool isBool, string flag, string tag, TempClear widget, ref string widgetCss)
+        // A widget part's section (.PropertyPanel) is a property section (.FieldsAndRules) of the part's rule.
+        private string GetWidgetSection(bool isBool, string flag, string tag, TempClear widget, ref string widgetCss)
         {
-            return ParseLink(isBool, tag, widget, widgetCss, flag);
+            return GetPropertySection(isBool, tag, widget, widgetCss, flag);
         }
 
-        // A value with unit choices, a choice, a fixed value: [marker, field, rule left, text] (.8).
+        // A value with unit choices, a choice, a fixed value: [marker, field, rule left, text] (.FieldsAndRules).
         private string[] GetCssValue(bool isBool, bool isFile, TempClear css, string styleName, string key, string rule, string[] values, string[] names)
         {
-            return ParseFolder(isBool, isFile, css, styleName, key, rule, values, names);
+            return GetUnitValue(isBool, isFile, css, styleName, key, rule, values, names);
         }
 
         private string[] GetCssSelect(bool isBool, bool isFile, TempClear css, string styleName, string key, string rule, string[] values, string[] names)
         {
-            return ParseValue(isBool, isFile, css, styleName, key, rule, values, names);
+            return GetChoiceValue(isBool, isFile, css, styleName, key, rule, values, names);
         }
 
         private string[] GetCssValue(bool isBool, bool isFile, TempClear css, string styleName, string key, string value, string rule)
         {
-            return ParseBOOL(isBool, isFile, css, styleName, key, value, rule);
+            return GetFixedValue(isBool, isFile, css, styleName, key, value, rule);
         }
 
         private string[] GetStyleEditorDataOneHelp(bool islevel, bool isFile, TempClear tc, string path, string key, string value, string rule)
         {
-            return ParseBOOL(islevel, isFile, tc, path, key, value, rule);
+            return GetFixedValue(islevel, isFile, tc, path, key, value, rule);
         }
 
         private string[] GetStyleEditorDataOneHelp(bool islevel, bool isFile, TempClear tc, string path, string key, string rule, string[] values, string[] names)
         {
-            return ParseFolder(islevel, isFile, tc, path, key, rule, values, names);
+            return GetUnitValue(islevel, isFile, tc, path, key, rule, values, names);
         }
 
-        // The list of a style's rules, the chosen one first (.8).
+        // The list of a style's rules, the chosen one first (.FieldsAndRules).
         private string GetStyleMenu(List<string[]> rules, string styleName)
         {
-            return ParseStyle(rules, styleName);
+            return GetRuleList(rules, styleName);
         }
 
         private string GetCssExist(List<string[]> rules, string styleName)
         {
-            return ParseStyle(rules, styleName);
+            return GetRuleList(rules, styleName);
         }
 
-        // The rule text without one declaration (.8).
-        private string cg(string remainingStyle, string declaration)
-        {
-            return ParseLink(remainingStyle, declaration);
-        }
-
-        // The right markers (.8).
-        private string cg(bool blHas)
-        {
-            return ChkRight(blHas);
-        }
-
-        private string ch()
-        {
-            return ChkRight();
-        }
-
-        private string ci()
-        {
-            return ChkRightScript();
-        }
-
-        // The edit panel of five sections (.8), and of one rule (.7).
-        private string cg(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
-        {
-            return ParseLink(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
-        }
-
+        // The edit panel of five sections (.FieldsAndRules), and of one rule (.RulePanel).
         private string GetModelWinMainCode(bool isPostBack, string link, TempClear right, string strRight, string param, TempClear style, string strStyle, string result, TempClear form, string strForm, string check, TempClear text, string strText, string option, TempClear upload, string strUpload, string attach)
         {
-            return ParseLink(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
+            return GetSectionsPanel(isPostBack, link, right, strRight, param, style, strStyle, result, form, strForm, check, text, strText, option, upload, strUpload, attach);
         }
 
         private string GetModelWinMainCode(bool parseStyle, string style, ref string remainingStyle, TempClear styleReader)
         {
-            return cg(parseStyle, style, ref remainingStyle, styleReader);
+            return GetRulePanel(parseStyle, style, ref remainingStyle, styleReader);
         }
 
-        // A rule put into, or replaced in, a sheet's text (.8).
+        // A rule put into, or replaced in, a sheet's text (.FieldsAndRules).
         private string Set(bool isCreate, string sourceText, string styleName, string styleCode, string styleNameParent)
         {
-            return PreConfigStyle(isCreate, sourceText, styleName, styleCode, styleNameParent);
+            return SetRule(isCreate, sourceText, styleName, styleCode, styleNameParent);
         }
 
         private string ReplaceStyle(bool isCreate, string json, string styleName, string style, string styleNameParent)
         {
-            return PreConfigStyle(isCreate, json, styleName, style, styleNameParent);
+            return SetRule(isCreate, json, styleName, style, styleNameParent);
         }
 
-        // The checks of a rule's code and of one value (.8): an error text, or empty.
+        // The checks of a rule's code and of one value (.FieldsAndRules): an error text, or empty.
         private string GetTestCodeError(string styleCode)
         {
-            return ParseStyle(styleCode);
-        }
-
-        private string ParamHelper(string styleCode)
-        {
-            return ParseStyle(styleCode);
+            return CheckRuleCode(styleCode);
         }
 
         private string GetReservedError(string val)
@@ -134,7 +102,7 @@ namespace Com_StyleEditor
             return CheckStyle(val);
         }
 
-        // The catalog tree (.5).
+        // The catalog tree (.CssSkins).
         private TreeList<CatalogTreeNode> GetTypeList()
         {
             return GetColumnsHelpBase();

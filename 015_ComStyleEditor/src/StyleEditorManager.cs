@@ -190,7 +190,7 @@ namespace Com_StyleEditor
             ///===============================================================================================================
             IWebStage webStageManager = new WebStageManager();
             // rows is passed on as the total record count for the grid.
-            return webStageManager.GetHtmlForWebGridInit(this.cf, this.GetNodeName(dbNameCss), false, rows, string.Empty, sb.ToString(), sbJb.ToString(), sbJs.ToString());
+            return webStageManager.GetHtmlForWebGridInit(this.pluginKey, this.GetNodeName(dbNameCss), false, rows, string.Empty, sb.ToString(), sbJb.ToString(), sbJs.ToString());
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace Com_StyleEditor
             {
                 try
                 {
-                    bool isdos = true;
+                    bool parseStyle = true;
                     TextManager manager = new TextManager();
 
                     #region 定义变量
@@ -596,42 +596,42 @@ namespace Com_StyleEditor
                     // Each code block is checked in turn and the first failure returns at once.
                     // The message is a format string whose {0} is filled with the selector that
                     // failed.
-                    string strResult = ParamHelper(styleCode);
+                    string strResult = GetTestCodeError(styleCode);
                     if (!string.IsNullOrEmpty(strResult))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResult, styleName));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultA = ParamHelper(styleCodeA);
+                    string strResultA = GetTestCodeError(styleCodeA);
                     if (!string.IsNullOrEmpty(strResultA))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultA, oldStyleA));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultALink = ParamHelper(styleCodeALink);
+                    string strResultALink = GetTestCodeError(styleCodeALink);
                     if (!string.IsNullOrEmpty(strResultALink))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultALink, oldStyleALink));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultAVisited = ParamHelper(styleCodeAVisited);
+                    string strResultAVisited = GetTestCodeError(styleCodeAVisited);
                     if (!string.IsNullOrEmpty(strResultAVisited))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultAVisited, oldStyleAVisited));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultAHover = ParamHelper(styleCodeAHover);
+                    string strResultAHover = GetTestCodeError(styleCodeAHover);
                     if (!string.IsNullOrEmpty(strResultAHover))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultAHover, oldStyleAHover));
                         return StringHelper.GetShort(ConvertHelper.GetJsonFromObject(result));
                     }
 
-                    string strResultAActive = ParamHelper(styleCodeAActive);
+                    string strResultAActive = GetTestCodeError(styleCodeAActive);
                     if (!string.IsNullOrEmpty(strResultAActive))
                     {
                         result = new Any.AjaxResult(0, string.Format(strResultAActive, oldStyleAActive));
@@ -686,7 +686,7 @@ namespace Com_StyleEditor
                     // newCssA is passed by ref to the first GetModelWinMainCode call, and the
                     // second call reads it afterwards. The two calls must stay in this order, or
                     // the second call gets the value from before the first call changed it.
-                    result = new Any.AjaxResult(1, GetModelWinMainCode(isdos, styleName, ref newCssA, tempClearA), GetModelWinMainCode(isdos, newCssA, tempCleara, newa, oldStyleA, tempClearALink, newCssALink, oldStyleALink, tempClearAVisited, newCssAVisited, oldStyleAVisited, tempClearAHover, newCssAHover, oldStyleAHover, tempClearAActive, newCssAActive, oldStyleAActive));
+                    result = new Any.AjaxResult(1, GetModelWinMainCode(parseStyle, styleName, ref newCssA, tempClearA), GetModelWinMainCode(parseStyle, newCssA, tempCleara, newa, oldStyleA, tempClearALink, newCssALink, oldStyleALink, tempClearAVisited, newCssAVisited, oldStyleAVisited, tempClearAHover, newCssAHover, oldStyleAHover, tempClearAActive, newCssAActive, oldStyleAActive));
                 }
                 catch
                 {
