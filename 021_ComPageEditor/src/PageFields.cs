@@ -15,17 +15,17 @@ internal sealed class PageSummary
         this.title = title;
     }
 
-    public string bc()
+    public string GetName()
     {
         return name;
     }
 
-    public string bd()
+    public string GetUrl()
     {
         return url;
     }
 
-    public string be()
+    public string GetTitle()
     {
         return title;
     }
@@ -52,32 +52,32 @@ internal sealed class InputField
         this.thirdStyleValue = thirdStyleValue;
     }
 
-    public string ca()
+    public string GetText()
     {
         return text;
     }
 
-    public string cb()
+    public string GetClassName()
     {
         return className;
     }
 
-    public void cb(string value)
+    public void SetClassName(string value)
     {
         className = value;
     }
 
-    public string cc()
+    public string GetBackgroundValue()
     {
         return backgroundValue;
     }
 
-    public string cd()
+    public string GetSecondStyleValue()
     {
         return secondStyleValue;
     }
 
-    public string ce()
+    public string GetThirdStyleValue()
     {
         return thirdStyleValue;
     }
@@ -104,32 +104,32 @@ internal sealed class InputSpec
         this.thirdStyleValue = thirdStyleValue;
     }
 
-    public string bp()
+    public string GetText()
     {
         return text;
     }
 
-    public string bq()
+    public string GetBackgroundValue()
     {
         return backgroundValue;
     }
 
-    public string br()
+    public string GetClassName()
     {
         return className;
     }
 
-    public void br(string value)
+    public void SetClassName(string value)
     {
         className = value;
     }
 
-    public string bs()
+    public string GetSecondStyleValue()
     {
         return secondStyleValue;
     }
 
-    public string bt()
+    public string GetThirdStyleValue()
     {
         return thirdStyleValue;
     }

@@ -405,7 +405,7 @@ internal sealed class PageFileService
             string thirdValue = string.Empty;
             if (!toStyleSheet)
             {
-                if (null == summary.bc() && null == summary.bd() && null == summary.be())
+                if (null == summary.GetName() && null == summary.GetUrl() && null == summary.GetTitle())
                 {
                     return StringDecoder.GetString(-1346404137);
                 }
@@ -436,17 +436,17 @@ internal sealed class PageFileService
             if (!toStyleSheet)
             {
                 rest = textManager.Test(text, StringDecoder.GetString(-1346397014)).Second(StringDecoder.GetString(-1346400600)).ToString();
-                if (null != summary.bc())
+                if (null != summary.GetName())
                 {
-                    firstValue = summary.bc().Replace(StringDecoder.GetString(-1346399996), StringDecoder.GetString(-1346372427));
+                    firstValue = summary.GetName().Replace(StringDecoder.GetString(-1346399996), StringDecoder.GetString(-1346372427));
                 }
-                else if (null != summary.bd())
+                else if (null != summary.GetUrl())
                 {
-                    secondValue = summary.bd();
+                    secondValue = summary.GetUrl();
                 }
-                else if (null != summary.be())
+                else if (null != summary.GetTitle())
                 {
-                    thirdValue = summary.be();
+                    thirdValue = summary.GetTitle();
                 }
                 TempClear target = textManager.Test(original, StringDecoder.GetString(-1346397014));
                 string key = StringDecoder.GetString(-1346400600);
@@ -503,8 +503,8 @@ internal sealed class PageFileService
             }
             TextManager textManager = new TextManager();
             string text = IOHelper.GetFileText(filePath);
-            bool hasStyle = null != field && (null != field.cc() || null != field.cd() || null != field.ce() || !(null == field.cb()));
-            if (!enabled || string.IsNullOrEmpty(field.ca()))
+            bool hasStyle = null != field && (null != field.GetBackgroundValue() || null != field.GetSecondStyleValue() || null != field.GetThirdStyleValue() || !(null == field.GetClassName()));
+            if (!enabled || string.IsNullOrEmpty(field.GetText()))
             {
                 if (!hasStyle)
                 {
@@ -512,27 +512,27 @@ internal sealed class PageFileService
                     return text;
                 }
             }
-            field.cb(string.IsNullOrEmpty(field.cb()) ? StringDecoder.GetString(-1346402128) : field.cb());
-            string markup = string.Format(StringDecoder.GetString(-1346372459), field.ca());
-            if (field.ca() != null)
+            field.SetClassName(string.IsNullOrEmpty(field.GetClassName()) ? StringDecoder.GetString(-1346402128) : field.GetClassName());
+            string markup = string.Format(StringDecoder.GetString(-1346372459), field.GetText());
+            if (field.GetText() != null)
             {
                 string existing = textManager.Test(text, StringDecoder.GetString(-1346402512)).Frist().ToString();
                 if (string.IsNullOrEmpty(existing))
                 {
-                    if (!string.IsNullOrEmpty(field.ca()))
+                    if (!string.IsNullOrEmpty(field.GetText()))
                     {
-                        markup = string.Format(StringDecoder.GetString(-1346402535), StringDecoder.GetString(-1346400989) + markup + StringDecoder.GetString(-1346400989), field.cb());
+                        markup = string.Format(StringDecoder.GetString(-1346402535), StringDecoder.GetString(-1346400989) + markup + StringDecoder.GetString(-1346400989), field.GetClassName());
                         text = textManager.Test(text, StringDecoder.GetString(-1346391613)).ZeroClear(markup).ToString();
                     }
                 }
-                else if (string.IsNullOrEmpty(field.ca()))
+                else if (string.IsNullOrEmpty(field.GetText()))
                 {
                     text = textManager.Test(text, StringDecoder.GetString(-1346402512)).FristClear(string.Empty, true).ToString();
                 }
                 else
                 {
                     text = textManager.Test(text, StringDecoder.GetString(-1346402415)).Frist(StringDecoder.GetString(-1346400989) + markup + StringDecoder.GetString(-1346400989)).ToString();
-                    text = textManager.Test(text, StringDecoder.GetString(-1346402512)).Second(StringDecoder.GetString(-1346390445), field.cb()).ToString();
+                    text = textManager.Test(text, StringDecoder.GetString(-1346402512)).Second(StringDecoder.GetString(-1346390445), field.GetClassName()).ToString();
                 }
             }
             if (hasStyle)
@@ -541,43 +541,43 @@ internal sealed class PageFileService
                 string styleText = IOHelper.GetFileText(stylePath);
                 bool found = false;
                 string changed = string.Empty;
-                if (-1 == styleText.IndexOf(StringDecoder.GetString(-1346399926) + field.cb() + StringDecoder.GetString(-1346399934)))
+                if (-1 == styleText.IndexOf(StringDecoder.GetString(-1346399926) + field.GetClassName() + StringDecoder.GetString(-1346399934)))
                 {
-                    styleText = styleText + StringDecoder.GetString(-1346372850) + field.cb() + StringDecoder.GetString(-1346372840);
+                    styleText = styleText + StringDecoder.GetString(-1346372850) + field.GetClassName() + StringDecoder.GetString(-1346372840);
                 }
-                if (null != field.cc())
+                if (null != field.GetBackgroundValue())
                 {
-                    if (-1 != field.cc().ToLower().IndexOf(StringDecoder.GetString(-1346399896)) && -1 == field.cc().ToLower().IndexOf(StringDecoder.GetString(-1346372194)))
+                    if (-1 != field.GetBackgroundValue().ToLower().IndexOf(StringDecoder.GetString(-1346399896)) && -1 == field.GetBackgroundValue().ToLower().IndexOf(StringDecoder.GetString(-1346372194)))
                     {
-                        changed = this.SetStyleProperty(styleText, field.cb(), StringDecoder.GetString(-1346397019), string.Format(StringDecoder.GetString(-1346372202), field.cc()), ref found);
-                        if (found || !string.IsNullOrEmpty(field.cc()))
+                        changed = this.SetStyleProperty(styleText, field.GetClassName(), StringDecoder.GetString(-1346397019), string.Format(StringDecoder.GetString(-1346372202), field.GetBackgroundValue()), ref found);
+                        if (found || !string.IsNullOrEmpty(field.GetBackgroundValue()))
                         {
                             styleText = changed;
                         }
                     }
                     else
                     {
-                        changed = this.SetStyleProperty(styleText, field.cb(), StringDecoder.GetString(-1346397019), field.cc(), ref found);
-                        if (found || !string.IsNullOrEmpty(field.cc()))
+                        changed = this.SetStyleProperty(styleText, field.GetClassName(), StringDecoder.GetString(-1346397019), field.GetBackgroundValue(), ref found);
+                        if (found || !string.IsNullOrEmpty(field.GetBackgroundValue()))
                         {
                             styleText = changed;
                         }
                     }
                 }
-                if (null != field.cd())
+                if (null != field.GetSecondStyleValue())
                 {
                     found = false;
-                    changed = this.SetStyleProperty(styleText, field.cb(), StringDecoder.GetString(-1346397002), field.cd(), ref found);
-                    if (found || !string.IsNullOrEmpty(field.cd()))
+                    changed = this.SetStyleProperty(styleText, field.GetClassName(), StringDecoder.GetString(-1346397002), field.GetSecondStyleValue(), ref found);
+                    if (found || !string.IsNullOrEmpty(field.GetSecondStyleValue()))
                     {
                         styleText = changed;
                     }
                 }
-                if (null != field.ce())
+                if (null != field.GetThirdStyleValue())
                 {
                     found = false;
-                    changed = this.SetStyleProperty(styleText, field.cb(), StringDecoder.GetString(-1346397040), field.ce(), ref found);
-                    if (found || !string.IsNullOrEmpty(field.ce()))
+                    changed = this.SetStyleProperty(styleText, field.GetClassName(), StringDecoder.GetString(-1346397040), field.GetThirdStyleValue(), ref found);
+                    if (found || !string.IsNullOrEmpty(field.GetThirdStyleValue()))
                     {
                         styleText = changed;
                     }
@@ -603,8 +603,8 @@ internal sealed class PageFileService
             }
             TextManager textManager = new TextManager();
             string text = IOHelper.GetFileText(filePath);
-            bool hasStyle = null != spec && (null != spec.bq() || null != spec.bs() || null != spec.bt() || !(null == spec.br()));
-            if (!enabled || string.IsNullOrEmpty(spec.bp()))
+            bool hasStyle = null != spec && (null != spec.GetBackgroundValue() || null != spec.GetSecondStyleValue() || null != spec.GetThirdStyleValue() || !(null == spec.GetClassName()));
+            if (!enabled || string.IsNullOrEmpty(spec.GetText()))
             {
                 if (!hasStyle)
                 {
@@ -612,27 +612,27 @@ internal sealed class PageFileService
                     return text;
                 }
             }
-            spec.br(string.IsNullOrEmpty(spec.br()) ? StringDecoder.GetString(-1346402670) : spec.br());
-            string markup = string.Format(StringDecoder.GetString(-1346372847), spec.bp());
-            if (spec.bp() != null)
+            spec.SetClassName(string.IsNullOrEmpty(spec.GetClassName()) ? StringDecoder.GetString(-1346402670) : spec.GetClassName());
+            string markup = string.Format(StringDecoder.GetString(-1346372847), spec.GetText());
+            if (spec.GetText() != null)
             {
                 string existing = textManager.Test(text, StringDecoder.GetString(-1346403055)).Frist().ToString();
                 if (string.IsNullOrEmpty(existing))
                 {
-                    if (!string.IsNullOrEmpty(spec.bp()))
+                    if (!string.IsNullOrEmpty(spec.GetText()))
                     {
-                        markup = string.Format(StringDecoder.GetString(-1346372727), StringDecoder.GetString(-1346400989) + markup + StringDecoder.GetString(-1346400989), spec.br());
+                        markup = string.Format(StringDecoder.GetString(-1346372727), StringDecoder.GetString(-1346400989) + markup + StringDecoder.GetString(-1346400989), spec.GetClassName());
                         text = textManager.Test(text, StringDecoder.GetString(-1346391613)).Zero(markup).ToString();
                     }
                 }
-                else if (string.IsNullOrEmpty(spec.bp()))
+                else if (string.IsNullOrEmpty(spec.GetText()))
                 {
                     text = textManager.Test(text, StringDecoder.GetString(-1346403055)).FristClear(string.Empty, true).ToString();
                 }
                 else
                 {
                     text = textManager.Test(text, StringDecoder.GetString(-1346402817)).Frist(StringDecoder.GetString(-1346400989) + markup + StringDecoder.GetString(-1346400989)).ToString();
-                    text = textManager.Test(text, StringDecoder.GetString(-1346403055)).Second(StringDecoder.GetString(-1346390445), spec.br()).ToString();
+                    text = textManager.Test(text, StringDecoder.GetString(-1346403055)).Second(StringDecoder.GetString(-1346390445), spec.GetClassName()).ToString();
                 }
             }
             if (hasStyle)
@@ -641,43 +641,43 @@ internal sealed class PageFileService
                 string styleText = IOHelper.GetFileText(stylePath);
                 bool found = false;
                 string changed = string.Empty;
-                if (-1 == styleText.IndexOf(StringDecoder.GetString(-1346399926) + spec.br() + StringDecoder.GetString(-1346399934)))
+                if (-1 == styleText.IndexOf(StringDecoder.GetString(-1346399926) + spec.GetClassName() + StringDecoder.GetString(-1346399934)))
                 {
-                    styleText = styleText + StringDecoder.GetString(-1346372850) + spec.br() + StringDecoder.GetString(-1346372840);
+                    styleText = styleText + StringDecoder.GetString(-1346372850) + spec.GetClassName() + StringDecoder.GetString(-1346372840);
                 }
-                if (null != spec.bq())
+                if (null != spec.GetBackgroundValue())
                 {
-                    if (-1 != spec.bq().ToLower().IndexOf(StringDecoder.GetString(-1346399896)) && -1 == spec.bq().ToLower().IndexOf(StringDecoder.GetString(-1346372194)))
+                    if (-1 != spec.GetBackgroundValue().ToLower().IndexOf(StringDecoder.GetString(-1346399896)) && -1 == spec.GetBackgroundValue().ToLower().IndexOf(StringDecoder.GetString(-1346372194)))
                     {
-                        changed = this.SetStyleProperty(styleText, spec.br(), StringDecoder.GetString(-1346397019), string.Format(StringDecoder.GetString(-1346372202), spec.bq()), ref found);
-                        if (found || !string.IsNullOrEmpty(spec.bq()))
+                        changed = this.SetStyleProperty(styleText, spec.GetClassName(), StringDecoder.GetString(-1346397019), string.Format(StringDecoder.GetString(-1346372202), spec.GetBackgroundValue()), ref found);
+                        if (found || !string.IsNullOrEmpty(spec.GetBackgroundValue()))
                         {
                             styleText = changed;
                         }
                     }
                     else
                     {
-                        changed = this.SetStyleProperty(styleText, spec.br(), StringDecoder.GetString(-1346397019), spec.bq(), ref found);
-                        if (found || !string.IsNullOrEmpty(spec.bq()))
+                        changed = this.SetStyleProperty(styleText, spec.GetClassName(), StringDecoder.GetString(-1346397019), spec.GetBackgroundValue(), ref found);
+                        if (found || !string.IsNullOrEmpty(spec.GetBackgroundValue()))
                         {
                             styleText = changed;
                         }
                     }
                 }
-                if (null != spec.bs())
+                if (null != spec.GetSecondStyleValue())
                 {
                     found = false;
-                    changed = this.SetStyleProperty(styleText, spec.br(), StringDecoder.GetString(-1346397002), spec.bs(), ref found);
-                    if (found || !string.IsNullOrEmpty(spec.bs()))
+                    changed = this.SetStyleProperty(styleText, spec.GetClassName(), StringDecoder.GetString(-1346397002), spec.GetSecondStyleValue(), ref found);
+                    if (found || !string.IsNullOrEmpty(spec.GetSecondStyleValue()))
                     {
                         styleText = changed;
                     }
                 }
-                if (null != spec.bt())
+                if (null != spec.GetThirdStyleValue())
                 {
                     found = false;
-                    changed = this.SetStyleProperty(styleText, spec.br(), StringDecoder.GetString(-1346397040), spec.bt(), ref found);
-                    if (found || !string.IsNullOrEmpty(spec.bt()))
+                    changed = this.SetStyleProperty(styleText, spec.GetClassName(), StringDecoder.GetString(-1346397040), spec.GetThirdStyleValue(), ref found);
+                    if (found || !string.IsNullOrEmpty(spec.GetThirdStyleValue()))
                     {
                         styleText = changed;
                     }
