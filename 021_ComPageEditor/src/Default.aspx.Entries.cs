@@ -43,7 +43,7 @@ sealed partial class RecordEntry
         return DBType;
     }
 
-    public Int32 GetMuchInto()
+    public Int32 GetStepKind()
     {
         return UdtMaxLength;
     }

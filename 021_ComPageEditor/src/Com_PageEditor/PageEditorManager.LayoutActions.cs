@@ -296,9 +296,9 @@ namespace Com_PageEditor
                         string height;
                         string styles;
                         string start;
-                        TempClear tempClearInt64;
-                        bool ifHtml;
-                        TempClear tempClear6;
+                        TempClear movedItem;
+                        bool isNewItem;
+                        TempClear targetPlan;
 
                         foreach (RecordEntry unit in entryList)
                         {
@@ -309,7 +309,7 @@ namespace Com_PageEditor
                                 resultPlgHTML = string.Format(StringDecoder.GetString(-1346403186), "\r\n", unit.GetOldViewId(), unit.GetPanelId());
                                 pageHtml = textManager.Test(pageHtml, StringDecoder.GetString(-1346392023)).Frist(resultPlgHTML).ToString();
                             }
-                            else if (-1 == unit.GetMuchInto())//One
+                            else if (-1 == unit.GetStepKind())//One
                             {
                                 if (9 == unit.GetOldViewId().Length)
                                 {
@@ -331,7 +331,7 @@ namespace Com_PageEditor
                                         .ToString();
                                 }
                             }
-                            else if (-2 == unit.GetMuchInto())//Copy
+                            else if (-2 == unit.GetStepKind())//Copy
                             {
                                 resultPlgId = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetNewViewId())).FristClear()
                                     .ToString();
@@ -353,7 +353,7 @@ namespace Com_PageEditor
                                 pageHtml = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetNewViewId())).Zero("\r\n" + resultPlgId.Replace("Mod" + unit.GetNewViewId(), "Mod" + copyViewId))
                                         .ToString();
                             }
-                            else if (-3 == unit.GetMuchInto())//Module
+                            else if (-3 == unit.GetStepKind())//Module
                             {
                                 resultPlgHTML = BuildModuleMarkup(unit, String.Empty, false);
 
@@ -384,7 +384,7 @@ namespace Com_PageEditor
                                 pageHtml = tempClear.FristClear(resultPlgHTML.Replace("Mod" + unit.GetNewViewId(),
                                     "Mod" + unit.GetOldViewId())).ToString();
                             }
-                            else if (-4 == unit.GetMuchInto())//Empty
+                            else if (-4 == unit.GetStepKind())//Empty
                             {
                                 if (9 == unit.GetNewViewId().Length)
                                 {
@@ -397,42 +397,42 @@ namespace Com_PageEditor
                                         .ToString();
                                 }
                             }
-                            else if (6 >= unit.GetMuchInto() && 0 < unit.GetMuchInto())//Basic
+                            else if (6 >= unit.GetStepKind() && 0 < unit.GetStepKind())//Basic
                             {
-                                tempClearInt64 = null;
-                                ifHtml = false;
+                                movedItem = null;
+                                isNewItem = false;
 
                                 if (9 == unit.GetOldViewId().Length ? -1 != pageHtml.IndexOf("Mod" + unit.GetOldViewId()) : -1 != pageHtml.IndexOf("plan" + unit.GetOldViewId()))
                                 {
                                     if (9 == unit.GetOldViewId().Length)
                                     {
-                                        tempClearInt64 = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetOldViewId()));
+                                        movedItem = textManager.Test(pageHtml, string.Format("id=\"{0}\"", "Mod" + unit.GetOldViewId()));
                                     }
                                     else
                                     {
-                                        tempClearInt64 = textManager.Test(pageHtml, string.Format(StringDecoder.GetString(-1346390449), "plan" + unit.GetOldViewId()));
+                                        movedItem = textManager.Test(pageHtml, string.Format(StringDecoder.GetString(-1346390449), "plan" + unit.GetOldViewId()));
                                     }
                                 }
                                 else
                                 {
                                     resultPlgHTML = BuildModuleMarkup(unit, String.Empty, false);
-                                    ifHtml = true;
+                                    isNewItem = true;
                                 }
 
-                                if (6 == unit.GetMuchInto())//PageStage
+                                if (6 == unit.GetStepKind())//PageStage
                                 {
                                     if (9 != unit.GetNewViewId().Length)
                                     {
-                                        tempClear6 = textManager.Test(pageHtml, string.Format(StringDecoder.GetString(-1346390449), "plan" + unit.GetNewViewId()));
-                                        resultPlgHTML = BuildModuleMarkup(unit, tempClear6.FristClear().ToString(), false);
+                                        targetPlan = textManager.Test(pageHtml, string.Format(StringDecoder.GetString(-1346390449), "plan" + unit.GetNewViewId()));
+                                        resultPlgHTML = BuildModuleMarkup(unit, targetPlan.FristClear().ToString(), false);
 
-                                        pageHtml = tempClear6.FristClear(resultPlgHTML).ToString();
+                                        pageHtml = targetPlan.FristClear(resultPlgHTML).ToString();
                                     }
                                 }
-                                else if (5 == unit.GetMuchInto())//PageStagePut
+                                else if (5 == unit.GetStepKind())//PageStagePut
                                 {
-                                    resultPlgHTML = ifHtml ? "\r\n" + resultPlgHTML + "\r\n" : "\r\n" + tempClearInt64.FristClear().ToString() + "\r\n";
-                                    pageHtml = ifHtml ? pageHtml : tempClearInt64.FristClear(String.Empty, true).ToString();
+                                    resultPlgHTML = isNewItem ? "\r\n" + resultPlgHTML + "\r\n" : "\r\n" + movedItem.FristClear().ToString() + "\r\n";
+                                    pageHtml = isNewItem ? pageHtml : movedItem.FristClear(String.Empty, true).ToString();
 
                                     if (9 == unit.GetNewViewId().Length)
                                     {
@@ -443,10 +443,10 @@ namespace Com_PageEditor
                                         pageHtml = textManager.Test(pageHtml, string.Format(StringDecoder.GetString(-1346390449), "plan" + unit.GetNewViewId())).Frist(resultPlgHTML).ToString();
                                     }
                                 }
-                                else if (1 == unit.GetMuchInto() || 4 == unit.GetMuchInto())//Up || Right
+                                else if (1 == unit.GetStepKind() || 4 == unit.GetStepKind())//Up || Right
                                 {
-                                    resultPlgHTML = ifHtml ? resultPlgHTML + "\r\n" : tempClearInt64.FristClear().ToString() + "\r\n";
-                                    pageHtml = ifHtml ? pageHtml : tempClearInt64.FristClear(String.Empty, true).ToString();
+                                    resultPlgHTML = isNewItem ? resultPlgHTML + "\r\n" : movedItem.FristClear().ToString() + "\r\n";
+                                    pageHtml = isNewItem ? pageHtml : movedItem.FristClear(String.Empty, true).ToString();
 
                                     if (9 == unit.GetNewViewId().Length)
                                     {
@@ -457,10 +457,10 @@ namespace Com_PageEditor
                                         pageHtml = textManager.Test(pageHtml, string.Format(StringDecoder.GetString(-1346390449), "plan" + unit.GetNewViewId())).ZeroClear(resultPlgHTML).ToString();
                                     }
                                 }
-                                else if (2 == unit.GetMuchInto() || 3 == unit.GetMuchInto())//Down || Left
+                                else if (2 == unit.GetStepKind() || 3 == unit.GetStepKind())//Down || Left
                                 {
-                                    resultPlgHTML = ifHtml ? "\r\n" + resultPlgHTML : "\r\n" + tempClearInt64.FristClear().ToString();
-                                    pageHtml = ifHtml ? pageHtml : tempClearInt64.FristClear(String.Empty, false).ToString();
+                                    resultPlgHTML = isNewItem ? "\r\n" + resultPlgHTML : "\r\n" + movedItem.FristClear().ToString();
+                                    pageHtml = isNewItem ? pageHtml : movedItem.FristClear(String.Empty, false).ToString();
 
                                     if (9 == unit.GetNewViewId().Length)
                                     {
