@@ -638,35 +638,35 @@ namespace Com_PageEditor
         } //read end
 
         /// <summary>
-        /// Moving to a different catalog clears the history. The first entry recorded after that is
-        /// the page file text, which goes in before the query string.
+        /// Moving to a different page clears the history. The first entry recorded after that is
+        /// the page file text, which goes in before the new page text.
         /// </summary>
-        private void TrackPhotoHistory(string catalog, string queryString)
+        private void TrackPhotoHistory(string pagePath, string pageText)
         {
             if (string.IsNullOrEmpty(currentPagePath))
             {
-                currentPagePath = catalog;
+                currentPagePath = pagePath;
             }//if end 
             else
             {
-                if (currentPagePath != catalog)
+                if (currentPagePath != pagePath)
                 {
                     history.Clear();
-                    currentPagePath = catalog;
+                    currentPagePath = pagePath;
                 }//if end
             }//else end
             //如果地址不一样则
-            if (currentPhotoPath != queryString)
+            if (currentPhoto != pageText)
             {
-                currentPhotoPath = queryString;
+                currentPhoto = pageText;
                 if (0 == history.Count)
                 {
                     FileTextCache fm = new FileTextCache();
-                    string s = fm.ReadFileText(catalog);
+                    string s = fm.ReadFileText(pagePath);
                     history.PhotoHisory(s, StringDecoder.GetString(-1346399878));
                 }
                 //生成历史记录
-                history.PhotoHisory(queryString, StringDecoder.GetString(-1346399878));
+                history.PhotoHisory(pageText, StringDecoder.GetString(-1346399878));
             }//if end => 不是最后记录则                       
         }//function end
 

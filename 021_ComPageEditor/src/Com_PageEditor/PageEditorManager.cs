@@ -55,9 +55,9 @@ namespace Com_PageEditor
         private static string currentPagePath = string.Empty;
 
         /// <summary>
-        /// 当前图片路径
+        /// 最后记入历史的页面文本
         /// </summary>
-        private static string currentPhotoPath = string.Empty;
+        private static string currentPhoto = string.Empty;
 
         /// <summary>
         /// 页面历史记录
