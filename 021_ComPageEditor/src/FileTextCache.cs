@@ -55,23 +55,23 @@ internal sealed class FileTextCache
         IOHelper.FileUpdateText(xmlpath, xmltext, isRefreshDom);
     }
     /// <summary>
-    /// Returns null when no node matches modu, the matching node is not SELECT, or no option's
-    /// second element equals pavalue.
+    /// Returns null when no node matches proName, the matching node is not SELECT, or no option's
+    /// second element equals optionText.
     /// </summary>
-    public string FindProValue(List<ModuleProNode> childnodes, string modu, string pavalue)
+    public string FindProValue(List<ModuleProNode> proList, string proName, string optionText)
     {
-        string url = null;
-        foreach (ModuleProNode cNode in childnodes)
+        string optionValue = null;
+        foreach (ModuleProNode cNode in proList)
         {
-            if (cNode.Name.ToUpper() == modu.ToUpper())
+            if (cNode.Name.ToUpper() == proName.ToUpper())
             {
                 if (cNode.Type == ParamsType.SELECT)
                 {
                     foreach (string[] vs in cNode.SelectDefaultValues)
                     {
-                        if (vs[1] == pavalue)
+                        if (vs[1] == optionText)
                         {
-                            url = vs[0];
+                            optionValue = vs[0];
                             break;
                         }
                     }
@@ -82,58 +82,58 @@ internal sealed class FileTextCache
                 break;
             }
         }
-        return url;
+        return optionValue;
     }
 
-    public ModuleStuctNode BuildModuleStruct(string xmlpath, string modu, string setType, string json)
+    public ModuleStuctNode BuildModuleStruct(string xmlpath, string itemId, string setType, string value)
     {
-        string ss = ReadFileText(xmlpath);
-        TextManager _textM = new TextManager();
-        Dictionary<string, ModuleNode> _dict = ModuleManager.GetModules();
-        ModuleKey _op = new ModuleKey(modu);
+        string pageText = ReadFileText(xmlpath);
+        TextManager textManager = new TextManager();
+        Dictionary<string, ModuleNode> modules = ModuleManager.GetModules();
+        ModuleKey moduleKey = new ModuleKey(itemId);
         // Throws KeyNotFoundException when the module key is not registered in ModuleManager.
-        ModuleNode node = _dict[_op.GetKey()];
-        TempClear xs = _textM.Test(ss, String.Format(LangResource.MODULE_CODE_TEMPS, modu));
+        ModuleNode node = modules[moduleKey.GetKey()];
+        TempClear moduleTemp = textManager.Test(pageText, String.Format(LangResource.MODULE_CODE_TEMPS, itemId));
         // setType is matched against property names; a SELECT option with the given value supplies
         // its first element, which is used as is without encoding.
-        string _jsonvalue = FindProValue(node.ProList, setType, json);
-        if (_jsonvalue != null)
-            json = _jsonvalue;
+        string optionValue = FindProValue(node.ProList, setType, value);
+        if (optionValue != null)
+            value = optionValue;
         else
         {
             // Values that are not SELECT options have these markers replaced and are URL encoded
             // before being written into the template.
-            json = json.Replace(LangResource.TXT_YUMING1, LangResource.TXT_JIAHAO2).Replace(LangResource.TXT_SHUXIAN, "&").Replace(LangResource.TXT_BAO1, "&");
-            json = UrlHelper.GetUrlEncode(json);
+            value = value.Replace(LangResource.TXT_YUMING1, LangResource.TXT_JIAHAO2).Replace(LangResource.TXT_SHUXIAN, "&").Replace(LangResource.TXT_BAO1, "&");
+            value = UrlHelper.GetUrlEncode(value);
         }
-        // ss takes the rewritten text, while the fields below are all read back from xs through
-        // Second.
-        ss = xs.ThirdClear(LangResource.MODULE_JSON_CONTENTS1, setType, json).ToString();
+        // pageText takes the rewritten text, while the fields below are all read back from
+        // moduleTemp through Second.
+        pageText = moduleTemp.ThirdClear(LangResource.MODULE_ATTR, setType, value).ToString();
 
-        string smodule = xs.Second(LangResource.MODULE_JSON_CONTENTS2).ToString();
-        string smodulej = xs.Second(LangResource.MODULE_JSON_CONTENTS3).ToString();
-        string smods_ = xs.Second(LangResource.MODULE_JSON_CONTENTS7).ToString();
-        string sapndheader = xs.Second(LangResource.MODULE_JSON_CONTENTS8).ToString();
-        string sname = xs.Second(LangResource.MODULE_JSON_CONTENTS9).ToString();
-        string scontents = xs.Second(LangResource.MODULE_JSON_CONTENTS1).ToString();
-        string soptions = xs.Second(LangResource.MODULE_JSON_CONTENTS4).ToString();
-        string soptext = xs.Second(LangResource.MODULE_JSON_CONTENTS6).ToString();
-        string sshowopt = xs.Second(LangResource.MODULE_JSON_CONTENTS5).ToString();
-        string sjson = xs.Second(LangResource.MODULE_JSON_CONTENTS10).ToString();
+        string parent = moduleTemp.Second(LangResource.MODULE_PARENT).ToString();
+        string parentIndex = moduleTemp.Second(LangResource.MODULE_PARENT_INDEX).ToString();
+        string rowspan = moduleTemp.Second(LangResource.MODULE_ROWSPAN).ToString();
+        string colspan = moduleTemp.Second(LangResource.MODULE_COLSPAN).ToString();
+        string classes = moduleTemp.Second(LangResource.MODULE_CLASSES).ToString();
+        string attr = moduleTemp.Second(LangResource.MODULE_ATTR).ToString();
+        string width = moduleTemp.Second(LangResource.MODULE_WIDTH).ToString();
+        string height = moduleTemp.Second(LangResource.MODULE_HEIGHT).ToString();
+        string styles = moduleTemp.Second(LangResource.MODULE_STYLES).ToString();
+        string start = moduleTemp.Second(LangResource.MODULE_START).ToString();
 
-        return new ModuleStuctNode(modu, smodule, smodulej, smods_, sapndheader, soptions, soptext, sshowopt, sname, scontents, sjson, ss);
+        return new ModuleStuctNode(itemId, parent, parentIndex, rowspan, colspan, width, height, styles, classes, attr, start, pageText);
     }
-    public ModuleStuctNode BuildModuleStructByType(string xmlpath, string modu, string setType, string json)
+    public ModuleStuctNode BuildModuleStructByType(string xmlpath, string itemId, string setType, string value)
     {
-        string ss = ReadFileText(xmlpath);
-        TextManager xp = new TextManager();
-        Dictionary<string, ModuleNode> _dict = ModuleManager.GetModules();
-        ModuleKey _op = new ModuleKey(modu);
-        ModuleNode node = _dict[_op.GetKey()];
-        TempClear xs = xp.Test(ss, String.Format(LangResource.MODULE_CODE_TEMPS, modu));
-        string val = string.Empty;
-        // Only the listed point types change the template; any other setType leaves ss as the raw
-        // file text.
+        string pageText = ReadFileText(xmlpath);
+        TextManager textManager = new TextManager();
+        Dictionary<string, ModuleNode> modules = ModuleManager.GetModules();
+        ModuleKey moduleKey = new ModuleKey(itemId);
+        ModuleNode node = modules[moduleKey.GetKey()];
+        TempClear moduleTemp = textManager.Test(pageText, String.Format(LangResource.MODULE_CODE_TEMPS, itemId));
+        string settingName = string.Empty;
+        // Only the listed point types change the template; any other setType leaves pageText as
+        // the raw file text.
         switch (setType)
         {
             case LangResource.TXT_POINT:
@@ -142,56 +142,55 @@ internal sealed class FileTextCache
             case LangResource.TXT_POINT_NEW:
             case LangResource.TXT_POINT_CONT:
             case LangResource.TXT_POINT_AD:
-                json = json.Replace(LangResource.TXT_YUMING1, LangResource.TXT_JIAHAO2).Replace(LangResource.TXT_SHUXIAN, "&").Replace(LangResource.TXT_BAO1, "&");
-                json = UrlHelper.GetUrlEncode(json);
+                value = value.Replace(LangResource.TXT_YUMING1, LangResource.TXT_JIAHAO2).Replace(LangResource.TXT_SHUXIAN, "&").Replace(LangResource.TXT_BAO1, "&");
+                value = UrlHelper.GetUrlEncode(value);
                 // The setting name is setType lowercased with the TXT_POINT1 text removed.
-                val = setType.ToLower().Replace(LangResource.TXT_POINT1, string.Empty);
-                ss = xs.Second(val, json).ToString();
+                settingName = setType.ToLower().Replace(LangResource.TXT_POINT1, string.Empty);
+                pageText = moduleTemp.Second(settingName, value).ToString();
                 break;
-            // TXT_POINT_TEXT writes json without the replacements or URL encoding used by the
+            // TXT_POINT_TEXT writes value without the replacements or URL encoding used by the
             // other point types.
             case LangResource.TXT_POINT_TEXT:
-                val = setType.ToLower().Replace(LangResource.TXT_POINT1, string.Empty);
-                ss = xs.Second(val, json).ToString();
+                settingName = setType.ToLower().Replace(LangResource.TXT_POINT1, string.Empty);
+                pageText = moduleTemp.Second(settingName, value).ToString();
                 break;
 
             default:
                 break;
         }
-        string smodule = xs.Second(LangResource.MODULE_JSON_CONTENTS2).ToString();
-        string smodulej = xs.Second(LangResource.MODULE_JSON_CONTENTS3).ToString();
-        string smods_ = xs.Second(LangResource.MODULE_JSON_CONTENTS7).ToString();
-        string sapndheader = xs.Second(LangResource.MODULE_JSON_CONTENTS8).ToString();
-        string sname = xs.Second(LangResource.MODULE_JSON_CONTENTS9).ToString();
-        string scontents = xs.Second(LangResource.MODULE_JSON_CONTENTS1).ToString();
-        string soptions = xs.Second(LangResource.MODULE_JSON_CONTENTS4).ToString();
-        string soptext = xs.Second(LangResource.MODULE_JSON_CONTENTS6).ToString();
-        string sshowopt = xs.Second(LangResource.MODULE_JSON_CONTENTS5).ToString();
-        string sjson = xs.Second(LangResource.MODULE_JSON_CONTENTS10).ToString();
+        string parent = moduleTemp.Second(LangResource.MODULE_PARENT).ToString();
+        string parentIndex = moduleTemp.Second(LangResource.MODULE_PARENT_INDEX).ToString();
+        string rowspan = moduleTemp.Second(LangResource.MODULE_ROWSPAN).ToString();
+        string colspan = moduleTemp.Second(LangResource.MODULE_COLSPAN).ToString();
+        string classes = moduleTemp.Second(LangResource.MODULE_CLASSES).ToString();
+        string attr = moduleTemp.Second(LangResource.MODULE_ATTR).ToString();
+        string width = moduleTemp.Second(LangResource.MODULE_WIDTH).ToString();
+        string height = moduleTemp.Second(LangResource.MODULE_HEIGHT).ToString();
+        string styles = moduleTemp.Second(LangResource.MODULE_STYLES).ToString();
+        string start = moduleTemp.Second(LangResource.MODULE_START).ToString();
 
-        return new ModuleStuctNode(modu, smodule, smodulej, smods_, sapndheader, soptions, soptext, sshowopt, sname, scontents, sjson, ss);
+        return new ModuleStuctNode(itemId, parent, parentIndex, rowspan, colspan, width, height, styles, classes, attr, start, pageText);
     }
 
-    public string UpdateSetting(string xmlpath, string modu, string setType, string temppath)
+    public string UpdateSetting(string xmlpath, string itemId, string setType, string value)
     {
-        string ss = ReadFileText(xmlpath);
-        TextManager xp = new TextManager();
-        new ModuleKey(modu);
-        TempClear xs = xp.Test(ss, String.Format(LangResource.MODULE_CODE_DEL, modu));
+        string pageText = ReadFileText(xmlpath);
+        TextManager textManager = new TextManager();
+        TempClear itemTemp = textManager.Test(pageText, String.Format(LangResource.MODULE_CODE_DEL, itemId));
         string val = string.Empty;
         switch (setType.ToLower())
         {
             case LangResource.ONLY_JSON:
-                // An empty or null temppath writes BR_TEMP instead of a formatted value.
-                val = string.IsNullOrEmpty(temppath) ? LangResource.BR_TEMP : string.Format(LangResource.MODULE_CODE_DEL_JSON, temppath);
-                ss = xs.Second(setType, val).ToString();
+                // An empty or null value writes BR_TEMP instead of a formatted value.
+                val = string.IsNullOrEmpty(value) ? LangResource.BR_TEMP : string.Format(LangResource.MODULE_CODE_DEL_JSON, value);
+                pageText = itemTemp.Second(setType, val).ToString();
                 break;
             default:
                 break;
         }
         // The result is written back to disk with isRefreshDom true and needbackup false, even
         // when setType matched no case.
-        WriteFileText(xmlpath, ss, false);
+        WriteFileText(xmlpath, pageText, false);
         // Returns an empty string when setType is not ONLY_JSON.
         return val;
     }

@@ -21,16 +21,16 @@ namespace Com_PageEditor
 
         /// <summary>The attributes a module's values are read from, in ModuleStuctNode's order:
         /// settings (attr), width, height, link, title link, more, name, title, skin, module height.</summary>
-        public const string MODULE_JSON_CONTENTS1 = "attr";
-        public const string MODULE_JSON_CONTENTS2 = "parent";
-        public const string MODULE_JSON_CONTENTS3 = "parentIndex";
-        public const string MODULE_JSON_CONTENTS4 = "width";
-        public const string MODULE_JSON_CONTENTS5 = "styles";
-        public const string MODULE_JSON_CONTENTS6 = "height";
-        public const string MODULE_JSON_CONTENTS7 = "rowspan";
-        public const string MODULE_JSON_CONTENTS8 = "colspan";
-        public const string MODULE_JSON_CONTENTS9 = "classes";
-        public const string MODULE_JSON_CONTENTS10 = "start";
+        public const string MODULE_ATTR = "attr";
+        public const string MODULE_PARENT = "parent";
+        public const string MODULE_PARENT_INDEX = "parentIndex";
+        public const string MODULE_WIDTH = "width";
+        public const string MODULE_STYLES = "styles";
+        public const string MODULE_HEIGHT = "height";
+        public const string MODULE_ROWSPAN = "rowspan";
+        public const string MODULE_COLSPAN = "colspan";
+        public const string MODULE_CLASSES = "classes";
+        public const string MODULE_START = "start";
 
         /// <summary>Escapes a posted value comes with: the escaped plus (yuming), the plus
         /// (jiahao), the vertical bar standing for '&amp;' (shuxian) and the escaped '&amp;' (bao).</summary>
