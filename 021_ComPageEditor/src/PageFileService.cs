@@ -278,7 +278,7 @@ internal sealed class PageFileService
         return deleted;
     }
 
-    public string GetFirstValue(string folder, string fileName, string value)
+    public string SetFirstValue(string folder, string fileName, string value)
     {
         try
         {
@@ -298,7 +298,7 @@ internal sealed class PageFileService
         }
     }
 
-    public string GetAttributeValue(string folder, string fileName, string value)
+    public string SetAttributeValue(string folder, string fileName, string value)
     {
         try
         {
@@ -318,7 +318,7 @@ internal sealed class PageFileService
         }
     }
 
-    public string GetNestedValue(string folder, string fileName, string value)
+    public string SetNestedValue(string folder, string fileName, string value)
     {
         try
         {

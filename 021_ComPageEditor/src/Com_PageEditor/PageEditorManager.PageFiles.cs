@@ -54,15 +54,15 @@ namespace Com_PageEditor
                             // encoding. The stored text can therefore be longer, since "<" becomes
                             // "&lt;". Over-long input leaves retVal null, which is reported as
                             // failure.
-                            retVal = 100 < val.Length ? null : moduleMgr.GetFirstValue(string.Empty, pagePathRel, HttpUtility.HtmlEncode(val));
+                            retVal = 100 < val.Length ? null : moduleMgr.SetFirstValue(string.Empty, pagePathRel, HttpUtility.HtmlEncode(val));
                             break;
                         case "EDIT_PAGE_TITLE"://应用名称
-                            retVal = 100 < val.Length ? null : moduleMgr.GetAttributeValue(string.Empty, pagePathRel, HttpUtility.HtmlEncode(val));
+                            retVal = 100 < val.Length ? null : moduleMgr.SetAttributeValue(string.Empty, pagePathRel, HttpUtility.HtmlEncode(val));
                             break;
                         case "EDIT_PAGE_DESCRIPTION"://应用描述
                             // The description follows the same rule with a 200-character limit on
                             // the unencoded text.
-                            retVal = 200 < val.Length ? null : moduleMgr.GetNestedValue(string.Empty, pagePathRel, HttpUtility.HtmlEncode(val));
+                            retVal = 200 < val.Length ? null : moduleMgr.SetNestedValue(string.Empty, pagePathRel, HttpUtility.HtmlEncode(val));
                             break;
                         case "EDIT_PAGE_HEIGHT":////页面高度
                             int height = 0;
