@@ -97,8 +97,7 @@ internal sealed class PageFileService
             fileName = fileName.ToLower().Replace(StringDecoder.GetString(-1346396179), StringDecoder.GetString(-1346391190));
             if (System.IO.File.Exists(IOHelper.GetAbsolutePath(fileName)))
             {
-                bool result = false;
-                return result;
+                return false;
             }
             IOHelper.FileUpdateText(fileName, content.ToString(), false);
             written = true;
@@ -118,8 +117,7 @@ internal sealed class PageFileService
             string filePath = (string.IsNullOrEmpty(folder) ? string.Empty : folder + StringDecoder.GetString(-1346372176)) + fileName.ToLower().Replace(StringDecoder.GetString(-1346391190), string.Empty) + StringDecoder.GetString(-1346391190);
             if (!System.IO.File.Exists(IOHelper.GetAbsolutePath(filePath)))
             {
-                bool result = false;
-                return result;
+                return false;
             }
             TextManager textManager = new TextManager();
             string text = IOHelper.GetFileText(filePath);
