@@ -22,12 +22,12 @@ namespace Com_PageEditor
             // ExtractValueByKey calls below look up their values in it, not in the settings text.
             string JavaScriptString = Any.Helper.IOHelper.GetFileText(StringDecoder.GetString(-1346397106));
 
-            string CurrentPackageName = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346389648)).Frist()).ToString();
-            string CurrentPackageNameShow = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346392014)).Second(StringDecoder.GetString(-1346392047))).ToString();
-            string CurrentPackageNameRaw = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346391953)).Second(StringDecoder.GetString(-1346392047))).ToString();
+            string CurrentPackageName = iTextManager.Test(TextString, StringDecoder.GetString(-1346389648)).Frist().ToString();
+            string CurrentPackageNameShow = iTextManager.Test(TextString, StringDecoder.GetString(-1346392014)).Second(StringDecoder.GetString(-1346392047)).ToString();
+            string CurrentPackageNameRaw = iTextManager.Test(TextString, StringDecoder.GetString(-1346391953)).Second(StringDecoder.GetString(-1346392047)).ToString();
             // The kind is lowercased here, so the IndexOf checks on the next line compare against
             // a lowercase value.
-            string CurrentPackageKind = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).Second(StringDecoder.GetString(-1346400600))).ToString().ToLower();
+            string CurrentPackageKind = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).Second(StringDecoder.GetString(-1346400600)).ToString().ToLower();
             // A package counts as "no master" only when none of the three kind markers occurs in
             // the kind text. The same three keys pick the SPA, SPO and SP script values further
             // down, so a new kind marker must be added in both places.
@@ -39,7 +39,7 @@ namespace Com_PageEditor
             string CurrentPackageScriptOpt = ExtractFormValue(JavaScriptString, StringDecoder.GetString(-1346396936), StringDecoder.GetString(-1346401961));
             CurrentPackageScriptOpt = CurrentPackageScriptOpt.Replace(StringDecoder.GetString(-1346403110), string.Empty).Replace(StringDecoder.GetString(-1346396938), string.Empty);
 
-            string CurrentPackageUpdateAtShow = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346391613)).Second(StringDecoder.GetString(-1346390445))).ToString();
+            string CurrentPackageUpdateAtShow = iTextManager.Test(TextString, StringDecoder.GetString(-1346391613)).Second(StringDecoder.GetString(-1346390445)).ToString();
             // The update-at field is built from two node names whose order flips depending on
             // whether the stored value, lowercased, equals the key also used to look up
             // CurrentPackageInfoOpt. With the same format string, the value in argument slot 0
@@ -75,9 +75,9 @@ namespace Com_PageEditor
             // Only the SPA value is passed through GetProHtmlDecode; SPO and SP are used as read,
             // because they only serve as the selected value for the select lists below.
             ScriptForSPA = Any.Helper.StyleHelper.GetProHtmlDecode(StringDecoder.GetString(-1346397019), ScriptForSPA);
-            UnitForSPA = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397019))).ToString();
-            UnitForSPO = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397002))).ToString();
-            UnitForSP = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397040))).ToString();
+            UnitForSPA = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397019)).ToString();
+            UnitForSPO = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397002)).ToString();
+            UnitForSP = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397040)).ToString();
             // The unit SPA value is decoded with the extra false argument, unlike the script SPA
             // value on line 50, so the two may decode differently.
             UnitForSPA = Any.Helper.StyleHelper.GetProHtmlDecode(StringDecoder.GetString(-1346397019), UnitForSPA, false);
@@ -142,17 +142,17 @@ namespace Com_PageEditor
                     // The names are joined: the first match is used as is, and each later one goes
                     // through the separator format. For example, matches A, B and C give A
                     // followed by the formatted B and the formatted C, with no leading separator.
-                    ScriptForSubPackage += string.IsNullOrEmpty(ScriptForSubPackage) ? ((Any.Model.Catalog)OneMaster).Name : string.Format(StringDecoder.GetString(-1346397750), ((Any.Model.Catalog)OneMaster).Name);
+                    ScriptForSubPackage += string.IsNullOrEmpty(ScriptForSubPackage) ? OneMaster.Name : string.Format(StringDecoder.GetString(-1346397750), OneMaster.Name);
                 }
             }
 
             // An empty operation catalog chooses both the "off" wording on line 106 and the
             // hidden-first order on line 193, so that emptiness check drives both the label and
             // which block is shown first.
-            string CurrentOperationCatalog = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346390874)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567))).ToString();
+            string CurrentOperationCatalog = iTextManager.Test(TextString, StringDecoder.GetString(-1346390874)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567)).ToString();
             string CurrentOperationCatalogClear = string.IsNullOrEmpty(CurrentOperationCatalog) ? string.Format(StringDecoder.GetString(-1346397196), GetNodeName(StringDecoder.GetString(-1346395542)), GetNodeName(StringDecoder.GetString(-1346395646))) : string.Format(StringDecoder.GetString(-1346397228), GetNodeName(StringDecoder.GetString(-1346395646)), GetNodeName(StringDecoder.GetString(-1346395542)));
 
-            string CurrentCatalogSystem = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346403055)).Second(StringDecoder.GetString(-1346390445))).ToString();
+            string CurrentCatalogSystem = iTextManager.Test(TextString, StringDecoder.GetString(-1346403055)).Second(StringDecoder.GetString(-1346390445)).ToString();
             // When no catalog system is stored, a fixed default key is used. That key then selects
             // which SPA, SPO and SP entries are read from the template.
             CurrentCatalogSystem = string.IsNullOrEmpty(CurrentCatalogSystem) ? StringDecoder.GetString(-1346402670) : CurrentCatalogSystem;
@@ -194,10 +194,10 @@ namespace Com_PageEditor
             // The user-rights section mirrors the operation-catalog section from line 105 on,
             // using separate keys for the settings and template lookups. Changes to one section
             // usually need the same change in the other.
-            string CurrentUserDefault = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346390534)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567))).ToString();
+            string CurrentUserDefault = iTextManager.Test(TextString, StringDecoder.GetString(-1346390534)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567)).ToString();
             string CurrentUserDefaultClear = string.IsNullOrEmpty(CurrentUserDefault) ? string.Format(StringDecoder.GetString(-1346397196), GetNodeName(StringDecoder.GetString(-1346395542)), GetNodeName(StringDecoder.GetString(-1346395646))) : string.Format(StringDecoder.GetString(-1346397228), GetNodeName(StringDecoder.GetString(-1346395646)), GetNodeName(StringDecoder.GetString(-1346395542)));
 
-            string CurrentUserSystem = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346402512)).Second(StringDecoder.GetString(-1346390445))).ToString();
+            string CurrentUserSystem = iTextManager.Test(TextString, StringDecoder.GetString(-1346402512)).Second(StringDecoder.GetString(-1346390445)).ToString();
             CurrentUserSystem = string.IsNullOrEmpty(CurrentUserSystem) ? StringDecoder.GetString(-1346402128) : CurrentUserSystem;
 
             string UnitUserForSPA = ExtractValueByKey(JavaScriptString, CurrentUserSystem, StringDecoder.GetString(-1346397019));
