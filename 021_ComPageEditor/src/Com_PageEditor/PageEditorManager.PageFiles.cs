@@ -270,7 +270,7 @@ namespace Com_PageEditor
                     if (!string.IsNullOrEmpty(pagePathRel) && IsUnderSiteRoot(pagePathRel))
                     {
                         FileTextCache siteCache = new FileTextCache();
-                        bool val_homepage = false;
+                        bool isBuilt = false;
                         // Only MOD_HOMEPAGE lowercases its value. Other keys keep the case of val.
                         if(!string.IsNullOrEmpty(key)&&"MOD_HOMEPAGE"==key)
                         {
@@ -287,10 +287,10 @@ namespace Com_PageEditor
                             ModuleStuctNode modStuct = -1 != key.IndexOf("#") ? siteCache.BuildModuleStructByType(pagePathRel, pageItemFullId, key, val) : siteCache.BuildModuleStruct(pagePathRel, pageItemFullId, key, val);
                             // A non-empty Other marks success and holds the page text that is
                             // written back below.
-                            val_homepage = !string.IsNullOrEmpty(modStuct.Other)&&string.Empty!=modStuct.Other ;
-                            string cachePath = modStuct.Other;
+                            isBuilt = !string.IsNullOrEmpty(modStuct.Other)&&string.Empty!=modStuct.Other ;
+                            string newPageText = modStuct.Other;
 
-                            if (val_homepage)
+                            if (isBuilt)
                             {
                                 // The module is rendered before the page text is stored. The
                                 // rendered markup becomes the success message.
@@ -298,8 +298,8 @@ namespace Com_PageEditor
                                 modStuct.Tlink, modStuct.More, modStuct.Link, modStuct.Skin, modStuct.Attr, string.Empty, modStuct.ModHeight);
                                 // History is recorded before the file write, in the same order as
                                 // ModifyPage.
-                                this.TrackPhotoHistory(pagePathRel, cachePath);
-                                siteCache.WriteFileText(pagePathRel,cachePath,true);
+                                this.TrackPhotoHistory(pagePathRel, newPageText);
+                                siteCache.WriteFileText(pagePathRel,newPageText,true);
                                 result = new AjaxResult(1, msg);
                             }
                             else
@@ -344,10 +344,9 @@ namespace Com_PageEditor
 
             if (ret)
             {
-                string pageName1 = pageName;
                 // Splitting on a single space gives more than one part whenever the name contains
                 // a space. That case is rejected below.
-                string[] pageName2 = pageName1.Split(' ');
+                string[] nameParts = pageName.Split(' ');
                 // The checks run in order, and only the first failing rule's message is returned.
                 if (string.IsNullOrEmpty(pageName))
                 {
@@ -365,7 +364,7 @@ namespace Com_PageEditor
                 {
                     result = new AjaxResult(0, "栏目名不能用default！");
                 }
-                else if (1 < pageName2.Length)
+                else if (1 < nameParts.Length)
                 {
                     result = new AjaxResult(0, "栏目名不能包含空格！");
                 }
@@ -426,8 +425,7 @@ namespace Com_PageEditor
             {
                  // The copy target name copyName goes through the same rules as a new page name in
                  // PageCreate.
-                 string pageName1 = copyName;
-                string[] pageName2 = pageName1.Split(' ');
+                string[] nameParts = copyName.Split(' ');
                 if (string.IsNullOrEmpty(copyName))
                 {
                     result = new AjaxResult(0, "栏目名不能为空！");
@@ -444,7 +442,7 @@ namespace Com_PageEditor
                 {
                     result = new AjaxResult(0, "栏目名不能用default！");
                 }
-                else if (1 < pageName2.Length)
+                else if (1 < nameParts.Length)
                 {
                     result = new AjaxResult(0, "栏目名不能包含空格！");
                 }
