@@ -54,10 +54,10 @@ namespace Com_PageEditor
             {
                 TextManager textMng = new TextManager();
                 string str = string.Empty;
-                ModuleKey pmod = new ModuleKey(id);
+                ModuleKey moduleKey = new ModuleKey(id);
                 // Type 2 modules skip the plugin registry. Their editable value is read straight
                 // from the page text, so no ModuleNode lookup can fail on this branch.
-                if (2 == pmod.Type())
+                if (2 == moduleKey.Type())
                 {
                     FileTextCache pagemng = new FileTextCache();
                     string s = pagemng.ReadFileText(pagePath);
@@ -87,7 +87,7 @@ namespace Com_PageEditor
                             StringDecoder.GetString(-1346399317),
                             StringDecoder.GetString(-1346391508),
                             50,
-                            string.Format(StringDecoder.GetString(-1346399322), pmod.CName()),
+                            string.Format(StringDecoder.GetString(-1346399322), moduleKey.CName()),
                             StringDecoder.GetString(-1346399349),
                             string.Empty,
                             true,
@@ -118,8 +118,8 @@ namespace Com_PageEditor
                     TempClear tempclear = textMng.Test(s, string.Format(StringDecoder.GetString(-1346389310), id));
                     // The dictionary indexer throws KeyNotFoundException when the plugin key is
                     // not registered. Nothing in this method catches it.
-                    ModuleNode moduleNode = dict[pmod.GetKey()];
-                    PluginManager PluginManage = new PluginManager(moduleNode.PluginName);
+                    ModuleNode moduleNode = dict[moduleKey.GetKey()];
+                    PluginManager pluginManager = new PluginManager(moduleNode.PluginName);
                     object classDescript = string.Empty;
                     sb.Append(
                         BuildFieldHtml(
@@ -142,7 +142,7 @@ namespace Com_PageEditor
                             StringDecoder.GetString(-1346399317),
                             StringDecoder.GetString(-1346391508),
                             50,
-                            string.Format(StringDecoder.GetString(-1346399274), moduleNode.Title, pmod.CName()),
+                            string.Format(StringDecoder.GetString(-1346399274), moduleNode.Title, moduleKey.CName()),
                             StringDecoder.GetString(-1346399349),
                             string.Empty,
                             true,
@@ -154,7 +154,7 @@ namespace Com_PageEditor
                     // lists fields in the same order the module declares them.
                     foreach (ModuleProNode item in moduleNode.ProList)
                     {
-                        classDescript = PluginManage.ExcuteMethod(StringDecoder.GetString(-1346389717), item.Name);
+                        classDescript = pluginManager.ExcuteMethod(StringDecoder.GetString(-1346389717), item.Name);
                         str = tempclear.ThirdClear(StringDecoder.GetString(-1346389699), item.Name).ToString();
                         // For these two property names, an empty value falls back to a second key
                         // in the page text. This keeps pages that store the value under the other
@@ -321,13 +321,13 @@ namespace Com_PageEditor
 
                     // The first option has an empty key, so a page with no stored edit style
                     // matches it and shows it as the selected entry.
-                    string[][] item2 = new string[][] {
+                    string[][] editStyles = new string[][] {
                         new string[] { string.Empty, GetNodeName(StringDecoder.GetString(-1346394654)) },
                         new string[] { StringDecoder.GetString(-1346389783), GetNodeName(StringDecoder.GetString(-1346393914)) },
                         new string[] { StringDecoder.GetString(-1346388721), GetNodeName(StringDecoder.GetString(-1346393881)) }
                     };
 
-                    string sb2_1 = BuildSelectOptions(new List<string[]>(item2), sEditStyle);
+                    string editStyleOptions = BuildSelectOptions(new List<string[]>(editStyles), sEditStyle);
                     sb1.Append(
                         BuildFieldHtml(
                             false,
@@ -335,7 +335,7 @@ namespace Com_PageEditor
                             GetNodeName(StringDecoder.GetString(-1346394031)),
                             ParamsType.Select.ToString().ToLower(),
                             50,
-                            sb2_1,
+                            editStyleOptions,
                             string.Empty,
                             string.Empty,
                             true,
@@ -387,9 +387,7 @@ namespace Com_PageEditor
         /// </summary>
         private string ReadSecondDecoded(TempClear tempclear, string key)
         {
-            string t = tempclear.Second(key).ToString();
-            t = UrlHelper.GetUrlDecode(t);
-            return t;
+            return UrlHelper.GetUrlDecode(tempclear.Second(key).ToString());
         }
 
         /// <summary>
@@ -419,8 +417,8 @@ namespace Com_PageEditor
         /// </summary>
         private TreeList<CatalogTreeNode> GetCatalogTree()
         {
-            PluginManager Manage = new PluginManager(StringDecoder.GetString(-1346397795));
-            object obj = Manage.ExcuteMethod(StringDecoder.GetString(-1346399956), string.Empty);
+            PluginManager catalogPlugin = new PluginManager(StringDecoder.GetString(-1346397795));
+            object obj = catalogPlugin.ExcuteMethod(StringDecoder.GetString(-1346399956), string.Empty);
 
             if (null != obj) return obj as TreeList<CatalogTreeNode>;
             return null;
@@ -432,8 +430,8 @@ namespace Com_PageEditor
         /// </summary>
         private void ResetCatalogCache()
         {
-            PluginManager Manage = new PluginManager(StringDecoder.GetString(-1346397795));
-            Manage.ExcuteMethodNone(StringDecoder.GetString(-1346399942), string.Empty);
+            PluginManager catalogPlugin = new PluginManager(StringDecoder.GetString(-1346397795));
+            catalogPlugin.ExcuteMethodNone(StringDecoder.GetString(-1346399942), string.Empty);
         }
 
         /// <summary>
@@ -847,27 +845,27 @@ namespace Com_PageEditor
                 pagePath = !string.IsNullOrEmpty(pagePath) ? NormalizePath(pagePath) : pagePath;
 
                 //返回唯一标识符
-                string k = id.ToUpper().IndexOf(StringDecoder.GetString(-1346389253)) == 0 ? id.Replace(StringDecoder.GetString(-1346389253), string.Empty).Substring(0, 3) : id.Replace(StringDecoder.GetString(-1346400068), string.Empty).Substring(0, 3);
+                string moduleCode = id.ToUpper().IndexOf(StringDecoder.GetString(-1346389253)) == 0 ? id.Replace(StringDecoder.GetString(-1346389253), string.Empty).Substring(0, 3) : id.Replace(StringDecoder.GetString(-1346400068), string.Empty).Substring(0, 3);
                 Dictionary<string, ModuleNode> dict = ModuleManager.GetModules();
-                ModuleNode moduleNode = dict[k];
+                ModuleNode moduleNode = dict[moduleCode];
                 string curKey = string.Empty;
 
                 // Each group of module types builds its cache key from different inputs (page
                 // name, size, or only attr and parms). Output that does not depend on an input is
                 // shared across values of that input.
-                if (StringDecoder.GetString(-1346400073) == k || StringDecoder.GetString(-1346400127) == k || StringDecoder.GetString(-1346400101) == k || StringDecoder.GetString(-1346400107) == k || StringDecoder.GetString(-1346400017) == k || StringDecoder.GetString(-1346400007) == k)
+                if (StringDecoder.GetString(-1346400073) == moduleCode || StringDecoder.GetString(-1346400127) == moduleCode || StringDecoder.GetString(-1346400101) == moduleCode || StringDecoder.GetString(-1346400107) == moduleCode || StringDecoder.GetString(-1346400017) == moduleCode || StringDecoder.GetString(-1346400007) == moduleCode)
                 {
-                    curKey = string.Format(StringDecoder.GetString(-1346400013), k, pageName, attr, parms);
+                    curKey = string.Format(StringDecoder.GetString(-1346400013), moduleCode, pageName, attr, parms);
                 }
-                else if (StringDecoder.GetString(-1346400035) == k || StringDecoder.GetString(-1346400041) == k || StringDecoder.GetString(-1346375903) == k || StringDecoder.GetString(-1346375877) == k)
+                else if (StringDecoder.GetString(-1346400035) == moduleCode || StringDecoder.GetString(-1346400041) == moduleCode || StringDecoder.GetString(-1346375903) == moduleCode || StringDecoder.GetString(-1346375877) == moduleCode)
                 {
-                    curKey = string.Format(StringDecoder.GetString(-1346375883), k, width, height, attr, parms);
+                    curKey = string.Format(StringDecoder.GetString(-1346375883), moduleCode, width, height, attr, parms);
                 }
-                else if (StringDecoder.GetString(-1346402737) != k)
+                else if (StringDecoder.GetString(-1346402737) != moduleCode)
                 {
-                    curKey = string.Format(StringDecoder.GetString(-1346375917), k, attr, parms);
+                    curKey = string.Format(StringDecoder.GetString(-1346375917), moduleCode, attr, parms);
                 }
-                else if (StringDecoder.GetString(-1346375815) == k || StringDecoder.GetString(-1346375821) == k || StringDecoder.GetString(-1346375859) == k)
+                else if (StringDecoder.GetString(-1346375815) == moduleCode || StringDecoder.GetString(-1346375821) == moduleCode || StringDecoder.GetString(-1346375859) == moduleCode)
                 {
                     curKey = null;
                 }
@@ -910,7 +908,7 @@ namespace Com_PageEditor
                     return ExcuteModuleBase(isEdit, id, width, height, name, title, tlink, more, link, skin, cacheValue, modHeight, parmhtm, string.Empty);
                 }//if end
 
-                PluginManager PluginManage = new PluginManager(moduleNode.PluginName);
+                PluginManager pluginManager = new PluginManager(moduleNode.PluginName);
 
                 //解析属性
                 Dictionary<string, string> parmAttr = new Dictionary<string, string>();
@@ -972,7 +970,7 @@ namespace Com_PageEditor
                 string curpage = GetDictionaryValue(parmUrl, StringDecoder.GetString(-1346375865));
                 // The plugin receives both parsed dictionaries. The id is also passed under its
                 // own key, inside parmAttr.
-                object ret = PluginManage.ExcuteMethod(StringDecoder.GetString(-1346402222), isEdit, false, pageName, pagePath, moduleNode.ID, width, height, name, title, skin, parmAttr, parmUrl);
+                object ret = pluginManager.ExcuteMethod(StringDecoder.GetString(-1346402222), isEdit, false, pageName, pagePath, moduleNode.ID, width, height, name, title, skin, parmAttr, parmUrl);
                 if (!string.IsNullOrEmpty(curKey) && !isEdit) dynaCache.Add(curKey, ret.ToString(), StringDecoder.GetString(-1346375795));
                 return ExcuteModuleBase(isEdit, id, width, height, name, title, tlink, more, link, skin, ret.ToString(), modHeight, curpage, string.Empty);
             }            
