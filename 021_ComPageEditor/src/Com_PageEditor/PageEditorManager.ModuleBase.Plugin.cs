@@ -269,18 +269,18 @@ namespace Com_PageEditor
         /// <param name="isLevel">是否显示层级路径</param>
         private String FindCatalogName(List<CatalogSite> list, String key, Boolean isLevel, String name)
         {
-            int _key = 0;
+            int catalogId = 0;
             if (String.IsNullOrEmpty(key)) return "这里需要绑定一个频道";
-            int.TryParse(key, out _key);
+            int.TryParse(key, out catalogId);
 
             CatalogSite catalog = null;
-            if (0 == _key)
+            if (0 == catalogId)
             {
                 catalog = list.Find(delegate(CatalogSite m) { return m.Path == key; });
             }
             else
             {
-                catalog = list.Find(delegate(CatalogSite m) { return m.CatalogId == _key; });
+                catalog = list.Find(delegate(CatalogSite m) { return m.CatalogId == catalogId; });
             }
             
             String t = String.IsNullOrEmpty(name) ? catalog == null ? key : catalog.Name : name;
@@ -636,15 +636,15 @@ ul.test_css_404 li a {
 
             SubChannelList module = new SubChannelList();
             Dictionary<String, ModuleNode> modulelist = ModuleManager.GetModules();
-            Int32 menuEvery = 0;
+            Int32 moduleIndex = 0;
 
             module.Add(new SubChannelNode("布局", String.Format(StringDecoder.GetString(-1346378502)), null));
             module.Add(new SubChannelNode("状态页面", StringDecoder.GetString(-1346378998), null));
 
             foreach (KeyValuePair<String, ModuleNode> item in modulelist)
             {
-                module.Add(new SubChannelNode(item.Value.Title, String.Format("?cmd=open&type=module&page={0}", menuEvery.ToString()), null));
-                menuEvery++;
+                module.Add(new SubChannelNode(item.Value.Title, String.Format("?cmd=open&type=module&page={0}", moduleIndex.ToString()), null));
+                moduleIndex++;
             }
 
             ChannelList channellist = new ChannelList();
