@@ -535,21 +535,21 @@ namespace Com_WebStage
             }
             return sb.ToString();
         }
-        private string GetHtml(string type, string id, string maxLength, string arg0, string arg1, string input, string border)
+        private string GetHtml(string type, string id, string maxLength, string value, string spareValue, string input, string border)
         {
             StringBuilder sb = new StringBuilder();
 
-            bool isShorter = string.IsNullOrEmpty(arg0) && 0 == arg1.IndexOf("_");
+            bool isShorter = string.IsNullOrEmpty(value) && 0 == spareValue.IndexOf("_");
             sb.Append(string.Format(" <input {5}{4}-textbox{3}' type=\"{5}text\" id=\"{0}\" class=\"tb\" per=\"1\" maxlength=\"{1}\" value=\"{2}\" data-spare=\"{6}\" />"
-                       , id, maxLength, arg0, isShorter ? " readonly" : string.Empty, isShorter ? string.Empty : input, border, !string.IsNullOrEmpty(arg1) ? "spare:" + arg1 : string.Empty));
+                       , id, maxLength, value, isShorter ? " readonly" : string.Empty, isShorter ? string.Empty : input, border, !string.IsNullOrEmpty(spareValue) ? "spare:" + spareValue : string.Empty));
             sb.Append(string.Format("<span class=\"span-dep1\" per=\"1\" title=\"{1}\">{0}{2}</span>", GetNodeName(AP.NODE_ADDURLPARAMS), string.Format("{0}_{1}", id, type), GetBr()));
-            if (arg0.IndexOf("_") != 0)
+            if (value.IndexOf("_") != 0)
             {
-                sb.Append(string.Format("<span class=\"span-dep1\" per=\"1\" title=\"{1}\">{0}{2}</span>", GetNodeName(AP.NODE_SAVEUPPATH), string.Format("{0}_{1}_{2}", id, arg0, type), GetBr()));
+                sb.Append(string.Format("<span class=\"span-dep1\" per=\"1\" title=\"{1}\">{0}{2}</span>", GetNodeName(AP.NODE_SAVEUPPATH), string.Format("{0}_{1}_{2}", id, value, type), GetBr()));
             }
-            if (!string.IsNullOrEmpty(arg1))
+            if (!string.IsNullOrEmpty(spareValue))
             {
-                sb.Append(string.Format("<span class=\"span-dep1\" per=\"1\" title=\"{1}\">{0}{2}</span>", "备用", string.Format("{0}_{1}_{2}", id, arg1, type), GetBr()));
+                sb.Append(string.Format("<span class=\"span-dep1\" per=\"1\" title=\"{1}\">{0}{2}</span>", "备用", string.Format("{0}_{1}_{2}", id, spareValue, type), GetBr()));
             }
             sb.Append(string.Format("<span class=\"span-dep1\" per=\"1\" id=\"{0}Help\">{1}{2}</span>", id, GetNodeName(AP.NODE_SUB_URLPARAMS), GetBr()));
             return sb.ToString();
@@ -966,7 +966,7 @@ namespace Com_WebStage
                         htmlStr.Append(string.Format("<div class=\"error\"></div>"));
                     }
                 }
-                int tPage = (int)Math.Ceiling(((double)TemplateListCount) / ((double)pageSize));
+                int tPage = (int)Math.Ceiling((double)TemplateListCount / pageSize);
                 string pageHtml = string.Empty;
                 string aHref = "<a class=\"num\"";
                 string pageJump = "<input type=\"button\" class=\"btn\" mode=\"sync\" value=\"跳转\" onclick=\"actGetTemplates()\" />";
@@ -1270,7 +1270,7 @@ namespace Com_WebStage
                 try
                 {
                     object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
-                    langList = o == null ? null : o as LangList;
+                    langList = o as LangList;
                     if (langList != null && langList.Count != 0)
                     {
                         StringBuilder langJs = new StringBuilder();
@@ -1315,7 +1315,7 @@ namespace Com_WebStage
             StringBuilder html = new StringBuilder();
             StringBuilder cssAndJs = new StringBuilder();
             Context c = new Context();
-            ChannelList list1 = null;
+            ChannelList channels = null;
 
             string jsCode = string.Empty;
             html.Append(AP.HTML_CODE_DOMTYPE);
@@ -1331,7 +1331,7 @@ namespace Com_WebStage
             try
             {
                 object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
-                langList = o == null ? null : o as LangList;
+                langList = o as LangList;
                 if (langList != null && langList.Count != 0)
                 {
                     StringBuilder langJs = new StringBuilder();
@@ -1362,13 +1362,13 @@ namespace Com_WebStage
                 channelObj = plugin.ExcuteMethod(AP.METHOD_GETPANNELTOPCHANNELCOMMAND, null);
                 if (channelObj != null)
                 {
-                    list1 = channelObj == null ? null : channelObj as ChannelList;
-                    if (list1.Count != 0)
+                    channels = channelObj as ChannelList;
+                    if (channels.Count != 0)
                     {
                         StringBuilder sb = new StringBuilder();
                         StringBuilder jsItems = new StringBuilder();
 
-                        foreach (ChannelNode node in list1)
+                        foreach (ChannelNode node in channels)
                         {
                             jsItems = new StringBuilder();
                             if (node.Childs != null && node.Childs.Count != 0)
@@ -1416,7 +1416,7 @@ namespace Com_WebStage
             StringBuilder html = new StringBuilder();
             StringBuilder cssAndJs = new StringBuilder();
             Context c = new Context();
-            ChannelList list1 = null;
+            ChannelList channels = null;
 
             string jsCode = string.Empty;
             html.Append(AP.HTML_CODE_DOMTYPE);
@@ -1434,7 +1434,7 @@ namespace Com_WebStage
             try
             {
                 object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
-                langList = o == null ? null : o as LangList;
+                langList = o as LangList;
                 if (langList != null && langList.Count != 0)
                 {
                     StringBuilder langJs = new StringBuilder();
@@ -1465,13 +1465,13 @@ namespace Com_WebStage
                 channelObj = plugin.ExcuteMethod(AP.METHOD_GETPANNELBOTTOMCHANNELCOMMAND, null);
                 if (channelObj != null)
                 {
-                    list1 = channelObj == null ? null : channelObj as ChannelList;
-                    if (list1.Count != 0)
+                    channels = channelObj as ChannelList;
+                    if (channels.Count != 0)
                     {
                         StringBuilder sb = new StringBuilder();
                         StringBuilder jsItems = new StringBuilder();
 
-                        foreach (ChannelNode node in list1)
+                        foreach (ChannelNode node in channels)
                         {
                             jsItems = new StringBuilder();
                             if (node.Childs != null && node.Childs.Count != 0)
@@ -1517,11 +1517,11 @@ namespace Com_WebStage
         {
             PluginManager plugin = new PluginManager(pluginName);
             LangList langList = null;
-            ChannelList list1 = null;
+            ChannelList topChannels = null;
             try
             {
                 object o = plugin.ExcuteMethod(AP.METHOD_GETLANGLIST, null);
-                langList = o == null ? null : o as LangList;
+                langList = o as LangList;
                 if (langList != null && langList.Count != 0)
                 {
                     StringBuilder langJs = new StringBuilder();
@@ -1551,11 +1551,11 @@ namespace Com_WebStage
                 channelObj = plugin.ExcuteMethod(AP.METHOD_GETPANNELTOPCHANNELCOMMAND, null);
                 if (channelObj != null)
                 {
-                    list1 = channelObj == null ? null : channelObj as ChannelList;
-                    if (list1.Count != 0)
+                    topChannels = channelObj as ChannelList;
+                    if (topChannels.Count != 0)
                     {
                         StringBuilder sb = new StringBuilder();
-                        foreach (ChannelNode node in list1)
+                        foreach (ChannelNode node in topChannels)
                         {
                             sb.Append(string.Format("[\n\r\t'{0}',function(){{{1}}},{2}, {3}],", node.Name, "\n\r\t" + node.JsCommand + "\n\r\t", "null", node.IsHidden));
                         }
@@ -1582,17 +1582,17 @@ namespace Com_WebStage
                 throw new Exception(string.Format(AP.ERROR_READTOPBARICONFAILED, pluginName));
             }
 
-            ChannelList list3 = null;
+            ChannelList toolChannels = null;
             try
             {
                 channelObj = plugin.ExcuteMethod(AP.METHOD_GETPANNELBOTTOMCHANNELCOMMAND, null);
                 if (channelObj != null)
                 {
-                    list3 = channelObj == null ? null : channelObj as ChannelList;
-                    if (list3.Count != 0)
+                    toolChannels = channelObj as ChannelList;
+                    if (toolChannels.Count != 0)
                     {
                         StringBuilder sb = new StringBuilder();
-                        foreach (ChannelNode node in list3)
+                        foreach (ChannelNode node in toolChannels)
                         {
                             sb.Append(string.Format("[\n\r\t'{0}',function(){{{1}}},{2}, {3}],", node.Name, "\n\r\t" + node.JsCommand + "\n\r\t", "null", node.IsHidden));
                         }
@@ -1632,16 +1632,16 @@ namespace Com_WebStage
         public string GetModelWinRandom(ModelWin win,bool isRandom)
         {
             StringBuilder sb = new StringBuilder();
-            string randonNo;
+            string randomNo;
             if (isRandom)
             {
-                randonNo=StringHelper.GetRandomInt32String(5);
+                randomNo=StringHelper.GetRandomInt32String(5);
             }
             else
             {
-                randonNo = null;
+                randomNo = null;
             }
-            win.FormName = isRandom ? string.Format("{0}-{1}", win.FormName, randonNo) : win.FormName;
+            win.FormName = isRandom ? string.Format("{0}-{1}", win.FormName, randomNo) : win.FormName;
             if (!string.IsNullOrEmpty(win.SubmitPage))
             {
                 sb.Append(string.Format("<div per=\"none\" id=\"subFormUrl-{0}\" perx=\"{1}\" class=\"setPannel html-simple-html\">", win.FormName, win.SubmitPage));
@@ -1679,7 +1679,7 @@ namespace Com_WebStage
                         sb.Append("</div>");
                         sb.Append("<div class=\"clearfix\"><br>");
                         sb.Append(string.Format("<div class=\"in-area\">"));
-                        sb.Append(GetHtml(outNode, randonNo));
+                        sb.Append(GetHtml(outNode, randomNo));
                         sb.Append("</div>");
                     }
                     else if (outNode.Type == ParamsType.C_S_StringLinkGrid || outNode.Type == ParamsType.C_S_StringLink)
@@ -1688,7 +1688,7 @@ namespace Com_WebStage
                         sb.Append("</div>");
                         sb.Append("<div class=\"clearfix\"><br>");
                         sb.Append(string.Format("<div class=\"in-area\">"));
-                        sb.Append(GetHtml(outNode, randonNo));
+                        sb.Append(GetHtml(outNode, randomNo));
                         sb.Append("</div>");
                     }
                     else
@@ -1698,7 +1698,7 @@ namespace Com_WebStage
                                                , string.IsNullOrEmpty(outNode.Help) ? string.Empty : "class=\"fn-help\""
                                                , outNode.Name));
                         sb.Append(string.Format("<div class=\"in-bar\">"));
-                        sb.Append(GetHtml(outNode, randonNo));
+                        sb.Append(GetHtml(outNode, randomNo));
                         sb.Append("</div>");
                     }
                     sb.Append("</div>");
@@ -1708,8 +1708,8 @@ namespace Com_WebStage
             sb.Append("</div>");
             sb.Append("<div>");
             sb.Append("<div class=\"in-FN-Ctrl\">");
-            sb.Append(string.Format("<button class=\"fn-btn\" caption-key=\"{0}\" data-mode=\"enter\" onClick=\"{1}\"></button>", GetNodeName(AP.NODE_OK), win.OnSubmitJs.Replace(AP.FUNCTIONS_RANDOMNO, randonNo)));
-            sb.Append(string.Format("<button class=\"fn-btn-white\" caption-key=\"{0}\" data-mode=\"esc\" onClick=\"{1}\"></button>", GetNodeName(AP.NODE_CANCEL), win.OnCancelJs.Replace(AP.FUNCTIONS_RANDOMNO, randonNo)));
+            sb.Append(string.Format("<button class=\"fn-btn\" caption-key=\"{0}\" data-mode=\"enter\" onClick=\"{1}\"></button>", GetNodeName(AP.NODE_OK), win.OnSubmitJs.Replace(AP.FUNCTIONS_RANDOMNO, randomNo)));
+            sb.Append(string.Format("<button class=\"fn-btn-white\" caption-key=\"{0}\" data-mode=\"esc\" onClick=\"{1}\"></button>", GetNodeName(AP.NODE_CANCEL), win.OnCancelJs.Replace(AP.FUNCTIONS_RANDOMNO, randomNo)));
             sb.Append("</div>");
             sb.Append("</div>");
 
