@@ -124,7 +124,7 @@ namespace Com_WebStage
         /// The update server's latest news for the update code: title, text and link (empty when
         /// the server gives none).
         /// </summary>
-        public string[] GetTheLeftestNews(string updateCode)
+        public string[] GetLatestNews(string updateCode)
         {
             return LicenceServer.GetNews(updateCode) ?? new string[] { string.Empty, string.Empty, string.Empty };
         }

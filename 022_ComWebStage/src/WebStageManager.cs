@@ -155,7 +155,7 @@ namespace Com_WebStage
                 try
                 {
                     PageContentProvider news = new PageContentProvider();
-                    string[] newsArr = news.GetTheLeftestNews(updateCode);
+                    string[] newsArr = news.GetLatestNews(updateCode);
                     json = new AjaxResult(1, newsArr[0], newsArr[1], newsArr[2]);
                 }
                 catch (Exception e)
