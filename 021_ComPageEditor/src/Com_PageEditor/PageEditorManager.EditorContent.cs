@@ -79,7 +79,7 @@ namespace Com_PageEditor
             UnitForSPO = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397002)).ToString();
             UnitForSP = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397040)).ToString();
             // The unit SPA value is decoded with the extra false argument, unlike the script SPA
-            // value on line 50, so the two may decode differently.
+            // value above, so the two may decode differently.
             UnitForSPA = Any.Helper.StyleHelper.GetProHtmlDecode(StringDecoder.GetString(-1346397019), UnitForSPA, false);
 
             // Each option list starts with an empty value paired with the same node name, so an
@@ -125,7 +125,7 @@ namespace Com_PageEditor
             UnitForCatePop += string.Format(StringDecoder.GetString(-1346397853), StringDecoder.GetString(-1346403842), GetNodeName(StringDecoder.GetString(-1346394969)), StringDecoder.GetString(-1346391406), 100, UnitForCatePoint, StringDecoder.GetString(-1346397779), string.Empty, StringDecoder.GetString(-1346388721), string.Empty);
 
             // ScriptForAllPackage is a fixed closing piece. It always fills the third slot of the
-            // wrapper format on line 191, after the two pop blocks.
+            // wrapper format below, after the two pop blocks.
             ScriptForAllPackage = StringDecoder.GetString(-1346388618);
             string ScriptForSubPackage = string.Empty;
 
@@ -146,8 +146,8 @@ namespace Com_PageEditor
                 }
             }
 
-            // An empty operation catalog chooses both the "off" wording on line 106 and the
-            // hidden-first order on line 193, so that emptiness check drives both the label and
+            // An empty operation catalog chooses both the "off" wording on the next line and the
+            // hidden-first order at the end, so that emptiness check drives both the label and
             // which block is shown first.
             string CurrentOperationCatalog = iTextManager.Test(TextString, StringDecoder.GetString(-1346390874)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567)).ToString();
             string CurrentOperationCatalogClear = string.IsNullOrEmpty(CurrentOperationCatalog) ? string.Format(StringDecoder.GetString(-1346397196), GetNodeName(StringDecoder.GetString(-1346395542)), GetNodeName(StringDecoder.GetString(-1346395646))) : string.Format(StringDecoder.GetString(-1346397228), GetNodeName(StringDecoder.GetString(-1346395646)), GetNodeName(StringDecoder.GetString(-1346395542)));
@@ -180,8 +180,8 @@ namespace Com_PageEditor
             string UnitEnableForEnd = string.Empty;
 
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397632), StringDecoder.GetString(-1346404187), GetNodeName(StringDecoder.GetString(-1346392446)), StringDecoder.GetString(-1346397755), 50, CurrentOperationCatalog, StringDecoder.GetString(-1346398168), string.Empty, StringDecoder.GetString(-1346388721), StringDecoder.GetString(-1346397466));
-            // The system row uses the other flag constant, the one given to the master case on
-            // line 36. The default, SPA and select rows all use the same flag.
+            // The system row uses the other flag constant, the one given to the master case
+            // above. The default, SPA and select rows all use the same flag.
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397485), StringDecoder.GetString(-1346404216), GetNodeName(StringDecoder.GetString(-1346392370)), StringDecoder.GetString(-1346398159), 50, CurrentCatalogSystem, StringDecoder.GetString(-1346398194), string.Empty, StringDecoder.GetString(-1346388681), StringDecoder.GetString(-1346397466));
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397485), StringDecoder.GetString(-1346404193), GetNodeName(StringDecoder.GetString(-1346392339)), StringDecoder.GetString(-1346397559), 50, UnitEnableForSPA, StringDecoder.GetString(-1346398103), string.Empty, StringDecoder.GetString(-1346388721), StringDecoder.GetString(-1346397466));
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397485), StringDecoder.GetString(-1346404124), GetNodeName(StringDecoder.GetString(-1346395048)), StringDecoder.GetString(-1346391406), 50, UnitEnableCatePosition, StringDecoder.GetString(-1346397924), string.Empty, StringDecoder.GetString(-1346388721), string.Empty);
@@ -191,7 +191,7 @@ namespace Com_PageEditor
             UnitEnableForHidden += StringDecoder.GetString(-1346388618);
             UnitEnableForEnd += StringDecoder.GetString(-1346388618);
 
-            // The user-rights section mirrors the operation-catalog section from line 105 on,
+            // The user-rights section mirrors the operation-catalog section above,
             // using separate keys for the settings and template lookups. Changes to one section
             // usually need the same change in the other.
             string CurrentUserDefault = iTextManager.Test(TextString, StringDecoder.GetString(-1346390534)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567)).ToString();
@@ -230,12 +230,12 @@ namespace Com_PageEditor
             UnitUserForHidden += StringDecoder.GetString(-1346388618);
             UnitUserForEnd += StringDecoder.GetString(-1346388618);
 
-            // The opening '[' must come before any field and the closing ']' on line 195 after the
+            // The opening '[' must come before any field and the closing ']' at the end after the
             // last one. The field strings carry their own separators, so nothing is inserted
             // between Appends.
             JsonBuilderForPointMap.Append('[');
-            // Only this first BuildFieldHtml call passes true as its first argument, while lines
-            // 179 and 180 pass false. This boolean is tied to the field's position in the array.
+            // Only this first BuildFieldHtml call passes true as its first argument, while the two
+            // after it pass false. This boolean is tied to the field's position in the array.
             JsonBuilderForPointMap.Append(BuildFieldHtml(true, StringDecoder.GetString(-1346388564), StringDecoder.GetString(-1346388547), StringDecoder.GetString(-1346388596), 50, string.Format(StringDecoder.GetString(-1346398096)), string.Empty, string.Empty, true, string.Empty));
             JsonBuilderForPointMap.Append(BuildFieldHtml(false, StringDecoder.GetString(-1346397985), StringDecoder.GetString(-1346395181), StringDecoder.GetString(-1346388596), 50, StringDecoder.GetString(-1346398417), StringDecoder.GetString(-1346398310), string.Empty, true, string.Empty));
             JsonBuilderForPointMap.Append(BuildFieldHtml(false, StringDecoder.GetString(-1346398225), StringDecoder.GetString(-1346395597), StringDecoder.GetString(-1346388596), 50, StringDecoder.GetString(-1346398223), StringDecoder.GetString(-1346398560), string.Empty, true, string.Empty));

@@ -872,8 +872,8 @@ namespace Com_PageEditor
 
                 // An empty or null key turns caching off for this call.
                 string cacheValue = string.IsNullOrEmpty(curKey) ? null : dynaCache.Get(curKey);
-                // Edit mode never reads from the cache, and line 850 never writes to it, so
-                // editors always see fresh output.
+                // Edit mode never reads from the cache, and the write after the plugin call below
+                // never happens in it, so editors always see fresh output.
                 if (null != cacheValue && !isEdit)
                 {
                     // A hit is added back into the cache, which refreshes the entry.

@@ -135,7 +135,7 @@ namespace Com_PageEditor
                                                 // the row or cell structure of the stored text.
                                                 cell = item.Replace(StringDecoder.GetString(-1346400546), StringDecoder.GetString(-1346400554)).Replace(StringDecoder.GetString(-1346400989), StringDecoder.GetString(-1346400964)).Replace(StringDecoder.GetString(-1346400969), StringDecoder.GetString(-1346400964)).Replace(StringDecoder.GetString(-1346401009), StringDecoder.GetString(-1346401017)).Replace(StringDecoder.GetString(-1346401007), StringDecoder.GetString(-1346400919));
                                                 // Cells are stored URL-encoded. proValues gets the
-                                                // decoded form at line 112.
+                                                // decoded form below.
                                                 cell = UrlHelper.GetUrlEncode(cell);
                                                 // A separator is added only between cells, so a
                                                 // single-cell row carries no leading separator.
@@ -375,7 +375,7 @@ namespace Com_PageEditor
                                     }
                                     // A module may not link to its own page. The comparison
                                     // ignores case, and the break leaves the loop with result set,
-                                    // so the save block at 312 is skipped.
+                                    // so the save block after the loop is skipped.
                                     if (StringDecoder.GetString(-1346401960) == pro.Name.ToUpper() && value.ToUpper() == pagePathRel.ToUpper())
                                     {
                                         result = new AjaxResult(0, GetNodeName(StringDecoder.GetString(-1346393355)));
@@ -411,8 +411,8 @@ namespace Com_PageEditor
                                 // is left as is.
                                 proBuilder = proBuilder.Remove(proBuilder.Length - 1, 1);
                             }
-                            // pageText takes the result of each replacement below. Only the value
-                            // assigned at 390 is written.
+                            // pageText takes the result of each replacement below. Each starts from
+                            // moduleTemp again, so only the value assigned last is written.
                             pageText = moduleTemp.Second(StringDecoder.GetString(-1346389699), proBuilder.ToString()).ToString();
                             // These two stored values are read from the module after the property
                             // replacement above and are passed to the plugin and to the rendered
