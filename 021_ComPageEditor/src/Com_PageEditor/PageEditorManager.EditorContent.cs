@@ -22,12 +22,12 @@ namespace Com_PageEditor
             // ExtractValueByKey calls below look up their values in it, not in the settings text.
             string JavaScriptString = Any.Helper.IOHelper.GetFileText(StringDecoder.GetString(-1346397106));
 
-            string CurrentPackageName = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346389648)).Frist()).ToString();
-            string CurrentPackageNameShow = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346392014)).Second(StringDecoder.GetString(-1346392047))).ToString();
-            string CurrentPackageNameRaw = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346391953)).Second(StringDecoder.GetString(-1346392047))).ToString();
+            string CurrentPackageName = iTextManager.Test(TextString, StringDecoder.GetString(-1346389648)).Frist().ToString();
+            string CurrentPackageNameShow = iTextManager.Test(TextString, StringDecoder.GetString(-1346392014)).Second(StringDecoder.GetString(-1346392047)).ToString();
+            string CurrentPackageNameRaw = iTextManager.Test(TextString, StringDecoder.GetString(-1346391953)).Second(StringDecoder.GetString(-1346392047)).ToString();
             // The kind is lowercased here, so the IndexOf checks on the next line compare against
             // a lowercase value.
-            string CurrentPackageKind = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).Second(StringDecoder.GetString(-1346400600))).ToString().ToLower();
+            string CurrentPackageKind = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).Second(StringDecoder.GetString(-1346400600)).ToString().ToLower();
             // A package counts as "no master" only when none of the three kind markers occurs in
             // the kind text. The same three keys pick the SPA, SPO and SP script values further
             // down, so a new kind marker must be added in both places.
@@ -39,7 +39,7 @@ namespace Com_PageEditor
             string CurrentPackageScriptOpt = ExtractFormValue(JavaScriptString, StringDecoder.GetString(-1346396936), StringDecoder.GetString(-1346401961));
             CurrentPackageScriptOpt = CurrentPackageScriptOpt.Replace(StringDecoder.GetString(-1346403110), string.Empty).Replace(StringDecoder.GetString(-1346396938), string.Empty);
 
-            string CurrentPackageUpdateAtShow = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346391613)).Second(StringDecoder.GetString(-1346390445))).ToString();
+            string CurrentPackageUpdateAtShow = iTextManager.Test(TextString, StringDecoder.GetString(-1346391613)).Second(StringDecoder.GetString(-1346390445)).ToString();
             // The update-at field is built from two node names whose order flips depending on
             // whether the stored value, lowercased, equals the key also used to look up
             // CurrentPackageInfoOpt. With the same format string, the value in argument slot 0
@@ -75,11 +75,11 @@ namespace Com_PageEditor
             // Only the SPA value is passed through GetProHtmlDecode; SPO and SP are used as read,
             // because they only serve as the selected value for the select lists below.
             ScriptForSPA = Any.Helper.StyleHelper.GetProHtmlDecode(StringDecoder.GetString(-1346397019), ScriptForSPA);
-            UnitForSPA = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397019))).ToString();
-            UnitForSPO = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397002))).ToString();
-            UnitForSP = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397040))).ToString();
+            UnitForSPA = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397019)).ToString();
+            UnitForSPO = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397002)).ToString();
+            UnitForSP = iTextManager.Test(TextString, StringDecoder.GetString(-1346397014)).SecondClear(StringDecoder.GetString(-1346400600), StringDecoder.GetString(-1346397040)).ToString();
             // The unit SPA value is decoded with the extra false argument, unlike the script SPA
-            // value on line 50, so the two may decode differently.
+            // value above, so the two may decode differently.
             UnitForSPA = Any.Helper.StyleHelper.GetProHtmlDecode(StringDecoder.GetString(-1346397019), UnitForSPA, false);
 
             // Each option list starts with an empty value paired with the same node name, so an
@@ -125,7 +125,7 @@ namespace Com_PageEditor
             UnitForCatePop += string.Format(StringDecoder.GetString(-1346397853), StringDecoder.GetString(-1346403842), GetNodeName(StringDecoder.GetString(-1346394969)), StringDecoder.GetString(-1346391406), 100, UnitForCatePoint, StringDecoder.GetString(-1346397779), string.Empty, StringDecoder.GetString(-1346388721), string.Empty);
 
             // ScriptForAllPackage is a fixed closing piece. It always fills the third slot of the
-            // wrapper format on line 191, after the two pop blocks.
+            // wrapper format below, after the two pop blocks.
             ScriptForAllPackage = StringDecoder.GetString(-1346388618);
             string ScriptForSubPackage = string.Empty;
 
@@ -142,17 +142,17 @@ namespace Com_PageEditor
                     // The names are joined: the first match is used as is, and each later one goes
                     // through the separator format. For example, matches A, B and C give A
                     // followed by the formatted B and the formatted C, with no leading separator.
-                    ScriptForSubPackage += string.IsNullOrEmpty(ScriptForSubPackage) ? ((Any.Model.Catalog)OneMaster).Name : string.Format(StringDecoder.GetString(-1346397750), ((Any.Model.Catalog)OneMaster).Name);
+                    ScriptForSubPackage += string.IsNullOrEmpty(ScriptForSubPackage) ? OneMaster.Name : string.Format(StringDecoder.GetString(-1346397750), OneMaster.Name);
                 }
             }
 
-            // An empty operation catalog chooses both the "off" wording on line 106 and the
-            // hidden-first order on line 193, so that emptiness check drives both the label and
+            // An empty operation catalog chooses both the "off" wording on the next line and the
+            // hidden-first order at the end, so that emptiness check drives both the label and
             // which block is shown first.
-            string CurrentOperationCatalog = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346390874)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567))).ToString();
+            string CurrentOperationCatalog = iTextManager.Test(TextString, StringDecoder.GetString(-1346390874)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567)).ToString();
             string CurrentOperationCatalogClear = string.IsNullOrEmpty(CurrentOperationCatalog) ? string.Format(StringDecoder.GetString(-1346397196), GetNodeName(StringDecoder.GetString(-1346395542)), GetNodeName(StringDecoder.GetString(-1346395646))) : string.Format(StringDecoder.GetString(-1346397228), GetNodeName(StringDecoder.GetString(-1346395646)), GetNodeName(StringDecoder.GetString(-1346395542)));
 
-            string CurrentCatalogSystem = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346403055)).Second(StringDecoder.GetString(-1346390445))).ToString();
+            string CurrentCatalogSystem = iTextManager.Test(TextString, StringDecoder.GetString(-1346403055)).Second(StringDecoder.GetString(-1346390445)).ToString();
             // When no catalog system is stored, a fixed default key is used. That key then selects
             // which SPA, SPO and SP entries are read from the template.
             CurrentCatalogSystem = string.IsNullOrEmpty(CurrentCatalogSystem) ? StringDecoder.GetString(-1346402670) : CurrentCatalogSystem;
@@ -180,8 +180,8 @@ namespace Com_PageEditor
             string UnitEnableForEnd = string.Empty;
 
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397632), StringDecoder.GetString(-1346404187), GetNodeName(StringDecoder.GetString(-1346392446)), StringDecoder.GetString(-1346397755), 50, CurrentOperationCatalog, StringDecoder.GetString(-1346398168), string.Empty, StringDecoder.GetString(-1346388721), StringDecoder.GetString(-1346397466));
-            // The system row uses the other flag constant, the one given to the master case on
-            // line 36. The default, SPA and select rows all use the same flag.
+            // The system row uses the other flag constant, the one given to the master case
+            // above. The default, SPA and select rows all use the same flag.
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397485), StringDecoder.GetString(-1346404216), GetNodeName(StringDecoder.GetString(-1346392370)), StringDecoder.GetString(-1346398159), 50, CurrentCatalogSystem, StringDecoder.GetString(-1346398194), string.Empty, StringDecoder.GetString(-1346388681), StringDecoder.GetString(-1346397466));
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397485), StringDecoder.GetString(-1346404193), GetNodeName(StringDecoder.GetString(-1346392339)), StringDecoder.GetString(-1346397559), 50, UnitEnableForSPA, StringDecoder.GetString(-1346398103), string.Empty, StringDecoder.GetString(-1346388721), StringDecoder.GetString(-1346397466));
             UnitEnableForAddPop += string.Format(StringDecoder.GetString(-1346397485), StringDecoder.GetString(-1346404124), GetNodeName(StringDecoder.GetString(-1346395048)), StringDecoder.GetString(-1346391406), 50, UnitEnableCatePosition, StringDecoder.GetString(-1346397924), string.Empty, StringDecoder.GetString(-1346388721), string.Empty);
@@ -191,13 +191,13 @@ namespace Com_PageEditor
             UnitEnableForHidden += StringDecoder.GetString(-1346388618);
             UnitEnableForEnd += StringDecoder.GetString(-1346388618);
 
-            // The user-rights section mirrors the operation-catalog section from line 105 on,
+            // The user-rights section mirrors the operation-catalog section above,
             // using separate keys for the settings and template lookups. Changes to one section
             // usually need the same change in the other.
-            string CurrentUserDefault = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346390534)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567))).ToString();
+            string CurrentUserDefault = iTextManager.Test(TextString, StringDecoder.GetString(-1346390534)).ThirdClear(StringDecoder.GetString(-1346389699), StringDecoder.GetString(-1346390567)).ToString();
             string CurrentUserDefaultClear = string.IsNullOrEmpty(CurrentUserDefault) ? string.Format(StringDecoder.GetString(-1346397196), GetNodeName(StringDecoder.GetString(-1346395542)), GetNodeName(StringDecoder.GetString(-1346395646))) : string.Format(StringDecoder.GetString(-1346397228), GetNodeName(StringDecoder.GetString(-1346395646)), GetNodeName(StringDecoder.GetString(-1346395542)));
 
-            string CurrentUserSystem = ((object)iTextManager.Test(TextString, StringDecoder.GetString(-1346402512)).Second(StringDecoder.GetString(-1346390445))).ToString();
+            string CurrentUserSystem = iTextManager.Test(TextString, StringDecoder.GetString(-1346402512)).Second(StringDecoder.GetString(-1346390445)).ToString();
             CurrentUserSystem = string.IsNullOrEmpty(CurrentUserSystem) ? StringDecoder.GetString(-1346402128) : CurrentUserSystem;
 
             string UnitUserForSPA = ExtractValueByKey(JavaScriptString, CurrentUserSystem, StringDecoder.GetString(-1346397019));
@@ -230,12 +230,12 @@ namespace Com_PageEditor
             UnitUserForHidden += StringDecoder.GetString(-1346388618);
             UnitUserForEnd += StringDecoder.GetString(-1346388618);
 
-            // The opening '[' must come before any field and the closing ']' on line 195 after the
+            // The opening '[' must come before any field and the closing ']' at the end after the
             // last one. The field strings carry their own separators, so nothing is inserted
             // between Appends.
             JsonBuilderForPointMap.Append('[');
-            // Only this first BuildFieldHtml call passes true as its first argument, while lines
-            // 179 and 180 pass false. This boolean is tied to the field's position in the array.
+            // Only this first BuildFieldHtml call passes true as its first argument, while the two
+            // after it pass false. This boolean is tied to the field's position in the array.
             JsonBuilderForPointMap.Append(BuildFieldHtml(true, StringDecoder.GetString(-1346388564), StringDecoder.GetString(-1346388547), StringDecoder.GetString(-1346388596), 50, string.Format(StringDecoder.GetString(-1346398096)), string.Empty, string.Empty, true, string.Empty));
             JsonBuilderForPointMap.Append(BuildFieldHtml(false, StringDecoder.GetString(-1346397985), StringDecoder.GetString(-1346395181), StringDecoder.GetString(-1346388596), 50, StringDecoder.GetString(-1346398417), StringDecoder.GetString(-1346398310), string.Empty, true, string.Empty));
             JsonBuilderForPointMap.Append(BuildFieldHtml(false, StringDecoder.GetString(-1346398225), StringDecoder.GetString(-1346395597), StringDecoder.GetString(-1346388596), 50, StringDecoder.GetString(-1346398223), StringDecoder.GetString(-1346398560), string.Empty, true, string.Empty));
