@@ -33,7 +33,7 @@ namespace Com_User
         /// Saves a new user in the role, with its (empty) details as 016 and 022 save them. The user waits for an audit (AuditType 0) when the site
         /// verifies new accounts or an e-mail key must be confirmed first; else it is active (1).
         /// </summary>
-        public bool Regist(string userName, string userEmail, string md5Password, int id, int needVerify, string md5Email, ref User newUser)
+        public bool Regist(string userName, string userEmail, string md5Password, int roleId, int needVerify, string md5Email, ref User newUser)
         {
             HttpContext context = HttpContext.Current;
             User user = new User(0, userName, md5Password, userEmail,
@@ -45,7 +45,7 @@ namespace Com_User
             {
                 return false;
             }
-            m_orm.Save<UserRoleRelation>(DBSource.Master, new UserRoleRelation(0, user.Id, id));
+            m_orm.Save<UserRoleRelation>(DBSource.Master, new UserRoleRelation(0, user.Id, roleId));
             m_orm.Save<UserDetail>(DBSource.Master, new UserDetail(0, user.Id, string.Empty, string.Empty));
             newUser = user;
             return true;

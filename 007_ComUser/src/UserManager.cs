@@ -109,9 +109,9 @@ namespace Com_User
                 user.LastTime = DateHelper.GetLongFromDate(dtNow);
                 UserManageStorageProvider.AddOnLine(passport, user);
 
-                double referval = m_Timeout / 5.0;
-                double now = (double)ts.TotalSeconds / 60;
-                if (referval < now)
+                double renewInterval = m_Timeout / 5.0;
+                double idleMinutes = (double)ts.TotalSeconds / 60;
+                if (renewInterval < idleMinutes)
                 {
                     user.DynamicKey = SecurityHelper.GetMD5(GetRandomHex(32)).Substring(0, 8) + dtNow.ToString("yyMMddHHmmss");
                     UserManageStorageProvider.AddOnLine(passport, user);
@@ -295,7 +295,7 @@ namespace Com_User
                 {
                     if (null == m_allUserCache || 0 == m_allUserCache.Count)
                     {
-                        GetSiteRoleRight(string.Empty, false);
+                        GetAllUsers(string.Empty, false);
                     }
 
                     if (0 != m_allUserCache.Count)
@@ -415,7 +415,7 @@ namespace Com_User
                 string emailPassport = string.Empty;
                 string emailPwd = string.Empty;
                 string emailSenderAdress = string.Empty;
-                bool isSendd = true;
+                bool isSsl = true;
                 if (null != gc.SysSetting && !string.IsNullOrEmpty(gc.SysSetting.EmailServer))
                 {
                     host = gc.SysSetting.EmailServer;
@@ -423,7 +423,7 @@ namespace Com_User
                     emailPassport = gc.SysSetting.EmailPassport;
                     emailPwd = gc.SysSetting.EmailPassword;
                     emailSenderAdress = gc.SysSetting.EmailAdress;
-                    isSendd = (1 == gc.SysSetting.EmailIsSsl);
+                    isSsl = (1 == gc.SysSetting.EmailIsSsl);
                 }
                 else
                 {
@@ -432,7 +432,7 @@ namespace Com_User
                     emailPassport = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(bc.SoftEmailPassport, emailSysPwdKey));
                     emailPwd = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(bc.SoftEmailPwd, emailSysPwdKey));
                     emailSenderAdress = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(bc.SoftEmailAdress, emailSysPwdKey));
-                    isSendd = bc.SoftEmailIsSsl;
+                    isSsl = bc.SoftEmailIsSsl;
                 }
 
                 string emailTitle = string.Format("{0}-账户激活邮件", gc.SysSetting.CompanyTitle, gc.SysDomain.ToLower());
@@ -448,7 +448,7 @@ namespace Com_User
                     port,
                     emailPassport,
                     emailPwd,
-                    isSendd,
+                    isSsl,
                     emailSenderAdress,
                     gc.SysDomain,
                     email,
@@ -587,7 +587,7 @@ namespace Com_User
         {
             if (null == m_allUserCache || 0 == m_allUserCache.Count)
             {
-                GetSiteRoleRight(string.Empty, false);
+                GetAllUsers(string.Empty, false);
             }
 
             passport = GetPassport(passport);
@@ -682,7 +682,7 @@ namespace Com_User
                     string emailPassport = string.Empty;
                     string emailPwd = string.Empty;
                     string emailSenderAdress = string.Empty;
-                    bool isSendd = true;
+                    bool isSsl = true;
                     if (null != gc.SysSetting && !string.IsNullOrEmpty(gc.SysSetting.EmailServer))
                     {
                         host = gc.SysSetting.EmailServer;
@@ -690,7 +690,7 @@ namespace Com_User
                         emailPassport = gc.SysSetting.EmailPassport;
                         emailPwd = gc.SysSetting.EmailPassword;
                         emailSenderAdress = gc.SysSetting.EmailAdress;
-                        isSendd = (1 == gc.SysSetting.EmailIsSsl);
+                        isSsl = (1 == gc.SysSetting.EmailIsSsl);
                     }
                     else
                     {
@@ -699,7 +699,7 @@ namespace Com_User
                         emailPassport = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(bc.SoftEmailPassport, emailSysPwdKey));
                         emailPwd = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(bc.SoftEmailPwd, emailSysPwdKey));
                         emailSenderAdress = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(bc.SoftEmailAdress, emailSysPwdKey));
-                        isSendd = bc.SoftEmailIsSsl;
+                        isSsl = bc.SoftEmailIsSsl;
                     }
 
                     string emailTitle = string.Format("{0}-密码重置申请成功", passport);
@@ -722,7 +722,7 @@ namespace Com_User
                         port,
                         emailPassport,
                         emailPwd,
-                        isSendd,
+                        isSsl,
                         emailSenderAdress,
                         gc.SysDomain,
                         email,
@@ -756,7 +756,7 @@ namespace Com_User
 
         #region 角色权限
 
-        private List<User> GetSiteRoleRight(string key, bool isAscOrder)
+        private List<User> GetAllUsers(string key, bool isAscOrder)
         {
             isAscOrder = false;
             string hashKey = "ByCache";
