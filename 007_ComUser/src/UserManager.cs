@@ -110,7 +110,7 @@ namespace Com_User
                 UserManageStorageProvider.AddOnLine(passport, user);
 
                 double renewInterval = m_Timeout / 5.0;
-                double idleMinutes = (double)ts.TotalSeconds / 60;
+                double idleMinutes = ts.TotalSeconds / 60;
                 if (renewInterval < idleMinutes)
                 {
                     user.DynamicKey = SecurityHelper.GetMD5(GetRandomHex(32)).Substring(0, 8) + dtNow.ToString("yyMMddHHmmss");
