@@ -968,7 +968,7 @@ namespace Com_Setting
         /// <param name="lang"></param>
         public void SetCulture(string lang)
         {
-            SettingLang objConvertLang = new SettingLang(lang);
+            new SettingLang(lang);
         }
         /// <summary>
         /// 本地化取得字符串

@@ -2254,7 +2254,7 @@ namespace Com_Article
         /// <seealso cref="Any.Engine.ILang"/>
         public void SetCulture(string lang)
         {
-            Language lan = new Language(lang);
+            new Language(lang);
         }
         /// <summary>
         /// 执行[<seealso cref="Any.Engine.ILang"/>]接口[GetNodeName]方法，返回指定的节点名

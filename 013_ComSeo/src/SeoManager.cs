@@ -1456,7 +1456,7 @@ namespace Com_Seo
         /// <param name="lang">语言包代号</param>
         public void SetCulture(string lang)
         {
-            SeoLang langLoader = new SeoLang(lang);
+            new SeoLang(lang);
         }
 
         /// <summary>
