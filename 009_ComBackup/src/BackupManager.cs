@@ -57,10 +57,10 @@ namespace Com_Backup
             StringBuilder builder = new StringBuilder(StringTable.Get(669990111));
             builder.Append(StringTable.Get(669989898));
             builder.Append(StringTable.Get(669989924));
-            // builder3 holds only the style reference and is passed to the stage separately from
+            // styleBuilder holds only the style reference and is passed to the stage separately from
             // the body markup.
-            StringBuilder builder3 = new StringBuilder();
-            builder3.Append(StringHelper.GetCssQuoteCode(string.Format(StringTable.Get(669989991), absoluteRootPath)));
+            StringBuilder styleBuilder = new StringBuilder();
+            styleBuilder.Append(StringHelper.GetCssQuoteCode(string.Format(StringTable.Get(669989991), absoluteRootPath)));
             builder.Append(StringTable.Get(669990281));
             builder.Append(StringTable.Get(669990379));
             builder.Append(StringTable.Get(669990390));
@@ -70,18 +70,18 @@ namespace Com_Backup
             builder.Append(StringTable.Get(669990379));
             builder.Append(StringTable.Get(669990379));
             builder.Append(StringTable.Get(669990582));
-            StringBuilder builder4 = new StringBuilder(StringTable.Get(669990592));
-            builder4.Append(StringTable.Get(669990631));
-            builder4.Append(StringTable.Get(669990414));
-            builder4.Append(StringTable.Get(669990429));
-            builder4.Append(StringTable.Get(669990444));
-            builder4.Append(string.Format(StringTable.Get(669990474), new object[0]));
-            builder4.Append(string.Format(StringTable.Get(669990523), this.GetNodeName(StringTable.Get(669990797))));
-            builder4.Append(string.Format(StringTable.Get(669990812), new object[0]));
-            builder4.Append(string.Format(StringTable.Get(669990842), new object[0]));
-            builder4.Append(StringTable.Get(669990853));
-            builder4.Append(StringTable.Get(669990867));
-            builder4.Append(string.Format(StringTable.Get(669990889), string.Format(StringTable.Get(669990908), absolutePath)));
+            StringBuilder scriptBuilder = new StringBuilder(StringTable.Get(669990592));
+            scriptBuilder.Append(StringTable.Get(669990631));
+            scriptBuilder.Append(StringTable.Get(669990414));
+            scriptBuilder.Append(StringTable.Get(669990429));
+            scriptBuilder.Append(StringTable.Get(669990444));
+            scriptBuilder.Append(string.Format(StringTable.Get(669990474), new object[0]));
+            scriptBuilder.Append(string.Format(StringTable.Get(669990523), this.GetNodeName(StringTable.Get(669990797))));
+            scriptBuilder.Append(string.Format(StringTable.Get(669990812), new object[0]));
+            scriptBuilder.Append(string.Format(StringTable.Get(669990842), new object[0]));
+            scriptBuilder.Append(StringTable.Get(669990853));
+            scriptBuilder.Append(StringTable.Get(669990867));
+            scriptBuilder.Append(string.Format(StringTable.Get(669990889), string.Format(StringTable.Get(669990908), absolutePath)));
             StringBuilder builder2 = new StringBuilder();
             builder2.Append(string.Format(StringTable.Get(669990680), new object[0]));
             builder2.Append(StringTable.Get(669990744));
@@ -96,21 +96,21 @@ namespace Com_Backup
             // The tree is serialised to JSON and shortened before it is placed into the script
             // block below.
             string jsonString = StringHelper.GetShort(ConvertHelper.GetJsonFromObject<List<TreeNode>>(rootNodes));
-            builder4.Append(string.Format(StringTable.Get(669989035), new object[0]));
-            builder4.Append(string.Format(StringTable.Get(669989048), jsonString));
-            builder4.Append(string.Format(StringTable.Get(669989079), builder2.ToString()));
-            builder4.Append(string.Format(StringTable.Get(669990842), new object[0]));
-            builder4.Append(StringTable.Get(669990853));
-            builder4.Append(StringTable.Get(669989101));
-            builder4.Append(string.Format(StringTable.Get(669989117), absolutePath));
-            builder4.Append(StringTable.Get(669988902));
-            builder4.Append(StringTable.Get(669988926));
-            builder4.Append(StringTable.Get(669990853));
-            // All of builder4 is wrapped as JavaScript and appended to the body only after the
+            scriptBuilder.Append(string.Format(StringTable.Get(669989035), new object[0]));
+            scriptBuilder.Append(string.Format(StringTable.Get(669989048), jsonString));
+            scriptBuilder.Append(string.Format(StringTable.Get(669989079), builder2.ToString()));
+            scriptBuilder.Append(string.Format(StringTable.Get(669990842), new object[0]));
+            scriptBuilder.Append(StringTable.Get(669990853));
+            scriptBuilder.Append(StringTable.Get(669989101));
+            scriptBuilder.Append(string.Format(StringTable.Get(669989117), absolutePath));
+            scriptBuilder.Append(StringTable.Get(669988902));
+            scriptBuilder.Append(StringTable.Get(669988926));
+            scriptBuilder.Append(StringTable.Get(669990853));
+            // All of scriptBuilder is wrapped as JavaScript and appended to the body only after the
             // body markup is complete.
-            builder.Append(StringHelper.GetJavaScriptCode(builder4.ToString()));
+            builder.Append(StringHelper.GetJavaScriptCode(scriptBuilder.ToString()));
             IWebStage stage = new WebStageManager();
-            return stage.GetHtmlWithToolBar(StringTable.Get(669990797), builder3.ToString(), builder.ToString());
+            return stage.GetHtmlWithToolBar(StringTable.Get(669990797), styleBuilder.ToString(), builder.ToString());
         }
 
         /// <summary>
@@ -213,15 +213,15 @@ namespace Com_Backup
                     }
                     else
                     {
-                        List<string> source = new List<string>();
-                        List<string> list2 = new List<string>();
+                        List<string> files = new List<string>();
+                        List<string> folders = new List<string>();
                         if (!(string.IsNullOrEmpty(userDb) || !(StringTable.Get(669988385) == userDb.ToLower())))
                         {
-                            source.Add(StringTable.Get(669988392));
+                            files.Add(StringTable.Get(669988392));
                         }
                         if (!(string.IsNullOrEmpty(sysDb) || !(StringTable.Get(669988385) == sysDb.ToLower())))
                         {
-                            source.Add(StringTable.Get(669988418));
+                            files.Add(StringTable.Get(669988418));
                         }
                         if (!(string.IsNullOrEmpty(pageAll) || !(StringTable.Get(669988385) == pageAll.ToLower())))
                         {
@@ -232,12 +232,12 @@ namespace Com_Backup
                             set = new PluginManager(StringTable.Get(669988443)).ExcuteMethod(StringTable.Get(669988452), new object[] { string.Empty }) as DataSet;
                             foreach (DataRow row in set.Tables[0].Rows)
                             {
-                                source.Add(row[StringTable.Get(669988288)].ToString());
+                                files.Add(row[StringTable.Get(669988288)].ToString());
                             }
                         }
                         if (!(string.IsNullOrEmpty(fileAll) || !(StringTable.Get(669988385) == fileAll.ToLower())))
                         {
-                            list2.Add(StringTable.Get(669988469));
+                            folders.Add(StringTable.Get(669988469));
                         }
                         // The styles entry is added only when the full file set was not chosen, so
                         // it is not archived twice.
@@ -245,22 +245,22 @@ namespace Com_Backup
                         {
                             if (string.IsNullOrEmpty(fileAll) || !(StringTable.Get(669988385) == fileAll.ToLower()))
                             {
-                                source.Add(StringTable.Get(669988737));
+                                files.Add(StringTable.Get(669988737));
                             }
                         }
                         if (!(string.IsNullOrEmpty(webconfig) || !(StringTable.Get(669988385) == webconfig.ToLower())))
                         {
-                            source.Add(StringTable.Get(669988765));
+                            files.Add(StringTable.Get(669988765));
                         }
                         IZip zip = new ZipManager();
-                        string str = DateTime.Now.ToString(StringTable.Get(669988780));
+                        string timestamp = DateTime.Now.ToString(StringTable.Get(669988780));
                         EngineManager manager = new EngineManager();
-                        string format = string.Format(StringTable.Get(669988801), manager.SoftMajor, manager.SoftMinor, manager.SoftBuild, manager.SoftRevision);
+                        string version = string.Format(StringTable.Get(669988801), manager.SoftMajor, manager.SoftMinor, manager.SoftBuild, manager.SoftRevision);
                         // The name is made of the timestamp, the first 3 hex characters of an MD5
                         // hash over a fixed prefix plus that timestamp, and the engine version.
                         // Two backups in the same formatted second would get the same name.
-                        string fileName = string.Format(StringTable.Get(669988827), str, SecurityHelper.GetMD5(StringTable.Get(669988856) + str).Substring(0, 3), format);
-                        zip.ZipFile(source.ToArray(), list2.ToArray(), fileName, string.Empty, null, true, true, 5);
+                        string fileName = string.Format(StringTable.Get(669988827), timestamp, SecurityHelper.GetMD5(StringTable.Get(669988856) + timestamp).Substring(0, 3), version);
+                        zip.ZipFile(files.ToArray(), folders.ToArray(), fileName, string.Empty, null, true, true, 5);
                         // lastTime is set only after ZipFile returns, so a failed archive does not
                         // start the 15-minute wait. Concurrent requests are not serialised, so two
                         // can both pass the check.
@@ -385,23 +385,23 @@ namespace Com_Backup
                     {
                     }
                     IOHelper.DirectoryDelete(StringTable.Get(669987000));
-                    List<string> list = new List<string>();
-                    list.Add(StringTable.Get(669987017));
-                    List<string> list2 = new List<string>();
-                    list2.Add(StringTable.Get(669987030));
-                    list2.Add(StringTable.Get(669987042));
-                    list2.Add(StringTable.Get(669987000));
-                    list2.Add(StringTable.Get(669987059));
-                    list2.Add(StringTable.Get(669986827));
-                    list2.Add(StringTable.Get(669986847));
-                    list2.Add(StringTable.Get(669986853));
-                    list2.Add(StringTable.Get(669986860));
-                    list2.Add(StringTable.Get(669988469));
-                    list2.Add(StringTable.Get(669986879));
-                    list2.Add(StringTable.Get(669986995));
-                    // Lists files under the given root with the directories in list2 excluded.
+                    List<string> patterns = new List<string>();
+                    patterns.Add(StringTable.Get(669987017));
+                    List<string> excludes = new List<string>();
+                    excludes.Add(StringTable.Get(669987030));
+                    excludes.Add(StringTable.Get(669987042));
+                    excludes.Add(StringTable.Get(669987000));
+                    excludes.Add(StringTable.Get(669987059));
+                    excludes.Add(StringTable.Get(669986827));
+                    excludes.Add(StringTable.Get(669986847));
+                    excludes.Add(StringTable.Get(669986853));
+                    excludes.Add(StringTable.Get(669986860));
+                    excludes.Add(StringTable.Get(669988469));
+                    excludes.Add(StringTable.Get(669986879));
+                    excludes.Add(StringTable.Get(669986995));
+                    // Lists files under the given root, leaving out the directories in excludes.
                     // Only those files are candidates for deletion below.
-                    DataSet set = IOHelper.ExecuteQuery(string.Empty, list, null, list2);
+                    DataSet set = IOHelper.ExecuteQuery(string.Empty, patterns, null, excludes);
                     foreach (DataRow row in set.Tables[0].Rows)
                     {
                         // A file is deleted only when its path has no occurrence of the marker
