@@ -127,8 +127,7 @@ namespace Com_Backup
                 BackupProvider provider = new BackupProvider();
                 provider.SetBaseInfo();
                 int rsWidth = 350;
-                // 0x14 is 20 rows.
-                int maxRow = 0x14;
+                int maxRow = 20;
                 switch (pageId)
                 {
                     case 1:
@@ -209,7 +208,7 @@ namespace Com_Backup
                     // reports 8 minutes left. The timer is left unchanged here.
                     if (15.0 > span.TotalMinutes)
                     {
-                        result = new AjaxResult(0, string.Format(StringTable.Get(669988592), Math.Floor((double) (15.0 - span.TotalMinutes))));
+                        result = new AjaxResult(0, string.Format(StringTable.Get(669988592), Math.Floor(15.0 - span.TotalMinutes)));
                     }
                     else
                     {
@@ -225,11 +224,10 @@ namespace Com_Backup
                         }
                         if (!(string.IsNullOrEmpty(pageAll) || !(StringTable.Get(669988385) == pageAll.ToLower())))
                         {
-                            DataSet set = null;
                             // The page set comes from another plugin. If it does not return a
                             // DataSet, set is null, the following loop throws, and the outer catch
                             // turns that into an error result.
-                            set = new PluginManager(StringTable.Get(669988443)).ExcuteMethod(StringTable.Get(669988452), new object[] { string.Empty }) as DataSet;
+                            DataSet set = new PluginManager(StringTable.Get(669988443)).ExcuteMethod(StringTable.Get(669988452), new object[] { string.Empty }) as DataSet;
                             foreach (DataRow row in set.Tables[0].Rows)
                             {
                                 files.Add(row[StringTable.Get(669988288)].ToString());
