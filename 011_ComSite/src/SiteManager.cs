@@ -126,9 +126,9 @@ namespace Com_Site
 
             strScriptExt.Append(string.Format(@"<script src=""{0}Site_Control/style/scriptBad.min.js""></script>", resRootPath, _ResRrefix.ToLower()));
 
-            Any.Com.IWebStage WebStageManager = new Com_WebStage.WebStageManager();
+            Any.Com.IWebStage webStage = new Com_WebStage.WebStageManager();
 
-            return WebStageManager.GetHtmlForWebGridInit(
+            return webStage.GetHtmlForWebGridInit(
                 "Com_Site",
                 GetNodeName(_ResRrefix),
                 false,
@@ -644,8 +644,8 @@ namespace Com_Site
                     string pageBind = string.Empty;
                     string catalogName = string.Empty;
 
-                    Any.Engine.PluginManager PluginManager = new Any.Engine.PluginManager("Com_CatalogEditor");
-                    Object catalogResult = PluginManager.ExcuteMethod("GetCatalogList", null);
+                    Any.Engine.PluginManager pluginManager = new Any.Engine.PluginManager("Com_CatalogEditor");
+                    Object catalogResult = pluginManager.ExcuteMethod("GetCatalogList", null);
                     List<CatalogSite> catalogSites = catalogResult as List<CatalogSite>;
                     foreach (CatalogSite catalogSite in catalogSites)
                     {
@@ -1639,16 +1639,16 @@ namespace Com_Site
         private string GetPosProPath(string content, string proName, string selectName)
         {
 
-            TextManager theSite = new TextManager();
+            TextManager textMgr = new TextManager();
 
             //-----获取所在Pro结点-------
             string proNode = string.Empty;
-            proNode = theSite.Test(content, @"""node:property_document""" + proName, @"""node:property_document""").FristClear().ToString().ToLower();
+            proNode = textMgr.Test(content, @"""node:property_document""" + proName, @"""node:property_document""").FristClear().ToString().ToLower();
 
             //-----整理Propertys内容-------
             proNode = @"{""" + proNode.Replace(@"""node:property_document""" + proName, proName).Replace(@"""node:property_document""", @"""").Replace('}', '"') + "}|";
 
-            TempClear jsonItem = theSite.Test(proNode, string.Format(@"(""{0}"":.{{3,}}[${0}])", @"""option value"""));
+            TempClear jsonItem = textMgr.Test(proNode, string.Format(@"(""{0}"":.{{3,}}[${0}])", @"""option value"""));
             return jsonItem.SecondClear(proName, selectName).ToString();
         }
 
@@ -1662,16 +1662,16 @@ namespace Com_Site
         private string GetPosPath(string content, string proName, string selectName)
         {
 
-            TextManager theSite = new TextManager();
+            TextManager textMgr = new TextManager();
 
             //-----获取所在Pro结点-------
             string proNode = string.Empty;
-            proNode = theSite.Test(content, proName, @"""node:property_document""").FristClear().ToString().ToLower();
+            proNode = textMgr.Test(content, proName, @"""node:property_document""").FristClear().ToString().ToLower();
 
             //-----整理Propertys内容-------
             proNode = @"{""" + proNode.Replace(@"""node:property_document""", @"""").Replace('}', '"') + "}|";
 
-            TempClear jsonItem = theSite.Test(proNode, string.Format(@"(""{0}"":.{{3,}}[${0}])", @"""option value"""));
+            TempClear jsonItem = textMgr.Test(proNode, string.Format(@"(""{0}"":.{{3,}}[${0}])", @"""option value"""));
             return jsonItem.SecondClear(proName, selectName).ToString();
         }
         #endregion
