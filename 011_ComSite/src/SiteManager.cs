@@ -1506,9 +1506,7 @@ namespace Com_Site
         private List<TreeNode> GetTreeToJson(TreeList<CatalogTreeNode> treeList)
         {
             List<TreeNode> tn = new List<TreeNode>();
-            TreeNode temptn = null;
-
-            temptn = new TreeNode();
+            TreeNode temptn = new TreeNode();
             temptn.Name = this.GetNodeName(_RootPath);
             temptn.ID = 0;
             temptn.IsHead = 1;
@@ -1642,8 +1640,7 @@ namespace Com_Site
             TextManager textMgr = new TextManager();
 
             //-----获取所在Pro结点-------
-            string proNode = string.Empty;
-            proNode = textMgr.Test(content, @"""node:property_document""" + proName, @"""node:property_document""").FristClear().ToString().ToLower();
+            string proNode = textMgr.Test(content, @"""node:property_document""" + proName, @"""node:property_document""").FristClear().ToString().ToLower();
 
             //-----整理Propertys内容-------
             proNode = @"{""" + proNode.Replace(@"""node:property_document""" + proName, proName).Replace(@"""node:property_document""", @"""").Replace('}', '"') + "}|";
@@ -1665,8 +1662,7 @@ namespace Com_Site
             TextManager textMgr = new TextManager();
 
             //-----获取所在Pro结点-------
-            string proNode = string.Empty;
-            proNode = textMgr.Test(content, proName, @"""node:property_document""").FristClear().ToString().ToLower();
+            string proNode = textMgr.Test(content, proName, @"""node:property_document""").FristClear().ToString().ToLower();
 
             //-----整理Propertys内容-------
             proNode = @"{""" + proNode.Replace(@"""node:property_document""", @"""").Replace('}', '"') + "}|";
