@@ -195,26 +195,26 @@ namespace Com_Article
         private string GetCssCheckboxDownloadEnd() { return "<label for=\"articleImageDownload\">下载外部图片到本站</label></div>"; }
         // Element ids: the names of the arguments of Create and Modify the window posts.
         private string GetClientFormHiddenId() { return "articleID"; }
-        private string GetClientObjectFormId() { return "articleTitle"; }
+        private string GetClientObjectTitleId() { return "articleTitle"; }
         private string GetClientFormHiddenTimeId() { return "articleCreateTimeOld"; }
-        private string GetClientObjectClientFormId() { return "articleCreateTime"; }
-        private string GetClientObjectHiddenFormId() { return "articleCatalog"; }
-        private string GetClientObjectId() { return "articleCatalogPath"; }
+        private string GetClientObjectCreateTimeId() { return "articleCreateTime"; }
+        private string GetClientObjectCatalogId() { return "articleCatalog"; }
+        private string GetClientObjectCatalogPathId() { return "articleCatalogPath"; }
         private string GetClientCheckboxAutoId() { return "articleImageAuto"; }
         private string GetClientCheckboxDownloadId() { return "articleImageDownload"; }
         private string GetClientObjectPriorityId() { return "articlePriority"; }
         private string GetClientObjectShortTitleId() { return "articleShortTitle"; }
         private string GetClientObjectColorId() { return "articleTitleColor"; }
         private string GetClientObjectBoldId() { return "articleTitleBold"; }
-        private string GetClientObjectColorFormId() { return "articleTitleItalic"; }
-        private string GetClientObjectClientId() { return "articleTitleUnderline"; }
+        private string GetClientObjectItalicId() { return "articleTitleItalic"; }
+        private string GetClientObjectUnderlineId() { return "articleTitleUnderline"; }
         private string GetClientObjectUrlId() { return "articleTitleUrl"; }
-        private string GetClientObjectSpiteId() { return "articleTitleUrlAlt"; }
-        private string GetClientObjectTargetId() { return "articleImage"; }
-        private string GetClientObjectLineUrlId() { return "articleImageUrl"; }
-        private string GetClientObjectLineTargetId() { return "articleImageUrlAlt"; }
-        private string GetClientObjectColorReiewFormId() { return "articleDenyReview"; }
-        private string GetClientObjectImageId() { return "articleSubTitle"; }
+        private string GetClientObjectUrlAltId() { return "articleTitleUrlAlt"; }
+        private string GetClientObjectImageId() { return "articleImage"; }
+        private string GetClientObjectImageUrlId() { return "articleImageUrl"; }
+        private string GetClientObjectImageUrlAltId() { return "articleImageUrlAlt"; }
+        private string GetClientObjectDenyReviewId() { return "articleDenyReview"; }
+        private string GetClientObjectSubTitleId() { return "articleSubTitle"; }
         private string GetClientObjectWriterId() { return "articleAuthor"; }
         private string GetClientObjectSourceId() { return "articleSource"; }
         private string GetClientObjectCopyrightId() { return "articleCopyright"; }

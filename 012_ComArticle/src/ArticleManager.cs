@@ -1493,21 +1493,21 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputHidden(
                 GetClientFormHiddenId(),
                 string.Empty, null == model ? string.Empty : model.Id.ToString(),
-                string.Empty) + HtmlHelper.GetInputText(GetClientObjectFormId(), GetCurrentWinFormTextIndent(),
+                string.Empty) + HtmlHelper.GetInputText(GetClientObjectTitleId(), GetCurrentWinFormTextIndent(),
                 null == model ? string.Empty : model.Title, 100, GetControlValueRequired()), string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlCreateTime"), GetCssGroupTitleStyle()));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputHidden(
                 GetClientFormHiddenTimeId(),
                 string.Empty, null == model ? string.Empty : model.CreateTime.ToString(), string.Empty) +
-                HtmlHelper.GetInputText(GetClientObjectClientFormId(), GetCurrentWinFormTextIndent(), null == model ? DateTime.Now.ToString(GetCssWinDateFormat()) :
+                HtmlHelper.GetInputText(GetClientObjectCreateTimeId(), GetCurrentWinFormTextIndent(), null == model ? DateTime.Now.ToString(GetCssWinDateFormat()) :
                 DateHelper.GetDateFromLong(model.CreateTime).ToString(GetCssWinDateFormat()), 50,
                 GetControlValueDate()), string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("WinFormSelect") + GetCssRequiredMark(), GetCssGroupTitleStyle()));
             if (null != model)
             {
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(),
-                    HtmlHelper.GetInputHidden(GetClientObjectHiddenFormId(), string.Empty, model.CatalogId.ToString(), string.Empty) +
-                HtmlHelper.GetInputText(GetClientObjectId(), GetCurrentWinFormTextIndent(), GetTreePath((long)model.CatalogId),
+                    HtmlHelper.GetInputHidden(GetClientObjectCatalogId(), string.Empty, model.CatalogId.ToString(), string.Empty) +
+                HtmlHelper.GetInputText(GetClientObjectCatalogPathId(), GetCurrentWinFormTextIndent(), GetTreePath((long)model.CatalogId),
                 100, GetControlValueSelect()), string.Empty));
             }
             else
@@ -1594,7 +1594,7 @@ namespace Com_Article
                 valuesIsTitleItalic.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectColorFormId(), GetCurrentWinFormTextIndent(), keysIsTitleItalic, valuesIsTitleItalic, string.Empty), string.Empty));
+                GetClientObjectItalicId(), GetCurrentWinFormTextIndent(), keysIsTitleItalic, valuesIsTitleItalic, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlTargetTwo"), string.Empty));
@@ -1614,7 +1614,7 @@ namespace Com_Article
                 valuesIsTitleUnderline.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectClientId(), GetCurrentWinFormTextIndent(), keysIsTitleUnderline, valuesIsTitleUnderline, string.Empty), string.Empty));
+                GetClientObjectUnderlineId(), GetCurrentWinFormTextIndent(), keysIsTitleUnderline, valuesIsTitleUnderline, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             if (null == model)
             {
@@ -1642,7 +1642,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssTitleUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectSpiteId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectUrlAltId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             else
@@ -1680,7 +1680,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssTitleUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectSpiteId(), GetCurrentWinFormTextIndent(), titleUrls[2], 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectUrlAltId(), GetCurrentWinFormTextIndent(), titleUrls[2], 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
@@ -1688,7 +1688,7 @@ namespace Com_Article
             if (null == model)
             {
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectTargetId(), GetCurrentWinFormTextIndent(), string.Empty, 100, GetControlValueImage()) +
+                    GetClientObjectImageId(), GetCurrentWinFormTextIndent(), string.Empty, 100, GetControlValueImage()) +
                     GetCssCheckboxDownloadBegin() + HtmlHelper.GetInputButton(
                     GetClientButtonImageId(), string.Empty,
                     GetNodeName("WinFormHistory"), GetClientButtonImageClick(), GetCssButtonImageStyle()), string.Empty));
@@ -1696,7 +1696,7 @@ namespace Com_Article
             else
             {
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectTargetId(), GetCurrentWinFormTextIndent(), model.Image, 100, GetControlValueImageModify()) +
+                    GetClientObjectImageId(), GetCurrentWinFormTextIndent(), model.Image, 100, GetControlValueImageModify()) +
                     GetCssCheckboxDownloadBegin() + HtmlHelper.GetInputButton(
                     GetClientButtonImageId(), string.Empty,
                     GetNodeName("WinFormHistory"), GetClientButtonImageClick(), string.Empty), string.Empty));
@@ -1707,7 +1707,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageUrl"), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineUrlId(), GetCurrentWinFormTextIndent(), string.Empty, 60, GetControlValueRequired()), string.Empty));
+                    GetClientObjectImageUrlId(), GetCurrentWinFormTextIndent(), string.Empty, 60, GetControlValueRequired()), string.Empty));
                 html.Append(string.Format(GetCssUrlTargetBegin()));
                 html.Append(HtmlHelper.GetInputButton(GetClientButtonImageId(), string.Empty, GetNodeName("WinFormHistory"),
                     GetClientButtonImageUrlClick(), string.Empty));
@@ -1728,7 +1728,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssImageUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineTargetId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectImageUrlAltId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             else
@@ -1745,7 +1745,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageUrl"), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineUrlId(), GetCurrentWinFormTextIndent(), imageUrls[0], 60, GetControlValueRequired()), string.Empty));
+                    GetClientObjectImageUrlId(), GetCurrentWinFormTextIndent(), imageUrls[0], 60, GetControlValueRequired()), string.Empty));
                 html.Append(string.Format(GetCssUrlTargetBegin()));
                 html.Append(HtmlHelper.GetInputButton(GetClientButtonImageId(), string.Empty, GetNodeName("WinFormHistory"),
                     GetClientButtonImageUrlClick(), string.Empty));
@@ -1766,7 +1766,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssImageUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineTargetId(), GetCurrentWinFormTextIndent(), imageUrls[2], 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectImageUrlAltId(), GetCurrentWinFormTextIndent(), imageUrls[2], 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
@@ -1787,13 +1787,13 @@ namespace Com_Article
                 valuesDenyReiew.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectColorReiewFormId(), GetCurrentWinFormTextIndent(),
+                GetClientObjectDenyReviewId(), GetCurrentWinFormTextIndent(),
                 keysDenyReiew, valuesDenyReiew, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlSubTitle"), string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                GetClientObjectImageId(), GetCurrentWinFormTextIndent(), null == modelDetail ?
+                GetClientObjectSubTitleId(), GetCurrentWinFormTextIndent(), null == modelDetail ?
                 string.Empty : modelDetail.SubTitle, 50,
                 GetControlValueText()), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
