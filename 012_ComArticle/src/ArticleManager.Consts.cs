@@ -10,7 +10,7 @@ namespace Com_Article
     {
         #region 插件与权限
         /// <summary>The plugin's key: its frame, catalog tree, rights group and language key.</summary>
-        private string GetClientCatalogPath() { return "Com_Article"; }
+        private string GetPluginKey() { return "Com_Article"; }
         /// <summary>The tree's root path, lower-case: the list of every catalog.</summary>
         private string GetClientRootLower() { return "indexroot"; }
         // Rights names end in "_" and the permit method they allow; they are language keys too.
@@ -118,7 +118,7 @@ namespace Com_Article
         private string GetCssTreeMenuHtml() { return "<div class=\"tree-table\" id=\"articleMoveTree\">{0}</div>"; }
         /// <summary>A row of the move tree: its radio picks the catalog ({0}); {1} disables it.</summary>
         private string GetLiCheckboxHtml() { return "<div class=\"tree-row\"><input type=\"radio\" name=\"articleMoveCatalog\" value=\"{0}\"{1} />"; }
-        private string GetCssIconUrlAllowed() { return " disabled=\"disabled\""; }
+        private string GetCssDisabledAttribute() { return " disabled=\"disabled\""; }
         // Tree images by number: 0 blank, 1 line, 2 leaf, 3 folder, 4 last folder, 5 last leaf.
         private string GetHeadLastHtml() { return "<span class=\"tree-img tree-img{0}\"></span>"; }
         private string GetCssIncludeOpenDot() { return "3"; }
@@ -227,7 +227,7 @@ namespace Com_Article
         private string GetClientButtonImageClick() { return "_p.selectImage('articleImage');"; }
         private string GetClientButtonImageUrlClick() { return "_p.selectUrl('articleImageUrl');"; }
         /// <summary>The posted value of a "no" choice; "yes" and a ticked box post GetCssChecked.</summary>
-        private string GetClientKeySelectedClick() { return "0"; }
+        private string GetClientKeyNo() { return "0"; }
         private string GetCssChecked() { return "1"; }
         private string GetCssSelected() { return " selected=\"selected\""; }
         private string GetCssTitleUrlTargetLabel() { return "标题链接打开方式"; }

@@ -67,7 +67,7 @@ namespace Com_Article
                 StringBuilder leftArea = new StringBuilder();
                 StringBuilder topMenu = new StringBuilder();
                 string image = IOHelper.GetRelativeRootPath(GetCssIconNodeSite());
-                string imageTree = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetClientCatalogPath()));
+                string imageTree = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetPluginKey()));
                 int pageIndex = 0;
 
                 TreeList<CatalogTreeNode> tree = null;
@@ -143,9 +143,9 @@ namespace Com_Article
                 html.Append(GetJsParamsGridEnd());
                 #endregion
 
-                leftArea.Append(string.Format(GetCssArticleIconCss(), imageTree, GetClientCatalogPath().ToLower()));
+                leftArea.Append(string.Format(GetCssArticleIconCss(), imageTree, GetPluginKey().ToLower()));
                 IWebStage stage = new WebStageManager();
-                result = stage.GetHtmlForWebGridInit(GetClientCatalogPath(), GetNodeName(GetClientCatalogPath()), false, count,
+                result = stage.GetHtmlForWebGridInit(GetPluginKey(), GetNodeName(GetPluginKey()), false, count,
                     string.Empty, html.ToString(), leftArea.ToString(), topMenu.ToString());
             }
             catch (Exception ex)
@@ -1169,7 +1169,7 @@ namespace Com_Article
         private TreeList<CatalogTreeNode> GetCatalogList()
         {
             PluginManager loader = new PluginManager("Com_CatalogEditor");
-            Object of = loader.ExcuteMethod("GetTree", GetClientCatalogPath());
+            Object of = loader.ExcuteMethod("GetTree", GetPluginKey());
             if (null != of)
             {
                 return of as TreeList<CatalogTreeNode>;
@@ -1182,7 +1182,7 @@ namespace Com_Article
         private void ClearTablePageCache()
         {
             PluginManager loader = new PluginManager("Com_CatalogEditor");
-            loader.ExcuteMethodNone("ClearTree", GetClientCatalogPath());
+            loader.ExcuteMethodNone("ClearTree", GetPluginKey());
         }
         /// <summary>
         /// 将[TreeBase]对象集转成指定树结构的[TreeBase]对象集
@@ -1320,7 +1320,7 @@ namespace Com_Article
             foreach (Any.Arithmetic.Tree.TreeNode<CatalogTreeNode> node in tree)
             {
                 path = string.IsNullOrEmpty(rootEncode) ? node.Value.Name : string.Format(GetJoinUrl(), rootEncode, node.Value.Name);
-                html.Append(string.Format(GetLiCheckboxHtml(), node.ID, isSelected ? string.Empty : GetCssIconUrlAllowed()));
+                html.Append(string.Format(GetLiCheckboxHtml(), node.ID, isSelected ? string.Empty : GetCssDisabledAttribute()));
                 if (0 == node.Depth)
                 {
                     if (node.IsHead && node.IsFoot || node.IsFoot)
@@ -1374,7 +1374,7 @@ namespace Com_Article
                     html.Append(string.Format(GetSpanTitleHtml(),
                         UrlHelper.GetUrlEncode(path), UrlHelper.GetUrlDecode(node.Value.Name),
                         0 == node.Value.Count ? string.Empty : string.Concat(GetCssDataCountBegin(), node.Value.Count, GetCssDataCountEnd()),
-                        isSelected ? string.Empty : GetCssIconUrlAllowed(),
+                        isSelected ? string.Empty : GetCssDisabledAttribute(),
                         node.ID));
                 }
                 html.Append(GetCssHtmlEndLine());
@@ -1462,7 +1462,7 @@ namespace Com_Article
         {
             StringBuilder html = new StringBuilder();
             string root = IOHelper.GetRelativeRootPath(GetCssIconNodeSite());
-            string image = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetClientCatalogPath()));
+            string image = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetPluginKey()));
             html.Append(GetJsonBegin());
             html.Append(GetJsonBeginLine());
             html.Append(string.Format(GetJsonTabFirst(), GetNodeName("WinFormSelectSite"), GetBlank()));
@@ -1558,7 +1558,7 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageDownload"), string.Empty));
             List<string> keysImageDownload = new List<string>();
-            keysImageDownload.Add(GetClientKeySelectedClick());
+            keysImageDownload.Add(GetClientKeyNo());
             keysImageDownload.Add(GetCssChecked());
             List<string> valuesImageDownload = new List<string>();
             valuesImageDownload.Add(GetNodeName("ArticleControlNo"));
@@ -1568,7 +1568,7 @@ namespace Com_Article
             {
                 keysImageDownload = new List<string>();
                 keysImageDownload.Add(GetCssChecked());
-                keysImageDownload.Add(GetClientKeySelectedClick());
+                keysImageDownload.Add(GetClientKeyNo());
                 valuesImageDownload = new List<string>();
                 valuesImageDownload.Add(GetNodeName("ArticleControlYes"));
                 valuesImageDownload.Add(GetNodeName("ArticleControlNo"));
@@ -1579,7 +1579,7 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlTarget"), string.Empty));
             List<string> keysIsTitleItalic = new List<string>();
-            keysIsTitleItalic.Add(GetClientKeySelectedClick());
+            keysIsTitleItalic.Add(GetClientKeyNo());
             keysIsTitleItalic.Add(GetCssChecked());
             List<string> valuesIsTitleItalic = new List<string>();
             valuesIsTitleItalic.Add(GetNodeName("ArticleControlNo"));
@@ -1588,7 +1588,7 @@ namespace Com_Article
             {
                 keysIsTitleItalic = new List<string>();
                 keysIsTitleItalic.Add(GetCssChecked());
-                keysIsTitleItalic.Add(GetClientKeySelectedClick());
+                keysIsTitleItalic.Add(GetClientKeyNo());
                 valuesIsTitleItalic = new List<string>();
                 valuesIsTitleItalic.Add(GetNodeName("ArticleControlYes"));
                 valuesIsTitleItalic.Add(GetNodeName("ArticleControlNo"));
@@ -1599,7 +1599,7 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlTargetTwo"), string.Empty));
             List<string> keysIsTitleUnderline = new List<string>();
-            keysIsTitleUnderline.Add(GetClientKeySelectedClick());
+            keysIsTitleUnderline.Add(GetClientKeyNo());
             keysIsTitleUnderline.Add(GetCssChecked());
             List<string> valuesIsTitleUnderline = new List<string>();
             valuesIsTitleUnderline.Add(GetNodeName("ArticleControlNo"));
@@ -1608,7 +1608,7 @@ namespace Com_Article
             {
                 keysIsTitleUnderline = new List<string>();
                 keysIsTitleUnderline.Add(GetCssChecked());
-                keysIsTitleUnderline.Add(GetClientKeySelectedClick());
+                keysIsTitleUnderline.Add(GetClientKeyNo());
                 valuesIsTitleUnderline = new List<string>();
                 valuesIsTitleUnderline.Add(GetNodeName("ArticleControlYes"));
                 valuesIsTitleUnderline.Add(GetNodeName("ArticleControlNo"));
@@ -1772,7 +1772,7 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlAllow"), string.Empty));
             List<string> keysDenyReiew = new List<string>();
-            keysDenyReiew.Add(GetClientKeySelectedClick());
+            keysDenyReiew.Add(GetClientKeyNo());
             keysDenyReiew.Add(GetCssChecked());
             List<string> valuesDenyReiew = new List<string>();
             valuesDenyReiew.Add(GetNodeName("ArticleControlNo"));
@@ -1781,7 +1781,7 @@ namespace Com_Article
             {
                 keysDenyReiew = new List<string>();
                 keysDenyReiew.Add(GetCssChecked());
-                keysDenyReiew.Add(GetClientKeySelectedClick());
+                keysDenyReiew.Add(GetClientKeyNo());
                 valuesDenyReiew = new List<string>();
                 valuesDenyReiew.Add(GetNodeName("ArticleControlYes"));
                 valuesDenyReiew.Add(GetNodeName("ArticleControlNo"));
@@ -2195,7 +2195,7 @@ namespace Com_Article
         /// </summary>
         public string Name
         {
-            get { return GetNodeName(GetClientCatalogPath()); }
+            get { return GetNodeName(GetPluginKey()); }
         }
         /// <summary>
         /// 安装升级节点时系统级的操作
@@ -2219,7 +2219,7 @@ namespace Com_Article
                 }
                 catch (Exception ex)
                 {
-                    string message = string.Format(GetCssMessageExceptionUpdate(), GetNodeName(GetClientCatalogPath()), version, ex.Message);
+                    string message = string.Format(GetCssMessageExceptionUpdate(), GetNodeName(GetPluginKey()), version, ex.Message);
                     ILog log = new LogManager();
                     log.Append(message, LogLevel.Error);
                     throw new Exception(message);
@@ -2236,7 +2236,7 @@ namespace Com_Article
             orm.ExecuteSql(new Article().ToCreateString());
             orm.ExecuteSql(new ArticleDetail().ToCreateString());
             orm.ExecuteSql(new ArticleCount().ToCreateString());
-            orm.Save<CatalogPlugins>(new CatalogPlugins(0, GetClientCatalogPath(), GetNodeName(GetClientCatalogPath()), string.Empty));
+            orm.Save<CatalogPlugins>(new CatalogPlugins(0, GetPluginKey(), GetNodeName(GetPluginKey()), string.Empty));
             orm.CommitTransaction();
         }
         /// <summary>
@@ -2293,14 +2293,14 @@ namespace Com_Article
         public RightsList RegRights()
         {
             RightsList list = new RightsList();
-            list.Add(new Rights(GetClientCatalogPath(), GetClientBrowseKey(), GetClientBrowseInfo()));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientCreateKey(), "IndexButtonCreate"));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientAuditKey(), "IndexMessageErrorAudit"));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientModifyKey(), "IndexButtonModify"));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientDeleteKey(), "IndexIconTrash"));
-            list.Add(new RightsNumber(GetClientCatalogPath(), GetClientSizeKey(), GetClientSizeInfo(), 999999, true));
+            list.Add(new Rights(GetPluginKey(), GetClientBrowseKey(), GetClientBrowseInfo()));
+            list.Add(new Rights(GetPluginKey(), GetClientCreateKey(), "IndexButtonCreate"));
+            list.Add(new Rights(GetPluginKey(), GetClientAuditKey(), "IndexMessageErrorAudit"));
+            list.Add(new Rights(GetPluginKey(), GetClientModifyKey(), "IndexButtonModify"));
+            list.Add(new Rights(GetPluginKey(), GetClientDeleteKey(), "IndexIconTrash"));
+            list.Add(new RightsNumber(GetPluginKey(), GetClientSizeKey(), GetClientSizeInfo(), 999999, true));
             List<string> ids = new List<string>();
-            list.Add(new RightsRange(GetClientCatalogPath(), GetClientSortKey(), GetClientSortInfo(), ids));
+            list.Add(new RightsRange(GetPluginKey(), GetClientSortKey(), GetClientSortInfo(), ids));
             return list;
         }
         #endregion
@@ -2322,7 +2322,7 @@ namespace Com_Article
         {
             ChannelList list = new ChannelList();
             list.Add(new ChannelNode(GetCssToolbarCreateName(), GetClientCreate(), null));
-            list.Add(new ChannelNode(GetCssToolbarDeleteName(), string.Format(GetCssNavigationDelete(), GetClientCatalogPath()), null));
+            list.Add(new ChannelNode(GetCssToolbarDeleteName(), string.Format(GetCssNavigationDelete(), GetPluginKey()), null));
             list.Add(new ChannelNode(GetCssToolbarModifyName(), GetClientModify(), null));
             list.Add(new ChannelNode(GetNodeName(GetClientModifyKey()), GetClientName(), null));
             list.Add(new ChannelNode(GetNodeName(GetClientToolbarMoveKey()), GetClientMove(), null));
