@@ -1557,24 +1557,24 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageDownload"), string.Empty));
-            List<string> keysImageDownload = new List<string>();
-            keysImageDownload.Add(GetClientKeyNo());
-            keysImageDownload.Add(GetCssChecked());
-            List<string> valuesImageDownload = new List<string>();
-            valuesImageDownload.Add(GetNodeName("ArticleControlNo"));
-            valuesImageDownload.Add(GetNodeName("ArticleControlYes"));
+            List<string> keysIsTitleBold = new List<string>();
+            keysIsTitleBold.Add(GetClientKeyNo());
+            keysIsTitleBold.Add(GetCssChecked());
+            List<string> valuesIsTitleBold = new List<string>();
+            valuesIsTitleBold.Add(GetNodeName("ArticleControlNo"));
+            valuesIsTitleBold.Add(GetNodeName("ArticleControlYes"));
 
             if (null != model && 1 == model.IsTitleBold)
             {
-                keysImageDownload = new List<string>();
-                keysImageDownload.Add(GetCssChecked());
-                keysImageDownload.Add(GetClientKeyNo());
-                valuesImageDownload = new List<string>();
-                valuesImageDownload.Add(GetNodeName("ArticleControlYes"));
-                valuesImageDownload.Add(GetNodeName("ArticleControlNo"));
+                keysIsTitleBold = new List<string>();
+                keysIsTitleBold.Add(GetCssChecked());
+                keysIsTitleBold.Add(GetClientKeyNo());
+                valuesIsTitleBold = new List<string>();
+                valuesIsTitleBold.Add(GetNodeName("ArticleControlYes"));
+                valuesIsTitleBold.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectBoldId(), GetCurrentWinFormTextIndent(), keysImageDownload, valuesImageDownload, string.Empty), string.Empty));
+                GetClientObjectBoldId(), GetCurrentWinFormTextIndent(), keysIsTitleBold, valuesIsTitleBold, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlTarget"), string.Empty));
@@ -1888,37 +1888,37 @@ namespace Com_Article
                 TempClear helper = text.Test(content, string.Format(GetHtmlLinkRegex()));
                 string imgNormal = helper.Second(GetTestValue()).ToString();
                 string aNormal = helper.Second(GetUrlValue()).ToString();
-                string imgAhrefNormal = helper.Second(GetTargetValue()).ToString();
-                string aAhrefNormal = helper.Second(GetAltValue()).ToString();
+                string targetNormal = helper.Second(GetTargetValue()).ToString();
+                string altNormal = helper.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgNormal))
                 {
-                    return new string[] { imgNormal, aNormal, imgAhrefNormal, aAhrefNormal };
+                    return new string[] { imgNormal, aNormal, targetNormal, altNormal };
                 }
 
                 TempClear helper2 = text.Test(content, string.Format(GetDoubleQuoteLinkRegex()));
                 string imgDouble = helper2.Second(GetTestValue()).ToString();
                 string aDouble = helper2.Second(GetUrlValue()).ToString();
-                string imgAhrefDouble = helper2.Second(GetTargetValue()).ToString();
-                string aAhrefDouble = helper2.Second(GetAltValue()).ToString();
+                string targetDouble = helper2.Second(GetTargetValue()).ToString();
+                string altDouble = helper2.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgDouble))
                 {
-                    return new string[] { imgDouble, aDouble, imgAhrefDouble, aAhrefDouble };
+                    return new string[] { imgDouble, aDouble, targetDouble, altDouble };
                 }
                 TempClear helper3 = text.Test(content, string.Format(GetSingleQuoteLinkRegex()));
                 string imgSingle = helper3.Second(GetTestValue()).ToString();
                 string aSingle = helper3.Second(GetUrlValue()).ToString();
-                string imgAhrefSingle = helper3.Second(GetTargetValue()).ToString();
-                string aAhrefSingle = helper3.Second(GetAltValue()).ToString();
+                string targetSingle = helper3.Second(GetTargetValue()).ToString();
+                string altSingle = helper3.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgSingle))
                 {
-                    return new string[] { imgSingle, aSingle, imgAhrefSingle, aAhrefSingle };
+                    return new string[] { imgSingle, aSingle, targetSingle, altSingle };
                 }
                 TempClear helper4 = text.Test(content, string.Format(GetNoQuoteLinkRegex()));
                 string imgNone = helper4.Second(GetTestValue()).ToString();
                 string aNone = helper4.Second(GetUrlValue()).ToString();
-                string imgAhrefNone = helper4.Second(GetTargetValue()).ToString();
-                string aAhrefNone = helper4.Second(GetAltValue()).ToString();
-                return new string[] { imgNone, aNone, imgAhrefNone, aAhrefNone };
+                string targetNone = helper4.Second(GetTargetValue()).ToString();
+                string altNone = helper4.Second(GetAltValue()).ToString();
+                return new string[] { imgNone, aNone, targetNone, altNone };
             }
             catch
             {
