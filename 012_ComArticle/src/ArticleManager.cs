@@ -57,8 +57,7 @@ namespace Com_Article
             string result = string.Empty;
             try
             {
-                bool isPermit = false;
-                isPermit = this.bo.Browse();
+                bool isPermit = this.bo.Browse();
                 if (!isPermit)
                 {
                     return GetCssIconRestrict() + GetRestrictMessage();
@@ -409,8 +408,7 @@ namespace Com_Article
             {
                 return string.Empty;
             }
-            string content = string.Empty;
-            content = ArticleManager.list[randomID];
+            string content = ArticleManager.list[randomID];
             ArticleManager.list.Remove(randomID);
             return content;
         }
@@ -1192,8 +1190,7 @@ namespace Com_Article
         private List<Any.TreeNode> GetTreeCatalogForList(TreeList<CatalogTreeNode> tree)
         {
             List<TreeNode> listPath = new List<TreeNode>();
-            TreeNode nodeRoot = null;
-            nodeRoot = new TreeNode();
+            TreeNode nodeRoot = new TreeNode();
             nodeRoot.Name = GetNodeName("IndexRoot");
             nodeRoot.ID = 0;
             nodeRoot.IsHead = 1;
@@ -2105,8 +2102,7 @@ namespace Com_Article
             bool isPermit = false;
             foreach (Any.Arithmetic.Tree.TreeNode<CatalogTreeNode> menu in tree)
             {
-                IArticlePermit permitNodeName = this.bo;
-                isPermit = permitNodeName.ArticleSort(menu.ID.ToString());
+                isPermit = this.bo.ArticleSort(menu.ID.ToString());
                 if (isPermit)
                 {
                     node = menu;
@@ -2151,8 +2147,7 @@ namespace Com_Article
                 {
                     isSec = false;
                 }
-                IArticlePermit permitNodeName = this.bo;
-                isPermit = permitNodeName.ArticleSort(menu.ID.ToString());
+                isPermit = this.bo.ArticleSort(menu.ID.ToString());
                 isSec = isPermit || isSec ? true : false;
                 if (isPermit)
                 {
