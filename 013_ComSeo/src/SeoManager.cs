@@ -25,7 +25,7 @@ namespace Com_Seo
     public partial class SeoManager : IWebStageToolbar, IWebStageTopbar, ILang, IPlugin, IRights
     {
         #region 权限检查
-        ISeoPermit hp = AopManager.CreateDynaProxy<ISeoPermit>(new SeoPermitProcessor(), new PermissionProcessor());
+        ISeoPermit permit = AopManager.CreateDynaProxy<ISeoPermit>(new SeoPermitProcessor(), new PermissionProcessor());
         #endregion
 
         #region 属性
@@ -66,7 +66,7 @@ namespace Com_Seo
         /// <returns>获取SEO页</returns>
         public string GetSeo()
         {
-            bool browse = hp.Browse();
+            bool browse = permit.Browse();
             if (!browse)
             {
                 return SystemLang.NO_RIGHTS + GetPlugNoRightsHtml();
@@ -150,7 +150,7 @@ namespace Com_Seo
         /// <returns>分页页面</returns>
         public string GetPaging(int pageId)
         {
-            bool browse = hp.Browse();
+            bool browse = permit.Browse();
             AjaxResult jsonBack = null;
             if (browse)
             {
@@ -326,7 +326,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string SetFast(string softIsFastLoad)
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
@@ -396,7 +396,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string SetCssMerge(string softIsFastCss)
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
@@ -472,7 +472,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string DeleteDefaultHtml()
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
@@ -496,7 +496,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string UpdateSitemap()
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
@@ -535,16 +535,16 @@ namespace Com_Seo
                         }
 
                         List<Product> products = orm.FindAll<Product>(DBSource.Main);
-                        Dictionary<int, int> cateCnt1 = new Dictionary<int, int>();
+                        Dictionary<int, int> productCateCnt = new Dictionary<int, int>();
                         foreach (CatalogSite cs in catalogs)
                         {
-                            cateCnt1.Add(cs.Id, 0);
+                            productCateCnt.Add(cs.Id, 0);
                         }
                         foreach (Product ai in products)
                         {
-                            if (cateCnt1.ContainsKey(ai.CatalogId))
+                            if (productCateCnt.ContainsKey(ai.CatalogId))
                             {
-                                cateCnt1[ai.CatalogId]++;
+                                productCateCnt[ai.CatalogId]++;
                             }
                         }
 
@@ -552,7 +552,7 @@ namespace Com_Seo
 
                         foreach (CatalogSite cs in catalogs)
                         {
-                            ormSession.Save<ProductCount>(new ProductCount(1, cs.Id, cateCnt1[cs.Id]));
+                            ormSession.Save<ProductCount>(new ProductCount(1, cs.Id, productCateCnt[cs.Id]));
                         }
                         ormSession.CommitTransaction(DBSource.Main);
 
@@ -562,8 +562,8 @@ namespace Com_Seo
                         sitemaper = new Sitemaper();
 
                         GlobalContext context = new GlobalContext();
-                        List<CompanySetting> cameraSetting = dbOrm.FindAll<CompanySetting>(DBSource.Setting);
-                        context.SysSetting = null == cameraSetting || 1 > cameraSetting.Count ? null : cameraSetting[0];
+                        List<CompanySetting> companySettings = dbOrm.FindAll<CompanySetting>(DBSource.Setting);
+                        context.SysSetting = null == companySettings || 1 > companySettings.Count ? null : companySettings[0];
                         articleCountList = dbOrm.FindAll<ArticleCount>(DBSource.Main);
                         productCountList = dbOrm.FindAll<ProductCount>(DBSource.Main);
 
@@ -626,7 +626,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string Save(string pageTitle, string pageDescription, string pageKeywords, List<string> pageTitleList, List<string> pageKeywordList, List<string> pageDescriptionList)
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
@@ -707,7 +707,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string Open(string isUrlRewrite)
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
@@ -777,7 +777,7 @@ namespace Com_Seo
         /// <returns>JSON反馈</returns>
         public string Set(string rewrite301)
         {
-            bool save = hp.Save();
+            bool save = permit.Save();
             AjaxResult jsonBack = null;
             if (save)
             {
