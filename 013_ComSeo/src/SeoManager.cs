@@ -184,10 +184,9 @@ namespace Com_Seo
                         pagingHtml.Append(GetPagingChildHtml(ParamsType.TEXTH, "SetKeywords", SeoLang.PAGE_KEYWORDS, sysSetting.PageKeywords, txtW, txtWTitle, true));
                         pagingHtml.Append(GetPagingChildHtml(ParamsType.TEXTH, "SetDescription", SeoLang.PAGE_DESCRIPTION, sysSetting.PageDescription, txtW, txtWTitle, true));
 
-                        DataSet pages = null;
                         PluginManager sys = new PluginManager("Sys");
                         object sysPages = sys.ExcuteMethod("GetSysPage", new object[] { string.Empty });
-                        pages = null == sysPages ? null : sysPages as DataSet;
+                        DataSet pages = null == sysPages ? null : sysPages as DataSet;
 
                         TextManager textManager = new TextManager();
                         string seoContent = string.Empty;

@@ -245,7 +245,7 @@ namespace Com_Seo
 
             // Maps the stored value to 1.0 minus a tenth of it, so a smaller stored value gives a
             // higher written priority: 0 gives 1.0, 3 gives 0.7, and the default 1.0f gives 0.9.
-            float fTemp = (float)((1.0 - ((double)Priorty) * 0.1));
+            float fTemp = (float)(1.0 - Priorty * 0.1);
             oWriter.WriteElementString("priority",fTemp.ToString("0.0##"));
                 
             oWriter.WriteEndElement();   
