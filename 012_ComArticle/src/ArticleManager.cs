@@ -57,8 +57,7 @@ namespace Com_Article
             string result = string.Empty;
             try
             {
-                bool isPermit = false;
-                isPermit = this.bo.Browse();
+                bool isPermit = this.bo.Browse();
                 if (!isPermit)
                 {
                     return GetCssIconRestrict() + GetRestrictMessage();
@@ -67,7 +66,7 @@ namespace Com_Article
                 StringBuilder leftArea = new StringBuilder();
                 StringBuilder topMenu = new StringBuilder();
                 string image = IOHelper.GetRelativeRootPath(GetCssIconNodeSite());
-                string imageTree = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetClientCatalogPath()));
+                string imageTree = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetPluginKey()));
                 int pageIndex = 0;
 
                 TreeList<CatalogTreeNode> tree = null;
@@ -143,9 +142,9 @@ namespace Com_Article
                 html.Append(GetJsParamsGridEnd());
                 #endregion
 
-                leftArea.Append(string.Format(GetCssArticleIconCss(), imageTree, GetClientCatalogPath().ToLower()));
+                leftArea.Append(string.Format(GetCssArticleIconCss(), imageTree, GetPluginKey().ToLower()));
                 IWebStage stage = new WebStageManager();
-                result = stage.GetHtmlForWebGridInit(GetClientCatalogPath(), GetNodeName(GetClientCatalogPath()), false, count,
+                result = stage.GetHtmlForWebGridInit(GetPluginKey(), GetNodeName(GetPluginKey()), false, count,
                     string.Empty, html.ToString(), leftArea.ToString(), topMenu.ToString());
             }
             catch (Exception ex)
@@ -409,8 +408,7 @@ namespace Com_Article
             {
                 return string.Empty;
             }
-            string content = string.Empty;
-            content = ArticleManager.list[randomID];
+            string content = ArticleManager.list[randomID];
             ArticleManager.list.Remove(randomID);
             return content;
         }
@@ -1169,7 +1167,7 @@ namespace Com_Article
         private TreeList<CatalogTreeNode> GetCatalogList()
         {
             PluginManager loader = new PluginManager("Com_CatalogEditor");
-            Object of = loader.ExcuteMethod("GetTree", GetClientCatalogPath());
+            Object of = loader.ExcuteMethod("GetTree", GetPluginKey());
             if (null != of)
             {
                 return of as TreeList<CatalogTreeNode>;
@@ -1182,7 +1180,7 @@ namespace Com_Article
         private void ClearTablePageCache()
         {
             PluginManager loader = new PluginManager("Com_CatalogEditor");
-            loader.ExcuteMethodNone("ClearTree", GetClientCatalogPath());
+            loader.ExcuteMethodNone("ClearTree", GetPluginKey());
         }
         /// <summary>
         /// 将[TreeBase]对象集转成指定树结构的[TreeBase]对象集
@@ -1192,8 +1190,7 @@ namespace Com_Article
         private List<Any.TreeNode> GetTreeCatalogForList(TreeList<CatalogTreeNode> tree)
         {
             List<TreeNode> listPath = new List<TreeNode>();
-            TreeNode nodeRoot = null;
-            nodeRoot = new TreeNode();
+            TreeNode nodeRoot = new TreeNode();
             nodeRoot.Name = GetNodeName("IndexRoot");
             nodeRoot.ID = 0;
             nodeRoot.IsHead = 1;
@@ -1320,7 +1317,7 @@ namespace Com_Article
             foreach (Any.Arithmetic.Tree.TreeNode<CatalogTreeNode> node in tree)
             {
                 path = string.IsNullOrEmpty(rootEncode) ? node.Value.Name : string.Format(GetJoinUrl(), rootEncode, node.Value.Name);
-                html.Append(string.Format(GetLiCheckboxHtml(), node.ID, isSelected ? string.Empty : GetCssIconUrlAllowed()));
+                html.Append(string.Format(GetLiCheckboxHtml(), node.ID, isSelected ? string.Empty : GetCssDisabledAttribute()));
                 if (0 == node.Depth)
                 {
                     if (node.IsHead && node.IsFoot || node.IsFoot)
@@ -1374,7 +1371,7 @@ namespace Com_Article
                     html.Append(string.Format(GetSpanTitleHtml(),
                         UrlHelper.GetUrlEncode(path), UrlHelper.GetUrlDecode(node.Value.Name),
                         0 == node.Value.Count ? string.Empty : string.Concat(GetCssDataCountBegin(), node.Value.Count, GetCssDataCountEnd()),
-                        isSelected ? string.Empty : GetCssIconUrlAllowed(),
+                        isSelected ? string.Empty : GetCssDisabledAttribute(),
                         node.ID));
                 }
                 html.Append(GetCssHtmlEndLine());
@@ -1462,7 +1459,7 @@ namespace Com_Article
         {
             StringBuilder html = new StringBuilder();
             string root = IOHelper.GetRelativeRootPath(GetCssIconNodeSite());
-            string image = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetClientCatalogPath()));
+            string image = IOHelper.GetRelativeRootPath(string.Format(GetCssDirIconUrl(), GetPluginKey()));
             html.Append(GetJsonBegin());
             html.Append(GetJsonBeginLine());
             html.Append(string.Format(GetJsonTabFirst(), GetNodeName("WinFormSelectSite"), GetBlank()));
@@ -1493,21 +1490,21 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputHidden(
                 GetClientFormHiddenId(),
                 string.Empty, null == model ? string.Empty : model.Id.ToString(),
-                string.Empty) + HtmlHelper.GetInputText(GetClientObjectFormId(), GetCurrentWinFormTextIndent(),
+                string.Empty) + HtmlHelper.GetInputText(GetClientObjectTitleId(), GetCurrentWinFormTextIndent(),
                 null == model ? string.Empty : model.Title, 100, GetControlValueRequired()), string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlCreateTime"), GetCssGroupTitleStyle()));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputHidden(
                 GetClientFormHiddenTimeId(),
                 string.Empty, null == model ? string.Empty : model.CreateTime.ToString(), string.Empty) +
-                HtmlHelper.GetInputText(GetClientObjectClientFormId(), GetCurrentWinFormTextIndent(), null == model ? DateTime.Now.ToString(GetCssWinDateFormat()) :
+                HtmlHelper.GetInputText(GetClientObjectCreateTimeId(), GetCurrentWinFormTextIndent(), null == model ? DateTime.Now.ToString(GetCssWinDateFormat()) :
                 DateHelper.GetDateFromLong(model.CreateTime).ToString(GetCssWinDateFormat()), 50,
                 GetControlValueDate()), string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("WinFormSelect") + GetCssRequiredMark(), GetCssGroupTitleStyle()));
             if (null != model)
             {
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(),
-                    HtmlHelper.GetInputHidden(GetClientObjectHiddenFormId(), string.Empty, model.CatalogId.ToString(), string.Empty) +
-                HtmlHelper.GetInputText(GetClientObjectId(), GetCurrentWinFormTextIndent(), GetTreePath((long)model.CatalogId),
+                    HtmlHelper.GetInputHidden(GetClientObjectCatalogId(), string.Empty, model.CatalogId.ToString(), string.Empty) +
+                HtmlHelper.GetInputText(GetClientObjectCatalogPathId(), GetCurrentWinFormTextIndent(), GetTreePath((long)model.CatalogId),
                 100, GetControlValueSelect()), string.Empty));
             }
             else
@@ -1557,29 +1554,29 @@ namespace Com_Article
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageDownload"), string.Empty));
-            List<string> keysImageDownload = new List<string>();
-            keysImageDownload.Add(GetClientKeySelectedClick());
-            keysImageDownload.Add(GetCssChecked());
-            List<string> valuesImageDownload = new List<string>();
-            valuesImageDownload.Add(GetNodeName("ArticleControlNo"));
-            valuesImageDownload.Add(GetNodeName("ArticleControlYes"));
+            List<string> keysIsTitleBold = new List<string>();
+            keysIsTitleBold.Add(GetClientKeyNo());
+            keysIsTitleBold.Add(GetCssChecked());
+            List<string> valuesIsTitleBold = new List<string>();
+            valuesIsTitleBold.Add(GetNodeName("ArticleControlNo"));
+            valuesIsTitleBold.Add(GetNodeName("ArticleControlYes"));
 
             if (null != model && 1 == model.IsTitleBold)
             {
-                keysImageDownload = new List<string>();
-                keysImageDownload.Add(GetCssChecked());
-                keysImageDownload.Add(GetClientKeySelectedClick());
-                valuesImageDownload = new List<string>();
-                valuesImageDownload.Add(GetNodeName("ArticleControlYes"));
-                valuesImageDownload.Add(GetNodeName("ArticleControlNo"));
+                keysIsTitleBold = new List<string>();
+                keysIsTitleBold.Add(GetCssChecked());
+                keysIsTitleBold.Add(GetClientKeyNo());
+                valuesIsTitleBold = new List<string>();
+                valuesIsTitleBold.Add(GetNodeName("ArticleControlYes"));
+                valuesIsTitleBold.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectBoldId(), GetCurrentWinFormTextIndent(), keysImageDownload, valuesImageDownload, string.Empty), string.Empty));
+                GetClientObjectBoldId(), GetCurrentWinFormTextIndent(), keysIsTitleBold, valuesIsTitleBold, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlTarget"), string.Empty));
             List<string> keysIsTitleItalic = new List<string>();
-            keysIsTitleItalic.Add(GetClientKeySelectedClick());
+            keysIsTitleItalic.Add(GetClientKeyNo());
             keysIsTitleItalic.Add(GetCssChecked());
             List<string> valuesIsTitleItalic = new List<string>();
             valuesIsTitleItalic.Add(GetNodeName("ArticleControlNo"));
@@ -1588,18 +1585,18 @@ namespace Com_Article
             {
                 keysIsTitleItalic = new List<string>();
                 keysIsTitleItalic.Add(GetCssChecked());
-                keysIsTitleItalic.Add(GetClientKeySelectedClick());
+                keysIsTitleItalic.Add(GetClientKeyNo());
                 valuesIsTitleItalic = new List<string>();
                 valuesIsTitleItalic.Add(GetNodeName("ArticleControlYes"));
                 valuesIsTitleItalic.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectColorFormId(), GetCurrentWinFormTextIndent(), keysIsTitleItalic, valuesIsTitleItalic, string.Empty), string.Empty));
+                GetClientObjectItalicId(), GetCurrentWinFormTextIndent(), keysIsTitleItalic, valuesIsTitleItalic, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlTargetTwo"), string.Empty));
             List<string> keysIsTitleUnderline = new List<string>();
-            keysIsTitleUnderline.Add(GetClientKeySelectedClick());
+            keysIsTitleUnderline.Add(GetClientKeyNo());
             keysIsTitleUnderline.Add(GetCssChecked());
             List<string> valuesIsTitleUnderline = new List<string>();
             valuesIsTitleUnderline.Add(GetNodeName("ArticleControlNo"));
@@ -1608,13 +1605,13 @@ namespace Com_Article
             {
                 keysIsTitleUnderline = new List<string>();
                 keysIsTitleUnderline.Add(GetCssChecked());
-                keysIsTitleUnderline.Add(GetClientKeySelectedClick());
+                keysIsTitleUnderline.Add(GetClientKeyNo());
                 valuesIsTitleUnderline = new List<string>();
                 valuesIsTitleUnderline.Add(GetNodeName("ArticleControlYes"));
                 valuesIsTitleUnderline.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectClientId(), GetCurrentWinFormTextIndent(), keysIsTitleUnderline, valuesIsTitleUnderline, string.Empty), string.Empty));
+                GetClientObjectUnderlineId(), GetCurrentWinFormTextIndent(), keysIsTitleUnderline, valuesIsTitleUnderline, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             if (null == model)
             {
@@ -1642,7 +1639,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssTitleUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectSpiteId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectUrlAltId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             else
@@ -1680,7 +1677,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssTitleUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectSpiteId(), GetCurrentWinFormTextIndent(), titleUrls[2], 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectUrlAltId(), GetCurrentWinFormTextIndent(), titleUrls[2], 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
@@ -1688,7 +1685,7 @@ namespace Com_Article
             if (null == model)
             {
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectTargetId(), GetCurrentWinFormTextIndent(), string.Empty, 100, GetControlValueImage()) +
+                    GetClientObjectImageId(), GetCurrentWinFormTextIndent(), string.Empty, 100, GetControlValueImage()) +
                     GetCssCheckboxDownloadBegin() + HtmlHelper.GetInputButton(
                     GetClientButtonImageId(), string.Empty,
                     GetNodeName("WinFormHistory"), GetClientButtonImageClick(), GetCssButtonImageStyle()), string.Empty));
@@ -1696,7 +1693,7 @@ namespace Com_Article
             else
             {
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectTargetId(), GetCurrentWinFormTextIndent(), model.Image, 100, GetControlValueImageModify()) +
+                    GetClientObjectImageId(), GetCurrentWinFormTextIndent(), model.Image, 100, GetControlValueImageModify()) +
                     GetCssCheckboxDownloadBegin() + HtmlHelper.GetInputButton(
                     GetClientButtonImageId(), string.Empty,
                     GetNodeName("WinFormHistory"), GetClientButtonImageClick(), string.Empty), string.Empty));
@@ -1707,7 +1704,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageUrl"), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineUrlId(), GetCurrentWinFormTextIndent(), string.Empty, 60, GetControlValueRequired()), string.Empty));
+                    GetClientObjectImageUrlId(), GetCurrentWinFormTextIndent(), string.Empty, 60, GetControlValueRequired()), string.Empty));
                 html.Append(string.Format(GetCssUrlTargetBegin()));
                 html.Append(HtmlHelper.GetInputButton(GetClientButtonImageId(), string.Empty, GetNodeName("WinFormHistory"),
                     GetClientButtonImageUrlClick(), string.Empty));
@@ -1728,7 +1725,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssImageUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineTargetId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectImageUrlAltId(), GetCurrentWinFormTextIndent(), string.Empty, 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             else
@@ -1745,7 +1742,7 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlImageUrl"), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineUrlId(), GetCurrentWinFormTextIndent(), imageUrls[0], 60, GetControlValueRequired()), string.Empty));
+                    GetClientObjectImageUrlId(), GetCurrentWinFormTextIndent(), imageUrls[0], 60, GetControlValueRequired()), string.Empty));
                 html.Append(string.Format(GetCssUrlTargetBegin()));
                 html.Append(HtmlHelper.GetInputButton(GetClientButtonImageId(), string.Empty, GetNodeName("WinFormHistory"),
                     GetClientButtonImageUrlClick(), string.Empty));
@@ -1766,13 +1763,13 @@ namespace Com_Article
                 html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetCssImageUrlAltLabel(), string.Empty));
                 html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                    GetClientObjectLineTargetId(), GetCurrentWinFormTextIndent(), imageUrls[2], 20, string.Empty), GetCssColorArea()));
+                    GetClientObjectImageUrlAltId(), GetCurrentWinFormTextIndent(), imageUrls[2], 20, string.Empty), GetCssColorArea()));
                 html.Append(HtmlHelper.GetDivEnd());
             }
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlTitleUrlAllow"), string.Empty));
             List<string> keysDenyReiew = new List<string>();
-            keysDenyReiew.Add(GetClientKeySelectedClick());
+            keysDenyReiew.Add(GetClientKeyNo());
             keysDenyReiew.Add(GetCssChecked());
             List<string> valuesDenyReiew = new List<string>();
             valuesDenyReiew.Add(GetNodeName("ArticleControlNo"));
@@ -1781,19 +1778,19 @@ namespace Com_Article
             {
                 keysDenyReiew = new List<string>();
                 keysDenyReiew.Add(GetCssChecked());
-                keysDenyReiew.Add(GetClientKeySelectedClick());
+                keysDenyReiew.Add(GetClientKeyNo());
                 valuesDenyReiew = new List<string>();
                 valuesDenyReiew.Add(GetNodeName("ArticleControlYes"));
                 valuesDenyReiew.Add(GetNodeName("ArticleControlNo"));
             }
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetSelect(
-                GetClientObjectColorReiewFormId(), GetCurrentWinFormTextIndent(),
+                GetClientObjectDenyReviewId(), GetCurrentWinFormTextIndent(),
                 keysDenyReiew, valuesDenyReiew, string.Empty), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
             html.Append(HtmlHelper.GetDivBegin(string.Empty, GetCurrentWinFormGroupClass(), string.Empty, string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupStartClass(), GetNodeName("ArticleControlSubTitle"), string.Empty));
             html.Append(HtmlHelper.GetDiv(string.Empty, GetCurrentWinFormGroupIndent(), HtmlHelper.GetInputText(
-                GetClientObjectImageId(), GetCurrentWinFormTextIndent(), null == modelDetail ?
+                GetClientObjectSubTitleId(), GetCurrentWinFormTextIndent(), null == modelDetail ?
                 string.Empty : modelDetail.SubTitle, 50,
                 GetControlValueText()), string.Empty));
             html.Append(HtmlHelper.GetDivEnd());
@@ -1888,37 +1885,37 @@ namespace Com_Article
                 TempClear helper = text.Test(content, string.Format(GetHtmlLinkRegex()));
                 string imgNormal = helper.Second(GetTestValue()).ToString();
                 string aNormal = helper.Second(GetUrlValue()).ToString();
-                string imgAhrefNormal = helper.Second(GetTargetValue()).ToString();
-                string aAhrefNormal = helper.Second(GetAltValue()).ToString();
+                string targetNormal = helper.Second(GetTargetValue()).ToString();
+                string altNormal = helper.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgNormal))
                 {
-                    return new string[] { imgNormal, aNormal, imgAhrefNormal, aAhrefNormal };
+                    return new string[] { imgNormal, aNormal, targetNormal, altNormal };
                 }
 
                 TempClear helper2 = text.Test(content, string.Format(GetDoubleQuoteLinkRegex()));
                 string imgDouble = helper2.Second(GetTestValue()).ToString();
                 string aDouble = helper2.Second(GetUrlValue()).ToString();
-                string imgAhrefDouble = helper2.Second(GetTargetValue()).ToString();
-                string aAhrefDouble = helper2.Second(GetAltValue()).ToString();
+                string targetDouble = helper2.Second(GetTargetValue()).ToString();
+                string altDouble = helper2.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgDouble))
                 {
-                    return new string[] { imgDouble, aDouble, imgAhrefDouble, aAhrefDouble };
+                    return new string[] { imgDouble, aDouble, targetDouble, altDouble };
                 }
                 TempClear helper3 = text.Test(content, string.Format(GetSingleQuoteLinkRegex()));
                 string imgSingle = helper3.Second(GetTestValue()).ToString();
                 string aSingle = helper3.Second(GetUrlValue()).ToString();
-                string imgAhrefSingle = helper3.Second(GetTargetValue()).ToString();
-                string aAhrefSingle = helper3.Second(GetAltValue()).ToString();
+                string targetSingle = helper3.Second(GetTargetValue()).ToString();
+                string altSingle = helper3.Second(GetAltValue()).ToString();
                 if (!string.IsNullOrEmpty(imgSingle))
                 {
-                    return new string[] { imgSingle, aSingle, imgAhrefSingle, aAhrefSingle };
+                    return new string[] { imgSingle, aSingle, targetSingle, altSingle };
                 }
                 TempClear helper4 = text.Test(content, string.Format(GetNoQuoteLinkRegex()));
                 string imgNone = helper4.Second(GetTestValue()).ToString();
                 string aNone = helper4.Second(GetUrlValue()).ToString();
-                string imgAhrefNone = helper4.Second(GetTargetValue()).ToString();
-                string aAhrefNone = helper4.Second(GetAltValue()).ToString();
-                return new string[] { imgNone, aNone, imgAhrefNone, aAhrefNone };
+                string targetNone = helper4.Second(GetTargetValue()).ToString();
+                string altNone = helper4.Second(GetAltValue()).ToString();
+                return new string[] { imgNone, aNone, targetNone, altNone };
             }
             catch
             {
@@ -2105,8 +2102,7 @@ namespace Com_Article
             bool isPermit = false;
             foreach (Any.Arithmetic.Tree.TreeNode<CatalogTreeNode> menu in tree)
             {
-                IArticlePermit permitNodeName = this.bo;
-                isPermit = permitNodeName.ArticleSort(menu.ID.ToString());
+                isPermit = this.bo.ArticleSort(menu.ID.ToString());
                 if (isPermit)
                 {
                     node = menu;
@@ -2151,8 +2147,7 @@ namespace Com_Article
                 {
                     isSec = false;
                 }
-                IArticlePermit permitNodeName = this.bo;
-                isPermit = permitNodeName.ArticleSort(menu.ID.ToString());
+                isPermit = this.bo.ArticleSort(menu.ID.ToString());
                 isSec = isPermit || isSec ? true : false;
                 if (isPermit)
                 {
@@ -2195,7 +2190,7 @@ namespace Com_Article
         /// </summary>
         public string Name
         {
-            get { return GetNodeName(GetClientCatalogPath()); }
+            get { return GetNodeName(GetPluginKey()); }
         }
         /// <summary>
         /// 安装升级节点时系统级的操作
@@ -2219,7 +2214,7 @@ namespace Com_Article
                 }
                 catch (Exception ex)
                 {
-                    string message = string.Format(GetCssMessageExceptionUpdate(), GetNodeName(GetClientCatalogPath()), version, ex.Message);
+                    string message = string.Format(GetCssMessageExceptionUpdate(), GetNodeName(GetPluginKey()), version, ex.Message);
                     ILog log = new LogManager();
                     log.Append(message, LogLevel.Error);
                     throw new Exception(message);
@@ -2236,7 +2231,7 @@ namespace Com_Article
             orm.ExecuteSql(new Article().ToCreateString());
             orm.ExecuteSql(new ArticleDetail().ToCreateString());
             orm.ExecuteSql(new ArticleCount().ToCreateString());
-            orm.Save<CatalogPlugins>(new CatalogPlugins(0, GetClientCatalogPath(), GetNodeName(GetClientCatalogPath()), string.Empty));
+            orm.Save<CatalogPlugins>(new CatalogPlugins(0, GetPluginKey(), GetNodeName(GetPluginKey()), string.Empty));
             orm.CommitTransaction();
         }
         /// <summary>
@@ -2254,7 +2249,7 @@ namespace Com_Article
         /// <seealso cref="Any.Engine.ILang"/>
         public void SetCulture(string lang)
         {
-            Language lan = new Language(lang);
+            new Language(lang);
         }
         /// <summary>
         /// 执行[<seealso cref="Any.Engine.ILang"/>]接口[GetNodeName]方法，返回指定的节点名
@@ -2293,14 +2288,14 @@ namespace Com_Article
         public RightsList RegRights()
         {
             RightsList list = new RightsList();
-            list.Add(new Rights(GetClientCatalogPath(), GetClientBrowseKey(), GetClientBrowseInfo()));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientCreateKey(), "IndexButtonCreate"));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientAuditKey(), "IndexMessageErrorAudit"));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientModifyKey(), "IndexButtonModify"));
-            list.Add(new Rights(GetClientCatalogPath(), GetClientDeleteKey(), "IndexIconTrash"));
-            list.Add(new RightsNumber(GetClientCatalogPath(), GetClientSizeKey(), GetClientSizeInfo(), 999999, true));
+            list.Add(new Rights(GetPluginKey(), GetClientBrowseKey(), GetClientBrowseInfo()));
+            list.Add(new Rights(GetPluginKey(), GetClientCreateKey(), "IndexButtonCreate"));
+            list.Add(new Rights(GetPluginKey(), GetClientAuditKey(), "IndexMessageErrorAudit"));
+            list.Add(new Rights(GetPluginKey(), GetClientModifyKey(), "IndexButtonModify"));
+            list.Add(new Rights(GetPluginKey(), GetClientDeleteKey(), "IndexIconTrash"));
+            list.Add(new RightsNumber(GetPluginKey(), GetClientSizeKey(), GetClientSizeInfo(), 999999, true));
             List<string> ids = new List<string>();
-            list.Add(new RightsRange(GetClientCatalogPath(), GetClientSortKey(), GetClientSortInfo(), ids));
+            list.Add(new RightsRange(GetPluginKey(), GetClientSortKey(), GetClientSortInfo(), ids));
             return list;
         }
         #endregion
@@ -2322,7 +2317,7 @@ namespace Com_Article
         {
             ChannelList list = new ChannelList();
             list.Add(new ChannelNode(GetCssToolbarCreateName(), GetClientCreate(), null));
-            list.Add(new ChannelNode(GetCssToolbarDeleteName(), string.Format(GetCssNavigationDelete(), GetClientCatalogPath()), null));
+            list.Add(new ChannelNode(GetCssToolbarDeleteName(), string.Format(GetCssNavigationDelete(), GetPluginKey()), null));
             list.Add(new ChannelNode(GetCssToolbarModifyName(), GetClientModify(), null));
             list.Add(new ChannelNode(GetNodeName(GetClientModifyKey()), GetClientName(), null));
             list.Add(new ChannelNode(GetNodeName(GetClientToolbarMoveKey()), GetClientMove(), null));
