@@ -345,7 +345,7 @@ namespace Mod_Common
 
                 string prev = GetValueOrEmpty(attrDic, StringTable.at(1942889799));
                 string next = GetValueOrEmpty(attrDic, StringTable.at(1942889810));
-                string autoplay = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
+                string imgSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
                 string interval = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
 
                 string parm = GetValueOrEmpty(attrDic, StringTable.at(1942890394));
@@ -416,19 +416,19 @@ namespace Mod_Common
 
                 int intervalVal = 0;
 
-                bool toolImgB = false;
-                bool toolImg3D = false;
+                bool hasImgWidth = false;
+                bool hasImgHeight = false;
 
-                // A non-numeric interval leaves intervalVal at 0, which selects the cut and canvas
-                // image template below.
+                // A non-numeric interval leaves intervalVal at 0, which selects the width and height
+                // markup image template below.
                 int.TryParse(interval, out intervalVal);
 
-                string imgCut = string.Empty;
-                string imgCanvas = string.Empty;
+                string imgWidthMarkup = string.Empty;
+                string imgHeightMarkup = string.Empty;
 
-                // The autoplay value is parsed into the image size (default 200 by 100), the cut
-                // and canvas settings and two flags.
-                this.ParsePageArgs(autoplay, ref imgWidth, ref imgHeight, ref imgCut, ref imgCanvas, ref toolImgB, ref toolImg3D, StringTable.at(1942889618), StringTable.at(1942889618));
+                // The imgSize value is parsed into the image size (default 200 by 100), its width
+                // and height markup and two flags.
+                this.ParsePageArgs(imgSize, ref imgWidth, ref imgHeight, ref imgWidthMarkup, ref imgHeightMarkup, ref hasImgWidth, ref hasImgHeight, StringTable.at(1942889618), StringTable.at(1942889618));
 
                 string image = string.Empty;
                 string[] pageUrl = null;
@@ -559,14 +559,14 @@ namespace Mod_Common
                             this.CompressImage(interval, image, imgWidth, imgHeight, isSetting, ref tempRelPath);
 
                             // An interval of 7 or more uses explicit width and height; smaller
-                            // values use the cut and canvas settings.
+                            // values use the width and height markup.
                             if (7 <= intervalVal)
                             {
                                 script = string.Format(StringTable.at(1942889689), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgWidth, imgHeight, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
                             }
                             else
                             {
-                                script = string.Format(StringTable.at(1942889562), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgCut, imgCanvas, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
+                                script = string.Format(StringTable.at(1942889562), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgWidthMarkup, imgHeightMarkup, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
                             }
                         }
                     }

@@ -47,7 +47,7 @@ namespace Mod_Common {
         var pageIndexSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942889799)); //翻页索引皮肤
         var pageNumSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942889810)); //页码皮肤
         var pageNumSelectSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942891007)); //当前页码皮肤
-        var imageSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942887729)); //图片尺寸
+        var imageSizeStr = GetValueOrEmpty(attrDic, StringTable.at(1942887729)); //图片尺寸
         var imageShowPageIndexStr = GetValueOrEmpty(attrDic, StringTable.at(1942887681)); //图片显示方式
 
         // Every empty setting falls back to a fixed default, so the later checks for an empty skin
@@ -138,20 +138,20 @@ namespace Mod_Common {
         int thisPageCount = 0; //总页数
 
         int imgWidth = 200;
-        int imgHight = 100;
+        int imgHeight = 100;
         int imageShowPageIndex = 0;
-        bool isEqDir = false;
-        bool isEqFile = false;
+        bool hasImgWidth = false;
+        bool hasImgHeight = false;
 
         int.TryParse(imageShowPageIndexStr, out imageShowPageIndex);
 
-        string imgDir = string.Empty;
-        string imgFile = string.Empty;
+        string imgWidthMarkup = string.Empty;
+        string imgHeightMarkup = string.Empty;
         // Parses the image size and layout settings. Width and height keep 200 by 100 unless
-        // imageSkinStr sets them.
-        ParsePageArgs(imageSkinStr,
-          ref imgWidth, ref imgHight, ref imgDir, ref imgFile,
-          ref isEqDir, ref isEqFile,
+        // imageSizeStr sets them.
+        ParsePageArgs(imageSizeStr,
+          ref imgWidth, ref imgHeight, ref imgWidthMarkup, ref imgHeightMarkup,
+          ref hasImgWidth, ref hasImgHeight,
           StringTable.at(1942890642),
           StringTable.at(1942884138));
         #endregion
@@ -340,22 +340,22 @@ namespace Mod_Common {
                 arr = keyValuePair;
               }
 
-              CompressImage(imageShowPageIndexStr, imageSkin, imgWidth, imgHight, isSetting, ref subPath);
+              CompressImage(imageShowPageIndexStr, imageSkin, imgWidth, imgHeight, isSetting, ref subPath);
 
               // A display mode of 7 or higher renders the image at a fixed pixel size. Lower modes
-              // use the directory and file settings from ParsePageArgs.
+              // use the width and height markup from ParsePageArgs.
               if (7 <= imageShowPageIndex) {
                 imgChtml = string.Format(StringTable.at(1942902679),
                 IOHelper.GetUrlPath(subPath),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938),
-                imgWidth, imgHight,
+                imgWidth, imgHeight,
                 string.IsNullOrEmpty(imageRepeatAttrSkinName) ? StringTable.at(1942881992) : StringTable.at(1942881882) + imageRepeatAttrSkinName + StringTable.at(1942881711),
                 arr[0], arr[1]);
               } else {
                 imgChtml = string.Format(StringTable.at(1942902553),
                 IOHelper.GetUrlPath(subPath),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938),
-                imgDir, imgFile,
+                imgWidthMarkup, imgHeightMarkup,
                 string.IsNullOrEmpty(imageRepeatAttrSkinName) ? StringTable.at(1942881992) : StringTable.at(1942881882) + imageRepeatAttrSkinName + StringTable.at(1942881711),
                 arr[0], arr[1]);
               }

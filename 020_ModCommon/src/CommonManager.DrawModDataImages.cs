@@ -46,7 +46,7 @@ namespace Mod_Common
                 string orderBy = GetValueOrEmpty(attrDic, StringTable.at(1942894596));
                 string maxNum = GetValueOrEmpty(attrDic, StringTable.at(1942889741));
                 string useLink = GetValueOrEmpty(attrDic, StringTable.at(1942894695));
-                string author = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
+                string imgSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
                 string isMaxImage = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
                 string imageCssClass = GetValueOrEmpty(attrDic, StringTable.at(1942886764));
                 string linkCssClass = GetValueOrEmpty(attrDic, StringTable.at(1942894660));
@@ -80,14 +80,14 @@ namespace Mod_Common
                 // [Resize] 动态图片大小
                 int resizeWidth = 200, resizeHeight = 100;
                 int resizeMax = 0;
-                bool isFixedWidth = false, isFixedHeight = false;
+                bool hasWidth = false, hasHeight = false;
                 // A non-numeric value leaves resizeMax at 0, which later selects the template
                 // without explicit width and height.
                 int.TryParse(isMaxImage, out resizeMax);
-                string imgFixWidth = string.Empty, imgFixHeight = string.Empty;
-                // The 200 by 100 defaults hold only when author carries no size; the fixed flags
+                string widthMarkup = string.Empty, heightMarkup = string.Empty;
+                // The 200 by 100 defaults hold only when imgSize carries no size; the has flags
                 // decide whether the edit handle is drawn.
-                ParsePageArgs(author, ref resizeWidth, ref resizeHeight, ref imgFixWidth, ref imgFixHeight, ref isFixedWidth, ref isFixedHeight, StringTable.at(1942889618), StringTable.at(1942889618));
+                ParsePageArgs(imgSize, ref resizeWidth, ref resizeHeight, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, StringTable.at(1942889618), StringTable.at(1942889618));
 
                 // 获取查询来源方式
                 int catType = 0;
@@ -244,7 +244,7 @@ namespace Mod_Common
                             sb.Append(string.Format(StringTable.at(1942892063),
                             (string.IsNullOrEmpty(imageCssClass) ? string.Empty : StringTable.at(1942886732) + imageCssClass + StringTable.at(1942884938)),
                             resizeWidth, resizeHeight, a3[0], a3[1],
-                            (isEdit && isFixedWidth == false && isFixedHeight == false) ? StringTable.at(1942886885) + modId + StringTable.at(1942886905) : string.Empty,
+                            (isEdit && hasWidth == false && hasHeight == false) ? StringTable.at(1942886885) + modId + StringTable.at(1942886905) : string.Empty,
                             IOHelper.GetUrlPath(imagePath), turnId,
                             string.Empty, string.Empty,
                             styleCss, nodeRight));
@@ -254,7 +254,7 @@ namespace Mod_Common
                             sb.Append(string.Format(StringTable.at(1942892005),
                             (string.IsNullOrEmpty(imageCssClass) ? string.Empty : StringTable.at(1942886732) + imageCssClass + StringTable.at(1942884938)),
                             a3[0], a3[1],
-                            (isEdit && isFixedWidth == false && isFixedHeight == false) ? StringTable.at(1942886885) + modId + StringTable.at(1942886905) : string.Empty,
+                            (isEdit && hasWidth == false && hasHeight == false) ? StringTable.at(1942886885) + modId + StringTable.at(1942886905) : string.Empty,
                             IOHelper.GetUrlPath(imagePath), turnId,
                             string.Empty, string.Empty,
                             styleCss, nodeRight));

@@ -74,7 +74,7 @@ namespace Mod_Common {
                 var logoStyle = GetValueOrEmpty(attrDic, StringTable.at(1942889799));
                 var linkAttribute = GetValueOrEmpty(attrDic, StringTable.at(1942889810));
                 var currentPageStyle = GetValueOrEmpty(attrDic, StringTable.at(1942891007));
-                var picHeight = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
+                var picSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
                 var skinName = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
 
                 pageLinkPath = ValueOrDefault(pageLinkPath, StringTable.at(1942901969));
@@ -145,12 +145,12 @@ namespace Mod_Common {
                 var intPictureWidthFixture = 200;
                 var intPictureHeightFixture = 100;
                 var intPictureLevel = 0;
-                var isPicUsed = false;
-                var isPicGenerating = false;
+                var hasPicWidth = false;
+                var hasPicHeight = false;
                 int.TryParse(skinName, out intPictureLevel);
-                var pfx = string.Empty;
-                var pfy = string.Empty;
-                ParsePageArgs(picHeight, ref intPictureWidthFixture, ref intPictureHeightFixture, ref pfx, ref pfy, ref isPicUsed, ref isPicGenerating, StringTable.at(1942890642), StringTable.at(1942884138));
+                var picWidthMarkup = string.Empty;
+                var picHeightMarkup = string.Empty;
+                ParsePageArgs(picSize, ref intPictureWidthFixture, ref intPictureHeightFixture, ref picWidthMarkup, ref picHeightMarkup, ref hasPicWidth, ref hasPicHeight, StringTable.at(1942890642), StringTable.at(1942884138));
 
                 var selfPageName = string.Empty;
                 string[] selfPageNameAs = null;
@@ -314,12 +314,12 @@ namespace Mod_Common {
 
                             // skinName picks the image size mode: 7 or more uses the numeric width
                             // and height, lower values use the raw width and height text parsed
-                            // from picHeight.
+                            // from picSize.
                             if (7 <= intPictureLevel) {
                                 pictureResult = string.Format(StringTable.at(1942901673), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), intPictureWidthFixture, intPictureHeightFixture, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
                             }
                             else {
-                                pictureResult = string.Format(StringTable.at(1942902553), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), pfx, pfy, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
+                                pictureResult = string.Format(StringTable.at(1942902553), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), picWidthMarkup, picHeightMarkup, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
                             }
                         }
                     }

@@ -72,8 +72,8 @@ namespace Mod_Common
                 displayMode = ValueOrDefault(displayMode, StringTable.at(1942886150)); flashUrl = UrlHelper.GetUrlSpecialReplace(UrlHelper.GetUrlEncode(flashUrl));
 
                 int displayWidth = 200, displayHeight = 100;
-                bool isWidth = false, isHeight = false;
-                string displayOfWidth = string.Empty, displayOfHeight = string.Empty;
+                bool hasWidth = false, hasHeight = false;
+                string widthMarkup = string.Empty, heightMarkup = string.Empty;
 
                 string flashEx = IOHelper.GetFileExtName(flashUrl);
                 // Only addresses ending in swf, in any letter case, are embedded; others produce a
@@ -86,7 +86,7 @@ namespace Mod_Common
                 // Width and height are resolved from the align setting and the page's width and
                 // height into the display strings used in the markup.
                 ParsePageArgs(displayAlign, ref displayWidth, ref displayHeight
-                   , ref displayOfWidth, ref displayOfHeight, ref isWidth, ref isHeight
+                   , ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight
                    , width, height);
                 string alignString = string.Empty;
                 string positionString = "p";
@@ -99,12 +99,12 @@ namespace Mod_Common
                 }
 
                 sb.Append(string.Format(HTML.RuntimeModFlashStylezh_CN
-                    , alignString, displayOfWidth, displayOfHeight));
+                    , alignString, widthMarkup, heightMarkup));
                 sb.Append("<param name=\"movie\" value=\"" + flashUrl + "\"  />");
                 sb.Append("<param name=\"quality\" value=\"high\" />");
                 sb.Append(positionString);
                 sb.AppendFormat(HTML.RuntimeModFlashObject
-                    , flashUrl, alignString, displayOfWidth, displayOfHeight);
+                    , flashUrl, alignString, widthMarkup, heightMarkup);
                 sb.Append("</object>");
 
                 rt = sb.ToString();

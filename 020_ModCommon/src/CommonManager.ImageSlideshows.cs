@@ -78,12 +78,12 @@ namespace Mod_Common
 
             int img_width = 200;
             int img_height = 100;
-            bool isImageWidthValidity = false;
-            bool isImageHeightValidity = false;
-            string imageWidthError = string.Empty;
-            string imageHeightError = string.Empty;
+            bool hasImageWidth = false;
+            bool hasImageHeight = false;
+            string imageWidthMarkup = string.Empty;
+            string imageHeightMarkup = string.Empty;
 
-            ParsePageArgs(imgSize, ref img_width, ref img_height, ref imageWidthError, ref imageHeightError, ref isImageWidthValidity, ref isImageHeightValidity, width, height);
+            ParsePageArgs(imgSize, ref img_width, ref img_height, ref imageWidthMarkup, ref imageHeightMarkup, ref hasImageWidth, ref hasImageHeight, width, height);
 
             string rand = StringHelper.GetRandomInt32String(6);
             string imgPathCorrect = string.Empty;
@@ -232,12 +232,12 @@ namespace Mod_Common
 
             int img_width = 200;
             int img_height = 100;
-            bool isImageWidthValidity = false;
-            bool isImageHeightValidity = false;
-            string imageWidthError = string.Empty;
-            string imageHeightError = string.Empty;
+            bool hasImageWidth = false;
+            bool hasImageHeight = false;
+            string imageWidthMarkup = string.Empty;
+            string imageHeightMarkup = string.Empty;
 
-            ParsePageArgs(imgSize, ref img_width, ref img_height, ref imageWidthError, ref imageHeightError, ref isImageWidthValidity, ref isImageHeightValidity, width, height);
+            ParsePageArgs(imgSize, ref img_width, ref img_height, ref imageWidthMarkup, ref imageHeightMarkup, ref hasImageWidth, ref hasImageHeight, width, height);
 
             string rand = StringHelper.GetRandomInt32String(6);
             string imgPathCorrect = string.Empty;
@@ -387,24 +387,24 @@ namespace Mod_Common
 
             int img1_width = 200;
             int img1_height = 100;
-            bool img1_width_sucess = false;
-            bool img1_height_sucess = false;
-            string img1_width_error = string.Empty;
-            string img1_height_error = string.Empty;
+            bool img1_has_width = false;
+            bool img1_has_height = false;
+            string img1_width_markup = string.Empty;
+            string img1_height_markup = string.Empty;
 
-            ParsePageArgs(imgSize, ref img1_width, ref img1_height, ref img1_width_error, ref img1_height_error,
-                ref img1_width_sucess, ref img1_height_sucess, width, height);
+            ParsePageArgs(imgSize, ref img1_width, ref img1_height, ref img1_width_markup, ref img1_height_markup,
+                ref img1_has_width, ref img1_has_height, width, height);
 
             int width_num = ParseIntOrDefault(width.ToLower().Replace("px", string.Empty).Replace("px", string.Empty).Trim(), 0);
 
             //子节点
             int img_width_sub_int = 200;
             int img_height_sub_int = 100;
-            bool img_width_sub_b = false;
-            bool img_height_sub_b = false;
-            string img_width_sub = string.Empty, img_height_sub = string.Empty;
-            ParsePageArgs(imgSubSize, ref img_width_sub_int, ref img_height_sub_int, ref img_width_sub, ref img_height_sub,
-                ref img_width_sub_b, ref img_height_sub_b, StringTable.at(1942884305), StringTable.at(1942884138));
+            bool img_has_width_sub = false;
+            bool img_has_height_sub = false;
+            string img_width_sub_markup = string.Empty, img_height_sub_markup = string.Empty;
+            ParsePageArgs(imgSubSize, ref img_width_sub_int, ref img_height_sub_int, ref img_width_sub_markup, ref img_height_sub_markup,
+                ref img_has_width_sub, ref img_has_height_sub, StringTable.at(1942884305), StringTable.at(1942884138));
 
             string imgPathCorrect = string.Empty;
             string tmpVirImgPath = string.Empty;
@@ -463,7 +463,7 @@ namespace Mod_Common
 
                         sbc.Append(string.Format(StringTable.at(1942884080),
                             string.IsNullOrEmpty(childStyle) ? string.Empty : " style=\"" + childStyle + "\"",
-                            string.Format(StringTable.at(1942883841), IOHelper.GetUrlPath(tmpVirImgPath), rand, img_width_sub, img_height_sub, string.Empty),
+                            string.Format(StringTable.at(1942883841), IOHelper.GetUrlPath(tmpVirImgPath), rand, img_width_sub_markup, img_height_sub_markup, string.Empty),
                             string.IsNullOrEmpty(childTxtStyle) ? string.Empty : " style=\"" + childTxtStyle + "\"",
                             strs[4]));
                     }//else
@@ -570,12 +570,12 @@ namespace Mod_Common
 
             int img_width = 200;
             int img_height = 100;
-            bool isImageWidthValidity = false;
-            bool isImageHeightValidity = false;
-            string imageWidthError = string.Empty;
-            string imageHeightError = string.Empty;
+            bool hasImageWidth = false;
+            bool hasImageHeight = false;
+            string imageWidthMarkup = string.Empty;
+            string imageHeightMarkup = string.Empty;
 
-            ParsePageArgs(imgSize, ref img_width, ref img_height, ref imageWidthError, ref imageHeightError, ref isImageWidthValidity, ref isImageHeightValidity, width, height);
+            ParsePageArgs(imgSize, ref img_width, ref img_height, ref imageWidthMarkup, ref imageHeightMarkup, ref hasImageWidth, ref hasImageHeight, width, height);
 
             int j = 0;
             string divNoImgName = string.Empty;

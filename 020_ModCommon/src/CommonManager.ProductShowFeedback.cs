@@ -89,8 +89,8 @@ namespace Mod_Common
                 int imgWidth = 300;
                 int imgHeight = 300;
                 int step = 0;
-                bool sizeOption1 = false;
-                bool sizeOption2 = false;
+                bool hasWidth = false;
+                bool hasHeight = false;
                 // A step value that does not parse leaves step at 0, which selects the branch that
                 // uses the width and height attributes.
                 int.TryParse(stepValue, out step);
@@ -98,7 +98,7 @@ namespace Mod_Common
                 string heightAttr = String.Empty;
                 // The defaults of 300 by 300 stay in place unless ParsePageArgs overrides them
                 // from the configured size. The same default token is passed for both dimensions.
-                ParsePageArgs(imgSize, ref imgWidth, ref imgHeight, ref widthAttr, ref heightAttr, ref sizeOption1, ref sizeOption2, StringTable.at(1942901345), StringTable.at(1942901345));
+                ParsePageArgs(imgSize, ref imgWidth, ref imgHeight, ref widthAttr, ref heightAttr, ref hasWidth, ref hasHeight, StringTable.at(1942901345), StringTable.at(1942901345));
                 string urlImgS400 = String.Empty;
                 string urlImgS200 = String.Empty;
                 string imageTip = String.IsNullOrEmpty(imageTitle) ? String.Empty : StringTable.at(1942886732) + imageTitle + StringTable.at(1942884938);

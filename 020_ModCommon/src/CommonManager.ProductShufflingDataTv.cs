@@ -118,13 +118,13 @@ namespace Mod_Common {
                 int i = 0, j = 0, take = ParseIntOrDefault(items, 5); // 获取默认Top数量
                 int titleMaxLen = ParseIntOrDefault(titleLen, 0);
                 int w = 200, h = 100, @jumpSize = 0;
-                bool isLink = false, isAutoFitSize = false;
+                bool hasWidth = false, hasHeight = false;
 
                 Int32.TryParse(imgEditor, out jumpSize);
 
-                string bw = string.Empty, bh = string.Empty;
+                string widthMarkup = string.Empty, heightMarkup = string.Empty;
 
-                ParsePageArgs(wh, ref w, ref h, ref bw, ref bh, ref isLink, ref isAutoFitSize, ConstHelper.Small, ConstHelper.Small);
+                ParsePageArgs(wh, ref w, ref h, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, ConstHelper.Small, ConstHelper.Small);
 
                 string imageUrl = string.Empty;
 
@@ -200,13 +200,13 @@ namespace Mod_Common {
 
                             // jumpSize comes from imgEditor and stays 0 when imgEditor is not
                             // numeric. At 7 or above the image gets the numeric w and h; below 7
-                            // it gets the bw and bh strings from ParsePageArgs.
+                            // it gets the widthMarkup and heightMarkup strings from ParsePageArgs.
                             if (7 <= @jumpSize) {
                                 partLinkHref = string.Format(ConstHelper.ImgJSIgnoreMark, Any.Helper.IOHelper.GetUrlPath(newPath),
                                     (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), w, h, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
                             } else {
                                 partLinkHref = string.Format(ConstHelper.ImgJSResizeIgnoreMark, Any.Helper.IOHelper.GetUrlPath(newPath),
-                                    (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), bw, bh, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
+                                    (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), widthMarkup, heightMarkup, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
                             }
                         }
                     }
@@ -383,9 +383,9 @@ namespace Mod_Common {
                 ApplyPagingSettings(ConstHelper.AutoItemSpeed, speed, dateFormat, dateHtml, textHtml, smallTextHtml, ref tmpInt32, ref autoplay, ref @default, ref size, ref hasParaDS, 500, 3500, ConstHelper.Default, 0);
 
                 int w = 200, h = 100;
-                string bw = string.Empty, bh = string.Empty;
-                bool isLink = false, @isAutoSize = false;
-                ParsePageArgs(wh, ref w, ref h, ref bw, ref bh, ref isLink, ref @isAutoSize, ConstHelper.Small, ConstHelper.Small);
+                string widthMarkup = string.Empty, heightMarkup = string.Empty;
+                bool hasWidth = false, hasHeight = false;
+                ParsePageArgs(wh, ref w, ref h, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, ConstHelper.Small, ConstHelper.Small);
 
                 string tmpImgUrl = string.Empty;
                 int pageType = 0;
@@ -486,8 +486,8 @@ namespace Mod_Common {
                         CompressImage(imgEditor, tmpImgUrl, w, h, isSetting, ref newPath);
 
                         node.Append(string.Format(ConstHelper.ImgTag,
-                            Any.Helper.IOHelper.GetUrlPath(newPath), domId, bw, bh, imgTitle, s_img_url_target,
-                            (isEdit && !isLink && !@isAutoSize ? ConstHelper.SongAttrStart + song + ConstHelper.DoubleQuotationMarks : string.Empty)));
+                            Any.Helper.IOHelper.GetUrlPath(newPath), domId, widthMarkup, heightMarkup, imgTitle, s_img_url_target,
+                            (isEdit && !hasWidth && !hasHeight ? ConstHelper.SongAttrStart + song + ConstHelper.DoubleQuotationMarks : string.Empty)));
                     }
 
                     if (imgLink == null || string.IsNullOrEmpty(imgLink[0])) {

@@ -609,8 +609,8 @@ namespace Mod_Common
                 }
                 // These 200 by 100 defaults stand until ParsePageArgs overrides them from the
                 // attribute string and the passed width and height.
-                int objectWidth = 200; int objectHeight = 100; bool isHold = false; bool isKeepRatio = false;
-                string titleText = string.Empty; string altText = string.Empty;
+                int objectWidth = 200; int objectHeight = 100; bool hasWidth = false; bool hasHeight = false;
+                string widthMarkup = string.Empty; string heightMarkup = string.Empty;
                 string ext = "." + IOHelper.GetFileExtName(content).TrimStart('.');
                 // Only jpg, png, gif and bmp extensions are accepted, compared case-insensitively.
                 if (ext.ToLower() != ".jpg" && ext.ToLower() != ".png" && ext.ToLower() != ".gif" && ext.ToLower() != ".bmp")
@@ -618,7 +618,7 @@ namespace Mod_Common
                     returnBuilder.Append(GetNodeName("请设置图像格式。"));
                     return returnBuilder.ToString();
                 }
-                ParsePageArgs(objectString, ref objectWidth, ref objectHeight, ref titleText, ref altText, ref isHold, ref isKeepRatio, width, height);
+                ParsePageArgs(objectString, ref objectWidth, ref objectHeight, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, width, height);
                 string[] links = null;
                 string start = string.Empty, success = string.Empty, next = string.Empty;
                 SplitPipeFields(isEdit, imgSecurity, ref start, ref success, ref next);
@@ -642,12 +642,12 @@ namespace Mod_Common
                 if (!isEdit && !string.IsNullOrEmpty(metaSecurity))
                 {
                     returnBuilder.Append("<script language=\"javascript\">");
-                    returnBuilder.Append("function cms_extend" + titleText + altText + "(i){");
+                    returnBuilder.Append("function cms_extend" + widthMarkup + heightMarkup + "(i){");
                     returnBuilder.Append("return '" + metaSecurity + "';");
                     returnBuilder.Append("}");
                     returnBuilder.Append("var i=0;");
                     returnBuilder.Append("for(i=0;i<document.images.length;i++){if (document.images[i].name.toLowerCase().indexOf(\"cms\")!=0 && (document.images[i].src.toLowerCase().indexOf(\"imgtemp/cms_\")>-1 || document.images[i].src.toLowerCase().indexOf(\"img/cms_\")>-1)){obj=document.images[i];obj.title='"
-                        + metaSecurity + "';obj.alt=cms_extend" + titleText + altText + "(1);}}");
+                        + metaSecurity + "';obj.alt=cms_extend" + widthMarkup + heightMarkup + "(1);}}");
                     returnBuilder.Append("</script>");
                     returnBuilder.Append("</li>");
                 }
@@ -656,7 +656,7 @@ namespace Mod_Common
                 // compression step.
                 if (-1 != content.IndexOf(@"[MyModTree]") && null != links)
                 {
-                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}\" width=\"{1}\" height=\"{2}\" title=\"{3}\" alt=\"{4}\" />", content, titleText, altText, prevSuspend, next));
+                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}\" width=\"{1}\" height=\"{2}\" title=\"{3}\" alt=\"{4}\" />", content, widthMarkup, heightMarkup, prevSuspend, next));
                 }
                 else
                 {
@@ -665,7 +665,7 @@ namespace Mod_Common
                     // src is built from the value it leaves there.
                     CompressImage(backTo, content, objectWidth, objectHeight, isSetting, ref imageRelativePath);
                     returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}?{1}\" width=\"{2}\" height=\"{3}\" title=\"{4}\" alt=\"{5}\" {6} />",
-                        IOHelper.GetUrlPath(imageRelativePath), nonceToken, titleText, altText, prevSuspend, next, (isEdit && !isHold && !isKeepRatio) ? "onload=\"" + onloadName + "(this);\"" : string.Empty));
+                        IOHelper.GetUrlPath(imageRelativePath), nonceToken, widthMarkup, heightMarkup, prevSuspend, next, (isEdit && !hasWidth && !hasHeight) ? "onload=\"" + onloadName + "(this);\"" : string.Empty));
                 }
                 returnBuilder.Append(links[1]);
                 return returnBuilder.ToString();
