@@ -346,7 +346,7 @@ namespace Mod_Common
                 string prev = GetValueOrEmpty(attrDic, StringTable.at(1942889799));
                 string next = GetValueOrEmpty(attrDic, StringTable.at(1942889810));
                 string imgSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
-                string interval = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
+                string imgMode = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
 
                 string parm = GetValueOrEmpty(attrDic, StringTable.at(1942890394));
 
@@ -358,9 +358,9 @@ namespace Mod_Common
 
                 // 绘制参数替换处理
                 style = ValueOrDefault(style, StringTable.at(1942889662));
-                // The interval falls back to the same string that parm compares against for the
+                // The image mode falls back to the same string that parm compares against for the
                 // second separator.
-                interval = ValueOrDefault(interval, StringTable.at(1942885063));
+                imgMode = ValueOrDefault(imgMode, StringTable.at(1942885063));
 
                 category = ValueOrDefault(category, StringTable.at(1942889648));
                 toolPath = ValueOrDefault(toolPath, StringTable.at(1942890468));
@@ -414,14 +414,14 @@ namespace Mod_Common
                 int imgWidth = 200;
                 int imgHeight = 100;
 
-                int intervalVal = 0;
+                int imgModeValue = 0;
 
                 bool hasImgWidth = false;
                 bool hasImgHeight = false;
 
-                // A non-numeric interval leaves intervalVal at 0, which selects the width and height
+                // A non-numeric imgMode leaves imgModeValue at 0, which selects the width and height
                 // markup image template below.
-                int.TryParse(interval, out intervalVal);
+                int.TryParse(imgMode, out imgModeValue);
 
                 string imgWidthMarkup = string.Empty;
                 string imgHeightMarkup = string.Empty;
@@ -556,11 +556,11 @@ namespace Mod_Common
                             string tempRelPath = context.SysImgTempRelPath;
 
                             // 生成缩略图
-                            this.CompressImage(interval, image, imgWidth, imgHeight, isSetting, ref tempRelPath);
+                            this.CompressImage(imgMode, image, imgWidth, imgHeight, isSetting, ref tempRelPath);
 
-                            // An interval of 7 or more uses explicit width and height; smaller
+                            // An image mode of 7 or more uses explicit width and height; smaller
                             // values use the width and height markup.
-                            if (7 <= intervalVal)
+                            if (7 <= imgModeValue)
                             {
                                 script = string.Format(StringTable.at(1942889689), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgWidth, imgHeight, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
                             }

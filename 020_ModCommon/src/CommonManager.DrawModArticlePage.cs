@@ -48,12 +48,12 @@ namespace Mod_Common {
         var pageNumSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942889810)); //页码皮肤
         var pageNumSelectSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942891007)); //当前页码皮肤
         var imageSizeStr = GetValueOrEmpty(attrDic, StringTable.at(1942887729)); //图片尺寸
-        var imageShowPageIndexStr = GetValueOrEmpty(attrDic, StringTable.at(1942887681)); //图片显示方式
+        var imageModeStr = GetValueOrEmpty(attrDic, StringTable.at(1942887681)); //图片显示方式
 
         // Every empty setting falls back to a fixed default, so the later checks for an empty skin
         // string only matter if one of those defaults is empty.
         showOrderStr = ValueOrDefault(showOrderStr, StringTable.at(1942890949));
-        imageShowPageIndexStr = ValueOrDefault(imageShowPageIndexStr, StringTable.at(1942885063));
+        imageModeStr = ValueOrDefault(imageModeStr, StringTable.at(1942885063));
         repeatAttrSkinStr = ValueOrDefault(repeatAttrSkinStr, StringTable.at(1942890975));
         titleSkinStr = ValueOrDefault(titleSkinStr, StringTable.at(1942890815));
         imageTitleSkinStr = ValueOrDefault(imageTitleSkinStr, StringTable.at(1942890781));
@@ -139,11 +139,11 @@ namespace Mod_Common {
 
         int imgWidth = 200;
         int imgHeight = 100;
-        int imageShowPageIndex = 0;
+        int imageMode = 0;
         bool hasImgWidth = false;
         bool hasImgHeight = false;
 
-        int.TryParse(imageShowPageIndexStr, out imageShowPageIndex);
+        int.TryParse(imageModeStr, out imageMode);
 
         string imgWidthMarkup = string.Empty;
         string imgHeightMarkup = string.Empty;
@@ -340,11 +340,11 @@ namespace Mod_Common {
                 arr = keyValuePair;
               }
 
-              CompressImage(imageShowPageIndexStr, imageSkin, imgWidth, imgHeight, isSetting, ref subPath);
+              CompressImage(imageModeStr, imageSkin, imgWidth, imgHeight, isSetting, ref subPath);
 
               // A display mode of 7 or higher renders the image at a fixed pixel size. Lower modes
               // use the width and height markup from ParsePageArgs.
-              if (7 <= imageShowPageIndex) {
+              if (7 <= imageMode) {
                 imgChtml = string.Format(StringTable.at(1942902679),
                 IOHelper.GetUrlPath(subPath),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938),

@@ -47,7 +47,7 @@ namespace Mod_Common
                 string maxNum = GetValueOrEmpty(attrDic, StringTable.at(1942889741));
                 string useLink = GetValueOrEmpty(attrDic, StringTable.at(1942894695));
                 string imgSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
-                string isMaxImage = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
+                string imgMode = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
                 string imageCssClass = GetValueOrEmpty(attrDic, StringTable.at(1942886764));
                 string linkCssClass = GetValueOrEmpty(attrDic, StringTable.at(1942894660));
                 string imageNodeName = GetValueOrEmpty(attrDic, StringTable.at(1942880293));
@@ -60,7 +60,7 @@ namespace Mod_Common
 
                 linkCssClass = ValueOrDefault(linkCssClass, StringTable.at(1942892380));
 
-                isMaxImage = ValueOrDefault(isMaxImage, StringTable.at(1942885063));
+                imgMode = ValueOrDefault(imgMode, StringTable.at(1942885063));
                 if (StringTable.at(1942886158) == turnImgMode)
                 {
                     turnTips = ValueOrDefault(turnTips, StringTable.at(1942884138));
@@ -79,11 +79,11 @@ namespace Mod_Common
 
                 // [Resize] 动态图片大小
                 int resizeWidth = 200, resizeHeight = 100;
-                int resizeMax = 0;
+                int imgModeValue = 0;
                 bool hasWidth = false, hasHeight = false;
-                // A non-numeric value leaves resizeMax at 0, which later selects the template
+                // A non-numeric value leaves imgModeValue at 0, which later selects the template
                 // without explicit width and height.
-                int.TryParse(isMaxImage, out resizeMax);
+                int.TryParse(imgMode, out imgModeValue);
                 string widthMarkup = string.Empty, heightMarkup = string.Empty;
                 // The 200 by 100 defaults hold only when imgSize carries no size; the has flags
                 // decide whether the edit handle is drawn.
@@ -235,11 +235,11 @@ namespace Mod_Common
                         // imagePath starts as the temp folder and CompressImage replaces it by ref
                         // with the resized file's path.
                         imagePath = g.SysImgTempRelPath;
-                        CompressImage(isMaxImage, imgSrc, resizeWidth, resizeHeight, isSetting, ref imagePath);
+                        CompressImage(imgMode, imgSrc, resizeWidth, resizeHeight, isSetting, ref imagePath);
 
                         // Values of 7 or more use the template carrying the resize width and
                         // height.
-                        if (7 <= resizeMax)
+                        if (7 <= imgModeValue)
                         {
                             sb.Append(string.Format(StringTable.at(1942892063),
                             (string.IsNullOrEmpty(imageCssClass) ? string.Empty : StringTable.at(1942886732) + imageCssClass + StringTable.at(1942884938)),

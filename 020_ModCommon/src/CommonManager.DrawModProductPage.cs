@@ -75,10 +75,10 @@ namespace Mod_Common {
                 var linkAttribute = GetValueOrEmpty(attrDic, StringTable.at(1942889810));
                 var currentPageStyle = GetValueOrEmpty(attrDic, StringTable.at(1942891007));
                 var picSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
-                var skinName = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
+                var picMode = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
 
                 pageLinkPath = ValueOrDefault(pageLinkPath, StringTable.at(1942901969));
-                skinName = ValueOrDefault(skinName, StringTable.at(1942885063));
+                picMode = ValueOrDefault(picMode, StringTable.at(1942885063));
                 showStyle = ValueOrDefault(showStyle, StringTable.at(1942901802));
                 linkStyle = ValueOrDefault(linkStyle, StringTable.at(1942901770));
                 fontSelectedStyle = ValueOrDefault(fontSelectedStyle, StringTable.at(1942901864));
@@ -144,10 +144,10 @@ namespace Mod_Common {
                 var intWFixture = 0;
                 var intPictureWidthFixture = 200;
                 var intPictureHeightFixture = 100;
-                var intPictureLevel = 0;
+                var intPictureMode = 0;
                 var hasPicWidth = false;
                 var hasPicHeight = false;
-                int.TryParse(skinName, out intPictureLevel);
+                int.TryParse(picMode, out intPictureMode);
                 var picWidthMarkup = string.Empty;
                 var picHeightMarkup = string.Empty;
                 ParsePageArgs(picSize, ref intPictureWidthFixture, ref intPictureHeightFixture, ref picWidthMarkup, ref picHeightMarkup, ref hasPicWidth, ref hasPicHeight, StringTable.at(1942890642), StringTable.at(1942884138));
@@ -310,12 +310,12 @@ namespace Mod_Common {
                             //解决出现<a href=""".../Upload..."""> 跳转无指向
                             var sPnpagePaginationAs = selfSpecialAs == null || string.IsNullOrEmpty(selfSpecialAs[0]) ? selfPageNameAs : selfSpecialAs;
 
-                            CompressImage(skinName, selfPageName, intPictureWidthFixture, intPictureHeightFixture, isSetting, ref sysImgTempRelPath);
+                            CompressImage(picMode, selfPageName, intPictureWidthFixture, intPictureHeightFixture, isSetting, ref sysImgTempRelPath);
 
-                            // skinName picks the image size mode: 7 or more uses the numeric width
+                            // picMode picks the image size mode: 7 or more uses the numeric width
                             // and height, lower values use the raw width and height text parsed
                             // from picSize.
-                            if (7 <= intPictureLevel) {
+                            if (7 <= intPictureMode) {
                                 pictureResult = string.Format(StringTable.at(1942901673), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), intPictureWidthFixture, intPictureHeightFixture, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
                             }
                             else {

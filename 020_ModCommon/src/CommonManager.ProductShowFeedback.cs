@@ -48,7 +48,7 @@ namespace Mod_Common
                 string vert = GetValueOrEmpty(attrDic, StringTable.at(1942889835));
                 string idValue = GetValueOrEmpty(attrDic, StringTable.at(1942901610));
                 string imgSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
-                string stepValue = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
+                string imgMode = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
                 string itemClass = GetValueOrEmpty(attrDic, StringTable.at(1942880293));
                 string imageTitle = GetValueOrEmpty(attrDic, StringTable.at(1942886764));
                 string lineStyle = GetValueOrEmpty(attrDic, StringTable.at(1942902468));
@@ -61,7 +61,7 @@ namespace Mod_Common
 
                 //临时处理
                 vert = ValueOrDefault(vert, StringTable.at(1942886150));
-                stepValue = ValueOrDefault(stepValue, StringTable.at(1942885063));
+                imgMode = ValueOrDefault(imgMode, StringTable.at(1942885063));
                 itemClass = ValueOrDefault(itemClass, StringTable.at(1942901574));
                 imageTitle = ValueOrDefault(imageTitle, StringTable.at(1942901412));
                 lineStyle = ValueOrDefault(lineStyle, StringTable.at(1942901386));
@@ -88,12 +88,12 @@ namespace Mod_Common
 
                 int imgWidth = 300;
                 int imgHeight = 300;
-                int step = 0;
+                int imgModeValue = 0;
                 bool hasWidth = false;
                 bool hasHeight = false;
-                // A step value that does not parse leaves step at 0, which selects the branch that
+                // An image mode that does not parse leaves imgModeValue at 0, which selects the branch that
                 // uses the width and height attributes.
-                int.TryParse(stepValue, out step);
+                int.TryParse(imgMode, out imgModeValue);
                 string widthAttr = String.Empty;
                 string heightAttr = String.Empty;
                 // The defaults of 300 by 300 stay in place unless ParsePageArgs overrides them
@@ -197,11 +197,11 @@ namespace Mod_Common
                             // The output ref is reset to the temp folder before each resize, so a
                             // previous image's result path is not reused.
                             urlImgS200 = gc.SysImgTempRelPath;
-                            CompressImage(stepValue, urlImgS400, imgWidth, imgHeight, isSetting, ref urlImgS200);
-                            // From step 7 upward, the numeric width and height are written into
+                            CompressImage(imgMode, urlImgS400, imgWidth, imgHeight, isSetting, ref urlImgS200);
+                            // From image mode 7 upward, the numeric width and height are written into
                             // the tag. Below that, the attribute strings from ParsePageArgs are
                             // written.
-                            if (7 <= step)
+                            if (7 <= imgModeValue)
                             {
                                 mess.Append(String.Format(StringTable.at(1942901005), IOHelper.GetUrlPath(urlImgS200), imageTip, imgWidth, imgHeight, String.Empty));
                             }
@@ -233,8 +233,8 @@ namespace Mod_Common
                                 else
                                 {
                                     urlImgS200 = gc.SysImgTempRelPath;
-                                    CompressImage(stepValue, urlImgS400, imgWidth, imgHeight, isSetting, ref urlImgS200);
-                                    if (7 <= step)
+                                    CompressImage(imgMode, urlImgS400, imgWidth, imgHeight, isSetting, ref urlImgS200);
+                                    if (7 <= imgModeValue)
                                     {
                                         mess.Append(String.Format(StringTable.at(1942901005), IOHelper.GetUrlPath(urlImgS200), imageTip, imgWidth, imgHeight, String.Empty));
                                     }
@@ -268,7 +268,7 @@ namespace Mod_Common
                         else
                         {
                             urlImgS200 = gc.SysImgTempRelPath;
-                            CompressImage(stepValue, urlImgS400, 50, 50, isSetting, ref urlImgS200);
+                            CompressImage(imgMode, urlImgS400, 50, 50, isSetting, ref urlImgS200);
                             mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(urlImgS200), imageTip, widthAttr, heightAttr, String.Empty));
                         }
                         mess.Append(StringTable.at(1942886932));
@@ -288,7 +288,7 @@ namespace Mod_Common
                                 else
                                 {
                                     urlImgS200 = gc.SysImgTempRelPath;
-                                    CompressImage(stepValue, urlImgS400, 50, 50, isSetting, ref urlImgS200);
+                                    CompressImage(imgMode, urlImgS400, 50, 50, isSetting, ref urlImgS200);
                                     mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(urlImgS200), imageTip, widthAttr, heightAttr, String.Empty));
                                 }
                                 mess.Append(StringTable.at(1942886932));

@@ -117,10 +117,10 @@ namespace Mod_Common {
                 // which means no cut.
                 int i = 0, j = 0, take = ParseIntOrDefault(items, 5); // 获取默认Top数量
                 int titleMaxLen = ParseIntOrDefault(titleLen, 0);
-                int w = 200, h = 100, @jumpSize = 0;
+                int w = 200, h = 100, imgModeValue = 0;
                 bool hasWidth = false, hasHeight = false;
 
-                Int32.TryParse(imgEditor, out jumpSize);
+                Int32.TryParse(imgEditor, out imgModeValue);
 
                 string widthMarkup = string.Empty, heightMarkup = string.Empty;
 
@@ -198,10 +198,10 @@ namespace Mod_Common {
                             newPath = ctx.SysImgTempRelPath;
                             CompressImage(imgEditor, imageUrl, w, h, isSetting, ref newPath);
 
-                            // jumpSize comes from imgEditor and stays 0 when imgEditor is not
+                            // imgModeValue comes from imgEditor and stays 0 when imgEditor is not
                             // numeric. At 7 or above the image gets the numeric w and h; below 7
                             // it gets the widthMarkup and heightMarkup strings from ParsePageArgs.
-                            if (7 <= @jumpSize) {
+                            if (7 <= imgModeValue) {
                                 partLinkHref = string.Format(ConstHelper.ImgJSIgnoreMark, Any.Helper.IOHelper.GetUrlPath(newPath),
                                     (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), w, h, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
                             } else {
