@@ -161,9 +161,9 @@ namespace Mod_Common
         /// <param name="catalogId">栏目编号</param>
         /// <param name="commonName">类别名称</param>
         /// <param name="search">搜索</param>
-        /// <param name="isShow">记录数</param>
+        /// <param name="sqlType">记录数</param>
         /// <returns></returns>
-        private SqlBase BuildSqlQuery(string param, string catalogId, string commonName, string search, ref int isShow)
+        private SqlBase BuildSqlQuery(string param, string catalogId, string commonName, string search, ref int sqlType)
         {
             try
             {
@@ -200,9 +200,9 @@ namespace Mod_Common
                     {
                         return new SqlBase();
                     }
-                    // The fourth part is handed back through isShow. Non-numeric text gives 0.
+                    // The fourth part is handed back through sqlType. Non-numeric text gives 0.
                     int.TryParse(paramArr[3], out catalogType);
-                    isShow = catalogType;
+                    sqlType = catalogType;
                     // The rule defaults to "auto" when the fifth part is missing or empty.
                     string catalogRule = (4 >= paramArr.Length) ? "auto" : string.IsNullOrEmpty(paramArr[4]) ? "auto" : paramArr[4]; // 获取查询类型标识符
                     string catarlogFilter = string.Empty; // 类别编号筛选值(首值)

@@ -84,7 +84,7 @@ namespace Mod_Common {
         // when the configured type is empty or equals the marker compared here.
         tid = (string.IsNullOrEmpty(typeArr[0]) || StringTable.at(1942886150) == typeArr[0]) ? tid : typeArr[0];
 
-        var findPageStartPos = 0; //查询游标位置
+        var sqlType = 0;
         var aname = GetValueOrEmpty(parmDic, StringTable.at(1942890632)); //获得属性参数
 
         aname = NormalizeKey(aname, false);
@@ -98,9 +98,9 @@ namespace Mod_Common {
         // When the request id is that same marker and an attribute name is given, the query runs
         // without a type id and filters by the attribute alone.
         if (!string.IsNullOrEmpty(tid) && !string.IsNullOrEmpty(aname) && StringTable.at(1942886150) == tid) {
-          whereSql = BuildSqlQuery(typeStr, null, pageName, aname, ref findPageStartPos);
+          whereSql = BuildSqlQuery(typeStr, null, pageName, aname, ref sqlType);
         } else {
-          whereSql = BuildSqlQuery(typeStr, tid, pageName, aname, ref findPageStartPos);
+          whereSql = BuildSqlQuery(typeStr, tid, pageName, aname, ref sqlType);
         }
 
         // A query with no conditions renders nothing, so the whole table is never listed. Edit

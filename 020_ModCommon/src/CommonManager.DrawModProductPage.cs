@@ -104,7 +104,7 @@ namespace Mod_Common {
                 // The first field of the module key overrides the keyword from the request unless
                 // it is empty or equals the fixed wildcard value.
                 parasKeywordName = string.IsNullOrEmpty(path[0]) || StringTable.at(1942886150) == path[0] ? parasKeywordName : path[0];
-                var parasPageIndex = 0;
+                var sqlType = 0;
                 var parasTag = GetValueOrEmpty(parmDic, StringTable.at(1942890632));
                 if (!string.IsNullOrEmpty(parasTag)) {
                     formatURL += string.Format(StringTable.at(1942890624) + parasTag);
@@ -113,7 +113,7 @@ namespace Mod_Common {
                 // The tag is URL-decoded after normalising, so encoded characters in the request
                 // match stored tag values.
                 parasTag = UrlHelper.GetUrlDecode(parasTag);
-                var sqlBase = BuildSqlQuery(moduleKey, parasKeywordName, pageName, parasTag, ref parasPageIndex);
+                var sqlBase = BuildSqlQuery(moduleKey, parasKeywordName, pageName, parasTag, ref sqlType);
                 // A query without a where clause means the settings could not be turned into a
                 // filter; the block renders nothing, or an editor message in edit mode.
                 if (sqlBase.Wheres == null) {
