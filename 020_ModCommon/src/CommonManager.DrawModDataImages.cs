@@ -112,9 +112,9 @@ namespace Mod_Common
 
                 string imageHrefTarget = string.Empty;
                 string imageHrefStyle = string.Empty;
-                string nodeNum = string.Empty;
-                string nodeLeft = string.Empty;
-                string nodeRight = string.Empty;
+                string imgUrl = string.Empty;
+                string imgCaption = string.Empty;
+                string imgAttr = string.Empty;
                 string imgSrc = string.Empty;
 
                 // 设置布局方式
@@ -159,11 +159,11 @@ namespace Mod_Common
                 GlobalContext g = new GlobalContext();
 
                 string _prefix = 0 == catType ? StringTable.at(1942890322) : StringTable.at(1942890330);
-                string _tips = string.Empty;
+                string titleHtml = string.Empty;
 
-                string divCss = string.Empty;
-                string lastDivCss = string.Empty;
-                string divImageCss = string.Empty;
+                string titleUrl = string.Empty;
+                string titleCaption = string.Empty;
+                string titleAttr = string.Empty;
                 string styleCss = string.Empty;
                 string imagePath = string.Empty;
                 #endregion
@@ -177,44 +177,44 @@ namespace Mod_Common
                 {
                     // SplitPipeFields writes by ref, so these are cleared each pass to stop one
                     // item's values leaking into the next.
-                    divCss = string.Empty;
-                    lastDivCss = string.Empty;
-                    divImageCss = string.Empty;
-                    nodeNum = string.Empty;
-                    nodeLeft = string.Empty;
-                    nodeRight = string.Empty;
+                    titleUrl = string.Empty;
+                    titleCaption = string.Empty;
+                    titleAttr = string.Empty;
+                    imgUrl = string.Empty;
+                    imgCaption = string.Empty;
+                    imgAttr = string.Empty;
 
                     #region 1、根据显示数量类型拼接数据
                     // The item's own value is split first, then useLink, so the order of these two
                     // calls decides which values end up in the fields.
-                    SplitPipeFields(isEdit, article.TitleUrl, ref divCss, ref lastDivCss, ref divImageCss);
-                    SplitPipeFields(isEdit, useLink, ref divCss, ref lastDivCss, ref divImageCss);
+                    SplitPipeFields(isEdit, article.TitleUrl, ref titleUrl, ref titleCaption, ref titleAttr);
+                    SplitPipeFields(isEdit, useLink, ref titleUrl, ref titleCaption, ref titleAttr);
 
-                    string[] a1 = BuildHrefParts(divCss, lastDivCss, string.Empty, StringTable.at(1942886646) + _prefix + StringTable.at(1942886592) + article.Id);
+                    string[] titleLink = BuildHrefParts(titleUrl, titleCaption, string.Empty, StringTable.at(1942886646) + _prefix + StringTable.at(1942886592) + article.Id);
 
-                    SplitPipeFields(isEdit, article.ImageUrl, ref nodeNum, ref nodeLeft, ref nodeRight);
-                    SplitPipeFields(isEdit, useLink,          ref nodeNum, ref nodeLeft, ref nodeRight);
+                    SplitPipeFields(isEdit, article.ImageUrl, ref imgUrl, ref imgCaption, ref imgAttr);
+                    SplitPipeFields(isEdit, useLink,          ref imgUrl, ref imgCaption, ref imgAttr);
 
-                    string[] a3 = BuildHrefParts(nodeNum, nodeLeft, string.Empty, StringTable.at(1942886646) + _prefix + StringTable.at(1942886592) + article.Id);
+                    string[] imageLink = BuildHrefParts(imgUrl, imgCaption, string.Empty, StringTable.at(1942886646) + _prefix + StringTable.at(1942886592) + article.Id);
 
                     // With maxWords 0 the full title is used; otherwise it is cut to maxWords and
                     // the full title is still placed in the markup.
-                    _tips = maxWords == 0 ? article.Title : StringHelper.GetStringCut(article.Title, maxWords);
+                    titleHtml = maxWords == 0 ? article.Title : StringHelper.GetStringCut(article.Title, maxWords);
 
                     if (0 != maxWords)
                     {
-                        if (null != a1 && string.IsNullOrEmpty(a1[0]))
+                        if (null != titleLink && string.IsNullOrEmpty(titleLink[0]))
                         {
-                            _tips = string.Format(StringTable.at(1942890119), article.Title, _tips);
+                            titleHtml = string.Format(StringTable.at(1942890119), article.Title, titleHtml);
                         }
                         else
                         {
-                            _tips = string.Format(StringTable.at(1942885111), a1[0].ToLower().Replace(StringTable.at(1942890228), string.Format(StringTable.at(1942890185), article.Title)), _tips, a1[1]);
+                            titleHtml = string.Format(StringTable.at(1942885111), titleLink[0].ToLower().Replace(StringTable.at(1942890228), string.Format(StringTable.at(1942890185), article.Title)), titleHtml, titleLink[1]);
                         }
                     }
                     else
                     {
-                        _tips = string.Format(StringTable.at(1942885111), a1[0], _tips, a1[1]);
+                        titleHtml = string.Format(StringTable.at(1942885111), titleLink[0], titleHtml, titleLink[1]);
                     }
                     #endregion
 
@@ -243,26 +243,26 @@ namespace Mod_Common
                         {
                             sb.Append(string.Format(StringTable.at(1942892063),
                             (string.IsNullOrEmpty(imageCssClass) ? string.Empty : StringTable.at(1942886732) + imageCssClass + StringTable.at(1942884938)),
-                            resizeWidth, resizeHeight, a3[0], a3[1],
+                            resizeWidth, resizeHeight, imageLink[0], imageLink[1],
                             (isEdit && hasWidth == false && hasHeight == false) ? StringTable.at(1942886885) + modId + StringTable.at(1942886905) : string.Empty,
                             IOHelper.GetUrlPath(imagePath), turnId,
                             string.Empty, string.Empty,
-                            styleCss, nodeRight));
+                            styleCss, imgAttr));
                         }
                         else
                         {
                             sb.Append(string.Format(StringTable.at(1942892005),
                             (string.IsNullOrEmpty(imageCssClass) ? string.Empty : StringTable.at(1942886732) + imageCssClass + StringTable.at(1942884938)),
-                            a3[0], a3[1],
+                            imageLink[0], imageLink[1],
                             (isEdit && hasWidth == false && hasHeight == false) ? StringTable.at(1942886885) + modId + StringTable.at(1942886905) : string.Empty,
                             IOHelper.GetUrlPath(imagePath), turnId,
                             string.Empty, string.Empty,
-                            styleCss, nodeRight));
+                            styleCss, imgAttr));
                         }
                     }
 
                     sb.Append(string.Format(StringTable.at(1942886781), (string.IsNullOrEmpty(imageNodeName) ? string.Empty : StringTable.at(1942886732) + imageNodeName + StringTable.at(1942884938))));
-                    sb.Append(_tips);
+                    sb.Append(titleHtml);
                     sb.Append(StringTable.at(1942886932));
                     sb.Append(StringTable.at(1942881720));
                     #endregion

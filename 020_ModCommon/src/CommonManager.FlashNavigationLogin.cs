@@ -246,8 +246,8 @@ namespace Mod_Common
                 }
 
                 int NameCode = 1;
-                string[] gA = null;
-                string[] gB = null;
+                string[] urlParts = null;
+                string[] hrefParts = null;
                 bool isSelected = false;
                 string naviCutterId = string.Empty;
                 string naviCutter = string.Empty;
@@ -336,24 +336,24 @@ namespace Mod_Common
                     {
                         // A section URL may hold two parts split by '|'; the second part is passed
                         // on only when present.
-                        gA = UrlHelper.GetUrlDecode(nav.Value.Url).Split(new char[] { '|' });
+                        urlParts = UrlHelper.GetUrlDecode(nav.Value.Url).Split(new char[] { '|' });
                         // The catalog id is appended to the link only when titles are set to
                         // "show".
-                        gB = BuildHrefParts(gA[0], 1 < gA.Length ? gA[1] : string.Empty, string.Empty
+                        hrefParts = BuildHrefParts(urlParts[0], 1 < urlParts.Length ? urlParts[1] : string.Empty, string.Empty
                             , LangOption.ValueOfShow == naviTitleShow ? string.Format(ConstModParmName.CatalogId, nav.Value.ID) : string.Empty);
                         if (1 == showMode)
                         {
                             if (isSelected)
                             {
-                                treeString.Append(string.Format(HTML.RuntimeModNaviMenuByZeroSelected, naviSelected, naviClass, FormatModuleLink(gB)));
+                                treeString.Append(string.Format(HTML.RuntimeModNaviMenuByZeroSelected, naviSelected, naviClass, FormatModuleLink(hrefParts)));
                             }
                             else
                             {
-                                treeString.Append(string.Format(HTML.RuntimeModNaviMenuByZero, naviClass, naviTitleCur, FormatModuleLink(gB)));
+                                treeString.Append(string.Format(HTML.RuntimeModNaviMenuByZero, naviClass, naviTitleCur, FormatModuleLink(hrefParts)));
                             }
-                            treeString.Append(gB[0]);
+                            treeString.Append(hrefParts[0]);
                             treeString.Append(nav.Value.Name);
-                            treeString.Append(gB[1]);
+                            treeString.Append(hrefParts[1]);
                             treeString.Append(HTML.RuntimeEndItem);
                         }
                         else
@@ -368,16 +368,16 @@ namespace Mod_Common
                             if (isSelected)
                             {
                                 treeString.Append(string.Format(HTML.RuntimeModNaviMenuBySelected, naviSelected, naviClass
-                                    , mySign, NameCode, naviSpan, naviCutter, naviCutterId, FormatModuleLink(gB)));
+                                    , mySign, NameCode, naviSpan, naviCutter, naviCutterId, FormatModuleLink(hrefParts)));
                             }
                             else
                             {
                                 treeString.Append(string.Format(HTML.RuntimeModNaviMenuByOne, naviClass, naviTitleCur
-                                    , naviCutter, naviCutterId, FormatModuleLink(gB)));
+                                    , naviCutter, naviCutterId, FormatModuleLink(hrefParts)));
                             }
-                            treeString.Append(gB[0]);
+                            treeString.Append(hrefParts[0]);
                             treeString.Append(nav.Value.Name);
-                            treeString.Append(gB[1]);
+                            treeString.Append(hrefParts[1]);
                             treeString.Append(HTML.RuntimeEndItem);
                         }
                         if (!string.IsNullOrEmpty(naviSplit) && cutPosition != ListOfTrees.Count)
@@ -393,17 +393,17 @@ namespace Mod_Common
                         subTreeString.Append(string.Format(HTML.RuntimeModNaviMenuBySubBody, mySign, NameCode, naviTitleSub));
                         foreach (TreeNode<CatalogTreeNode> subNav in nav.Childs)
                         {
-                            gA = UrlHelper.GetUrlDecode(subNav.Value.Url).Split(new char[] { '|' });
+                            urlParts = UrlHelper.GetUrlDecode(subNav.Value.Url).Split(new char[] { '|' });
                             // Unlike the top level, submenu links carry the catalog id for both
                             // "show" and "no show".
-                            gB = BuildHrefParts(gA[0], 1 < gA.Length ? gA[1] : string.Empty, string.Empty
+                            hrefParts = BuildHrefParts(urlParts[0], 1 < urlParts.Length ? urlParts[1] : string.Empty, string.Empty
                                 , LangOption.ValueOfShow == naviTitleShow || LangOption.ValueOfNoShow == naviTitleShow
                                 ? string.Format(ConstModParmName.CatalogId, subNav.Value.ID) : string.Empty);
 
-                            subTreeString.Append(string.Format(HTML.RuntimeModNaviMenuBySub, naviLiForSub, naviAForSub, FormatModuleLink(gB)));
-                            subTreeString.Append(gB[0]);
+                            subTreeString.Append(string.Format(HTML.RuntimeModNaviMenuBySub, naviLiForSub, naviAForSub, FormatModuleLink(hrefParts)));
+                            subTreeString.Append(hrefParts[0]);
                             subTreeString.Append(subNav.Value.Name);
-                            subTreeString.Append(gB[1]);
+                            subTreeString.Append(hrefParts[1]);
                             subTreeString.Append(HTML.RuntimeEndItem);
                         }
                         subTreeString.Append(HTML.RuntimeModNaviMenuBySubEnd);
@@ -536,8 +536,8 @@ namespace Mod_Common
                 }
 
                 int NameCode = 1;
-                string[] gA = null;
-                string[] gB = null;
+                string[] urlParts = null;
+                string[] hrefParts = null;
                 bool isSelected = false;
                 bool isSub = false;
 
@@ -599,23 +599,23 @@ namespace Mod_Common
                     }
                     else
                     {
-                        gA = UrlHelper.GetUrlDecode(nav.Value.Url).Split(new char[] { '|' });
-                        gB = BuildHrefParts(gA[0], 1 < gA.Length ? gA[1] : string.Empty, string.Empty
+                        urlParts = UrlHelper.GetUrlDecode(nav.Value.Url).Split(new char[] { '|' });
+                        hrefParts = BuildHrefParts(urlParts[0], 1 < urlParts.Length ? urlParts[1] : string.Empty, string.Empty
                             , LangOption.ValueOfShow == naviTitleShow ? string.Format(ConstModParmName.CatalogId, nav.Value.ID) : string.Empty);
 
                         if (0 == showMode || 1 == showMode)
                         {
                             if (isSelected)
                             {
-                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCur, naviSelected, naviSelected, FormatModuleLink(gB)));
+                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCur, naviSelected, naviSelected, FormatModuleLink(hrefParts)));
                             }
                             else
                             {
-                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByZeroCur, naviClass, naviTitleCur, mySign, NameCode, FormatModuleLink(gB)));
+                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByZeroCur, naviClass, naviTitleCur, mySign, NameCode, FormatModuleLink(hrefParts)));
                             }
-                            treeString.Append(gB[0]);
+                            treeString.Append(hrefParts[0]);
                             treeString.Append(nav.Value.Name);
-                            treeString.Append(gB[1]);
+                            treeString.Append(hrefParts[1]);
                             treeString.Append(HTML.RuntimeEndItem);
                         }
                         else if (2 == showMode)
@@ -628,27 +628,27 @@ namespace Mod_Common
                             {
                                 if (isSelected || isSub)
                                 {
-                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCurInTree, naviSelected, naviSelected, mySign, NameCode, FormatModuleLink(gB)));
+                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCurInTree, naviSelected, naviSelected, mySign, NameCode, FormatModuleLink(hrefParts)));
                                 }
                                 else
                                 {
-                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCurInTree, naviClass, naviTitleCur, mySign, NameCode, FormatModuleLink(gB)));
+                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCurInTree, naviClass, naviTitleCur, mySign, NameCode, FormatModuleLink(hrefParts)));
                                 }
                             }
                             else
                             {
                                 if (isSelected || isSub)
                                 {
-                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCur, naviSelected, naviSelected, FormatModuleLink(gB)));
+                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCur, naviSelected, naviSelected, FormatModuleLink(hrefParts)));
                                 }
                                 else
                                 {
-                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCurInTree, naviClass, naviTitleCur, mySign, NameCode, FormatModuleLink(gB)));
+                                    treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCurInTree, naviClass, naviTitleCur, mySign, NameCode, FormatModuleLink(hrefParts)));
                                 }
                             }
-                            treeString.Append(gB[0]);
+                            treeString.Append(hrefParts[0]);
                             treeString.Append(nav.Value.Name);
-                            treeString.Append(gB[1]);
+                            treeString.Append(hrefParts[1]);
                             treeString.Append(HTML.RuntimeEndItem);
                         }
                     }
@@ -665,23 +665,23 @@ namespace Mod_Common
                         }
                         foreach (TreeNode<CatalogTreeNode> subNav in nav.Childs)
                         {
-                            gA = UrlHelper.GetUrlDecode(subNav.Value.Url).Split(new char[] { '|' });
-                            gB = BuildHrefParts(gA[0], 1 < gA.Length ? gA[1] : string.Empty, string.Empty
+                            urlParts = UrlHelper.GetUrlDecode(subNav.Value.Url).Split(new char[] { '|' });
+                            hrefParts = BuildHrefParts(urlParts[0], 1 < urlParts.Length ? urlParts[1] : string.Empty, string.Empty
                                 , LangOption.ValueOfShow == naviTitleShow || LangOption.ValueOfNoShow == naviTitleShow
                                 ? string.Format(ConstModParmName.CatalogId, subNav.Value.ID) : string.Empty);
                             // The child named by the page parameter is drawn with the current-item
                             // style under its parent.
                             if (isSub && selfId == subNav.Value.ID)
                             {
-                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCur, naviAForCur, naviAForCur, FormatModuleLink(gB)));
+                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuByCur, naviAForCur, naviAForCur, FormatModuleLink(hrefParts)));
                             }
                             else
                             {
-                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuBySubInTree, naviLiForSub, naviAForSub, FormatModuleLink(gB)));
+                                treeString.Append(string.Format(HTML.RuntimeModLRNaviMenuBySubInTree, naviLiForSub, naviAForSub, FormatModuleLink(hrefParts)));
                             }
-                            treeString.Append(gB[0]);
+                            treeString.Append(hrefParts[0]);
                             treeString.Append(subNav.Value.Name);
-                            treeString.Append(gB[1]);
+                            treeString.Append(hrefParts[1]);
                             treeString.Append(HTML.RuntimeEndItem);
                         }
                         treeString.Append(HTML.RuntimeModLRNavbarSubEnd);
