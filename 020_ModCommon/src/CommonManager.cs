@@ -77,20 +77,20 @@ namespace Mod_Common
                 target = ValueOrDefault(target, "_blank");
                 /*拆分成链接*/
                 string[] links = null;
-                string start = string.Empty; string success = string.Empty; string error = string.Empty;
+                string urlValue = string.Empty; string captionValue = string.Empty; string attrValue = string.Empty;
                 // The skin value is split into pipe fields. Only the first two are used, as href
                 // and target; links holds the anchor's opening and closing tags (none without href).
-                SplitPipeFields(isEdit, skin, ref start, ref success, ref error);
-                links = BuildHrefParts(start, success, string.Empty, string.Empty);
+                SplitPipeFields(isEdit, skin, ref urlValue, ref captionValue, ref attrValue);
+                links = BuildHrefParts(urlValue, captionValue, string.Empty, string.Empty);
                 // Placeholder substitution runs only when op is empty or exactly "false". Any
                 // other op value leaves the content verbatim.
                 warn = string.IsNullOrEmpty(op) ? "false" : op;
                 /*初始化属性*/
-                string op真 = GetValueOrEmpty(parmDic, "disop");
+                string disop = GetValueOrEmpty(parmDic, "disop");
                 // A request "disop" of "false", after normalising, is turned into an empty string,
                 // so BuildPageLink sees no override in that case.
-                op真 = NormalizeKey(op真, true);
-                op真 = "false" == op真 ? string.Empty : op真;
+                disop = NormalizeKey(disop, true);
+                disop = "false" == disop ? string.Empty : disop;
                 if ("false" == warn)
                 {
                     try
@@ -190,7 +190,7 @@ namespace Mod_Common
                             ||
                           ((-1 != content.IndexOf("[MyReg]") || -1 != content.IndexOf("[MyWeb]")) && (-1 != content.IndexOf("[/MyUrl]") && -1 != content.IndexOf("[/MyWeb]"))))
                         {
-                            content = BuildPageLink(pageName, content, op真, string.Empty);
+                            content = BuildPageLink(pageName, content, disop, string.Empty);
                         }
                     }
                     catch (Exception ex)
@@ -304,9 +304,9 @@ namespace Mod_Common
                 // As in the single text block, substitution runs only when op is empty or "false".
                 op = string.IsNullOrEmpty(op) ? "false" : op;
                 /*初始化属性*/
-                string op真 = GetValueOrEmpty(parmDic, "disop");
-                op真 = NormalizeKey(op真, true);
-                op真 = "false" == op真 ? string.Empty : op真;
+                string disop = GetValueOrEmpty(parmDic, "disop");
+                disop = NormalizeKey(disop, true);
+                disop = "false" == disop ? string.Empty : disop;
                 /*拆分成数组*/
                 string[] arrays1 = content.Split('|');
                 string[] array = null;
@@ -417,7 +417,7 @@ namespace Mod_Common
                                 ||
                               ((-1 != text.IndexOf("[MyReg]") || -1 != text.IndexOf("[MyWeb]")) && (-1 != text.IndexOf("[/MyUrl]") && -1 != text.IndexOf("[/MyWeb]"))))
                             {
-                                text = BuildPageLink(pageName, text, op真, string.Empty);
+                                text = BuildPageLink(pageName, text, disop, string.Empty);
                             }
                         }
                         catch (Exception ex)
@@ -620,17 +620,17 @@ namespace Mod_Common
                 }
                 ParsePageArgs(objectString, ref objectWidth, ref objectHeight, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, width, height);
                 string[] links = null;
-                string start = string.Empty, success = string.Empty, next = string.Empty;
-                SplitPipeFields(isEdit, imgSecurity, ref start, ref success, ref next);
-                if (start.IndexOf(@"\u\n") == 0)
+                string urlValue = string.Empty, captionValue = string.Empty, attrValue = string.Empty;
+                SplitPipeFields(isEdit, imgSecurity, ref urlValue, ref captionValue, ref attrValue);
+                if (urlValue.IndexOf(@"\u\n") == 0)
                 {
-                    start = start.Replace(@"\u\n", "");
-                    start = UrlHelper.GetUrlEncode(start);
-                    links = new string[2] { string.Format("<a runat=\"server\" href=\"{0}?forward={1}\" target=\"_blank\">", context.SysRelativeUrl, start), "</a>" };
+                    urlValue = urlValue.Replace(@"\u\n", "");
+                    urlValue = UrlHelper.GetUrlEncode(urlValue);
+                    links = new string[2] { string.Format("<a runat=\"server\" href=\"{0}?forward={1}\" target=\"_blank\">", context.SysRelativeUrl, urlValue), "</a>" };
                 }
                 else
                 {
-                    links = BuildHrefParts(start, success, string.Empty, string.Empty);
+                    links = BuildHrefParts(urlValue, captionValue, string.Empty, string.Empty);
                 }
                 string prevSuspend = string.Empty;
                 // A random string is appended to the image URL as its query, so each render requests
@@ -656,7 +656,7 @@ namespace Mod_Common
                 // compression step.
                 if (-1 != content.IndexOf(@"[MyModTree]") && null != links)
                 {
-                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}\" width=\"{1}\" height=\"{2}\" title=\"{3}\" alt=\"{4}\" />", content, widthMarkup, heightMarkup, prevSuspend, next));
+                    returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}\" width=\"{1}\" height=\"{2}\" title=\"{3}\" alt=\"{4}\" />", content, widthMarkup, heightMarkup, prevSuspend, attrValue));
                 }
                 else
                 {
@@ -665,7 +665,7 @@ namespace Mod_Common
                     // src is built from the value it leaves there.
                     CompressImage(backTo, content, objectWidth, objectHeight, isSetting, ref imageRelativePath);
                     returnBuilder.Append(string.Format("<img style=\"BORDER-RIGHT: 0px solid; BORDER-TOP: 0px solid; BORDER-LEFT: 0px solid; BORDER-BOTTOM: 0px solid\" border=\"0\" src=\"{0}?{1}\" width=\"{2}\" height=\"{3}\" title=\"{4}\" alt=\"{5}\" {6} />",
-                        IOHelper.GetUrlPath(imageRelativePath), nonceToken, widthMarkup, heightMarkup, prevSuspend, next, (isEdit && !hasWidth && !hasHeight) ? "onload=\"" + onloadName + "(this);\"" : string.Empty));
+                        IOHelper.GetUrlPath(imageRelativePath), nonceToken, widthMarkup, heightMarkup, prevSuspend, attrValue, (isEdit && !hasWidth && !hasHeight) ? "onload=\"" + onloadName + "(this);\"" : string.Empty));
                 }
                 returnBuilder.Append(links[1]);
                 return returnBuilder.ToString();
