@@ -301,13 +301,13 @@ namespace Mod_Common
                             case Lang.ArticleID:
                                 sbRs.Append(sbTitle.ToString());
                                 break;
-                            case Lang.C2:
+                            case Lang.InfoBlock:
                                 sbRs.Append(sbInfo.ToString());
                                 break;
                             case Lang.CatalogID:
                                 sbRs.Append(sbSummary.ToString());
                                 break;
-                            case Lang.C4:
+                            case Lang.ContentBlock:
                                 sbRs.Append(sbContent.ToString());
                                 break;
                             default: break;

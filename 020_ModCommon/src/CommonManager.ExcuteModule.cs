@@ -75,14 +75,14 @@ namespace Mod_Common
                     // productid and jobid in that fixed order. The order is part of the
                     // static-page URL form, so reordering the cases changes every generated link.
                     string[] keys = { arr[0], String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty, String.Empty };
-                    string[] params_1 = arr[1].Split('&');
+                    string[] queryParams = arr[1].Split('&');
                     string[] pair = null;
                     int lastIndex = -1;
-                    for (int i = 0; i < params_1.Length; i++)
+                    for (int i = 0; i < queryParams.Length; i++)
                     {
                         // A parameter with no "=" leaves pair with a single element. If its name
                         // is one of the five keys, pair[1] throws IndexOutOfRangeException.
-                        pair = params_1[i].Split('=');
+                        pair = queryParams[i].Split('=');
                         switch (pair[0].ToLower())
                         {
                             case "page":

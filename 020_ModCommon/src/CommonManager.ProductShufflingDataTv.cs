@@ -145,7 +145,7 @@ namespace Mod_Common {
                 GlobalContext ctx = new GlobalContext();
                 // Prices are formatted with this fixed culture so the output does not depend on
                 // the thread culture of the request.
-                NumberFormatInfo ptn = new CultureInfo(ConstHelper.CIC, false).NumberFormat;
+                NumberFormatInfo priceFormat = new CultureInfo(ConstHelper.PriceCulture, false).NumberFormat;
                 string partLinkHref = string.Empty, partPrice = string.Empty, partTitleLink = string.Empty, partTitleLinkText = string.Empty;
                 string newPath = string.Empty;
                 string partType = pageType == 0 ? ConstHelper.UnityArticle : ConstHelper.UnityProduct;
@@ -254,7 +254,7 @@ namespace Mod_Common {
                     // both, only the single price line is built and the attribute list is ignored.
                     if (-1 != fields.IndexOf(ConstHelper.PricesField)) {
                         partPrice = string.Format(ConstHelper.PricesItem, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                            (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, ptn));
+                            (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, priceFormat));
                     } else if (-1 != fields.IndexOf(ConstHelper.AttributeField)) {
                         partPrice = string.Empty;
                         // Full-width commas are turned into ASCII commas so either separator works
@@ -274,15 +274,15 @@ namespace Mod_Common {
                                     break;
                                 case ConstHelper.PricesFilter:
                                     partPrice += string.Format(ConstHelper.Prices, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                                        (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, ptn));
+                                        (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, priceFormat));
                                     break;
                                 case ConstHelper.WebPricesFilter:
                                     partPrice += string.Format(ConstHelper.WebPrices, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                                        (string.IsNullOrEmpty(webPrices) ? string.Empty : ConstHelper.ClassSpace + webPrices + ConstHelper.StyleEnd), model.WebPrices.ToString(ConstHelper.PricesField, ptn));
+                                        (string.IsNullOrEmpty(webPrices) ? string.Empty : ConstHelper.ClassSpace + webPrices + ConstHelper.StyleEnd), model.WebPrices.ToString(ConstHelper.PricesField, priceFormat));
                                     break;
                                 case ConstHelper.MemberPricesFilter:
                                     partPrice += string.Format(ConstHelper.MemberPrices, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                                        (string.IsNullOrEmpty(memberPrices) ? string.Empty : ConstHelper.ClassSpace + memberPrices + ConstHelper.StyleEnd), model.MemberPrices.ToString(ConstHelper.PricesField, ptn));
+                                        (string.IsNullOrEmpty(memberPrices) ? string.Empty : ConstHelper.ClassSpace + memberPrices + ConstHelper.StyleEnd), model.MemberPrices.ToString(ConstHelper.PricesField, priceFormat));
                                     break;
                                 default:
                                     break;

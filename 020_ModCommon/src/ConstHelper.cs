@@ -30,7 +30,7 @@ namespace Mod_Common
         public const string Filter = BrandFilter + "," + SizeFilter + "," + StockFilter + "," + PricesFilter;
 
         /// <summary>The culture prices are written in.</summary>
-        public const string CIC = "zh-CN";
+        public const string PriceCulture = "zh-CN";
         /// <summary>Flags; off is also the image mode that keeps the picture as it is.</summary>
         public const string FlagOn = "1";
         public const string FlagOff = "0";

@@ -9,9 +9,9 @@ namespace Mod_Common
         // order they are drawn. The title's and the summary's characters are also the names of
         // the request's article id and catalog id.
         public const string ArticleID = "a";
-        public const string C2 = "i";
+        public const string InfoBlock = "i";
         public const string CatalogID = "c";
-        public const string C4 = "t";
+        public const string ContentBlock = "t";
 
         // Attribute keys.
         public const string CurrentID = "mod_common_article_id";
@@ -25,7 +25,7 @@ namespace Mod_Common
         public const string PageLinkStyle = "mod_common_article_page_link";
 
         // Defaults.
-        public const string DefaultContainerStyle = ArticleID + C2 + CatalogID + C4;
+        public const string DefaultContainerStyle = ArticleID + InfoBlock + CatalogID + ContentBlock;
         public const string DefaultTitleStyle = "font-size:16px;font-weight:bold;text-align:center;";
         public const string DefaultInfoStyle = "color:#999999;text-align:center;";
         public const string DefaultSummaryStyle = "color:#666666;";
