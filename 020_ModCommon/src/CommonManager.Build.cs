@@ -205,10 +205,9 @@ namespace Mod_Common
                     sqlType = catalogType;
                     // The rule defaults to "auto" when the fifth part is missing or empty.
                     string catalogRule = (4 >= paramArr.Length) ? "auto" : string.IsNullOrEmpty(paramArr[4]) ? "auto" : paramArr[4]; // 获取查询类型标识符
-                    string catarlogFilter = string.Empty; // 类别编号筛选值(首值)
                     // Only the first comma-separated value of the category part is used as the
                     // filter.
-                    catarlogFilter = string.IsNullOrEmpty(param) ? string.Empty : arr[0];
+                    string catarlogFilter = string.IsNullOrEmpty(param) ? string.Empty : arr[0]; // 类别编号筛选值(首值)
                     if (string.IsNullOrEmpty(catarlogFilter))
                     {
                         if (!string.IsNullOrEmpty(catalogId) && "0" != catalogId)
@@ -563,10 +562,9 @@ namespace Mod_Common
                 list = local as List<T>;
                 if (listSub != null)
                 {
-                    WhereList wholeItems = null;
                     // Detail rows are fetched in one query: article_id -1 ORed with every id on
                     // the page. They are ordered by sort.
-                    wholeItems = WhereList.Begin(Expression.WhereEqual("article_id", -1));
+                    WhereList wholeItems = WhereList.Begin(Expression.WhereEqual("article_id", -1));
                     foreach (Article item in local)
                     {
                         wholeItems = wholeItems.Or(Expression.WhereEqual("article_id", item.Id));
@@ -587,8 +585,7 @@ namespace Mod_Common
                 list = local as List<T>;
                 if (listSub != null)
                 {
-                    WhereList wholeItems = null;
-                    wholeItems = WhereList.Begin(Expression.WhereEqual("product_id", -1));
+                    WhereList wholeItems = WhereList.Begin(Expression.WhereEqual("product_id", -1));
                     foreach (Product item in local)
                     {
                         wholeItems = wholeItems.Or(Expression.WhereEqual("product_id", item.Id));

@@ -179,7 +179,7 @@ namespace Mod_Common {
         nowPageIndex -= 1;
         var thisPageFindCount = orm.FindCountBys<Article>(DBSource.Article, whereSql.Wheres); //查询此条件总数
         // Example: 45 matches with a page size of 20 gives ceiling(2.25), which is 3 pages.
-        thisPageCount = (int)Math.Ceiling((double)thisPageFindCount / (double)pageSize);
+        thisPageCount = (int)Math.Ceiling((double)thisPageFindCount / pageSize);
         //执行查询
         var articles = orm.FindPagingBys<Article>(DBSource.Article, whereSql.Wheres, whereSql.Orders, pageSize, nowPageIndex, thisPageFindCount);
         List<ArticleDetail> findDetailModels = null;

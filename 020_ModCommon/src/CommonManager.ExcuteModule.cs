@@ -485,8 +485,7 @@ namespace Mod_Common
                                 || -1 != m_more.IndexOf("{$Temp.CatalogId}")) && (-1 != m_more.IndexOf("Name}")
                                 && -1 != m_more.IndexOf("LinkHref}"))))
                             {
-                                string m_catalogid = String.Empty;
-                                m_catalogid = GetValueOrEmpty(parms_other, "catalogid");
+                                string m_catalogid = GetValueOrEmpty(parms_other, "catalogid");
                                 if (!string.IsNullOrEmpty(m_catalogid))
                                 {
                                     IORM orm = new ORMManager();

@@ -389,7 +389,7 @@ namespace Mod_Common {
 
                 string tmpImgUrl = string.Empty;
                 int pageType = 0;
-                SqlBase sql = BuildSqlQuery(type, (string)null, pageName, (string)null, ref pageType);
+                SqlBase sql = BuildSqlQuery(type, null, pageName, null, ref pageType);
                 if (sql == null || ConstHelper.NotFound == type || ConstHelper.NoOne == type) {
                     node.Append(isEdit ? string.Format(HashTableNodeNotFound, GetNodeName("product_shuffling_search_label")) : string.Empty);
                     return node.ToString();
