@@ -72,7 +72,7 @@ namespace Mod_Common
                 pointName = ValueOrDefault(pointName, StringTable.at(1942901288));
                 showMore = ValueOrDefault(showMore, StringTable.at(1942901253));
 
-                string[] attrValueCache = null;
+                string[] hrefParts = null;
                 string urlValue = String.Empty;
                 string captionValue = String.Empty;
                 string attrValue = String.Empty;
@@ -99,12 +99,12 @@ namespace Mod_Common
                 // The defaults of 300 by 300 stay in place unless ParsePageArgs overrides them
                 // from the configured size. The same default token is passed for both dimensions.
                 ParsePageArgs(imgSize, ref imgWidth, ref imgHeight, ref widthAttr, ref heightAttr, ref hasWidth, ref hasHeight, StringTable.at(1942901345), StringTable.at(1942901345));
-                string urlImgS400 = String.Empty;
-                string urlImgS200 = String.Empty;
+                string imgSourcePath = String.Empty;
+                string imgThumbPath = String.Empty;
                 string imageTip = String.IsNullOrEmpty(imageTitle) ? String.Empty : StringTable.at(1942886732) + imageTitle + StringTable.at(1942884938);
 
                 IORM orm = new ORMManager();
-                List<Product> pager1 = null;
+                List<Product> products = null;
 
                 #region 栏目分类
                 // Without a concrete id, the newest product of a catalog is shown. The catalog
@@ -114,7 +114,7 @@ namespace Mod_Common
                     //各种条件查询
                     if (!String.IsNullOrEmpty(catalogValue) && StringTable.at(1942886150) != catalogValue)
                     {
-                        pager1 = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), catalogValue)),
+                        products = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), catalogValue)),
                             OrderList.Begin(Expression.OrderDesc(StringTable.at(1942888284))));
                     }
                     else
@@ -122,38 +122,38 @@ namespace Mod_Common
                         int[] vals = FindCatalogIds(pageName);
                         // A catalog id of 0 is skipped. The second id is tried only when the first
                         // one yields no product.
-                        if (0 != vals[0]) pager1 = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), vals[0])),
+                        if (0 != vals[0]) products = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), vals[0])),
                             OrderList.Begin(Expression.OrderDesc(StringTable.at(1942888284))));
-                        if (null == pager1 || 0 == pager1.Count)
+                        if (null == products || 0 == products.Count)
                         {
-                            if (0 != vals[1]) pager1 = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), vals[1])),
+                            if (0 != vals[1]) products = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), vals[1])),
                             OrderList.Begin(Expression.OrderDesc(StringTable.at(1942888284))));
                         }
                     }
                     // The id is rewritten to the found product's id, so the detail query below
                     // reads that product's rows.
-                    idValue = (null != pager1 && 0 != pager1.Count) ? pager1[0].Id.ToString() : idValue;
+                    idValue = (null != products && 0 != products.Count) ? products[0].Id.ToString() : idValue;
                 }
                 else
                 {
-                    pager1 = orm.FindBys<Product>(DBSource.Main, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942888284), idValue)),
+                    products = orm.FindBys<Product>(DBSource.Main, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942888284), idValue)),
                                OrderList.Begin(Expression.OrderAsc(StringTable.at(1942888284))));
                 }
 
                 // If the lookup finds no product, the same rule applies: edit mode shows a notice
                 // and the live page gets an empty string.
-                if (null == pager1 || 0 == pager1.Count)
+                if (null == products || 0 == products.Count)
                 {
                     mess.Append(isEdit ? String.Format(StringTable.at(1942886369), GetNodeName(StringTable.at(1942890315))) : String.Empty);
                     return mess.ToString();
                 }
                 #endregion
 
-                List<ProductDetail> pager2 = orm.FindBys<ProductDetail>(DBSource.Main, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942901371), idValue)),
+                List<ProductDetail> details = orm.FindBys<ProductDetail>(DBSource.Main, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942901371), idValue)),
                             OrderList.Begin(Expression.OrderAsc(StringTable.at(1942888284))));
                 // A product that has no detail row is not rendered. A plain message is returned in
                 // both modes instead of an empty string.
-                if (0 == pager1.Count || 0 == pager2.Count)
+                if (0 == products.Count || 0 == details.Count)
                 {
                     mess.Append(GetNodeName(StringTable.at(1942902030)));
                     return mess.ToString();
@@ -161,10 +161,10 @@ namespace Mod_Common
 
                 //主体内容
                 GlobalContext gc = new GlobalContext();
-                Product data = pager1[0];
+                Product data = products[0];
                 // The extra image paths are stored as one comma-separated string. Empty entries
                 // from doubled or trailing commas are skipped in the loops.
-                string[] imgSizeValue = String.IsNullOrEmpty(data.Images) ? null : data.Images.Split(',');
+                string[] extraImages = String.IsNullOrEmpty(data.Images) ? null : data.Images.Split(',');
 
                 mess.Append(StringTable.at(1942893909));
                 mess.Append(String.Format(StringTable.at(1942901323), itemClass));
@@ -182,13 +182,13 @@ namespace Mod_Common
 
                     if (!String.IsNullOrEmpty(data.Image))
                     {
-                        urlImgS400 = data.Image;
+                        imgSourcePath = data.Image;
                         // Stored paths are URL-encoded. They are decoded before the file check,
                         // otherwise File.Exists fails on an escaped name.
-                        urlImgS400 = System.Web.HttpUtility.UrlDecode(urlImgS400);
+                        imgSourcePath = System.Web.HttpUtility.UrlDecode(imgSourcePath);
                         // A missing file renders a placeholder instead of a resize, so a broken
                         // path never reaches CompressImage.
-                        if (!File.Exists(IOHelper.GetAbsolutePath(urlImgS400)))
+                        if (!File.Exists(IOHelper.GetAbsolutePath(imgSourcePath)))
                         {
                             mess.Append(String.Format(StringTable.at(1942889700), imageTip));
                         }
@@ -196,18 +196,18 @@ namespace Mod_Common
                         {
                             // The output ref is reset to the temp folder before each resize, so a
                             // previous image's result path is not reused.
-                            urlImgS200 = gc.SysImgTempRelPath;
-                            CompressImage(imgMode, urlImgS400, imgWidth, imgHeight, isSetting, ref urlImgS200);
+                            imgThumbPath = gc.SysImgTempRelPath;
+                            CompressImage(imgMode, imgSourcePath, imgWidth, imgHeight, isSetting, ref imgThumbPath);
                             // From image mode 7 upward, the numeric width and height are written into
                             // the tag. Below that, the attribute strings from ParsePageArgs are
                             // written.
                             if (7 <= imgModeValue)
                             {
-                                mess.Append(String.Format(StringTable.at(1942901005), IOHelper.GetUrlPath(urlImgS200), imageTip, imgWidth, imgHeight, String.Empty));
+                                mess.Append(String.Format(StringTable.at(1942901005), IOHelper.GetUrlPath(imgThumbPath), imageTip, imgWidth, imgHeight, String.Empty));
                             }
                             else
                             {
-                                mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(urlImgS200), imageTip, widthAttr, heightAttr, String.Empty));
+                                mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(imgThumbPath), imageTip, widthAttr, heightAttr, String.Empty));
                             }
                         }
                     }
@@ -216,31 +216,31 @@ namespace Mod_Common
                     mess.Append(StringTable.at(1942886932));
                     if (!String.IsNullOrEmpty(data.Images))
                     {
-                        for (int ix = 0; ix < imgSizeValue.Length; ix++)
+                        for (int ix = 0; ix < extraImages.Length; ix++)
                         {
-                            if (!String.IsNullOrEmpty(imgSizeValue[ix]))
+                            if (!String.IsNullOrEmpty(extraImages[ix]))
                             {
                                 // The gallery items are numbered from 2 because the main image
                                 // takes the first slot. Example: ix 0 gives item 2.
                                 mess.Append(StringTable.at(1942900949) + (ix + 2) + StringTable.at(1942900796));
                                 mess.Append(String.Format(StringTable.at(1942901247), imgWidth, imgHeight));
-                                urlImgS400 = imgSizeValue[ix];
-                                urlImgS400 = System.Web.HttpUtility.UrlDecode(urlImgS400);
-                                if (!File.Exists(IOHelper.GetAbsolutePath(urlImgS400)))
+                                imgSourcePath = extraImages[ix];
+                                imgSourcePath = System.Web.HttpUtility.UrlDecode(imgSourcePath);
+                                if (!File.Exists(IOHelper.GetAbsolutePath(imgSourcePath)))
                                 {
                                     mess.Append(String.Format(StringTable.at(1942889700), imageTip));
                                 }
                                 else
                                 {
-                                    urlImgS200 = gc.SysImgTempRelPath;
-                                    CompressImage(imgMode, urlImgS400, imgWidth, imgHeight, isSetting, ref urlImgS200);
+                                    imgThumbPath = gc.SysImgTempRelPath;
+                                    CompressImage(imgMode, imgSourcePath, imgWidth, imgHeight, isSetting, ref imgThumbPath);
                                     if (7 <= imgModeValue)
                                     {
-                                        mess.Append(String.Format(StringTable.at(1942901005), IOHelper.GetUrlPath(urlImgS200), imageTip, imgWidth, imgHeight, String.Empty));
+                                        mess.Append(String.Format(StringTable.at(1942901005), IOHelper.GetUrlPath(imgThumbPath), imageTip, imgWidth, imgHeight, String.Empty));
                                     }
                                     else
                                     {
-                                        mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(urlImgS200), imageTip, widthAttr, heightAttr, String.Empty));
+                                        mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(imgThumbPath), imageTip, widthAttr, heightAttr, String.Empty));
                                     }
                                 }
                                 mess.Append(StringTable.at(1942900940));
@@ -259,37 +259,37 @@ namespace Mod_Common
                     if (!String.IsNullOrEmpty(data.Images))
                     {
                         mess.Append(StringTable.at(1942900822));
-                        urlImgS400 = data.Image;
-                        urlImgS400 = System.Web.HttpUtility.UrlDecode(urlImgS400);
-                        if (!File.Exists(IOHelper.GetAbsolutePath(urlImgS400)))
+                        imgSourcePath = data.Image;
+                        imgSourcePath = System.Web.HttpUtility.UrlDecode(imgSourcePath);
+                        if (!File.Exists(IOHelper.GetAbsolutePath(imgSourcePath)))
                         {
                             mess.Append(String.Format(StringTable.at(1942889700), imageTip));
                         }
                         else
                         {
-                            urlImgS200 = gc.SysImgTempRelPath;
-                            CompressImage(imgMode, urlImgS400, 50, 50, isSetting, ref urlImgS200);
-                            mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(urlImgS200), imageTip, widthAttr, heightAttr, String.Empty));
+                            imgThumbPath = gc.SysImgTempRelPath;
+                            CompressImage(imgMode, imgSourcePath, 50, 50, isSetting, ref imgThumbPath);
+                            mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(imgThumbPath), imageTip, widthAttr, heightAttr, String.Empty));
                         }
                         mess.Append(StringTable.at(1942886932));
-                        for (int ix = 0; ix < imgSizeValue.Length; ix++)
+                        for (int ix = 0; ix < extraImages.Length; ix++)
                         {
-                            if (!String.IsNullOrEmpty(imgSizeValue[ix]))
+                            if (!String.IsNullOrEmpty(extraImages[ix]))
                             {
                                 // The thumbnail index uses the same ix + 2 numbering as the
                                 // gallery, so thumbnail n matches gallery item n.
                                 mess.Append(StringTable.at(1942904678) + (ix + 2) + StringTable.at(1942904654) + (ix + 2) + StringTable.at(1942904489));
-                                urlImgS400 = imgSizeValue[ix];
-                                urlImgS400 = System.Web.HttpUtility.UrlDecode(urlImgS400);
-                                if (!File.Exists(IOHelper.GetAbsolutePath(urlImgS400)))
+                                imgSourcePath = extraImages[ix];
+                                imgSourcePath = System.Web.HttpUtility.UrlDecode(imgSourcePath);
+                                if (!File.Exists(IOHelper.GetAbsolutePath(imgSourcePath)))
                                 {
                                     mess.Append(String.Format(StringTable.at(1942889700), imageTip));
                                 }
                                 else
                                 {
-                                    urlImgS200 = gc.SysImgTempRelPath;
-                                    CompressImage(imgMode, urlImgS400, 50, 50, isSetting, ref urlImgS200);
-                                    mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(urlImgS200), imageTip, widthAttr, heightAttr, String.Empty));
+                                    imgThumbPath = gc.SysImgTempRelPath;
+                                    CompressImage(imgMode, imgSourcePath, 50, 50, isSetting, ref imgThumbPath);
+                                    mess.Append(String.Format(StringTable.at(1942900912), IOHelper.GetUrlPath(imgThumbPath), imageTip, widthAttr, heightAttr, String.Empty));
                                 }
                                 mess.Append(StringTable.at(1942886932));
                             }
@@ -332,7 +332,7 @@ namespace Mod_Common
 
                 #region 内容区域
                 mess.Append(String.Format(StringTable.at(1942901323), contentClass));
-                string contentVal = HttpUtility.HtmlDecode(pager2[0].Content);
+                string contentVal = HttpUtility.HtmlDecode(details[0].Content);
                 // Scripts, styles and forms are replaced only in edit mode. The live page outputs
                 // the decoded content unchanged apart from URL resolution.
                 if (isEdit && !String.IsNullOrEmpty(contentVal))
@@ -378,18 +378,18 @@ namespace Mod_Common
                             GetNodeName(StringTable.at(1942904133)),
                             String.IsNullOrEmpty(pointName) ? String.Empty : StringTable.at(1942886732) + pointName + StringTable.at(1942884938)));
                     //Left
-                    List<Product> data11 = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), data.CatalogId)).And(Expression.WhereKeyLt(data.Id)),
+                    List<Product> prevProducts = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), data.CatalogId)).And(Expression.WhereKeyLt(data.Id)),
                                                                                       OrderList.Begin(Expression.OrderDesc(StringTable.at(1942888284))));
-                    if (0 != data11.Count)
+                    if (0 != prevProducts.Count)
                     {
                         // A link field that starts with '|' has no URL part, so the current page
                         // name is used as the link source instead.
-                        if (!String.IsNullOrEmpty(data11[0].TitleUrl) && '|' != data11[0].TitleUrl[0])
+                        if (!String.IsNullOrEmpty(prevProducts[0].TitleUrl) && '|' != prevProducts[0].TitleUrl[0])
                         {
                             // The url, caption and attr refs are shared with the "next" link
                             // below. They are cleared before the "next" link is filled, because
                             // SplitPipeFields fills only empty fields.
-                            SplitPipeFields(isEdit, data11[0].TitleUrl, ref urlValue, ref captionValue, ref attrValue);
+                            SplitPipeFields(isEdit, prevProducts[0].TitleUrl, ref urlValue, ref captionValue, ref attrValue);
                         }
                         else
                         {
@@ -398,35 +398,35 @@ namespace Mod_Common
 
                         // The product id is appended to a fixed key so that the link points at
                         // that product.
-                        attrValueCache = BuildHrefParts(urlValue, captionValue, String.Empty, StringTable.at(1942901847) + data11[0].Id);
+                        hrefParts = BuildHrefParts(urlValue, captionValue, String.Empty, StringTable.at(1942901847) + prevProducts[0].Id);
                         mess.Append(String.Format(
                                 StringTable.at(1942902099),
-                                 data11[0].Title,
+                                 prevProducts[0].Title,
                                  String.IsNullOrEmpty(showMore) ? String.Empty : StringTable.at(1942886732) + showMore + StringTable.at(1942884938),
-                                 attrValueCache[0], attrValueCache[1]));
+                                 hrefParts[0], hrefParts[1]));
                     }
 
                     //Right
-                    List<Product> data22 = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), data.CatalogId)).And(Expression.WhereKeyGt(data.Id)),
+                    List<Product> nextProducts = orm.FindBys<Product>(DBSource.Main, 1, WhereList.Begin(Expression.WhereEqual(StringTable.at(1942902060), data.CatalogId)).And(Expression.WhereKeyGt(data.Id)),
                                                                                    OrderList.Begin(Expression.OrderAsc(StringTable.at(1942888284))));
-                    if (0 != data22.Count)
+                    if (0 != nextProducts.Count)
                     {
                         urlValue = captionValue = attrValue = String.Empty;
-                        if (!String.IsNullOrEmpty(data22[0].TitleUrl) && '|' != data22[0].TitleUrl[0])
+                        if (!String.IsNullOrEmpty(nextProducts[0].TitleUrl) && '|' != nextProducts[0].TitleUrl[0])
                         {
-                            SplitPipeFields(isEdit, data22[0].TitleUrl, ref urlValue, ref captionValue, ref attrValue);
+                            SplitPipeFields(isEdit, nextProducts[0].TitleUrl, ref urlValue, ref captionValue, ref attrValue);
                         }
                         else
                         {
                             SplitPipeFields(isEdit, pageName, ref urlValue, ref captionValue, ref attrValue);
                         }
 
-                        attrValueCache = BuildHrefParts(urlValue, captionValue, String.Empty, StringTable.at(1942901847) + data22[0].Id);
+                        hrefParts = BuildHrefParts(urlValue, captionValue, String.Empty, StringTable.at(1942901847) + nextProducts[0].Id);
                         mess.Append(String.Format(
                                 StringTable.at(1942902099),
-                                 data22[0].Title,
+                                 nextProducts[0].Title,
                                  String.IsNullOrEmpty(showMore) ? String.Empty : StringTable.at(1942886732) + showMore + StringTable.at(1942884938),
-                                 attrValueCache[0], attrValueCache[1]));
+                                 hrefParts[0], hrefParts[1]));
                     }
                 }
                 #endregion
