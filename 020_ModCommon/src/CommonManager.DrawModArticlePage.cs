@@ -157,7 +157,7 @@ namespace Mod_Common {
         #endregion
 
         #region 获得重复属性皮肤
-        string imageSkin = string.Empty;
+        string imagePath = string.Empty;
         string[] keyValuePair = null;
         string repeatAttrLocationHref = string.Empty; //重复属性搜索定位
         string repeatAttrLocationClass = string.Empty;
@@ -324,11 +324,11 @@ namespace Mod_Common {
             (string.IsNullOrEmpty(repeatAttrSkinStr) ? string.Empty : StringTable.at(1942886732) + repeatAttrSkinStr + StringTable.at(1942884938))));
 
           if (!string.IsNullOrEmpty(articleModel.Image)) {
-            imageSkin = articleModel.Image;
-            imageSkin = HttpUtility.UrlDecode(imageSkin);
+            imagePath = articleModel.Image;
+            imagePath = HttpUtility.UrlDecode(imagePath);
 
             // A missing image file renders a placeholder instead of a thumbnail.
-            if (!System.IO.File.Exists(IOHelper.GetAbsolutePath(imageSkin))) {
+            if (!System.IO.File.Exists(IOHelper.GetAbsolutePath(imagePath))) {
               imgChtml = string.Format(StringTable.at(1942889700),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938));
             } else {
@@ -340,7 +340,7 @@ namespace Mod_Common {
                 arr = keyValuePair;
               }
 
-              CompressImage(imageModeStr, imageSkin, imgWidth, imgHeight, isSetting, ref subPath);
+              CompressImage(imageModeStr, imagePath, imgWidth, imgHeight, isSetting, ref subPath);
 
               // A display mode of 7 or higher renders the image at a fixed pixel size. Lower modes
               // use the width and height markup from ParsePageArgs.

@@ -141,7 +141,7 @@ namespace Mod_Common {
                 var intMessageFixture = 0;
                 int.TryParse(titleLength, out intMessageFixture);
                 intMessageFixture = 0 == intMessageFixture ? 0 : intMessageFixture;
-                var intWFixture = 0;
+                var pageCount = 0;
                 var intPictureWidthFixture = 200;
                 var intPictureHeightFixture = 100;
                 var intPictureMode = 0;
@@ -152,7 +152,7 @@ namespace Mod_Common {
                 var picHeightMarkup = string.Empty;
                 ParsePageArgs(picSize, ref intPictureWidthFixture, ref intPictureHeightFixture, ref picWidthMarkup, ref picHeightMarkup, ref hasPicWidth, ref hasPicHeight, StringTable.at(1942890642), StringTable.at(1942884138));
 
-                var selfPageName = string.Empty;
+                var imagePath = string.Empty;
                 string[] selfPageNameAs = null;
                 var selfIn = string.Empty;
                 var selfOut = string.Empty;
@@ -175,16 +175,16 @@ namespace Mod_Common {
                 var totalRecords = dal.FindCountBys<Product>(DBSource.Default, sqlBase.Wheres);
                 // Page count rounds up, so 45 records at 20 per page gives Math.Ceiling(2.25) = 3
                 // pages; zero records gives zero pages and no page bar at all.
-                intWFixture = (int)Math.Ceiling(totalRecords / (double)intNumberPage);
+                pageCount = (int)Math.Ceiling(totalRecords / (double)intNumberPage);
                 productList = dal.FindPagingBys<Product>(DBSource.Default, sqlBase.Wheres, sqlBase.Orders, intNumberPage, intPasPage, totalRecords);
                 intPasPage++;
                 //分页条
                 var sPagination = string.Empty;
-                if (0 == intWFixture) {
+                if (0 == pageCount) {
                     sPagination = string.Empty;
                 }
-                else if (intWFixture <= 8) {
-                    for (var i = 1; i <= intWFixture; i++) {
+                else if (pageCount <= 8) {
+                    for (var i = 1; i <= pageCount; i++) {
                         //不生成链接
                         if (i == intPasPage) {
                             sPagination += StringTable.at(1942890740) + currentPageStyle + StringTable.at(1942890688) + i + StringTable.at(1942890531);
@@ -202,8 +202,8 @@ namespace Mod_Common {
                     // 12..20.
                     var intFNul = 5;
                     var intOut = 4;
-                    if (intWFixture - intPasPage < 4) {
-                        intOut = intWFixture - intPasPage;
+                    if (pageCount - intPasPage < 4) {
+                        intOut = pageCount - intPasPage;
                         intFNul += (4 - intOut);
                     }
                     // Numbers are prepended while walking down from the current page, so the bar
@@ -224,7 +224,7 @@ namespace Mod_Common {
                     // start are handed to the right side, so for page 2 of 20 the window runs
                     // 1..9.
                     intOut = intFNul + intOut;
-                    for (var w = intPasPage + 1; w <= intWFixture; w++) {
+                    for (var w = intPasPage + 1; w <= pageCount; w++) {
                         if (intOut > 0) {
                             sPagePaginationAs = BuildHrefParts(pageName, string.Empty, string.Empty, StringTable.at(1942890511) + w + formatURL);
                             sPagination += sPagePaginationAs[0] + StringTable.at(1942890740) + linkAttribute + StringTable.at(1942887223) + w + StringTable.at(1942890531) + sPagePaginationAs[1];
@@ -243,15 +243,15 @@ namespace Mod_Common {
                     // A link to the last page is added only when the right side ran out of slots
                     // before reaching it; when exactly 5 pages follow, the gap is one page and the
                     // separator text is left out.
-                    if (intOut == 0 && intWFixture - intPasPage > 4) {
-                        sPagePaginationAs = BuildHrefParts(pageName, string.Empty, string.Empty, StringTable.at(1942890511) + intWFixture + formatURL);
-                        sPagination += sPagePaginationAs[0] + StringTable.at(1942890740) + linkAttribute + StringTable.at(1942887223) + ((intWFixture - intPasPage) == 5 ? string.Empty : StringTable.at(1942890244)) + intWFixture + StringTable.at(1942890531) +
+                    if (intOut == 0 && pageCount - intPasPage > 4) {
+                        sPagePaginationAs = BuildHrefParts(pageName, string.Empty, string.Empty, StringTable.at(1942890511) + pageCount + formatURL);
+                        sPagination += sPagePaginationAs[0] + StringTable.at(1942890740) + linkAttribute + StringTable.at(1942887223) + ((pageCount - intPasPage) == 5 ? string.Empty : StringTable.at(1942890244)) + pageCount + StringTable.at(1942890531) +
                                        sPagePaginationAs[1];
                     }
                 }
                 // The page bar is wrapped in its styled container only when there is at least one
                 // page, so an empty result adds no markup.
-                if (0 != intWFixture)
+                if (0 != pageCount)
                     sPagination = StringTable.at(1942890577) + logoStyle + StringTable.at(1942902716) + sPagination + StringTable.at(1942902706);
                 var tempCount = 0;
                 var globalCt = new GlobalContext();
@@ -299,10 +299,10 @@ namespace Mod_Common {
                     }
                     pagingProduct = string.Format(StringTable.at(1942889444), sPagePagination, (string.IsNullOrEmpty(linkStyle) ? string.Empty : StringTable.at(1942886732) + linkStyle + StringTable.at(1942884938)));
                     if (!string.IsNullOrEmpty(product.Image)) {
-                        selfPageName = product.Image;
+                        imagePath = product.Image;
                         //后台可能会url编码
-                        selfPageName = HttpUtility.UrlDecode(selfPageName);
-                        if (!File.Exists(IOHelper.GetAbsolutePath(selfPageName))) {
+                        imagePath = HttpUtility.UrlDecode(imagePath);
+                        if (!File.Exists(IOHelper.GetAbsolutePath(imagePath))) {
                             pictureResult = string.Format(StringTable.at(1942889700), (string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938)));
                         }
                         else {
@@ -310,7 +310,7 @@ namespace Mod_Common {
                             //解决出现<a href=""".../Upload..."""> 跳转无指向
                             var sPnpagePaginationAs = selfSpecialAs == null || string.IsNullOrEmpty(selfSpecialAs[0]) ? selfPageNameAs : selfSpecialAs;
 
-                            CompressImage(picMode, selfPageName, intPictureWidthFixture, intPictureHeightFixture, isSetting, ref sysImgTempRelPath);
+                            CompressImage(picMode, imagePath, intPictureWidthFixture, intPictureHeightFixture, isSetting, ref sysImgTempRelPath);
 
                             // picMode picks the image size mode: 7 or more uses the numeric width
                             // and height, lower values use the raw width and height text parsed
