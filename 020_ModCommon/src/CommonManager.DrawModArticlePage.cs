@@ -47,13 +47,13 @@ namespace Mod_Common {
         var pageIndexSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942889799)); //翻页索引皮肤
         var pageNumSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942889810)); //页码皮肤
         var pageNumSelectSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942891007)); //当前页码皮肤
-        var imageSkinStr = GetValueOrEmpty(attrDic, StringTable.at(1942887729)); //图片尺寸
-        var imageShowPageIndexStr = GetValueOrEmpty(attrDic, StringTable.at(1942887681)); //图片显示方式
+        var imageSizeStr = GetValueOrEmpty(attrDic, StringTable.at(1942887729)); //图片尺寸
+        var imageModeStr = GetValueOrEmpty(attrDic, StringTable.at(1942887681)); //图片显示方式
 
         // Every empty setting falls back to a fixed default, so the later checks for an empty skin
         // string only matter if one of those defaults is empty.
         showOrderStr = ValueOrDefault(showOrderStr, StringTable.at(1942890949));
-        imageShowPageIndexStr = ValueOrDefault(imageShowPageIndexStr, StringTable.at(1942885063));
+        imageModeStr = ValueOrDefault(imageModeStr, StringTable.at(1942885063));
         repeatAttrSkinStr = ValueOrDefault(repeatAttrSkinStr, StringTable.at(1942890975));
         titleSkinStr = ValueOrDefault(titleSkinStr, StringTable.at(1942890815));
         imageTitleSkinStr = ValueOrDefault(imageTitleSkinStr, StringTable.at(1942890781));
@@ -84,7 +84,7 @@ namespace Mod_Common {
         // when the configured type is empty or equals the marker compared here.
         tid = (string.IsNullOrEmpty(typeArr[0]) || StringTable.at(1942886150) == typeArr[0]) ? tid : typeArr[0];
 
-        var findPageStartPos = 0; //查询游标位置
+        var sqlType = 0;
         var aname = GetValueOrEmpty(parmDic, StringTable.at(1942890632)); //获得属性参数
 
         aname = NormalizeKey(aname, false);
@@ -98,9 +98,9 @@ namespace Mod_Common {
         // When the request id is that same marker and an attribute name is given, the query runs
         // without a type id and filters by the attribute alone.
         if (!string.IsNullOrEmpty(tid) && !string.IsNullOrEmpty(aname) && StringTable.at(1942886150) == tid) {
-          whereSql = BuildSqlQuery(typeStr, null, pageName, aname, ref findPageStartPos);
+          whereSql = BuildSqlQuery(typeStr, null, pageName, aname, ref sqlType);
         } else {
-          whereSql = BuildSqlQuery(typeStr, tid, pageName, aname, ref findPageStartPos);
+          whereSql = BuildSqlQuery(typeStr, tid, pageName, aname, ref sqlType);
         }
 
         // A query with no conditions renders nothing, so the whole table is never listed. Edit
@@ -138,26 +138,26 @@ namespace Mod_Common {
         int thisPageCount = 0; //总页数
 
         int imgWidth = 200;
-        int imgHight = 100;
-        int imageShowPageIndex = 0;
-        bool isEqDir = false;
-        bool isEqFile = false;
+        int imgHeight = 100;
+        int imageMode = 0;
+        bool hasImgWidth = false;
+        bool hasImgHeight = false;
 
-        int.TryParse(imageShowPageIndexStr, out imageShowPageIndex);
+        int.TryParse(imageModeStr, out imageMode);
 
-        string imgDir = string.Empty;
-        string imgFile = string.Empty;
+        string imgWidthMarkup = string.Empty;
+        string imgHeightMarkup = string.Empty;
         // Parses the image size and layout settings. Width and height keep 200 by 100 unless
-        // imageSkinStr sets them.
-        ParsePageArgs(imageSkinStr,
-          ref imgWidth, ref imgHight, ref imgDir, ref imgFile,
-          ref isEqDir, ref isEqFile,
+        // imageSizeStr sets them.
+        ParsePageArgs(imageSizeStr,
+          ref imgWidth, ref imgHeight, ref imgWidthMarkup, ref imgHeightMarkup,
+          ref hasImgWidth, ref hasImgHeight,
           StringTable.at(1942890642),
           StringTable.at(1942884138));
         #endregion
 
         #region 获得重复属性皮肤
-        string imageSkin = string.Empty;
+        string imagePath = string.Empty;
         string[] keyValuePair = null;
         string repeatAttrLocationHref = string.Empty; //重复属性搜索定位
         string repeatAttrLocationClass = string.Empty;
@@ -179,7 +179,7 @@ namespace Mod_Common {
         nowPageIndex -= 1;
         var thisPageFindCount = orm.FindCountBys<Article>(DBSource.Article, whereSql.Wheres); //查询此条件总数
         // Example: 45 matches with a page size of 20 gives ceiling(2.25), which is 3 pages.
-        thisPageCount = (int)Math.Ceiling((double)thisPageFindCount / (double)pageSize);
+        thisPageCount = (int)Math.Ceiling((double)thisPageFindCount / pageSize);
         //执行查询
         var articles = orm.FindPagingBys<Article>(DBSource.Article, whereSql.Wheres, whereSql.Orders, pageSize, nowPageIndex, thisPageFindCount);
         List<ArticleDetail> findDetailModels = null;
@@ -324,11 +324,11 @@ namespace Mod_Common {
             (string.IsNullOrEmpty(repeatAttrSkinStr) ? string.Empty : StringTable.at(1942886732) + repeatAttrSkinStr + StringTable.at(1942884938))));
 
           if (!string.IsNullOrEmpty(articleModel.Image)) {
-            imageSkin = articleModel.Image;
-            imageSkin = HttpUtility.UrlDecode(imageSkin);
+            imagePath = articleModel.Image;
+            imagePath = HttpUtility.UrlDecode(imagePath);
 
             // A missing image file renders a placeholder instead of a thumbnail.
-            if (!System.IO.File.Exists(IOHelper.GetAbsolutePath(imageSkin))) {
+            if (!System.IO.File.Exists(IOHelper.GetAbsolutePath(imagePath))) {
               imgChtml = string.Format(StringTable.at(1942889700),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938));
             } else {
@@ -340,22 +340,22 @@ namespace Mod_Common {
                 arr = keyValuePair;
               }
 
-              CompressImage(imageShowPageIndexStr, imageSkin, imgWidth, imgHight, isSetting, ref subPath);
+              CompressImage(imageModeStr, imagePath, imgWidth, imgHeight, isSetting, ref subPath);
 
               // A display mode of 7 or higher renders the image at a fixed pixel size. Lower modes
-              // use the directory and file settings from ParsePageArgs.
-              if (7 <= imageShowPageIndex) {
+              // use the width and height markup from ParsePageArgs.
+              if (7 <= imageMode) {
                 imgChtml = string.Format(StringTable.at(1942902679),
                 IOHelper.GetUrlPath(subPath),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938),
-                imgWidth, imgHight,
+                imgWidth, imgHeight,
                 string.IsNullOrEmpty(imageRepeatAttrSkinName) ? StringTable.at(1942881992) : StringTable.at(1942881882) + imageRepeatAttrSkinName + StringTable.at(1942881711),
                 arr[0], arr[1]);
               } else {
                 imgChtml = string.Format(StringTable.at(1942902553),
                 IOHelper.GetUrlPath(subPath),
                 string.IsNullOrEmpty(imageTitleSkinStr) ? string.Empty : StringTable.at(1942886732) + imageTitleSkinStr + StringTable.at(1942884938),
-                imgDir, imgFile,
+                imgWidthMarkup, imgHeightMarkup,
                 string.IsNullOrEmpty(imageRepeatAttrSkinName) ? StringTable.at(1942881992) : StringTable.at(1942881882) + imageRepeatAttrSkinName + StringTable.at(1942881711),
                 arr[0], arr[1]);
               }

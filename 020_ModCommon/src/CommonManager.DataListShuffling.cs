@@ -345,8 +345,8 @@ namespace Mod_Common
 
                 string prev = GetValueOrEmpty(attrDic, StringTable.at(1942889799));
                 string next = GetValueOrEmpty(attrDic, StringTable.at(1942889810));
-                string autoplay = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
-                string interval = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
+                string imgSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
+                string imgMode = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
 
                 string parm = GetValueOrEmpty(attrDic, StringTable.at(1942890394));
 
@@ -358,9 +358,9 @@ namespace Mod_Common
 
                 // 绘制参数替换处理
                 style = ValueOrDefault(style, StringTable.at(1942889662));
-                // The interval falls back to the same string that parm compares against for the
+                // The image mode falls back to the same string that parm compares against for the
                 // second separator.
-                interval = ValueOrDefault(interval, StringTable.at(1942885063));
+                imgMode = ValueOrDefault(imgMode, StringTable.at(1942885063));
 
                 category = ValueOrDefault(category, StringTable.at(1942889648));
                 toolPath = ValueOrDefault(toolPath, StringTable.at(1942890468));
@@ -414,21 +414,21 @@ namespace Mod_Common
                 int imgWidth = 200;
                 int imgHeight = 100;
 
-                int intervalVal = 0;
+                int imgModeValue = 0;
 
-                bool toolImgB = false;
-                bool toolImg3D = false;
+                bool hasImgWidth = false;
+                bool hasImgHeight = false;
 
-                // A non-numeric interval leaves intervalVal at 0, which selects the cut and canvas
-                // image template below.
-                int.TryParse(interval, out intervalVal);
+                // A non-numeric imgMode leaves imgModeValue at 0, which selects the width and height
+                // markup image template below.
+                int.TryParse(imgMode, out imgModeValue);
 
-                string imgCut = string.Empty;
-                string imgCanvas = string.Empty;
+                string imgWidthMarkup = string.Empty;
+                string imgHeightMarkup = string.Empty;
 
-                // The autoplay value is parsed into the image size (default 200 by 100), the cut
-                // and canvas settings and two flags.
-                this.ParsePageArgs(autoplay, ref imgWidth, ref imgHeight, ref imgCut, ref imgCanvas, ref toolImgB, ref toolImg3D, StringTable.at(1942889618), StringTable.at(1942889618));
+                // The imgSize value is parsed into the image size (default 200 by 100), its width
+                // and height markup and two flags.
+                this.ParsePageArgs(imgSize, ref imgWidth, ref imgHeight, ref imgWidthMarkup, ref imgHeightMarkup, ref hasImgWidth, ref hasImgHeight, StringTable.at(1942889618), StringTable.at(1942889618));
 
                 string image = string.Empty;
                 string[] pageUrl = null;
@@ -556,17 +556,17 @@ namespace Mod_Common
                             string tempRelPath = context.SysImgTempRelPath;
 
                             // 生成缩略图
-                            this.CompressImage(interval, image, imgWidth, imgHeight, isSetting, ref tempRelPath);
+                            this.CompressImage(imgMode, image, imgWidth, imgHeight, isSetting, ref tempRelPath);
 
-                            // An interval of 7 or more uses explicit width and height; smaller
-                            // values use the cut and canvas settings.
-                            if (7 <= intervalVal)
+                            // An image mode of 7 or more uses explicit width and height; smaller
+                            // values use the width and height markup.
+                            if (7 <= imgModeValue)
                             {
                                 script = string.Format(StringTable.at(1942889689), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgWidth, imgHeight, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
                             }
                             else
                             {
-                                script = string.Format(StringTable.at(1942889562), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgCut, imgCanvas, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
+                                script = string.Format(StringTable.at(1942889562), IOHelper.GetUrlPath(tempRelPath), string.IsNullOrEmpty(toolImg) ? string.Empty : StringTable.at(1942886732) + toolImg + StringTable.at(1942884938), imgWidthMarkup, imgHeightMarkup, wmlValue2, imageCutUrl[0], imageCutUrl[1]);
                             }
                         }
                     }

@@ -74,11 +74,11 @@ namespace Mod_Common {
                 var logoStyle = GetValueOrEmpty(attrDic, StringTable.at(1942889799));
                 var linkAttribute = GetValueOrEmpty(attrDic, StringTable.at(1942889810));
                 var currentPageStyle = GetValueOrEmpty(attrDic, StringTable.at(1942891007));
-                var picHeight = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
-                var skinName = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
+                var picSize = GetValueOrEmpty(attrDic, StringTable.at(1942887729));
+                var picMode = GetValueOrEmpty(attrDic, StringTable.at(1942887681));
 
                 pageLinkPath = ValueOrDefault(pageLinkPath, StringTable.at(1942901969));
-                skinName = ValueOrDefault(skinName, StringTable.at(1942885063));
+                picMode = ValueOrDefault(picMode, StringTable.at(1942885063));
                 showStyle = ValueOrDefault(showStyle, StringTable.at(1942901802));
                 linkStyle = ValueOrDefault(linkStyle, StringTable.at(1942901770));
                 fontSelectedStyle = ValueOrDefault(fontSelectedStyle, StringTable.at(1942901864));
@@ -104,7 +104,7 @@ namespace Mod_Common {
                 // The first field of the module key overrides the keyword from the request unless
                 // it is empty or equals the fixed wildcard value.
                 parasKeywordName = string.IsNullOrEmpty(path[0]) || StringTable.at(1942886150) == path[0] ? parasKeywordName : path[0];
-                var parasPageIndex = 0;
+                var sqlType = 0;
                 var parasTag = GetValueOrEmpty(parmDic, StringTable.at(1942890632));
                 if (!string.IsNullOrEmpty(parasTag)) {
                     formatURL += string.Format(StringTable.at(1942890624) + parasTag);
@@ -113,7 +113,7 @@ namespace Mod_Common {
                 // The tag is URL-decoded after normalising, so encoded characters in the request
                 // match stored tag values.
                 parasTag = UrlHelper.GetUrlDecode(parasTag);
-                var sqlBase = BuildSqlQuery(moduleKey, parasKeywordName, pageName, parasTag, ref parasPageIndex);
+                var sqlBase = BuildSqlQuery(moduleKey, parasKeywordName, pageName, parasTag, ref sqlType);
                 // A query without a where clause means the settings could not be turned into a
                 // filter; the block renders nothing, or an editor message in edit mode.
                 if (sqlBase.Wheres == null) {
@@ -141,18 +141,18 @@ namespace Mod_Common {
                 var intMessageFixture = 0;
                 int.TryParse(titleLength, out intMessageFixture);
                 intMessageFixture = 0 == intMessageFixture ? 0 : intMessageFixture;
-                var intWFixture = 0;
+                var pageCount = 0;
                 var intPictureWidthFixture = 200;
                 var intPictureHeightFixture = 100;
-                var intPictureLevel = 0;
-                var isPicUsed = false;
-                var isPicGenerating = false;
-                int.TryParse(skinName, out intPictureLevel);
-                var pfx = string.Empty;
-                var pfy = string.Empty;
-                ParsePageArgs(picHeight, ref intPictureWidthFixture, ref intPictureHeightFixture, ref pfx, ref pfy, ref isPicUsed, ref isPicGenerating, StringTable.at(1942890642), StringTable.at(1942884138));
+                var intPictureMode = 0;
+                var hasPicWidth = false;
+                var hasPicHeight = false;
+                int.TryParse(picMode, out intPictureMode);
+                var picWidthMarkup = string.Empty;
+                var picHeightMarkup = string.Empty;
+                ParsePageArgs(picSize, ref intPictureWidthFixture, ref intPictureHeightFixture, ref picWidthMarkup, ref picHeightMarkup, ref hasPicWidth, ref hasPicHeight, StringTable.at(1942890642), StringTable.at(1942884138));
 
-                var selfPageName = string.Empty;
+                var imagePath = string.Empty;
                 string[] selfPageNameAs = null;
                 var selfIn = string.Empty;
                 var selfOut = string.Empty;
@@ -175,16 +175,16 @@ namespace Mod_Common {
                 var totalRecords = dal.FindCountBys<Product>(DBSource.Default, sqlBase.Wheres);
                 // Page count rounds up, so 45 records at 20 per page gives Math.Ceiling(2.25) = 3
                 // pages; zero records gives zero pages and no page bar at all.
-                intWFixture = (int)Math.Ceiling(totalRecords / (double)intNumberPage);
+                pageCount = (int)Math.Ceiling(totalRecords / (double)intNumberPage);
                 productList = dal.FindPagingBys<Product>(DBSource.Default, sqlBase.Wheres, sqlBase.Orders, intNumberPage, intPasPage, totalRecords);
                 intPasPage++;
                 //分页条
                 var sPagination = string.Empty;
-                if (0 == intWFixture) {
+                if (0 == pageCount) {
                     sPagination = string.Empty;
                 }
-                else if (intWFixture <= 8) {
-                    for (var i = 1; i <= intWFixture; i++) {
+                else if (pageCount <= 8) {
+                    for (var i = 1; i <= pageCount; i++) {
                         //不生成链接
                         if (i == intPasPage) {
                             sPagination += StringTable.at(1942890740) + currentPageStyle + StringTable.at(1942890688) + i + StringTable.at(1942890531);
@@ -202,8 +202,8 @@ namespace Mod_Common {
                     // 12..20.
                     var intFNul = 5;
                     var intOut = 4;
-                    if (intWFixture - intPasPage < 4) {
-                        intOut = intWFixture - intPasPage;
+                    if (pageCount - intPasPage < 4) {
+                        intOut = pageCount - intPasPage;
                         intFNul += (4 - intOut);
                     }
                     // Numbers are prepended while walking down from the current page, so the bar
@@ -224,7 +224,7 @@ namespace Mod_Common {
                     // start are handed to the right side, so for page 2 of 20 the window runs
                     // 1..9.
                     intOut = intFNul + intOut;
-                    for (var w = intPasPage + 1; w <= intWFixture; w++) {
+                    for (var w = intPasPage + 1; w <= pageCount; w++) {
                         if (intOut > 0) {
                             sPagePaginationAs = BuildHrefParts(pageName, string.Empty, string.Empty, StringTable.at(1942890511) + w + formatURL);
                             sPagination += sPagePaginationAs[0] + StringTable.at(1942890740) + linkAttribute + StringTable.at(1942887223) + w + StringTable.at(1942890531) + sPagePaginationAs[1];
@@ -243,15 +243,15 @@ namespace Mod_Common {
                     // A link to the last page is added only when the right side ran out of slots
                     // before reaching it; when exactly 5 pages follow, the gap is one page and the
                     // separator text is left out.
-                    if (intOut == 0 && intWFixture - intPasPage > 4) {
-                        sPagePaginationAs = BuildHrefParts(pageName, string.Empty, string.Empty, StringTable.at(1942890511) + intWFixture + formatURL);
-                        sPagination += sPagePaginationAs[0] + StringTable.at(1942890740) + linkAttribute + StringTable.at(1942887223) + ((intWFixture - intPasPage) == 5 ? string.Empty : StringTable.at(1942890244)) + intWFixture + StringTable.at(1942890531) +
+                    if (intOut == 0 && pageCount - intPasPage > 4) {
+                        sPagePaginationAs = BuildHrefParts(pageName, string.Empty, string.Empty, StringTable.at(1942890511) + pageCount + formatURL);
+                        sPagination += sPagePaginationAs[0] + StringTable.at(1942890740) + linkAttribute + StringTable.at(1942887223) + ((pageCount - intPasPage) == 5 ? string.Empty : StringTable.at(1942890244)) + pageCount + StringTable.at(1942890531) +
                                        sPagePaginationAs[1];
                     }
                 }
                 // The page bar is wrapped in its styled container only when there is at least one
                 // page, so an empty result adds no markup.
-                if (0 != intWFixture)
+                if (0 != pageCount)
                     sPagination = StringTable.at(1942890577) + logoStyle + StringTable.at(1942902716) + sPagination + StringTable.at(1942902706);
                 var tempCount = 0;
                 var globalCt = new GlobalContext();
@@ -299,10 +299,10 @@ namespace Mod_Common {
                     }
                     pagingProduct = string.Format(StringTable.at(1942889444), sPagePagination, (string.IsNullOrEmpty(linkStyle) ? string.Empty : StringTable.at(1942886732) + linkStyle + StringTable.at(1942884938)));
                     if (!string.IsNullOrEmpty(product.Image)) {
-                        selfPageName = product.Image;
+                        imagePath = product.Image;
                         //后台可能会url编码
-                        selfPageName = HttpUtility.UrlDecode(selfPageName);
-                        if (!File.Exists(IOHelper.GetAbsolutePath(selfPageName))) {
+                        imagePath = HttpUtility.UrlDecode(imagePath);
+                        if (!File.Exists(IOHelper.GetAbsolutePath(imagePath))) {
                             pictureResult = string.Format(StringTable.at(1942889700), (string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938)));
                         }
                         else {
@@ -310,16 +310,16 @@ namespace Mod_Common {
                             //解决出现<a href=""".../Upload..."""> 跳转无指向
                             var sPnpagePaginationAs = selfSpecialAs == null || string.IsNullOrEmpty(selfSpecialAs[0]) ? selfPageNameAs : selfSpecialAs;
 
-                            CompressImage(skinName, selfPageName, intPictureWidthFixture, intPictureHeightFixture, isSetting, ref sysImgTempRelPath);
+                            CompressImage(picMode, imagePath, intPictureWidthFixture, intPictureHeightFixture, isSetting, ref sysImgTempRelPath);
 
-                            // skinName picks the image size mode: 7 or more uses the numeric width
+                            // picMode picks the image size mode: 7 or more uses the numeric width
                             // and height, lower values use the raw width and height text parsed
-                            // from picHeight.
-                            if (7 <= intPictureLevel) {
+                            // from picSize.
+                            if (7 <= intPictureMode) {
                                 pictureResult = string.Format(StringTable.at(1942901673), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), intPictureWidthFixture, intPictureHeightFixture, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
                             }
                             else {
-                                pictureResult = string.Format(StringTable.at(1942902553), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), pfx, pfy, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
+                                pictureResult = string.Format(StringTable.at(1942902553), IOHelper.GetUrlPath(sysImgTempRelPath), string.IsNullOrEmpty(imageStyle) ? string.Empty : StringTable.at(1942886732) + imageStyle + StringTable.at(1942884938), picWidthMarkup, picHeightMarkup, string.IsNullOrEmpty(pnSpecial) ? StringTable.at(1942881992) : StringTable.at(1942881882) + pnSpecial + StringTable.at(1942881711), sPnpagePaginationAs[0], sPnpagePaginationAs[1]);
                             }
                         }
                     }

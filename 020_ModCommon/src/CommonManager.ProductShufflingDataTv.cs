@@ -117,14 +117,14 @@ namespace Mod_Common {
                 // which means no cut.
                 int i = 0, j = 0, take = ParseIntOrDefault(items, 5); // 获取默认Top数量
                 int titleMaxLen = ParseIntOrDefault(titleLen, 0);
-                int w = 200, h = 100, @jumpSize = 0;
-                bool isLink = false, isAutoFitSize = false;
+                int w = 200, h = 100, imgModeValue = 0;
+                bool hasWidth = false, hasHeight = false;
 
-                Int32.TryParse(imgEditor, out jumpSize);
+                Int32.TryParse(imgEditor, out imgModeValue);
 
-                string bw = string.Empty, bh = string.Empty;
+                string widthMarkup = string.Empty, heightMarkup = string.Empty;
 
-                ParsePageArgs(wh, ref w, ref h, ref bw, ref bh, ref isLink, ref isAutoFitSize, ConstHelper.Small, ConstHelper.Small);
+                ParsePageArgs(wh, ref w, ref h, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, ConstHelper.Small, ConstHelper.Small);
 
                 string imageUrl = string.Empty;
 
@@ -145,7 +145,7 @@ namespace Mod_Common {
                 GlobalContext ctx = new GlobalContext();
                 // Prices are formatted with this fixed culture so the output does not depend on
                 // the thread culture of the request.
-                NumberFormatInfo ptn = new CultureInfo(ConstHelper.CIC, false).NumberFormat;
+                NumberFormatInfo priceFormat = new CultureInfo(ConstHelper.PriceCulture, false).NumberFormat;
                 string partLinkHref = string.Empty, partPrice = string.Empty, partTitleLink = string.Empty, partTitleLinkText = string.Empty;
                 string newPath = string.Empty;
                 string partType = pageType == 0 ? ConstHelper.UnityArticle : ConstHelper.UnityProduct;
@@ -198,15 +198,15 @@ namespace Mod_Common {
                             newPath = ctx.SysImgTempRelPath;
                             CompressImage(imgEditor, imageUrl, w, h, isSetting, ref newPath);
 
-                            // jumpSize comes from imgEditor and stays 0 when imgEditor is not
+                            // imgModeValue comes from imgEditor and stays 0 when imgEditor is not
                             // numeric. At 7 or above the image gets the numeric w and h; below 7
-                            // it gets the bw and bh strings from ParsePageArgs.
-                            if (7 <= @jumpSize) {
+                            // it gets the widthMarkup and heightMarkup strings from ParsePageArgs.
+                            if (7 <= imgModeValue) {
                                 partLinkHref = string.Format(ConstHelper.ImgJSIgnoreMark, Any.Helper.IOHelper.GetUrlPath(newPath),
                                     (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), w, h, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
                             } else {
                                 partLinkHref = string.Format(ConstHelper.ImgJSResizeIgnoreMark, Any.Helper.IOHelper.GetUrlPath(newPath),
-                                    (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), bw, bh, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
+                                    (string.IsNullOrEmpty(imgClass) ? string.Empty : ConstHelper.ClassSpace + imgClass + ConstHelper.StyleEnd), widthMarkup, heightMarkup, s_img_editor_url_target, tmpImageUrl[0], tmpImageUrl[1]);
                             }
                         }
                     }
@@ -254,7 +254,7 @@ namespace Mod_Common {
                     // both, only the single price line is built and the attribute list is ignored.
                     if (-1 != fields.IndexOf(ConstHelper.PricesField)) {
                         partPrice = string.Format(ConstHelper.PricesItem, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                            (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, ptn));
+                            (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, priceFormat));
                     } else if (-1 != fields.IndexOf(ConstHelper.AttributeField)) {
                         partPrice = string.Empty;
                         // Full-width commas are turned into ASCII commas so either separator works
@@ -274,15 +274,15 @@ namespace Mod_Common {
                                     break;
                                 case ConstHelper.PricesFilter:
                                     partPrice += string.Format(ConstHelper.Prices, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                                        (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, ptn));
+                                        (string.IsNullOrEmpty(prices) ? string.Empty : ConstHelper.ClassSpace + prices + ConstHelper.StyleEnd), model.Prices.ToString(ConstHelper.PricesField, priceFormat));
                                     break;
                                 case ConstHelper.WebPricesFilter:
                                     partPrice += string.Format(ConstHelper.WebPrices, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                                        (string.IsNullOrEmpty(webPrices) ? string.Empty : ConstHelper.ClassSpace + webPrices + ConstHelper.StyleEnd), model.WebPrices.ToString(ConstHelper.PricesField, ptn));
+                                        (string.IsNullOrEmpty(webPrices) ? string.Empty : ConstHelper.ClassSpace + webPrices + ConstHelper.StyleEnd), model.WebPrices.ToString(ConstHelper.PricesField, priceFormat));
                                     break;
                                 case ConstHelper.MemberPricesFilter:
                                     partPrice += string.Format(ConstHelper.MemberPrices, (string.IsNullOrEmpty(pageMap) ? string.Empty : ConstHelper.ClassSpace + pageMap + ConstHelper.StyleEnd),
-                                        (string.IsNullOrEmpty(memberPrices) ? string.Empty : ConstHelper.ClassSpace + memberPrices + ConstHelper.StyleEnd), model.MemberPrices.ToString(ConstHelper.PricesField, ptn));
+                                        (string.IsNullOrEmpty(memberPrices) ? string.Empty : ConstHelper.ClassSpace + memberPrices + ConstHelper.StyleEnd), model.MemberPrices.ToString(ConstHelper.PricesField, priceFormat));
                                     break;
                                 default:
                                     break;
@@ -383,13 +383,13 @@ namespace Mod_Common {
                 ApplyPagingSettings(ConstHelper.AutoItemSpeed, speed, dateFormat, dateHtml, textHtml, smallTextHtml, ref tmpInt32, ref autoplay, ref @default, ref size, ref hasParaDS, 500, 3500, ConstHelper.Default, 0);
 
                 int w = 200, h = 100;
-                string bw = string.Empty, bh = string.Empty;
-                bool isLink = false, @isAutoSize = false;
-                ParsePageArgs(wh, ref w, ref h, ref bw, ref bh, ref isLink, ref @isAutoSize, ConstHelper.Small, ConstHelper.Small);
+                string widthMarkup = string.Empty, heightMarkup = string.Empty;
+                bool hasWidth = false, hasHeight = false;
+                ParsePageArgs(wh, ref w, ref h, ref widthMarkup, ref heightMarkup, ref hasWidth, ref hasHeight, ConstHelper.Small, ConstHelper.Small);
 
                 string tmpImgUrl = string.Empty;
                 int pageType = 0;
-                SqlBase sql = BuildSqlQuery(type, (string)null, pageName, (string)null, ref pageType);
+                SqlBase sql = BuildSqlQuery(type, null, pageName, null, ref pageType);
                 if (sql == null || ConstHelper.NotFound == type || ConstHelper.NoOne == type) {
                     node.Append(isEdit ? string.Format(HashTableNodeNotFound, GetNodeName("product_shuffling_search_label")) : string.Empty);
                     return node.ToString();
@@ -486,8 +486,8 @@ namespace Mod_Common {
                         CompressImage(imgEditor, tmpImgUrl, w, h, isSetting, ref newPath);
 
                         node.Append(string.Format(ConstHelper.ImgTag,
-                            Any.Helper.IOHelper.GetUrlPath(newPath), domId, bw, bh, imgTitle, s_img_url_target,
-                            (isEdit && !isLink && !@isAutoSize ? ConstHelper.SongAttrStart + song + ConstHelper.DoubleQuotationMarks : string.Empty)));
+                            Any.Helper.IOHelper.GetUrlPath(newPath), domId, widthMarkup, heightMarkup, imgTitle, s_img_url_target,
+                            (isEdit && !hasWidth && !hasHeight ? ConstHelper.SongAttrStart + song + ConstHelper.DoubleQuotationMarks : string.Empty)));
                     }
 
                     if (imgLink == null || string.IsNullOrEmpty(imgLink[0])) {
