@@ -1,4 +1,4 @@
-// Stand-in for the obfuscator's start hook (shared/HIDDEN.md): it decodes nothing and does
+// Stand-in for the obfuscator's start hook: it decodes nothing and does
 // nothing. Called at the top of 018's constructors.
 namespace App.Startup
 {

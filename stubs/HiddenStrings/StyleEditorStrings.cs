@@ -1,4 +1,4 @@
-// Stand-in for the hidden-string lookups of 015's StyleEditorManager (shared/HIDDEN.md): it decodes
+// Stand-in for the hidden-string lookups of 015's StyleEditorManager: it decodes
 // nothing. The real tables are not in the repository. A lookup by number (_.g, f.ba) returns the
 // number as text, an encrypted literal (CS.m3) is returned as given, and a constant of the
 // generated table AppLang returns its own name. Callers resolve them in their namespace
