@@ -1,4 +1,4 @@
-namespace AQK2t2w6BgqKpdCNlX {
+namespace Text.LineReading {
 	using System.Text;
 
 	/// <summary>

@@ -9,7 +9,7 @@ namespace Text.LineReading {
 
 		private byte[] data;
 
-		internal AQK2t2w6BgqKpdCNlX.LineSegment ReadLine() {
+		internal LineSegment ReadLine() {
 			for (int index = position; index < data.Length; index++) {
 				if (data[index] != 10)
 					continue;
@@ -18,15 +18,15 @@ namespace Text.LineReading {
 				// text. The length > 0 guard keeps the check inside the current line. For "ab\r\n"
 				// at position 0, the LF is at index 3, so length 3 becomes 2.
 				if (length > 0 && data[index - 1] == 13) length--;
-				AQK2t2w6BgqKpdCNlX.LineSegment line = new AQK2t2w6BgqKpdCNlX.LineSegment(data, position, length);
+				LineSegment line = new LineSegment(data, position, length);
 				position = index + 1;
 				return line;
 			}
 
 			// Text after the last LF comes back as a final line. Once the data is used up this
 			// returns null, so data that ends in LF yields no empty last line.
-			AQK2t2w6BgqKpdCNlX.LineSegment rest = null;
-			if (position < data.Length) rest = new AQK2t2w6BgqKpdCNlX.LineSegment(data, position, data.Length - position);
+			LineSegment rest = null;
+			if (position < data.Length) rest = new LineSegment(data, position, data.Length - position);
 			position = data.Length;
 			return rest;
 		}
