@@ -37,7 +37,7 @@ namespace DatabaseAccess
     /// <summary>
     /// One shared instance of T.
     /// </summary>
-    public static class SinClass<T> where T : new()
+    public static class Singleton<T> where T : new()
     {
         private static readonly T _Instance = new T();
 

@@ -23,7 +23,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.GetMaxID(GetConnectionString(dbSource), tableName, idName);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.GetMaxID(GetConnectionString(dbSource), tableName, idName);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -35,7 +35,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.IsExists(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.IsExists(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -47,7 +47,7 @@ namespace DatabaseAccess
         /// </summary>
         public bool IsExists(DBSource dbSource, string cmdText, params SQLiteParameter[] commandParms)
         {
-            return SinClass<SqliteHelper>.Instance.IsExists(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.IsExists(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
         }
 
         public int ExecuteNonQuery(DBSource dbSource, string cmdText)
@@ -56,7 +56,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteNonQuery(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteNonQuery(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -68,7 +68,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteNonQueryByTime(GetConnectionString(dbSource), cmdText, timeOut);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteNonQueryByTime(GetConnectionString(dbSource), cmdText, timeOut);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -84,7 +84,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -96,7 +96,7 @@ namespace DatabaseAccess
         /// </summary>
         public int ExecuteNonQuery(DBSource dbSource, string cmdText, params SQLiteParameter[] commandParms)
         {
-            return SinClass<SqliteHelper>.Instance.ExecuteNonQuery(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.ExecuteNonQuery(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
         }
 
         public int ExecuteNonQueryTran(DBSource dbSource, Hashtable commandList)
@@ -105,7 +105,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -117,7 +117,7 @@ namespace DatabaseAccess
         /// </summary>
         public int ExecuteNonQueryTran(DBSource dbSource, List<Dictionary<string, SQLiteParameter[]>> commandList)
         {
-            return SinClass<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList);//SQLite封装层方法
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace DatabaseAccess
         /// </summary>
         public int ExecuteNonQueryTran(DBSource dbSource, List<Dictionary<string, SQLiteParameter[]>> commandList, List<IdentityRelation> identityRelation)
         {
-            return SinClass<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList, identityRelation);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.ExecuteNonQueryTran(GetConnectionString(dbSource), commandList, identityRelation);//SQLite封装层方法
         }
         public object ExecuteSingle(DBSource dbSource, string cmdText)
         {
@@ -134,7 +134,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteSingle(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteSingle(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -146,7 +146,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteSingleByTime(GetConnectionString(dbSource), cmdText, timeOut);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteSingleByTime(GetConnectionString(dbSource), cmdText, timeOut);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -154,7 +154,7 @@ namespace DatabaseAccess
 
         public object ExecuteSingle(DBSource dbSource, string cmdText, params SQLiteParameter[] commandParms)
         {
-            return SinClass<SqliteHelper>.Instance.ExecuteSingle(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.ExecuteSingle(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
         }
 
         public DataSet ExecuteQuery(DBSource dbSource, string cmdText)
@@ -163,7 +163,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteQuery(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteQuery(GetConnectionString(dbSource), cmdText);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -175,7 +175,7 @@ namespace DatabaseAccess
             switch (dbType)
             {
                 case DBType.SQLite:
-                    return SinClass<SqliteHelper>.Instance.ExecuteQuery(GetConnectionString(dbSource), cmdText, timeOut);//SQLite封装层方法
+                    return Singleton<SqliteHelper>.Instance.ExecuteQuery(GetConnectionString(dbSource), cmdText, timeOut);//SQLite封装层方法
                 default:
                     throw new NotImplementedException();
             }
@@ -183,7 +183,7 @@ namespace DatabaseAccess
 
         public DataSet ExecuteQuery(DBSource dbSource, string cmdText, params SQLiteParameter[] commandParms)
         {
-            return SinClass<SqliteHelper>.Instance.ExecuteQuery(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.ExecuteQuery(GetConnectionString(dbSource), cmdText, commandParms);//SQLite封装层方法
         }
 
         /// <summary>
@@ -192,17 +192,17 @@ namespace DatabaseAccess
         /// </summary>
         public DataSet ExecuteQueryPaging(DBSource dbSource, string cmdText, int pageSize, int pageIndex, int recordCount, params SQLiteParameter[] commandParms)
         {
-            return SinClass<SqliteHelper>.Instance.ExecuteQueryPaging(GetConnectionString(dbSource), cmdText, pageSize, pageIndex, recordCount, commandParms);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.ExecuteQueryPaging(GetConnectionString(dbSource), cmdText, pageSize, pageIndex, recordCount, commandParms);//SQLite封装层方法
         }
 
         public SQLiteParameter GetSQLiteParameter(string parameterName, DbType type, int size, object value)
         {
-            return SinClass<SqliteHelper>.Instance.GetSQLiteParameter(parameterName, type, size, value);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.GetSQLiteParameter(parameterName, type, size, value);//SQLite封装层方法
         }
 
         public SQLiteParameter GetSQLiteParameter(string parameterName, DbType type, object value)
         {
-            return SinClass<SqliteHelper>.Instance.GetSQLiteParameter(parameterName, type, value);//SQLite封装层方法
+            return Singleton<SqliteHelper>.Instance.GetSQLiteParameter(parameterName, type, value);//SQLite封装层方法
         }
 
         /// <summary>

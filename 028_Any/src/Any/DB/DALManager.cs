@@ -15,7 +15,7 @@ namespace Any.DB
     {
         private static IDAL Dal
         {
-            get { return SinClass<SqliteDataAccess>.Instance; }
+            get { return Singleton<SqliteDataAccess>.Instance; }
         }
 
         public DBType SysDBType { get { return Dal.SysDBType; } set { Dal.SysDBType = value; } }
