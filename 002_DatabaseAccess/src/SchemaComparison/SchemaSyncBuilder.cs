@@ -30,7 +30,7 @@ namespace SchemaComparison
                 Dictionary<string, DbField> mainAttrs = null;
                 Dictionary<string, DbField> tableAttrs = null;
                 List<string> addedFields = new List<string>();
-                StringBuilder removedFields = new StringBuilder();
+                StringBuilder keptFields = new StringBuilder();
                 bool isFound = false;
                 bool isRebuild = false;
                 var mainName = string.Empty;
@@ -126,22 +126,22 @@ namespace SchemaComparison
                     }
                     else
                     {
-                        // removedFields collects the target fields that also exist in the old
+                        // keptFields collects the target fields that also exist in the old
                         // table. This is the column list copied during a rebuild.
-                        removedFields.Append(string.Format("{0},", f2));
+                        keptFields.Append(string.Format("{0},", f2));
                     }
                 }
-                if (0 != removedFields.Length)
+                if (0 != keptFields.Length)
                 {
                     // Drops the trailing comma. For example, "Id,Name," becomes "Id,Name".
-                    removedFields = removedFields.Remove(removedFields.Length - 1, 1);
+                    keptFields.Remove(keptFields.Length - 1, 1);
                 }
                 //重建表
                 if (isRebuild)
                 {
                     // The copy must come before the drop, and the rename after it. Otherwise the
                     // old rows are lost or the name clashes.
-                    res.Add(string.Format("INSERT INTO {0}_backup SELECT {1} FROM {0}", mainName, removedFields.ToString()));
+                    res.Add(string.Format("INSERT INTO {0}_backup SELECT {1} FROM {0}", mainName, keptFields));
                     res.Add(string.Format("DROP TABLE {0}", mainName));
                     res.Add(string.Format("ALTER TABLE {0}_backup RENAME TO {0}", mainName));
                 }
