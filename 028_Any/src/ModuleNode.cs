@@ -389,7 +389,7 @@ namespace Any
         /// A parameter without select options.
         /// </summary>
         public PannelProNode(string id, string name, ParamsType type, string help, int maxLength, bool isEnable, string defaultValue)
-            : this(id, name, type, help, maxLength, isEnable, defaultValue, (List<string[]>)null)
+            : this(id, name, type, help, maxLength, isEnable, defaultValue, null)
         {
         }
         public PannelProNode(string id, string name, ParamsType type, string help,int maxLength, bool isEnable, string defaultValue, List<string[]> selectDefaultValues)

@@ -35,7 +35,7 @@ namespace Any.Engine
                 string method = values.Form["method"] ?? values.QueryString["method"];
                 string[] args = values.Form.GetValues("arg") ?? values.QueryString.GetValues("arg") ?? new string[0];
 
-                object result = new PluginManager(key).ExcuteMethod(method, (object[])args);
+                object result = new PluginManager(key).ExcuteMethod(method, args);
                 if (null == result || result is string)
                 {
                     response.Write((string)result);
