@@ -94,7 +94,7 @@ namespace ASP
                                 string sendport = ConfigurationManager.AppSettings["sendport"];
                                 string sendssl = ConfigurationManager.AppSettings["sendssl"];
 
-                                int smptport = 0;
+                                int smptport;
                                 int.TryParse(sendport, out smptport);
 
                                 if (
@@ -111,7 +111,7 @@ namespace ASP
                                         smptport, 
                                         user, 
                                         pwds, 
-                                        "1" == sendssl ? true : false, 
+                                        "1" == sendssl, 
                                         mail, 
                                         context.SysDomain.ToLower(),
                                         recipients,
@@ -127,13 +127,13 @@ namespace ASP
 
                                 #region 品牌服务器发送
 
-                                Any.Brand.Context context1 = new Any.Brand.Context();
+                                Any.Brand.Context brandContext = new Any.Brand.Context();
 
-                                string smtp = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(context1.SoftEmailServer, SecurityHelper.DESKey));
-                                int smptport = context1.SoftEmailServerPort;
+                                string smtp = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt(brandContext.SoftEmailServer, SecurityHelper.DESKey));
+                                int smptport = brandContext.SoftEmailServerPort;
                                 string user = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt("PLACEHOLDER_ENCRYPTED_SENDER", SecurityHelper.DESKey));
                                 string pwds = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt("PLACEHOLDER_ENCRYPTED_PASSWORD", SecurityHelper.DESKey));
-                                bool sendssl = context1.SoftEmailIsSsl;
+                                bool sendssl = brandContext.SoftEmailIsSsl;
                                 string mail = UrlHelper.GetUrlDecode(SecurityHelper.Get3DESDecrypt("PLACEHOLDER_ENCRYPTED_ADDRESS", SecurityHelper.DESKey));
 
 
