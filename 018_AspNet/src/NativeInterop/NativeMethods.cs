@@ -226,17 +226,17 @@ namespace NativeInterop {
 		/// Picks 3 on Unicode Windows and 2 otherwise, following the same check as
 		/// IsUnicodeWindows.
 		/// </summary>
-		public static readonly int borderStyleFlag = IsUnicodeWindows ? 3 : 2;
+		public static readonly int recentDocsPathFlag = IsUnicodeWindows ? 3 : 2;
 		/// <summary>
 		/// The message number differs between the ANSI and Unicode builds of the control, so it is
 		/// chosen once at startup to match how CharSet.Auto marshals strings.
 		/// </summary>
-		public static readonly int toolTipFlag=IsUnicodeWindows?OneThousandSeventyFour:OneThousandTwentyEight;
+		public static readonly int toolTipAddToolMessage=IsUnicodeWindows?OneThousandSeventyFour:OneThousandTwentyEight;
 		/// <summary>
-		/// Chosen by the same Unicode check as toolTipFlag, so the number matches the string width
-		/// the structures are marshaled with.
+		/// Chosen by the same Unicode check as toolTipAddToolMessage, so the number matches the string
+		/// width the structures are marshaled with.
 		/// </summary>
-		public static readonly int scrollBarFlag=IsUnicodeWindows?OneThousandSeventyFiveValue:OneThousandTwentyNine;
+		public static readonly int toolTipDeleteToolMessage=IsUnicodeWindows?OneThousandSeventyFiveValue:OneThousandTwentyNine;
 		public static Guid assemblyCacheGuid = new Guid(SXC02SI00jBQJypNB9g.StringTable.PYNmeWtnid(10380));
 
 		/// <summary>
