@@ -83,14 +83,13 @@ namespace Any.Model
             // Doubled braces are format escapes for literal braces; the output pairs Id with
             // PluginKey as Db and Name with Desc as Field, so it is a display string, not a
             // parseable record of every column.
-            string str = string.Format("\r\n\t\t\t{{'Db':'{0}>{1}','Field':'{2}>{3}','Desc':'{4},{5}'}}\r\n\t\t\t",
+            return string.Format("\r\n\t\t\t{{'Db':'{0}>{1}','Field':'{2}>{3}','Desc':'{4},{5}'}}\r\n\t\t\t",
                             Id,
                             PluginKey,
                             Name,
                             Desc,
                             Type,
                             DefaultValue);
-            return str;
         }
 
         /// <summary>
