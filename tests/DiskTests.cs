@@ -115,17 +115,17 @@ namespace Any.Tests
             }
             File.WriteAllText(_root + "Files/photos/b'1.txt", "bb");
             int count = 0;
-            DataSet page = DefaultDiskPermit.t("Files/photos", 0, 1, "Size", false, "'1", ref count);
+            DataSet page = DefaultDiskPermit.GetFiles("Files/photos", 0, 1, "Size", false, "'1", ref count);
             Assert.Equal(new object[] { 1, "b'1.txt" }, new[] { count, page.Tables[0].Rows[0]["Name"] });
-            Assert.True(DefaultDiskPermit.t("Files/photos", "new"));
-            Assert.False(DefaultDiskPermit.t("Files/photos", "new"));
-            Assert.False(DefaultDiskPermit.t("Other", "new"));
-            Assert.False(DefaultDiskPermit.t(new List<string> { "b'1.txt", "none" }, "Files/photos", "Files/docs"));
-            Assert.True(DefaultDiskPermit.bt("Files/docs", new List<string> { "b'1.txt" }));
+            Assert.True(DefaultDiskPermit.MakeFolder("Files/photos", "new"));
+            Assert.False(DefaultDiskPermit.MakeFolder("Files/photos", "new"));
+            Assert.False(DefaultDiskPermit.MakeFolder("Other", "new"));
+            Assert.False(DefaultDiskPermit.MoveFiles(new List<string> { "b'1.txt", "none" }, "Files/photos", "Files/docs"));
+            Assert.True(DefaultDiskPermit.DeleteFiles("Files/docs", new List<string> { "b'1.txt" }));
             Assert.Empty(Directory.GetFiles(_root + "Files/docs"));
-            Assert.True(DefaultDiskPermit.t("Files/photos", "a.jpg", true));
+            Assert.True(DefaultDiskPermit.RotateImage("Files/photos", "a.jpg", true));
             // A 50×50 selection of a picture shown in a 100×150 box is 100×100 of the turned 200×300.
-            Assert.True(DefaultDiskPermit.t("Files/photos", "a.jpg", 10, 10, 50, 50, 100, 150, 70, true));
+            Assert.True(DefaultDiskPermit.CropImage("Files/photos", "a.jpg", 10, 10, 50, 50, 100, 150, 70, true));
             using (Image cut = Image.FromFile(_root + "Files/photos/a.jpg"))
             {
                 Assert.Equal(new Size(100, 100), cut.Size);

@@ -21,7 +21,7 @@ sealed partial class DefaultDiskPermit
     /// site root), Name, Ext (without its dot), Size (bytes), CreateTime and UpdateTime, sorted by
     /// sortKey (a column; Name when it is none) and kept to the names that hold the where text.
     /// </summary>
-    public static DataSet t(string catalogPath, string sortKey, bool isAsc, string where)
+    public static DataSet GetFiles(string catalogPath, string sortKey, bool isAsc, string where)
     {
         DataTable table = Files(catalogPath);
         DataSet set = new DataSet();
@@ -32,7 +32,7 @@ sealed partial class DefaultDiskPermit
     /// <summary>
     /// One page (pageIndex from 0) of the listing above; recordCount gets the number of its rows.
     /// </summary>
-    public static DataSet t(string catalogPath, int pageIndex, int pageSize, string sortKey, bool isAsc, string where, ref int recordCount)
+    public static DataSet GetFiles(string catalogPath, int pageIndex, int pageSize, string sortKey, bool isAsc, string where, ref int recordCount)
     {
         DataSet set = new DataSet();
         set.Tables.Add(Files(catalogPath));
@@ -42,7 +42,7 @@ sealed partial class DefaultDiskPermit
     /// <summary>
     /// The names of the listing's columns.
     /// </summary>
-    public static List<string> t(DataSet db)
+    public static List<string> GetColumnNames(DataSet db)
     {
         List<string> names = new List<string>();
         foreach (DataColumn column in db.Tables[0].Columns)
@@ -55,7 +55,7 @@ sealed partial class DefaultDiskPermit
     /// <summary>
     /// Makes the sub-folder; false when it is there already.
     /// </summary>
-    public static bool t(string catalogPath, string name)
+    public static bool MakeFolder(string catalogPath, string name)
     {
         string parent = Folder(catalogPath);
         string folder = Child(parent, name);
@@ -70,7 +70,7 @@ sealed partial class DefaultDiskPermit
     /// <summary>
     /// The names as the folder's files are written (letter case), a name without a file as given.
     /// </summary>
-    public static List<string> t(string catalogPath, List<string> names)
+    public static List<string> MatchFileNames(string catalogPath, List<string> names)
     {
         string folder = Folder(catalogPath);
         string[] files = null == folder || !Directory.Exists(folder) ? new string[0] : Directory.GetFiles(folder);
@@ -94,7 +94,7 @@ sealed partial class DefaultDiskPermit
     /// <summary>
     /// Renames the file; false when it is missing or the new name is taken.
     /// </summary>
-    public static bool t(string catalogPath, string oldName, string newName)
+    public static bool RenameFile(string catalogPath, string oldName, string newName)
     {
         string folder = Folder(catalogPath);
         string source = Child(folder, oldName);
@@ -111,7 +111,7 @@ sealed partial class DefaultDiskPermit
     /// Moves the files to the other folder; false when one is missing or its name is taken there
     /// (the others are moved).
     /// </summary>
-    public static bool t(List<string> ids, string catalogPathOld, string catalogPath)
+    public static bool MoveFiles(List<string> ids, string catalogPathOld, string catalogPath)
     {
         string from = Folder(catalogPathOld);
         string to = Folder(catalogPath);
@@ -139,7 +139,7 @@ sealed partial class DefaultDiskPermit
     /// <summary>
     /// Deletes the files; false when one is missing (the others are deleted).
     /// </summary>
-    public static bool bt(string catalogPath, List<string> fileNames)
+    public static bool DeleteFiles(string catalogPath, List<string> fileNames)
     {
         string folder = Folder(catalogPath);
         bool deleted = null != fileNames && null != folder;
@@ -160,7 +160,7 @@ sealed partial class DefaultDiskPermit
     /// Turns the picture a quarter to the left or right and saves it over itself (JPEG at quality
     /// 70); false when it is missing or no picture.
     /// </summary>
-    public static bool t(string catalogPath, string fileName, bool isLeftRotation)
+    public static bool RotateImage(string catalogPath, string fileName, bool isLeftRotation)
     {
         return Change(catalogPath, fileName, 70, delegate (Bitmap picture)
         {
@@ -175,7 +175,7 @@ sealed partial class DefaultDiskPermit
     /// is scaled to the picture's own size; the part outside the picture is dropped. False when the
     /// picture is missing, no picture, or the selection holds none of it.
     /// </summary>
-    public static bool t(string catalogPath, string fileName, int saveImageLeft, int saveImageTop, int saveImgWidth, int saveImgHeight, int obImageWidth, int obImageHeight, int quality, bool isScale)
+    public static bool CropImage(string catalogPath, string fileName, int saveImageLeft, int saveImageTop, int saveImgWidth, int saveImgHeight, int obImageWidth, int obImageHeight, int quality, bool isScale)
     {
         return Change(catalogPath, fileName, quality, delegate (Bitmap picture)
         {

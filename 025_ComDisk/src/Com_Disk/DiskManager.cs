@@ -98,7 +98,7 @@ namespace Com_Disk
       //文件路径菜单树
       int depth = (int)GetTreeNodeID(tree, string.Format(CallerVerifier.ai(-1658955457), catalogPath), 0);
       //文件列表
-      DataSet db = DefaultDiskPermit.t(string.Format(CallerVerifier.ai(-1658955457), catalogPath), (string)null, true, (string)null);
+      DataSet db = DefaultDiskPermit.GetFiles(string.Format(CallerVerifier.ai(-1658955457), catalogPath), (string)null, true, (string)null);
 
       // Only the first call sets the count from the full listing. Later calls keep whatever value
       // is already stored.
@@ -126,7 +126,7 @@ namespace Com_Disk
       sb_header.Append(string.Format(CallerVerifier.ai(-1658954775), depth));
       sb_header.Append(string.Format(CallerVerifier.ai(-1658954755), catalogPath));
       string pathKey = CallerVerifier.ai(-1658955542);
-      List<string> columns = DefaultDiskPermit.t(db);
+      List<string> columns = DefaultDiskPermit.GetColumnNames(db);
       {
         // Sized on the rule that exactly two of the columns are filtered out by the test below.
         // Every other column fills one slot in order.
@@ -205,7 +205,7 @@ namespace Com_Disk
         // unchanged.
         if (0 != pageSize)
         {
-          db_fortable = DefaultDiskPermit.t(
+          db_fortable = DefaultDiskPermit.GetFiles(
                     string.Format(CallerVerifier.ai(-1658955457), catalogPath),
                       pageIndex, pageSize, sortKey, isAsc, where.Replace(CallerVerifier.ai(-1658954532), string.Empty).Replace(CallerVerifier.ai(-1658954540), string.Empty), ref recordCount);
         }
@@ -487,7 +487,7 @@ namespace Com_Disk
           }
           else
           {
-            bool isCreated = DefaultDiskPermit.t(catalogPath, name);
+            bool isCreated = DefaultDiskPermit.MakeFolder(catalogPath, name);
             if (isCreated)
             {
               // Cached trees are cleared so the new folder shows up on the next read.
@@ -531,7 +531,7 @@ namespace Com_Disk
       {
         // Every id must be a bare file name, or no move is tried. A null list skips this check and
         // is passed on unchanged.
-        bool isMoved = (null == ids || ids.TrueForAll(IsPlainFileName)) && DefaultDiskPermit.t(ids, catalogPathOld, catalogPath);
+        bool isMoved = (null == ids || ids.TrueForAll(IsPlainFileName)) && DefaultDiskPermit.MoveFiles(ids, catalogPathOld, catalogPath);
         if (isMoved)
         {
           UncacheCatalogPath();
@@ -566,7 +566,7 @@ namespace Com_Disk
       {
         // Every name must be a bare file name before anything is deleted. A null list skips this
         // check.
-        bool isDeleted = (null == fileNames || fileNames.TrueForAll(IsPlainFileName)) && DefaultDiskPermit.bt(catalogPath, fileNames);
+        bool isDeleted = (null == fileNames || fileNames.TrueForAll(IsPlainFileName)) && DefaultDiskPermit.DeleteFiles(catalogPath, fileNames);
         if (isDeleted)
         {
           foreach (string name in fileNames)
@@ -612,7 +612,7 @@ namespace Com_Disk
           olds.Add(old);
           // Maps the requested name to the name used on disk. The first entry is then checked for
           // existence.
-          List<string> areRenamed = DefaultDiskPermit.t(catalogPath, olds);
+          List<string> areRenamed = DefaultDiskPermit.MatchFileNames(catalogPath, olds);
           string oldpath = IOHelper.GetCorrectPath(string.Format(CallerVerifier.ai(-1658955531), catalogPath, areRenamed[0]), false);
           if (!File.Exists(IOHelper.GetAbsolutePath(oldpath)))
           {
@@ -621,7 +621,7 @@ namespace Com_Disk
           else
           {
             // Both the old and new names must be bare file names before the rename runs.
-            bool isRenamed = IsPlainFileName(old) && IsPlainFileName(newname) && DefaultDiskPermit.t(catalogPath, areRenamed[0], newname);
+            bool isRenamed = IsPlainFileName(old) && IsPlainFileName(newname) && DefaultDiskPermit.RenameFile(catalogPath, areRenamed[0], newname);
             if (isRenamed)
             {
               ret = new AjaxResult(1, string.Format(CallerVerifier.ai(-1658955666), newname));
@@ -658,7 +658,7 @@ namespace Com_Disk
         catalogPath = string.Format(CallerVerifier.ai(-1658955457), catalogPath);
         if (pms_cache)
         {
-          bool isSave = IsPlainFileName(fileName) && DefaultDiskPermit.t(catalogPath, fileName, isLeftRotation);
+          bool isSave = IsPlainFileName(fileName) && DefaultDiskPermit.RotateImage(catalogPath, fileName, isLeftRotation);
           if (isSave)
           {
             // The image changed, so its thumbnails are removed and rebuilt.
@@ -706,7 +706,7 @@ namespace Com_Disk
         {
           // Crops using the selection relative to the displayed container size, and saves at
           // quality 70.
-          bool isSave = IsPlainFileName(fileName) && DefaultDiskPermit.t(catalogPath, fileName, saveImageLeft, saveImageTop, saveImgWidth, saveImgHeight, obImageWidth, obImageHeight, 70, true);
+          bool isSave = IsPlainFileName(fileName) && DefaultDiskPermit.CropImage(catalogPath, fileName, saveImageLeft, saveImageTop, saveImgWidth, saveImgHeight, obImageWidth, obImageHeight, 70, true);
           if (isSave)
           {
             ImageTempClear(catalogPath, fileName, true);
