@@ -9,7 +9,7 @@ namespace Com_Disk
             /// <summary>
             /// Whether the text is the one under the key held (the search of GetNodeName).
             /// </summary>
-            public bool bs(LangNode node)
+            public bool Matches(LangNode node)
             {
                 return null != node && node.Key == NodeKey;
             }

@@ -1210,7 +1210,7 @@ namespace Com_Disk
         LanguageLoader lr = new LanguageLoader();
         // An empty language list returns no node instead of searching, and an unknown key gives an
         // empty string.
-        LangNode langNode = (0 == lr.x().Count) ? null : lr.x().Find(holder.bs);
+        LangNode langNode = (0 == lr.GetList().Count) ? null : lr.GetList().Find(holder.Matches);
         return null == langNode ? string.Empty : langNode.Name;
       }
       catch
@@ -1227,7 +1227,7 @@ namespace Com_Disk
     public LangList GetNodeList()
     {
       LanguageLoader lr = new LanguageLoader();
-      return lr.x();
+      return lr.GetList();
     }
     #endregion
 

@@ -21,7 +21,7 @@ namespace Com_Disk
             _List = (lang ?? string.Empty).ToUpper().StartsWith("EN") ? En() : Cn();
         }
 
-        public LangList x()
+        public LangList GetList()
         {
             return _List;
         }
