@@ -612,8 +612,8 @@ namespace Com_Disk
           olds.Add(old);
           // Maps the requested name to the name used on disk. The first entry is then checked for
           // existence.
-          List<string> areRenamed = DefaultDiskPermit.MatchFileNames(catalogPath, olds);
-          string oldpath = IOHelper.GetCorrectPath(string.Format(CallerVerifier.ai(-1658955531), catalogPath, areRenamed[0]), false);
+          List<string> diskNames = DefaultDiskPermit.MatchFileNames(catalogPath, olds);
+          string oldpath = IOHelper.GetCorrectPath(string.Format(CallerVerifier.ai(-1658955531), catalogPath, diskNames[0]), false);
           if (!File.Exists(IOHelper.GetAbsolutePath(oldpath)))
           {
             ret = new AjaxResult(0, string.Format(CallerVerifier.ai(-1658955666), GetNodeName(CallerVerifier.ai(-1658956508))));
@@ -621,7 +621,7 @@ namespace Com_Disk
           else
           {
             // Both the old and new names must be bare file names before the rename runs.
-            bool isRenamed = IsPlainFileName(old) && IsPlainFileName(newname) && DefaultDiskPermit.RenameFile(catalogPath, areRenamed[0], newname);
+            bool isRenamed = IsPlainFileName(old) && IsPlainFileName(newname) && DefaultDiskPermit.RenameFile(catalogPath, diskNames[0], newname);
             if (isRenamed)
             {
               ret = new AjaxResult(1, string.Format(CallerVerifier.ai(-1658955666), newname));
