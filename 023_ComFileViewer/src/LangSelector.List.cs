@@ -5,7 +5,7 @@ internal sealed partial class LangSelector
     /// <summary>
     /// The texts of the language the last SetCulture chose (empty before the first).
     /// </summary>
-    public LangList u()
+    public LangList GetNodeList()
     {
         return m_List;
     }

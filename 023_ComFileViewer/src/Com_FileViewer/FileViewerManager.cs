@@ -295,7 +295,7 @@ namespace Com_FileViewer
                 // it.
                 LangSelector language = new LangSelector();
                 // An empty list or a missing key gives an empty name, not an exception.
-                LangNode ln = language.u().Count > 0 ? language.u().Find(n => n.Key == nodeKey) : null;
+                LangNode ln = language.GetNodeList().Count > 0 ? language.GetNodeList().Find(n => n.Key == nodeKey) : null;
                 return ln == null ? string.Empty : ln.Name;
             }
             catch
