@@ -136,16 +136,16 @@ namespace Com_FileViewer
         /// <returns></returns>
         private bool DealImage(string FileName)
         {
-            System.Collections.ArrayList aaa = new System.Collections.ArrayList();
-            aaa.Add(".bmp");
-            aaa.Add(".jpg");
-            aaa.Add(".jpeg");
-            aaa.Add(".png");
-            aaa.Add(".gif");
+            System.Collections.ArrayList imageExtensions = new System.Collections.ArrayList();
+            imageExtensions.Add(".bmp");
+            imageExtensions.Add(".jpg");
+            imageExtensions.Add(".jpeg");
+            imageExtensions.Add(".png");
+            imageExtensions.Add(".gif");
 
             // Lower-casing the extension lets ".JPG" match ".jpg".
             string ext = "." + IOHelper.GetFileExtName(FileName).ToLower();
-            if (aaa.Contains(ext))
+            if (imageExtensions.Contains(ext))
             {
                 return true;
             }
