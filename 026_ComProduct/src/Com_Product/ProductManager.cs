@@ -324,7 +324,7 @@ namespace Com_Product
             {
                 List<Model::Product> dataModel = new List<Model::Product>();
                 List<Model::ProductDetail> dataDetail = new List<Model::ProductDetail>();
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 bllManager.GetModel(ids, ref dataModel, ref dataDetail);
 
                 StringBuilder sbHtml = new StringBuilder();
@@ -493,7 +493,7 @@ namespace Com_Product
                     result = new AjaxResult(0, "文档大小超过限制. 只允许小于 205 KB的文档.");
                     return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
                 }
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 TreeList<CatalogTreeNode> dataTree = GetTree();
                 string pagePath = TreeHelper.GetPathHeadRemove(productCatalog.ToString(), new string[1] { CatalogRoot });
                 ORM::WhereList where = null;
@@ -723,7 +723,7 @@ namespace Com_Product
                     result = new AjaxResult(0, "文档大小超过限制. 只允许小于 205 KB的文档.");
                     return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
                 }
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 TreeList<CatalogTreeNode> dataTree = GetTree();
                 string pagePath = TreeHelper.GetPathHeadRemove(productCatalog.ToString(), new string[1] { CatalogRoot });
                 ORM::WhereList where = null;
@@ -889,7 +889,7 @@ namespace Com_Product
             }
 
             AjaxResult result = null;
-            LanguageDefaults bllManager = new LanguageDefaults();
+            ProductBLL bllManager = new ProductBLL();
             Model::Product dataModel = bllManager.GetModel(ids);
             dataModel.Title = HttpUtility.HtmlEncode(title);
 
@@ -932,7 +932,7 @@ namespace Com_Product
             AjaxResult result = null;
             try
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 TreeList<CatalogTreeNode> dataTree = GetTree();
                 string pagePath = TreeHelper.GetPathHeadRemove(catalogPath, new string[1] { CatalogRoot });
                 long catalogID = GetTreeNodeID(dataTree, pagePath, 0);
@@ -1000,7 +1000,7 @@ namespace Com_Product
             }
             else
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 if (0 >= ids.Count)
                 {
                     result = new AjaxResult(0, GetNodeName("ExceptionNoSelect"));
@@ -1069,7 +1069,7 @@ namespace Com_Product
             }
             else
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
 
                 bool sign = bllManager.Audit(ids);
                 if (sign)
@@ -1122,7 +1122,7 @@ namespace Com_Product
             }
             else
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
 
                 bool sign = bllManager.Delete(ids);
                 if (sign)

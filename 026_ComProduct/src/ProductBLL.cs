@@ -11,12 +11,12 @@ using Com_Product;
 /// product is passed over. Each write that adds, removes or moves products refreshes the product
 /// count (ProductCount) of the catalogs it touches.
 /// </summary>
-internal sealed class LanguageDefaults
+internal sealed class ProductBLL
 {
      /// <summary>
      /// 构造函数
      /// </summary>
-     public LanguageDefaults()
+     public ProductBLL()
      {
      }
 
