@@ -2179,17 +2179,17 @@ namespace Com_Product
         {
             TreeList<CatalogTreeNode> result = new TreeList<CatalogTreeNode>();
             TreeNode<CatalogTreeNode> temp = null;
-            bool node = false;
+            bool allowed = false;
             foreach (TreeNode<CatalogTreeNode> item in listData)
             {
                 if (item.Depth == 0)
                 {
                     subCatalog = false;
                 }
-                node = this._permit.ProductSort(item.ID.ToString());
+                allowed = this._permit.ProductSort(item.ID.ToString());
 
-                subCatalog |= node;
-                if (node)
+                subCatalog |= allowed;
+                if (allowed)
                 {
                     result.Add(item);
                 }
