@@ -32,7 +32,7 @@ namespace Com_Member
             {
                 #region -----生成按钮-----
 
-                bool _Request = _Obj.Browse();
+                bool _Request = _Permit.Browse();
                 if (!_Request) return "<br><br>" + GetNotPermit();
 
                 #endregion
@@ -303,7 +303,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.CreateRole();
+            bool _Request = _Permit.CreateRole();
             WinResult result = null;
             if (_Request)
             {
@@ -342,7 +342,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Request = _Permit.ModifyRole();
             WinResult result = null;
             if (_Request)
             {
@@ -502,7 +502,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Request = _Permit.Modify();
             WinResult result = null;
             if (_Request)
             {
@@ -551,7 +551,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Request = _Permit.ModifyRole();
             WinResult result = null;
             if (_Request)
             {
@@ -607,7 +607,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Browse();
+            bool _Request = _Permit.Browse();
             WinResult result = null;
             if (_Request)
             {
@@ -667,7 +667,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.CreateRole();
+            bool _Request = _Permit.CreateRole();
             WinResult result = null;
             if (_Request)
             {
@@ -715,7 +715,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Delete();
+            bool _Request = _Permit.Delete();
             WinResult result = null;
             if (_Request)
             {
@@ -777,7 +777,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.CreateRole();
+            bool _Request = _Permit.CreateRole();
             AjaxResult result = null;
             if (_Request)
             {
@@ -847,7 +847,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Delete();
+            bool _Request = _Permit.Delete();
             AjaxResult result = null;
             if (_Request)
             {
@@ -914,7 +914,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Request = _Permit.ModifyRole();
             AjaxResult result = null;
             if (_Request)
             {
@@ -961,7 +961,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Request = _Permit.ModifyRole();
             AjaxResult result = null;
             if (_Request)
             {
@@ -1199,7 +1199,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Request = _Permit.Modify();
             AjaxResult result = null;
             if (_Request)
             {
@@ -1313,7 +1313,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Audit();
+            bool _Request = _Permit.Audit();
             AjaxResult result = null;
             if (_Request)
             {
@@ -1353,7 +1353,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Request = _Permit.Modify();
             AjaxResult result = null;
             if (_Request)
             {
@@ -1393,7 +1393,7 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Delete();
+            bool _Request = _Permit.Delete();
             AjaxResult result = null;
             if (_Request)
             {
@@ -1830,7 +1830,7 @@ namespace Com_Member
 
         #region 成员变量
 
-        private IMemberPermit _Obj = AopManager.CreateDynaProxy<IMemberPermit>(
+        private IMemberPermit _Permit = AopManager.CreateDynaProxy<IMemberPermit>(
                 new MemberPermit(), new PermissionProcessor());
 
         private static int _DataCount = -1; // 总数据量
