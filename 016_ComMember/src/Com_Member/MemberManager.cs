@@ -32,8 +32,8 @@ namespace Com_Member
             {
                 #region -----生成按钮-----
 
-                bool _Request = _Permit.Browse();
-                if (!_Request) return "<br><br>" + GetNotPermit();
+                bool _Allowed = _Permit.Browse();
+                if (!_Allowed) return "<br><br>" + GetNotPermit();
 
                 #endregion
 
@@ -303,9 +303,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.CreateRole();
+            bool _Allowed = _Permit.CreateRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 StringBuilder strBuilder = new StringBuilder();
                 IWebStage webstageManager = new WebStageManager();
@@ -342,9 +342,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -502,9 +502,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Modify();
+            bool _Allowed = _Permit.Modify();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -551,9 +551,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(roleName))
                 {
@@ -607,9 +607,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Browse();
+            bool _Allowed = _Permit.Browse();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -667,9 +667,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.CreateRole();
+            bool _Allowed = _Permit.CreateRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 StringBuilder strBuilder = new StringBuilder();
                 IWebStage webstageManager = new WebStageManager();
@@ -715,9 +715,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Delete();
+            bool _Allowed = _Permit.Delete();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 StringBuilder strBuilder = new StringBuilder();
 
@@ -777,9 +777,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.CreateRole();
+            bool _Allowed = _Permit.CreateRole();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(roleName))
                 {
@@ -847,9 +847,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Delete();
+            bool _Allowed = _Permit.Delete();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(roleName))
                 {
@@ -914,9 +914,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -961,9 +961,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -1199,9 +1199,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Modify();
+            bool _Allowed = _Permit.Modify();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(userName))
                 {
@@ -1313,9 +1313,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Audit();
+            bool _Allowed = _Permit.Audit();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 MemberBase member = new MemberBase();
                 bool success = member.Audit(ids, 1);
@@ -1353,9 +1353,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Modify();
+            bool _Allowed = _Permit.Modify();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 MemberBase member = new MemberBase();
                 bool success = member.Audit(ids, 2);
@@ -1393,9 +1393,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Permit.Delete();
+            bool _Allowed = _Permit.Delete();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 MemberBase member = new MemberBase();
                 bool success = member.Delete(ids);
