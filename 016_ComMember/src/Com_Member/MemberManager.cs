@@ -43,7 +43,7 @@ namespace Com_Member
                 StringBuilder testBuilder = new StringBuilder();
                 StringBuilder headBuilder = new StringBuilder();
 
-                string zPath = string.Empty;
+                string catalogPath = string.Empty;
                 string listName = Any.Helper.IOHelper.GetRelativeRootPath("Admin/");
                 string pluginPath = Any.Helper.IOHelper.GetRelativeRootPath(
                             string.Format("Plugin/{0}/", _PluginName));
@@ -53,8 +53,8 @@ namespace Com_Member
                 try
                 {
                     TreeList<RoleTreeNode> trees = this.GetCatalogTreeList();
-                    zPath = string.IsNullOrEmpty(zPath) ? "" : zPath;
-                    catalogId = GetTreeID(trees, zPath, 0);
+                    catalogPath = string.IsNullOrEmpty(catalogPath) ? "" : catalogPath;
+                    catalogId = GetTreeID(trees, catalogPath, 0);
                 }
                 catch (Exception e)
                 {
@@ -103,7 +103,7 @@ namespace Com_Member
                 builder.Append(string.Format("pathTreeKey:'',"));
                 builder.Append(string.Format("pathTreeHtml:\"{0}\",", leftTreeBuilder.ToString()));
                 builder.Append(string.Format("pathID:'{0}',", catalogId));
-                builder.Append(string.Format("pathCur:'{0}',", zPath));
+                builder.Append(string.Format("pathCur:'{0}',", catalogPath));
                 string sortName = "FristTime";
                 string[] sortKeys = new string[] { "ID", "Name", "Manager", "FristIp", "FristTime", "LastIp", "LastTime" };
                 string[] sortPercents = new string[] { "5%", "20%", "17%", "15%", "12%", "15%", "12%" };
