@@ -90,23 +90,23 @@ namespace Com_Member
         /// 查询成员及详细信息
         /// </summary>
         /// <param name="ids">成员ID列表</param>
-        /// <param name="feedback">返回成员集合</param>
+        /// <param name="members">返回成员集合</param>
         /// <param name="detail">返回成员详细信息集合</param>
         /// <returns>成员及详细信息查询是否成功</returns>
-        public bool FindUserAndDetail(List<string> ids, ref List<User> feedback, ref List<UserDetail> detail)
+        public bool FindUserAndDetail(List<string> ids, ref List<User> members, ref List<UserDetail> detail)
         {
             try
             {
                 if (ids.Count == 0) { return false; }
                 IORM orm = new ORMManager();
-                feedback = new List<User>();
+                members = new List<User>();
                 detail = new List<UserDetail>();
                 foreach (string id in ids)
                 {
                     List<User> users = orm.FindBy<User>(DBSource.MySql,
                             Expression.WhereKeyEqual(id),
                             Expression.OrderAsc("ID"));
-                    if (users != null) { feedback.AddRange(users); }
+                    if (users != null) { members.AddRange(users); }
                     List<UserDetail> details = orm.FindBy<UserDetail>(DBSource.MySql,
                             Expression.WhereEqual("UserID", id),
                             Expression.OrderAsc("ID"));
