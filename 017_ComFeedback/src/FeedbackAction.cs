@@ -36,12 +36,12 @@ namespace Com_Feedback
         /// <summary>
         /// Saves the feedback, then its content under the feedback's new id.
         /// </summary>
-        public bool Save(Feedback po, FeedbackDetail theme, ref int feedbackId)
+        public bool Save(Feedback po, FeedbackDetail detail, ref int feedbackId)
         {
             IORM orm = new ORMManager();
             feedbackId = orm.Save<Feedback>(DBSource.MAIN, po);
-            theme.FeedbackId = feedbackId;
-            orm.Save<FeedbackDetail>(DBSource.MAIN, theme);
+            detail.FeedbackId = feedbackId;
+            orm.Save<FeedbackDetail>(DBSource.MAIN, detail);
             return 0 < feedbackId;
         }
 

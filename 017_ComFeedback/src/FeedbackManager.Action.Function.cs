@@ -95,7 +95,7 @@ namespace Com_Feedback
                     FeedbackAction manager = new  FeedbackAction ();
 
                     Feedback po = null;
-                    FeedbackDetail theme = new FeedbackDetail();
+                    FeedbackDetail detail = new FeedbackDetail();
                     try
                     {
                         int type = 1;
@@ -124,13 +124,13 @@ namespace Com_Feedback
                        Any.Helper.DateHelper.GetLongFromDate(time)
                    );
 
-                        theme.Id = 1;
-                        theme.FeedbackId = 1;
-                        theme.Content = HttpUtility.HtmlEncode(content);
+                        detail.Id = 1;
+                        detail.FeedbackId = 1;
+                        detail.Content = HttpUtility.HtmlEncode(content);
 
                         int feedbackId = -1;
                         UpdateFeedbackTotalCount();
-                        bool isSave = manager.Save(po, theme, ref feedbackId) ;
+                        bool isSave = manager.Save(po, detail, ref feedbackId) ;
                         if (isSave)
                         {
                             PluginManager pm = new PluginManager( Any.Common.NavConfig.sms);
