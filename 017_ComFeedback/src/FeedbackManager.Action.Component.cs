@@ -241,7 +241,7 @@ namespace Com_Feedback
         public string GetViewWin(string path, string id)
         {
             bool permit = _IFeedbackPermit.Browse();
-            WinResult array = null;
+            WinResult result = null;
             if (permit)
             {
                 try
@@ -281,24 +281,24 @@ namespace Com_Feedback
                         sb.Append(String.Format(@"<div class=""file_content"">{0}</div>", items_detail[0].Content));
                         sb.Append(String.Format(@"</div>"));
 
-                        array = new WinResult(1, isImmo, GetNodeName(view), sb.ToString());
+                        result = new WinResult(1, isImmo, GetNodeName(view), sb.ToString());
                     }
                     else
                     {
-                        array = new WinResult(0, GetNodeName(view));
+                        result = new WinResult(0, GetNodeName(view));
                     }
                 }
                 catch
                 {
-                    array = new WinResult(0, GetNodeName(view));
+                    result = new WinResult(0, GetNodeName(view));
                 }
             }
             else
             {
-                array = new WinResult(2, GetNoPermitHtml());
+                result = new WinResult(2, GetNoPermitHtml());
             }
            return  StringHelper.GetShort(
-                                            ConvertHelper.GetJsonFromObject<WinResult>(array)
+                                            ConvertHelper.GetJsonFromObject<WinResult>(result)
                                         );
         }
         /// <summary>
@@ -308,7 +308,7 @@ namespace Com_Feedback
         public string GetDeleteWin(string pagePath, List<string> ids)
         {
             bool permit = _IFeedbackPermit.Delete();
-            WinResult array = null ;
+            WinResult result = null ;
             if (permit)
             {
                 StringBuilder sb = new StringBuilder();
@@ -321,14 +321,14 @@ namespace Com_Feedback
                 sb.Append(String.Format(@"<input type=""radio"" name=""deleteChoice"" />{0}", GetNodeName(only_feedback)));
                 sb.Append(@"</div>");
                 sb.Append(@"</div>");
-                array = new WinResult(1, string.Empty, GetNodeName(prompt_is_del), sb.ToString());
+                result = new WinResult(1, string.Empty, GetNodeName(prompt_is_del), sb.ToString());
             }
             else
             {
-                array = new WinResult(2, GetNoPermitHtml());
+                result = new WinResult(2, GetNoPermitHtml());
             }
            return  StringHelper.GetShort(
-                                            ConvertHelper.GetJsonFromObject<WinResult>(array)
+                                            ConvertHelper.GetJsonFromObject<WinResult>(result)
                                         );
         }      
     }

@@ -27,13 +27,13 @@ namespace Com_Feedback
         {
             bool permit = true;
           
-            AjaxResult array = null;
+            AjaxResult result = null;
             if (permit)
             {
                 if (string.IsNullOrEmpty(name))
                 {
-                    array = new AjaxResult(0, enter_name);
-                    return array;
+                    result = new AjaxResult(0, enter_name);
+                    return result;
                 }
                 else
                 {
@@ -42,13 +42,13 @@ namespace Com_Feedback
                     {
                         if (String.IsNullOrEmpty(cellphone))
                         {
-                            array = new AjaxResult(0, enter_phone);
-                            return array;
+                            result = new AjaxResult(0, enter_phone);
+                            return result;
                         }
                         else if (!Any.Helper.RegexHelper.IsMob(cellphone))
                         {
-                            array = new AjaxResult(0, enter_right_phone);
-                            return array;
+                            result = new AjaxResult(0, enter_right_phone);
+                            return result;
                         }
 
 
@@ -57,8 +57,8 @@ namespace Com_Feedback
                     {
                         if (string.IsNullOrEmpty(content))
                         {
-                            array = new AjaxResult(0, enter_content);
-                            return array;
+                            result = new AjaxResult(0, enter_content);
+                            return result;
 
                         }
                     }
@@ -66,8 +66,8 @@ namespace Com_Feedback
                     {
                         if (!Any.Helper.RegexHelper.IsEmail(email))
                         {
-                            array = new AjaxResult(0, email_is_wrong);
-                            return array;
+                            result = new AjaxResult(0, email_is_wrong);
+                            return result;
                         }
                     }
  
@@ -82,8 +82,8 @@ namespace Com_Feedback
                         TimeSpan span = time - feedbackTime;
                         if (60 > span.TotalSeconds)
                         {
-                            array = new AjaxResult(0, String.Format(submit_again_later, Math.Ceiling(60 - span.TotalSeconds).ToString()));
-                            return array;
+                            result = new AjaxResult(0, String.Format(submit_again_later, Math.Ceiling(60 - span.TotalSeconds).ToString()));
+                            return result;
                         }
                     }
                     else
@@ -144,32 +144,32 @@ namespace Com_Feedback
 
 
 
-                            array = new AjaxResult(1, post_success);
+                            result = new AjaxResult(1, post_success);
                             total_count++;
                         }
                         else
                         {
-                            array = new AjaxResult(0, post_fail);
+                            result = new AjaxResult(0, post_fail);
                         }
                     }
                     catch (Exception ex)
                     {
                         try
                         {
-                            array = new AjaxResult(0, GetNodeName(ex.Message));
+                            result = new AjaxResult(0, GetNodeName(ex.Message));
                         }
                         catch (Exception e)
                         {
-                            array = new AjaxResult(0, e.Message);
+                            result = new AjaxResult(0, e.Message);
                         }
                     }
                 }
             }
             else
             {
-                array = new AjaxResult(2, GetNoPermitHtml());
+                result = new AjaxResult(2, GetNoPermitHtml());
             }
-            return array;
+            return result;
 
         }
 
@@ -179,26 +179,26 @@ namespace Com_Feedback
         public string ViewAll(string fold)
         {
             bool permit = _IFeedbackPermit.Browse();
-            AjaxResult array = null;
+            AjaxResult result = null;
             if (permit)
             {
                 FeedbackAction manager = new FeedbackAction();
                 bool isViewAll = manager.SetViewAll();
                 if (isViewAll)
                 {
-                    array = new AjaxResult(1, set_view); 
+                    result = new AjaxResult(1, set_view); 
                 }
                 else
                 {
-                    array = new AjaxResult(0, set_view_fail); 
+                    result = new AjaxResult(0, set_view_fail); 
                 }
             }
             else
             {
-                array = new AjaxResult(2, GetNoPermitHtml());
+                result = new AjaxResult(2, GetNoPermitHtml());
             }
             return StringHelper.GetShort(
-                                            ConvertHelper.GetJsonFromObject<AjaxResult>(array)
+                                            ConvertHelper.GetJsonFromObject<AjaxResult>(result)
                                          );
         }
         /// <summary>
@@ -209,7 +209,7 @@ namespace Com_Feedback
         public string Delete(string fold, List<string> ids)
         {
             bool permit = _IFeedbackPermit.Delete();
-            AjaxResult array = null;
+            AjaxResult result = null;
             if (permit)
             {
                 FeedbackAction manager = new FeedbackAction();
@@ -217,21 +217,21 @@ namespace Com_Feedback
                 bool isDelete = manager.Delete(ids);
                 if (isDelete)
                 {
-                    array = new AjaxResult(1, String.Format(succeed_delete_one_feedback, ids.Count));
+                    result = new AjaxResult(1, String.Format(succeed_delete_one_feedback, ids.Count));
                     total_count = total_count - ids.Count;
                 }
                 else
                 {
-                    array = new AjaxResult(0, GetNodeName(prompt_is_del));
+                    result = new AjaxResult(0, GetNodeName(prompt_is_del));
                 }
             }
             else
             {
-                array = new AjaxResult(2, GetNoPermitHtml());
+                result = new AjaxResult(2, GetNoPermitHtml());
             }
 
             return StringHelper.GetShort(
-                                    ConvertHelper.GetJsonFromObject<AjaxResult>(array)
+                                    ConvertHelper.GetJsonFromObject<AjaxResult>(result)
                                  );
         }
 
