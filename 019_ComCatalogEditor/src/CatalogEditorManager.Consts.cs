@@ -62,7 +62,7 @@ namespace Com_CatalogEditor
         private const string _dpfLeft = "paras";
         private const string _dpfRightStart = "\"";
         /// <summary>A field's name in the window: property, '-', the window's random number.</summary>
-        private const string _dpfDateParseError = "{0}-{1}";
+        private const string _dpfFieldName = "{0}-{1}";
         /// <summary>Suffixes of a field's second and third parts, and their joint.</summary>
         private const string _dpfRight = "Type";
         private const string _dpfUrlConvert = "Encode";

@@ -939,7 +939,7 @@ namespace Com_CatalogEditor
                 {
                     // Field names carry randomID, so only fields from this window instance are
                     // matched.
-                    name = string.Format(_dpfDateParseError, pi.Name, randomID);
+                    name = string.Format(_dpfFieldName, pi.Name, randomID);
                     if (_dpfIdName == pi.Name.ToUpper())
                     {
                         // The id gets 1 when the list holds only the blank placeholder. For a new
