@@ -236,7 +236,7 @@ namespace Com_CatalogEditor
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
                 System.Type temp2 = ReflectHelper.GetType(classPath);
                 PropertyInfo[] properties = temp2.GetProperties();
-                object aa = string.Empty;
+                object caption = string.Empty;
                 string value = string.Empty;
                 foreach (PropertyInfo pi in properties)
                 {
@@ -247,7 +247,7 @@ namespace Com_CatalogEditor
 
                     try
                     {
-                        aa = GetNodeName(pi.Name);
+                        caption = GetNodeName(pi.Name);
                     }
                     catch (Exception ex)
                     {
@@ -262,13 +262,13 @@ namespace Com_CatalogEditor
                             // property name.
                             value = pi.GetValue(o, null).ToString();
                             value = UrlHelper.GetUrlDecode(value);
-                            cataPropertyNodes.Add(new PannelProNode(pi.Name, aa.ToString(), ParamsType.TextAreaString, string.Empty, 99, true, value, null));
+                            cataPropertyNodes.Add(new PannelProNode(pi.Name, caption.ToString(), ParamsType.TextAreaString, string.Empty, 99, true, value, null));
                         }
                         else
                         {
                             value = pi.GetValue(o, null).ToString();
                             value = UrlHelper.GetUrlDecode(value);
-                            catePropertyNodes.Add(new PannelProNode(pi.Name, aa.ToString(), ParamsType.TextString, string.Empty, 99, true, value, null));
+                            catePropertyNodes.Add(new PannelProNode(pi.Name, caption.ToString(), ParamsType.TextString, string.Empty, 99, true, value, null));
                         }
                     }
                     catch (Exception ex)
