@@ -930,7 +930,7 @@ namespace Com_CatalogEditor
                 TextManager tm = new TextManager();
                 // paras is the posted form text, wrapped in the start and split markers so each
                 // field can be cut out by name below.
-                TempClear mllTemp = tm.Test(_dpfThirdName + paras + _dpfTempSplit, _dpfMidName);
+                TempClear postedFields = tm.Test(_dpfThirdName + paras + _dpfTempSplit, _dpfMidName);
                 string str = string.Empty;
                 string val = string.Empty;
                 string val2 = string.Empty;
@@ -961,9 +961,9 @@ namespace Com_CatalogEditor
                         // URL-decoded, has its markers replaced, and is re-encoded. The second and
                         // third parts are appended after the separator only when the first part is
                         // not empty.
-                        str = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
-                        val = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfRight).ToString();
-                        val2 = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfUrlConvert).ToString();
+                        str = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
+                        val = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfRight).ToString();
+                        val2 = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfUrlConvert).ToString();
                         str = UrlHelper.GetUrlDecode(str);
                         str = str.Replace(_dpfSumMid, _dpfSumReplace).Replace(_dpfSumLeft, _dpfSumRight).Replace(_dpfSumRightOld, _dpfSumRight);
                         str = UrlHelper.GetUrlEncode(str);
@@ -1002,7 +1002,7 @@ namespace Com_CatalogEditor
                         if (objAtts.Length > 0)
                         {
                             dbFieldAtt = objAtts[0] as DbFieldAttribute;
-                            str = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
+                            str = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
                             str = UrlHelper.GetUrlDecode(str);
                             str = str.Replace(_dpfSumMid, _dpfSumReplace).Replace(_dpfSumLeft, _dpfSumRight).Replace(_dpfSumRightOld, _dpfSumRight);
 
