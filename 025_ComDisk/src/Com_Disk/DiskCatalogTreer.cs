@@ -26,16 +26,16 @@ namespace Com_Disk
         /// <returns></returns>
         public TreeList<CatalogTreeNode> GetTree(string lan)
         {
-            string mt = GetKey(lan);
-            if (_tree.IsExist(mt))
+            string key = GetKey(lan);
+            if (_tree.IsExist(key))
             {
                 return _tree.Get(GetKey(lan));
             }
             // Cache miss: walk the whole download folder tree once, starting with parent id 0 for
             // top-level folders, and store the flat list under this language key.
-            List<CatalogTreeNode> frs = GetTree(new List<CatalogTreeNode>(), 0, Disk.DownloadPath);
-            _tree.Add(mt, frs);
-            return _tree.Get(mt);
+            List<CatalogTreeNode> folders = GetTree(new List<CatalogTreeNode>(), 0, Disk.DownloadPath);
+            _tree.Add(key, folders);
+            return _tree.Get(key);
         }
         /// <summary>
         /// 清除数据
@@ -43,11 +43,11 @@ namespace Com_Disk
         /// <param name="lan"></param>
         public void Clear(string lan)
         {
-            string mt = GetKey(lan);
+            string key = GetKey(lan);
             // Clearing a language that was never built does nothing.
-            if (_tree.IsExist(mt))
+            if (_tree.IsExist(key))
             {
-                _tree.Remove(mt);
+                _tree.Remove(key);
             }
         }
         private string GetKey(string lan)
