@@ -62,9 +62,9 @@ class DiskPermitBase : Com_Disk.IDiskPermit
     /// <summary>
     /// 在指定文件下，创建文件夹。如果存在文件夹名一样，就不会创建成功
     /// </summary>
-    /// <param name="ti">指定文件夹名</param>
+    /// <param name="folder">指定文件夹名</param>
     /// <returns></returns>
-    public bool UploadFolder(string ti)
+    public bool UploadFolder(string folder)
     {
         // Always true, whether or not the folder name already exists.
         return true;

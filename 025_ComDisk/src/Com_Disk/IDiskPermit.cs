@@ -37,8 +37,8 @@ namespace Com_Disk {
         /// <summary>
         /// 在指定文件下，创建文件夹。如果存在文件夹名一样，就不会创建成功
         /// </summary>
-        /// <param name="ti">指定文件夹名</param>
+        /// <param name="folder">指定文件夹名</param>
         /// <returns></returns>
-        bool UploadFolder(string ti);
+        bool UploadFolder(string folder);
     }
 }
