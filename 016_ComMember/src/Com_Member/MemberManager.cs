@@ -1633,7 +1633,7 @@ namespace Com_Member
                 string parentPath, int curID, bool isDouble, List<bool[]> isHeadAndFoot)
         {
             StringBuilder navigationBuilder = new StringBuilder();
-            string oldParentPath = (string)parentPath;
+            string oldParentPath = parentPath;
             foreach (TreeNode<RoleTreeNode> item in trees)
             {
                 parentPath = string.IsNullOrEmpty(oldParentPath) ? item.Value.Name : string.Format("{0}/{1}", oldParentPath, item.Value.Name);
@@ -1724,7 +1724,7 @@ namespace Com_Member
         private string WrapCatalogTreeForSelect(TreeList<CatalogTreeNode> trees, string parentPath, string curPath)
         {
             StringBuilder navigationBuilder = new StringBuilder();
-            string oldParentPath = (string)parentPath;
+            string oldParentPath = parentPath;
             foreach (TreeNode<CatalogTreeNode> item in trees)
             {
                 // option value and type

@@ -98,7 +98,7 @@ namespace Com_Disk
       //文件路径菜单树
       int depth = (int)GetTreeNodeID(tree, string.Format(CallerVerifier.ai(-1658955457), catalogPath), 0);
       //文件列表
-      DataSet db = DefaultDiskPermit.GetFiles(string.Format(CallerVerifier.ai(-1658955457), catalogPath), (string)null, true, (string)null);
+      DataSet db = DefaultDiskPermit.GetFiles(string.Format(CallerVerifier.ai(-1658955457), catalogPath), null, true, null);
 
       // Only the first call sets the count from the full listing. Later calls keep whatever value
       // is already stored.
@@ -772,7 +772,7 @@ namespace Com_Disk
       string relpath = IOHelper.GetRelativeRootPath(CallerVerifier.ai(-1658955453));
       IUser user = new UserManager();
       // The message differs for anonymous users and for logged-in users without the right.
-      if (!user.IsLogin((string)null))
+      if (!user.IsLogin(null))
         return StringHelper.GetCssQuoteCode(string.Format(CallerVerifier.ai(-1658956515), relpath)) + CallerVerifier.ai(-1658956297);
       return StringHelper.GetCssQuoteCode(string.Format(CallerVerifier.ai(-1658956515), relpath)) + CallerVerifier.ai(-1658956056);
     }
@@ -1057,7 +1057,7 @@ namespace Com_Disk
       {
         value = GetCorrectPath(value);
         IUser user = new UserManager();
-        User o = user.GetUser((string)null);
+        User o = user.GetUser(null);
         // Nothing is stored without a logged-in user.
         if (null == o || userPaths == null)
           return;
@@ -1085,7 +1085,7 @@ namespace Com_Disk
       try
       {
         IUser user = new UserManager();
-        User o = user.GetUser((string)null);
+        User o = user.GetUser(null);
         if (null == o || userPaths == null)
           return null;
 
