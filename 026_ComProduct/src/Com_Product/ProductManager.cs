@@ -416,8 +416,7 @@ namespace Com_Product
             {
                 return string.Empty;            
             }
-            string val = string.Empty;
-            val = _productImage[randomID];
+            string val = _productImage[randomID];
             _productImage.Remove(randomID);
             return val;
         }
@@ -1230,8 +1229,7 @@ namespace Com_Product
             List<TreeNode> nodes = new List<TreeNode>();
 
             #region 创建栏目头
-            TreeNode headNode = null;
-            headNode = new TreeNode();
+            TreeNode headNode = new TreeNode();
             headNode.Name = GetNodeName(CatalogRoot);
             headNode.ID = 0;
             headNode.IsHead = 1;
@@ -1398,8 +1396,7 @@ namespace Com_Product
                         sbHtml.Append(string.Format("<img class=\"ico {0}\" />", 0 != node.Childs.Count ? "icoMiddleFirst" : "icoMiddleLast"));
                     }
                 }
-                List<bool[]> barList2 = barList;
-                barList2.Add(new bool[2] { node.IsHead, node.IsFoot });
+                barList.Add(new bool[2] { node.IsHead, node.IsFoot });
 
                 if (activeCatalog.ToString() == node.ID.ToString())
                 {
@@ -1985,16 +1982,14 @@ namespace Com_Product
                     string month = DateTime.Now.ToString("MM");
                     string directoryPath = string.Format("/upload/{0}/{1}", year, month);
                     string absolutePath = IOHelper.GetAbsolutePath(directoryPath);
-                    string extName = null;
-                    string fileName = null;
                     WebClient webClient = new WebClient();
-                    extName = IOHelper.GetFileExtName(image);
+                    string extName = IOHelper.GetFileExtName(image);
                     if (!IsDownloadableImage(image, extName))
                     {
                         return image;
                     }
                     // Lower case: the title image's path is stored lower-cased, and file names are case-sensitive.
-                    fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).Substring(6, 8), extName).ToLower();
+                    string fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).Substring(6, 8), extName).ToLower();
                     IOHelper.DirectoryCreate(directoryPath);
                     if (!System.IO.File.Exists(string.Format("{0}/{1}", absolutePath, fileName)))
                     {
