@@ -207,7 +207,6 @@ namespace Com_CatalogEditor
                 {
                     return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(new WinResult(0, _dpfCatalogIdError)));
                 }
-                object o = selected;
                 IWebStage iweb = new WebStageManager();
                 List<PannelProNode> cataPropertyNodes = new List<PannelProNode>();
                 List<PannelProNode> catePropertyNodes = new List<PannelProNode>();
@@ -260,13 +259,13 @@ namespace Com_CatalogEditor
                             // Stored values are URL-encoded and are decoded for display. A null
                             // property value throws here, and the catch rethrows it with the
                             // property name.
-                            value = pi.GetValue(o, null).ToString();
+                            value = pi.GetValue(selected, null).ToString();
                             value = UrlHelper.GetUrlDecode(value);
                             cataPropertyNodes.Add(new PannelProNode(pi.Name, caption.ToString(), ParamsType.TextAreaString, string.Empty, 99, true, value, null));
                         }
                         else
                         {
-                            value = pi.GetValue(o, null).ToString();
+                            value = pi.GetValue(selected, null).ToString();
                             value = UrlHelper.GetUrlDecode(value);
                             catePropertyNodes.Add(new PannelProNode(pi.Name, caption.ToString(), ParamsType.TextString, string.Empty, 99, true, value, null));
                         }

@@ -1494,8 +1494,7 @@ namespace Com_Member
         {
             List<TreeNode> treeNodes = new List<TreeNode>();
 
-            TreeNode treeNode = null;
-            treeNode = new TreeNode();
+            TreeNode treeNode = new TreeNode();
             treeNode.Name = GetNodeName("All");
             treeNode.ID = 0;
             treeNode.IsHead = 1;
@@ -1863,7 +1862,7 @@ namespace Com_Member
         
         public void SetCulture(string lang)
         {
-            Lang _lang = new Lang(lang);
+            new Lang(lang);
         }
 
         public string GetNodeName(string nodeKey)

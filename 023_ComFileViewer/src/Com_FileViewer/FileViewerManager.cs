@@ -84,7 +84,7 @@ namespace Com_FileViewer
 
                             strToolBuilder.Append("<div class='img_show'>");
                             // The temp image root is written as the text of the background div.
-                            strToolBuilder.Append(string.Format("<div class='img_show_bg'>{0}</div>", relativeTempRoot.ToString()));
+                            strToolBuilder.Append(string.Format("<div class='img_show_bg'>{0}</div>", relativeTempRoot));
                             // A random query value makes the browser reload the preview instead of
                             // reusing a cached thumbnail with the same URL.
                             strToolBuilder.Append(string.Format("<img class='img_show_content' src='{0}'></img>", WebUtility.HtmlEncode(string.Format("{0}?v={1}", IOHelper.GetRelativeRootPath(showImageUrl), StringHelper.GetRandomDoubleString()))));//必须加上时间戳，否则设置类型为“入满此宽度，略缩图相同的情况下不会刷新图片，始终缓存旧的超过宽度的图片了”
@@ -279,7 +279,7 @@ namespace Com_FileViewer
         public void SetCulture(string lang)
         {
             //一般的插件OK 这个FileViewer插件 由于我们不知道会对哪些插件进行文件浏览器的嵌入，所有要额外添加语言包；
-            LangSelector language = new LangSelector(lang);
+            new LangSelector(lang);
         }
 
         /// <summary>
