@@ -58,7 +58,7 @@ internal sealed class LanguageSelector
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024761),d.ak(-212024748)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024735),d.ak(-212024720)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024945),d.ak(-212024930)));
-               // This entry reuses the code of line 38 with a different display text, so the table
+               // This entry reuses the code of the entry two above with a different display text, so the table
                // holds two nodes with the same code. A lookup by code finds whichever match it
                // meets first.
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024735),d.ak(-212024639)));
@@ -88,7 +88,7 @@ internal sealed class LanguageSelector
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023530),d.ak(-212023517)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023502),d.ak(-212023474)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023483),d.ak(-212023468)));
-               // This line repeats the code and text of line 64 exactly, so the same node content
+               // This line repeats the code and text of the entry three above exactly, so the same node content
                // appears twice in the primary table.
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023530),d.ak(-212023517)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023449),d.ak(-212023438)));
@@ -109,7 +109,7 @@ internal sealed class LanguageSelector
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023838),d.ak(-212023809)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024054),d.ak(-212024037)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024022),d.ak(-212024028)));
-               // Lines 85 and 86 share one code with different texts. This is another duplicate
+               // This entry and the one above share one code with different texts. This is another duplicate
                // key that lookups by code must tolerate.
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212024022),d.ak(-212024009)));
                this.primaryList.Add(new Any.Engine.LangNode(false,d.ak(-212023998),d.ak(-212023972)));
@@ -151,7 +151,7 @@ internal sealed class LanguageSelector
                this.alternateList.Add(new Any.Engine.LangNode(false,d.ak(-212024761),d.ak(-212022570)));
                this.alternateList.Add(new Any.Engine.LangNode(false,d.ak(-212024735),d.ak(-212024856)));
                this.alternateList.Add(new Any.Engine.LangNode(false,d.ak(-212024945),d.ak(-212022557)));
-               // This code and the one on line 126 are absent from the primary table. Switching
+               // This code and the one of -212022765 further down are absent from the primary table. Switching
                // tables therefore changes the set of codes offered, not just their labels.
                this.alternateList.Add(new Any.Engine.LangNode(false,d.ak(-212022541),d.ak(-212022783)));
                this.alternateList.Add(new Any.Engine.LangNode(false,d.ak(-212024917),d.ak(-212024917)));
