@@ -112,7 +112,7 @@ namespace Com_PersonalSettings
             {
                 StringBuilder contentBuilder = new StringBuilder();
                 int width = 350;
-                int width2 = 30;
+                int passwordLabelWidth = 30;
                 int labelWidth = 100;
 
                 switch (pageId)
@@ -122,9 +122,9 @@ namespace Com_PersonalSettings
                         {
                             contentBuilder.Append("[]<!-- -->");
                             contentBuilder.Append("[");
-                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "oldPwd", GetNodeName("oldPwd"), string.Empty, width, width2, false));
-                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "newPwd", GetNodeName("newPwd"), string.Empty, width, width2, false));
-                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "confirmPwd", GetNodeName("confirmPwd"), string.Empty, width, width2, false));
+                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "oldPwd", GetNodeName("oldPwd"), string.Empty, width, passwordLabelWidth, false));
+                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "newPwd", GetNodeName("newPwd"), string.Empty, width, passwordLabelWidth, false));
+                            contentBuilder.Append(BuildControl(ParamsType.PasswordBox, "confirmPwd", GetNodeName("confirmPwd"), string.Empty, width, passwordLabelWidth, false));
 
                             break;
                         }
@@ -284,22 +284,22 @@ namespace Com_PersonalSettings
 
         #endregion
         #region 构建控件
-        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, int width, int width2, bool readOnly)
+        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, int width, int labelWidth, bool readOnly)
         {
-            return BuildControl(controlType, controlId, labelName, controlValue, string.Empty, width, width2, readOnly, null);
+            return BuildControl(controlType, controlId, labelName, controlValue, string.Empty, width, labelWidth, readOnly, null);
         }
 
-        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, string url, int width, int width2, bool readOnly)
+        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, string url, int width, int labelWidth, bool readOnly)
         {
-            return BuildControl(controlType, controlId, labelName, controlValue, url, width, width2, readOnly, null);
+            return BuildControl(controlType, controlId, labelName, controlValue, url, width, labelWidth, readOnly, null);
         }
 
-        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, int width, int width2, bool readOnly, List<string[]> dataSource)
+        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, int width, int labelWidth, bool readOnly, List<string[]> dataSource)
         {
-            return BuildControl(controlType, controlId, labelName, controlValue, string.Empty, width, width2, readOnly, dataSource);
+            return BuildControl(controlType, controlId, labelName, controlValue, string.Empty, width, labelWidth, readOnly, dataSource);
         }
 
-        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, string url, int width, int width2, bool readOnly, List<string[]> dataSource)
+        private string BuildControl(ParamsType controlType, string controlId, string labelName, string controlValue, string url, int width, int labelWidth, bool readOnly, List<string[]> dataSource)
         {
             StringBuilder innerHtml = new StringBuilder();
             string r = readOnly ? string.Empty : ",required:true";
@@ -307,7 +307,7 @@ namespace Com_PersonalSettings
             {
                 innerHtml.Append("{");
                 innerHtml.Append(String.Format("\"labelName\":\"{0}\",\"columns\":[", labelName));
-                innerHtml.Append(string.Format("{{\"id\":\"{0}\",\"name\":\"{0}\",\"value\":\"{1}\",width:{2},labelWidth:{3},\"col\":0,\"row\":0{4}}}", controlId, controlValue, width.ToString(), width2.ToString(), r));
+                innerHtml.Append(string.Format("{{\"id\":\"{0}\",\"name\":\"{0}\",\"value\":\"{1}\",width:{2},labelWidth:{3},\"col\":0,\"row\":0{4}}}", controlId, controlValue, width.ToString(), labelWidth.ToString(), r));
                 innerHtml.Append("]}");
             }
             else if (controlType == ParamsType.FileBox)//文件上传框
@@ -315,7 +315,7 @@ namespace Com_PersonalSettings
                 innerHtml.Append("{");
                 innerHtml.Append(String.Format("\"labelName\":\"{0}\",\"columns\":[", labelName));
                 innerHtml.Append(string.Format("{{\"rows\":["));
-                innerHtml.Append(string.Format("{{\"id\":\"{0}\",\"name\":\"{0}\",labelWidth:{1},\"value\":\"{3}\",width:{4},\"col\":0,\"row\":0{2}}}", controlId, width2.ToString(), r, controlValue, width.ToString()));
+                innerHtml.Append(string.Format("{{\"id\":\"{0}\",\"name\":\"{0}\",labelWidth:{1},\"value\":\"{3}\",width:{4},\"col\":0,\"row\":0{2}}}", controlId, labelWidth.ToString(), r, controlValue, width.ToString()));
                 innerHtml.Append("]}");
                 innerHtml.Append("]}");
             }
@@ -323,7 +323,7 @@ namespace Com_PersonalSettings
             {
                 innerHtml.Append("{");
                 innerHtml.Append(String.Format("\"labelName\":\"{0}\",\"columns\":[", labelName));
-                innerHtml.Append(string.Format("{{\"id\":\"{0}\",\"name\":\"{0}\",\"type\":\"password\",\"value\":\"{1}\",width:{2},labelWidth:{3},\"col\":0,\"row\":0{4}}}", controlId, controlValue, width.ToString(), width2.ToString(), r));
+                innerHtml.Append(string.Format("{{\"id\":\"{0}\",\"name\":\"{0}\",\"type\":\"password\",\"value\":\"{1}\",width:{2},labelWidth:{3},\"col\":0,\"row\":0{4}}}", controlId, controlValue, width.ToString(), labelWidth.ToString(), r));
                 innerHtml.Append("]}");
             }
             else if (controlType == ParamsType.Label)//标签
