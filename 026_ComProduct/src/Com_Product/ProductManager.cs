@@ -1692,18 +1692,18 @@ namespace Com_Product
             }
             else 
             {
-                string[] html2 = productModel.ImageUrl.Split('|');
-                if (1 == html2.Length)
+                string[] imageUrlParts = productModel.ImageUrl.Split('|');
+                if (1 == imageUrlParts.Length)
                 {
-                    html2 = new string[3] { html2[0], "_blank", string.Empty };
+                    imageUrlParts = new string[3] { imageUrlParts[0], "_blank", string.Empty };
                 }
-                else if (2 == html2.Length)
+                else if (2 == imageUrlParts.Length)
                 {
-                    html2 = new string[3] { html2[0], html2[1], string.Empty };
+                    imageUrlParts = new string[3] { imageUrlParts[0], imageUrlParts[1], string.Empty };
                 }
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("ToolbarImage"), string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrl", string.Empty, html2[0], 60, "inputLong"), string.Empty));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrl", string.Empty, imageUrlParts[0], 60, "inputLong"), string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(HtmlHelper.GetInputButton("btnUpload", string.Empty, GetNodeName("DivBtnUpload"), "btnFindImageUrl", string.Empty));
                 sbHtml.Append("</div>");
@@ -1712,17 +1712,17 @@ namespace Com_Product
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "题图链接打开方式", string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(string.Format("<table id=\"productImageUrlTarget\"><tbody><tr>"));
-                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
                 sbHtml.Append("</tr></tbody></table>");
                 sbHtml.Append("</div>");
                 sbHtml.Append(HtmlHelper.GetDivEnd());
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "题图备用文字", string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrlAlt", string.Empty, html2[2], 20, string.Empty), "<br />"));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrlAlt", string.Empty, imageUrlParts[2], 20, string.Empty), "<br />"));
                 sbHtml.Append(HtmlHelper.GetDivEnd());
             }
             if (null == productModel)
@@ -1753,18 +1753,18 @@ namespace Com_Product
             }
             else
             {
-                string[] html1 = productModel.TitleUrl.Split('|');
-                if (1 == html1.Length)
+                string[] titleUrlParts = productModel.TitleUrl.Split('|');
+                if (1 == titleUrlParts.Length)
                 {
-                    html1 = new string[3] {html1[0],"_blank", string.Empty };
+                    titleUrlParts = new string[3] {titleUrlParts[0],"_blank", string.Empty };
                 }
-                else if (2 == html1.Length)
+                else if (2 == titleUrlParts.Length)
                 {
-                    html1 = new string[3] { html1[0], html1[1], string.Empty };
+                    titleUrlParts = new string[3] { titleUrlParts[0], titleUrlParts[1], string.Empty };
                 }
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("ProductTitleUrl"), string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrl", string.Empty, html1[0], 60, "inputLong"), string.Empty));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrl", string.Empty, titleUrlParts[0], 60, "inputLong"), string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(HtmlHelper.GetInputButton("btnFindUrl", string.Empty, GetNodeName("DivBtnUpload"), "btnFindUrl", string.Empty));
                 sbHtml.Append("</div>");
@@ -1773,17 +1773,17 @@ namespace Com_Product
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "标题链接打开方式", string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(string.Format("<table id=\"productTitleUrlTarget\"><tbody><tr>"));
-                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
                 sbHtml.Append("</tr></tbody></table>");
                 sbHtml.Append("</div>");
                 sbHtml.Append(HtmlHelper.GetDivEnd());
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "标题备用文字", string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrlAlt", string.Empty, html1[2], 20, string.Empty), "<br />"));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrlAlt", string.Empty, titleUrlParts[2], 20, string.Empty), "<br />"));
                 sbHtml.Append(HtmlHelper.GetDivEnd());
             }
 
