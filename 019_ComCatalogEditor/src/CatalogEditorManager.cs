@@ -143,8 +143,8 @@ namespace Com_CatalogEditor
                     clist.Add(new CatalogSite());
                 }
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
-                System.Type temp2 = ReflectHelper.GetType(classPath);
-                PropertyInfo[] properties = temp2.GetProperties();
+                System.Type modelType = ReflectHelper.GetType(classPath);
+                PropertyInfo[] properties = modelType.GetProperties();
                 foreach (PropertyInfo pi in properties)
                 {
                     // Names are compared upper-cased, so these constants must be upper case. The
@@ -233,8 +233,8 @@ namespace Com_CatalogEditor
                     clist.Add(new CatalogSite());
                 }
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
-                System.Type temp2 = ReflectHelper.GetType(classPath);
-                PropertyInfo[] properties = temp2.GetProperties();
+                System.Type modelType = ReflectHelper.GetType(classPath);
+                PropertyInfo[] properties = modelType.GetProperties();
                 object caption = string.Empty;
                 string value = string.Empty;
                 foreach (PropertyInfo pi in properties)
@@ -922,8 +922,8 @@ namespace Com_CatalogEditor
                 }
                 CatalogSite temp = clist[0];
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
-                System.Type temp2 = ReflectHelper.GetType(classPath);
-                PropertyInfo[] properties = temp2.GetProperties();
+                System.Type modelType = ReflectHelper.GetType(classPath);
+                PropertyInfo[] properties = modelType.GetProperties();
                 object[] objAtts = null;
                 DbFieldAttribute dbFieldAtt = null;
                 TextManager tm = new TextManager();
