@@ -18,7 +18,7 @@ namespace Com_CatalogEditor
 
         private readonly TreeManager<List<CatalogTreeNode>, CatalogTreeNode> _Trees = new TreeManager<List<CatalogTreeNode>, CatalogTreeNode>();
 
-        public TreeList<CatalogTreeNode> GetTreeId(string pluginKey, string treeKey)
+        public TreeList<CatalogTreeNode> GetTree(string pluginKey, string treeKey)
         {
             string key = GetKey(pluginKey, treeKey);
             lock (_Keys)
@@ -42,9 +42,9 @@ namespace Com_CatalogEditor
         /// <summary>
         /// The node with the id, or null.
         /// </summary>
-        public TreeNode<CatalogTreeNode> GetTreeId(string pluginKey, string treeKey, long id)
+        public TreeNode<CatalogTreeNode> GetTreeNode(string pluginKey, string treeKey, long id)
         {
-            return GetTreeId(pluginKey, treeKey).GetNode(id);
+            return GetTree(pluginKey, treeKey).GetNode(id);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Com_CatalogEditor
         /// </summary>
         public TreeList<CatalogTreeNode> GetTreeChilds(string pluginKey, string treeKey, long id)
         {
-            TreeList<CatalogTreeNode> tree = GetTreeId(pluginKey, treeKey);
+            TreeList<CatalogTreeNode> tree = GetTree(pluginKey, treeKey);
             return 0 == id ? tree : _Trees.GetChilds(GetKey(pluginKey, treeKey), id);
         }
 

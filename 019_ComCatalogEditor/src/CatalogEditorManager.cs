@@ -295,7 +295,7 @@ namespace Com_CatalogEditor
         public TreeNode<CatalogTreeNode> GetTreeNode(long id)
         {
             CatalogEditorBLL ceBLL = new CatalogEditorBLL();
-            return ceBLL.GetTreeId(string.Empty, string.Empty, id);
+            return ceBLL.GetTreeNode(string.Empty, string.Empty, id);
         }
         #endregion
 
@@ -319,7 +319,7 @@ namespace Com_CatalogEditor
         public TreeList<CatalogTreeNode> GetTree(string pluginKey)
         {
             CatalogEditorBLL ceBLL = new CatalogEditorBLL();
-            return ceBLL.GetTreeId(pluginKey, string.Empty);
+            return ceBLL.GetTree(pluginKey, string.Empty);
         }
         #endregion
 
