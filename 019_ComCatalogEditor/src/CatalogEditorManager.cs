@@ -723,10 +723,10 @@ namespace Com_CatalogEditor
                         CatalogSite selected = clist.Find(delegate(CatalogSite value) { return _catalogId.ToString() == value.Id.ToString(); });
                         parentId = selected.ParentId;
                         sort = selected.Sort;
-                        // LoadDepth is called with the selected node's Sort before the new node
+                        // ShiftSortsAfter is called with the selected node's Sort before the new node
                         // takes the next value. Example: selected Sort 4 gives the new node Sort 5
                         // under the same parent.
-                        csBLL.LoadDepth(sort);
+                        csBLL.ShiftSortsAfter(sort);
                         sort = sort + 1;
                     }
                     try
@@ -739,8 +739,8 @@ namespace Com_CatalogEditor
                         }
                         CatalogSite temp = GetModel(clist, paras, parentId, sort, userOne.Id, true, 0, randomID);
 
-                        int ret = csBLL.LoadRecord(temp);
-                        // LoadRecord returns the new row's id; only a positive id counts as
+                        int ret = csBLL.Insert(temp);
+                        // Insert returns the new row's id; only a positive id counts as
                         // created.
                         if (0 < ret)
                         {
@@ -835,7 +835,7 @@ namespace Com_CatalogEditor
                         {
                             sort = (int)temp.Sort;
                         }
-                        csBLL.LoadDepth(sort);
+                        csBLL.ShiftSortsAfter(sort);
                         if (null == temp)
                         {
                             // Example: parent Sort 7 with no children gives the child Sort 8. A
@@ -857,7 +857,7 @@ namespace Com_CatalogEditor
                         }
                         CatalogSite temp = GetModel(clist, paras, parentId, sort, userOne.Id, true, 0, randomID);
 
-                        int ret = csBLL.LoadRecord(temp);
+                        int ret = csBLL.Insert(temp);
                         if (0 < ret)
                         {
                             CatalogPluginsBLL cpBLL = new CatalogPluginsBLL();

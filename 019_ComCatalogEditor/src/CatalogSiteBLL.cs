@@ -21,7 +21,7 @@ namespace Com_CatalogEditor
         /// <summary>
         /// Frees the Sort after the given one: every catalog sorted after it moves one up.
         /// </summary>
-        public void LoadDepth(int sort)
+        public void ShiftSortsAfter(int sort)
         {
             _Orm.UpdateBy<CatalogSite>(DBSource.Main, new SetNode("sort=sort+1"), Expression.WhereGt("sort", sort));
         }
@@ -29,7 +29,7 @@ namespace Com_CatalogEditor
         /// <summary>
         /// Adds the catalog and returns its new id.
         /// </summary>
-        public int LoadRecord(CatalogSite catalog)
+        public int Insert(CatalogSite catalog)
         {
             return _Orm.Save<CatalogSite>(DBSource.Main, catalog);
         }
