@@ -143,8 +143,8 @@ namespace Com_CatalogEditor
                     clist.Add(new CatalogSite());
                 }
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
-                System.Type temp2 = ReflectHelper.GetType(classPath);
-                PropertyInfo[] properties = temp2.GetProperties();
+                System.Type modelType = ReflectHelper.GetType(classPath);
+                PropertyInfo[] properties = modelType.GetProperties();
                 foreach (PropertyInfo pi in properties)
                 {
                     // Names are compared upper-cased, so these constants must be upper case. The
@@ -207,7 +207,6 @@ namespace Com_CatalogEditor
                 {
                     return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<WinResult>(new WinResult(0, _dpfCatalogIdError)));
                 }
-                object o = selected;
                 IWebStage iweb = new WebStageManager();
                 List<PannelProNode> cataPropertyNodes = new List<PannelProNode>();
                 List<PannelProNode> catePropertyNodes = new List<PannelProNode>();
@@ -234,9 +233,9 @@ namespace Com_CatalogEditor
                     clist.Add(new CatalogSite());
                 }
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
-                System.Type temp2 = ReflectHelper.GetType(classPath);
-                PropertyInfo[] properties = temp2.GetProperties();
-                object aa = string.Empty;
+                System.Type modelType = ReflectHelper.GetType(classPath);
+                PropertyInfo[] properties = modelType.GetProperties();
+                object caption = string.Empty;
                 string value = string.Empty;
                 foreach (PropertyInfo pi in properties)
                 {
@@ -247,7 +246,7 @@ namespace Com_CatalogEditor
 
                     try
                     {
-                        aa = GetNodeName(pi.Name);
+                        caption = GetNodeName(pi.Name);
                     }
                     catch (Exception ex)
                     {
@@ -260,15 +259,15 @@ namespace Com_CatalogEditor
                             // Stored values are URL-encoded and are decoded for display. A null
                             // property value throws here, and the catch rethrows it with the
                             // property name.
-                            value = pi.GetValue(o, null).ToString();
+                            value = pi.GetValue(selected, null).ToString();
                             value = UrlHelper.GetUrlDecode(value);
-                            cataPropertyNodes.Add(new PannelProNode(pi.Name, aa.ToString(), ParamsType.TextAreaString, string.Empty, 99, true, value, null));
+                            cataPropertyNodes.Add(new PannelProNode(pi.Name, caption.ToString(), ParamsType.TextAreaString, string.Empty, 99, true, value, null));
                         }
                         else
                         {
-                            value = pi.GetValue(o, null).ToString();
+                            value = pi.GetValue(selected, null).ToString();
                             value = UrlHelper.GetUrlDecode(value);
-                            catePropertyNodes.Add(new PannelProNode(pi.Name, aa.ToString(), ParamsType.TextString, string.Empty, 99, true, value, null));
+                            catePropertyNodes.Add(new PannelProNode(pi.Name, caption.ToString(), ParamsType.TextString, string.Empty, 99, true, value, null));
                         }
                     }
                     catch (Exception ex)
@@ -296,7 +295,7 @@ namespace Com_CatalogEditor
         public TreeNode<CatalogTreeNode> GetTreeNode(long id)
         {
             CatalogEditorBLL ceBLL = new CatalogEditorBLL();
-            return ceBLL.GetTreeId(string.Empty, string.Empty, id);
+            return ceBLL.GetTreeNode(string.Empty, string.Empty, id);
         }
         #endregion
 
@@ -320,7 +319,7 @@ namespace Com_CatalogEditor
         public TreeList<CatalogTreeNode> GetTree(string pluginKey)
         {
             CatalogEditorBLL ceBLL = new CatalogEditorBLL();
-            return ceBLL.GetTreeId(pluginKey, string.Empty);
+            return ceBLL.GetTree(pluginKey, string.Empty);
         }
         #endregion
 
@@ -724,10 +723,10 @@ namespace Com_CatalogEditor
                         CatalogSite selected = clist.Find(delegate(CatalogSite value) { return _catalogId.ToString() == value.Id.ToString(); });
                         parentId = selected.ParentId;
                         sort = selected.Sort;
-                        // LoadDepth is called with the selected node's Sort before the new node
+                        // ShiftSortsAfter is called with the selected node's Sort before the new node
                         // takes the next value. Example: selected Sort 4 gives the new node Sort 5
                         // under the same parent.
-                        csBLL.LoadDepth(sort);
+                        csBLL.ShiftSortsAfter(sort);
                         sort = sort + 1;
                     }
                     try
@@ -740,8 +739,8 @@ namespace Com_CatalogEditor
                         }
                         CatalogSite temp = GetModel(clist, paras, parentId, sort, userOne.Id, true, 0, randomID);
 
-                        int ret = csBLL.LoadRecord(temp);
-                        // LoadRecord returns the new row's id; only a positive id counts as
+                        int ret = csBLL.Insert(temp);
+                        // Insert returns the new row's id; only a positive id counts as
                         // created.
                         if (0 < ret)
                         {
@@ -836,7 +835,7 @@ namespace Com_CatalogEditor
                         {
                             sort = (int)temp.Sort;
                         }
-                        csBLL.LoadDepth(sort);
+                        csBLL.ShiftSortsAfter(sort);
                         if (null == temp)
                         {
                             // Example: parent Sort 7 with no children gives the child Sort 8. A
@@ -858,7 +857,7 @@ namespace Com_CatalogEditor
                         }
                         CatalogSite temp = GetModel(clist, paras, parentId, sort, userOne.Id, true, 0, randomID);
 
-                        int ret = csBLL.LoadRecord(temp);
+                        int ret = csBLL.Insert(temp);
                         if (0 < ret)
                         {
                             CatalogPluginsBLL cpBLL = new CatalogPluginsBLL();
@@ -923,14 +922,14 @@ namespace Com_CatalogEditor
                 }
                 CatalogSite temp = clist[0];
                 string classPath = ReflectHelper.GetClassNameSpace(clist[0]);
-                System.Type temp2 = ReflectHelper.GetType(classPath);
-                PropertyInfo[] properties = temp2.GetProperties();
+                System.Type modelType = ReflectHelper.GetType(classPath);
+                PropertyInfo[] properties = modelType.GetProperties();
                 object[] objAtts = null;
                 DbFieldAttribute dbFieldAtt = null;
                 TextManager tm = new TextManager();
                 // paras is the posted form text, wrapped in the start and split markers so each
                 // field can be cut out by name below.
-                TempClear mllTemp = tm.Test(_dpfThirdName + paras + _dpfTempSplit, _dpfMidName);
+                TempClear postedFields = tm.Test(_dpfThirdName + paras + _dpfTempSplit, _dpfMidName);
                 string str = string.Empty;
                 string val = string.Empty;
                 string val2 = string.Empty;
@@ -939,7 +938,7 @@ namespace Com_CatalogEditor
                 {
                     // Field names carry randomID, so only fields from this window instance are
                     // matched.
-                    name = string.Format(_dpfDateParseError, pi.Name, randomID);
+                    name = string.Format(_dpfFieldName, pi.Name, randomID);
                     if (_dpfIdName == pi.Name.ToUpper())
                     {
                         // The id gets 1 when the list holds only the blank placeholder. For a new
@@ -961,9 +960,9 @@ namespace Com_CatalogEditor
                         // URL-decoded, has its markers replaced, and is re-encoded. The second and
                         // third parts are appended after the separator only when the first part is
                         // not empty.
-                        str = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
-                        val = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfRight).ToString();
-                        val2 = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfUrlConvert).ToString();
+                        str = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
+                        val = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfRight).ToString();
+                        val2 = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name + _dpfUrlConvert).ToString();
                         str = UrlHelper.GetUrlDecode(str);
                         str = str.Replace(_dpfSumMid, _dpfSumReplace).Replace(_dpfSumLeft, _dpfSumRight).Replace(_dpfSumRightOld, _dpfSumRight);
                         str = UrlHelper.GetUrlEncode(str);
@@ -1002,7 +1001,7 @@ namespace Com_CatalogEditor
                         if (objAtts.Length > 0)
                         {
                             dbFieldAtt = objAtts[0] as DbFieldAttribute;
-                            str = mllTemp.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
+                            str = postedFields.ThirdClear(_dpfLeft, _dpfRightStart + name).ToString();
                             str = UrlHelper.GetUrlDecode(str);
                             str = str.Replace(_dpfSumMid, _dpfSumReplace).Replace(_dpfSumLeft, _dpfSumRight).Replace(_dpfSumRightOld, _dpfSumRight);
 

@@ -32,8 +32,8 @@ namespace Com_Member
             {
                 #region -----生成按钮-----
 
-                bool _Request = _Obj.Browse();
-                if (!_Request) return "<br><br>" + GetNotPermit();
+                bool _Allowed = _Permit.Browse();
+                if (!_Allowed) return "<br><br>" + GetNotPermit();
 
                 #endregion
 
@@ -43,7 +43,7 @@ namespace Com_Member
                 StringBuilder testBuilder = new StringBuilder();
                 StringBuilder headBuilder = new StringBuilder();
 
-                string zPath = string.Empty;
+                string catalogPath = string.Empty;
                 string listName = Any.Helper.IOHelper.GetRelativeRootPath("Admin/");
                 string pluginPath = Any.Helper.IOHelper.GetRelativeRootPath(
                             string.Format("Plugin/{0}/", _PluginName));
@@ -53,8 +53,8 @@ namespace Com_Member
                 try
                 {
                     TreeList<RoleTreeNode> trees = this.GetCatalogTreeList();
-                    zPath = string.IsNullOrEmpty(zPath) ? "" : zPath;
-                    catalogId = GetTreeID(trees, zPath, 0);
+                    catalogPath = string.IsNullOrEmpty(catalogPath) ? "" : catalogPath;
+                    catalogId = GetTreeID(trees, catalogPath, 0);
                 }
                 catch (Exception e)
                 {
@@ -103,7 +103,7 @@ namespace Com_Member
                 builder.Append(string.Format("pathTreeKey:'',"));
                 builder.Append(string.Format("pathTreeHtml:\"{0}\",", leftTreeBuilder.ToString()));
                 builder.Append(string.Format("pathID:'{0}',", catalogId));
-                builder.Append(string.Format("pathCur:'{0}',", zPath));
+                builder.Append(string.Format("pathCur:'{0}',", catalogPath));
                 string sortName = "FristTime";
                 string[] sortKeys = new string[] { "ID", "Name", "Manager", "FristIp", "FristTime", "LastIp", "LastTime" };
                 string[] sortPercents = new string[] { "5%", "20%", "17%", "15%", "12%", "15%", "12%" };
@@ -303,9 +303,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.CreateRole();
+            bool _Allowed = _Permit.CreateRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 StringBuilder strBuilder = new StringBuilder();
                 IWebStage webstageManager = new WebStageManager();
@@ -342,9 +342,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -502,9 +502,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Allowed = _Permit.Modify();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -551,9 +551,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(roleName))
                 {
@@ -607,9 +607,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Browse();
+            bool _Allowed = _Permit.Browse();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -667,9 +667,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.CreateRole();
+            bool _Allowed = _Permit.CreateRole();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 StringBuilder strBuilder = new StringBuilder();
                 IWebStage webstageManager = new WebStageManager();
@@ -715,9 +715,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Delete();
+            bool _Allowed = _Permit.Delete();
             WinResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 StringBuilder strBuilder = new StringBuilder();
 
@@ -777,9 +777,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.CreateRole();
+            bool _Allowed = _Permit.CreateRole();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(roleName))
                 {
@@ -847,9 +847,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Delete();
+            bool _Allowed = _Permit.Delete();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(roleName))
                 {
@@ -914,9 +914,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -961,9 +961,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.ModifyRole();
+            bool _Allowed = _Permit.ModifyRole();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 try
                 {
@@ -1199,9 +1199,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Allowed = _Permit.Modify();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 if (string.IsNullOrEmpty(userName))
                 {
@@ -1313,9 +1313,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Audit();
+            bool _Allowed = _Permit.Audit();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 MemberBase member = new MemberBase();
                 bool success = member.Audit(ids, 1);
@@ -1353,9 +1353,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Modify();
+            bool _Allowed = _Permit.Modify();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 MemberBase member = new MemberBase();
                 bool success = member.Audit(ids, 2);
@@ -1393,9 +1393,9 @@ namespace Com_Member
         {
             #region -----生成按钮-----
 
-            bool _Request = _Obj.Delete();
+            bool _Allowed = _Permit.Delete();
             AjaxResult result = null;
-            if (_Request)
+            if (_Allowed)
             {
                 MemberBase member = new MemberBase();
                 bool success = member.Delete(ids);
@@ -1494,8 +1494,7 @@ namespace Com_Member
         {
             List<TreeNode> treeNodes = new List<TreeNode>();
 
-            TreeNode treeNode = null;
-            treeNode = new TreeNode();
+            TreeNode treeNode = new TreeNode();
             treeNode.Name = GetNodeName("All");
             treeNode.ID = 0;
             treeNode.IsHead = 1;
@@ -1633,7 +1632,7 @@ namespace Com_Member
                 string parentPath, int curID, bool isDouble, List<bool[]> isHeadAndFoot)
         {
             StringBuilder navigationBuilder = new StringBuilder();
-            string oldParentPath = (string)parentPath;
+            string oldParentPath = parentPath;
             foreach (TreeNode<RoleTreeNode> item in trees)
             {
                 parentPath = string.IsNullOrEmpty(oldParentPath) ? item.Value.Name : string.Format("{0}/{1}", oldParentPath, item.Value.Name);
@@ -1724,7 +1723,7 @@ namespace Com_Member
         private string WrapCatalogTreeForSelect(TreeList<CatalogTreeNode> trees, string parentPath, string curPath)
         {
             StringBuilder navigationBuilder = new StringBuilder();
-            string oldParentPath = (string)parentPath;
+            string oldParentPath = parentPath;
             foreach (TreeNode<CatalogTreeNode> item in trees)
             {
                 // option value and type
@@ -1830,7 +1829,7 @@ namespace Com_Member
 
         #region 成员变量
 
-        private IMemberPermit _Obj = AopManager.CreateDynaProxy<IMemberPermit>(
+        private IMemberPermit _Permit = AopManager.CreateDynaProxy<IMemberPermit>(
                 new MemberPermit(), new PermissionProcessor());
 
         private static int _DataCount = -1; // 总数据量
@@ -1863,7 +1862,7 @@ namespace Com_Member
         
         public void SetCulture(string lang)
         {
-            Lang _lang = new Lang(lang);
+            new Lang(lang);
         }
 
         public string GetNodeName(string nodeKey)

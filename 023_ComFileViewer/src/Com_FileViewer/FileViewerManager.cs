@@ -84,7 +84,7 @@ namespace Com_FileViewer
 
                             strToolBuilder.Append("<div class='img_show'>");
                             // The temp image root is written as the text of the background div.
-                            strToolBuilder.Append(string.Format("<div class='img_show_bg'>{0}</div>", relativeTempRoot.ToString()));
+                            strToolBuilder.Append(string.Format("<div class='img_show_bg'>{0}</div>", relativeTempRoot));
                             // A random query value makes the browser reload the preview instead of
                             // reusing a cached thumbnail with the same URL.
                             strToolBuilder.Append(string.Format("<img class='img_show_content' src='{0}'></img>", WebUtility.HtmlEncode(string.Format("{0}?v={1}", IOHelper.GetRelativeRootPath(showImageUrl), StringHelper.GetRandomDoubleString()))));//必须加上时间戳，否则设置类型为“入满此宽度，略缩图相同的情况下不会刷新图片，始终缓存旧的超过宽度的图片了”
@@ -136,16 +136,16 @@ namespace Com_FileViewer
         /// <returns></returns>
         private bool DealImage(string FileName)
         {
-            System.Collections.ArrayList aaa = new System.Collections.ArrayList();
-            aaa.Add(".bmp");
-            aaa.Add(".jpg");
-            aaa.Add(".jpeg");
-            aaa.Add(".png");
-            aaa.Add(".gif");
+            System.Collections.ArrayList imageExtensions = new System.Collections.ArrayList();
+            imageExtensions.Add(".bmp");
+            imageExtensions.Add(".jpg");
+            imageExtensions.Add(".jpeg");
+            imageExtensions.Add(".png");
+            imageExtensions.Add(".gif");
 
             // Lower-casing the extension lets ".JPG" match ".jpg".
             string ext = "." + IOHelper.GetFileExtName(FileName).ToLower();
-            if (aaa.Contains(ext))
+            if (imageExtensions.Contains(ext))
             {
                 return true;
             }
@@ -279,7 +279,7 @@ namespace Com_FileViewer
         public void SetCulture(string lang)
         {
             //一般的插件OK 这个FileViewer插件 由于我们不知道会对哪些插件进行文件浏览器的嵌入，所有要额外添加语言包；
-            LangSelector language = new LangSelector(lang);
+            new LangSelector(lang);
         }
 
         /// <summary>
@@ -295,7 +295,7 @@ namespace Com_FileViewer
                 // it.
                 LangSelector language = new LangSelector();
                 // An empty list or a missing key gives an empty name, not an exception.
-                LangNode ln = language.u().Count > 0 ? language.u().Find(n => n.Key == nodeKey) : null;
+                LangNode ln = language.GetNodeList().Count > 0 ? language.GetNodeList().Find(n => n.Key == nodeKey) : null;
                 return ln == null ? string.Empty : ln.Name;
             }
             catch

@@ -324,7 +324,7 @@ namespace Com_Product
             {
                 List<Model::Product> dataModel = new List<Model::Product>();
                 List<Model::ProductDetail> dataDetail = new List<Model::ProductDetail>();
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 bllManager.GetModel(ids, ref dataModel, ref dataDetail);
 
                 StringBuilder sbHtml = new StringBuilder();
@@ -416,8 +416,7 @@ namespace Com_Product
             {
                 return string.Empty;            
             }
-            string val = string.Empty;
-            val = _productImage[randomID];
+            string val = _productImage[randomID];
             _productImage.Remove(randomID);
             return val;
         }
@@ -493,7 +492,7 @@ namespace Com_Product
                     result = new AjaxResult(0, "文档大小超过限制. 只允许小于 205 KB的文档.");
                     return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
                 }
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 TreeList<CatalogTreeNode> dataTree = GetTree();
                 string pagePath = TreeHelper.GetPathHeadRemove(productCatalog.ToString(), new string[1] { CatalogRoot });
                 ORM::WhereList where = null;
@@ -723,7 +722,7 @@ namespace Com_Product
                     result = new AjaxResult(0, "文档大小超过限制. 只允许小于 205 KB的文档.");
                     return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result));
                 }
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 TreeList<CatalogTreeNode> dataTree = GetTree();
                 string pagePath = TreeHelper.GetPathHeadRemove(productCatalog.ToString(), new string[1] { CatalogRoot });
                 ORM::WhereList where = null;
@@ -889,7 +888,7 @@ namespace Com_Product
             }
 
             AjaxResult result = null;
-            LanguageDefaults bllManager = new LanguageDefaults();
+            ProductBLL bllManager = new ProductBLL();
             Model::Product dataModel = bllManager.GetModel(ids);
             dataModel.Title = HttpUtility.HtmlEncode(title);
 
@@ -932,7 +931,7 @@ namespace Com_Product
             AjaxResult result = null;
             try
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 TreeList<CatalogTreeNode> dataTree = GetTree();
                 string pagePath = TreeHelper.GetPathHeadRemove(catalogPath, new string[1] { CatalogRoot });
                 long catalogID = GetTreeNodeID(dataTree, pagePath, 0);
@@ -1000,7 +999,7 @@ namespace Com_Product
             }
             else
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
                 if (0 >= ids.Count)
                 {
                     result = new AjaxResult(0, GetNodeName("ExceptionNoSelect"));
@@ -1069,7 +1068,7 @@ namespace Com_Product
             }
             else
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
 
                 bool sign = bllManager.Audit(ids);
                 if (sign)
@@ -1122,7 +1121,7 @@ namespace Com_Product
             }
             else
             {
-                LanguageDefaults bllManager = new LanguageDefaults();
+                ProductBLL bllManager = new ProductBLL();
 
                 bool sign = bllManager.Delete(ids);
                 if (sign)
@@ -1230,8 +1229,7 @@ namespace Com_Product
             List<TreeNode> nodes = new List<TreeNode>();
 
             #region 创建栏目头
-            TreeNode headNode = null;
-            headNode = new TreeNode();
+            TreeNode headNode = new TreeNode();
             headNode.Name = GetNodeName(CatalogRoot);
             headNode.ID = 0;
             headNode.IsHead = 1;
@@ -1398,8 +1396,7 @@ namespace Com_Product
                         sbHtml.Append(string.Format("<img class=\"ico {0}\" />", 0 != node.Childs.Count ? "icoMiddleFirst" : "icoMiddleLast"));
                     }
                 }
-                List<bool[]> barList2 = barList;
-                barList2.Add(new bool[2] { node.IsHead, node.IsFoot });
+                barList.Add(new bool[2] { node.IsHead, node.IsFoot });
 
                 if (activeCatalog.ToString() == node.ID.ToString())
                 {
@@ -1695,18 +1692,18 @@ namespace Com_Product
             }
             else 
             {
-                string[] html2 = productModel.ImageUrl.Split('|');
-                if (1 == html2.Length)
+                string[] imageUrlParts = productModel.ImageUrl.Split('|');
+                if (1 == imageUrlParts.Length)
                 {
-                    html2 = new string[3] { html2[0], "_blank", string.Empty };
+                    imageUrlParts = new string[3] { imageUrlParts[0], "_blank", string.Empty };
                 }
-                else if (2 == html2.Length)
+                else if (2 == imageUrlParts.Length)
                 {
-                    html2 = new string[3] { html2[0], html2[1], string.Empty };
+                    imageUrlParts = new string[3] { imageUrlParts[0], imageUrlParts[1], string.Empty };
                 }
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("ToolbarImage"), string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrl", string.Empty, html2[0], 60, "inputLong"), string.Empty));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrl", string.Empty, imageUrlParts[0], 60, "inputLong"), string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(HtmlHelper.GetInputButton("btnUpload", string.Empty, GetNodeName("DivBtnUpload"), "btnFindImageUrl", string.Empty));
                 sbHtml.Append("</div>");
@@ -1715,17 +1712,17 @@ namespace Com_Product
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "题图链接打开方式", string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(string.Format("<table id=\"productImageUrlTarget\"><tbody><tr>"));
-                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == html2[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == imageUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
                 sbHtml.Append("</tr></tbody></table>");
                 sbHtml.Append("</div>");
                 sbHtml.Append(HtmlHelper.GetDivEnd());
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "题图备用文字", string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrlAlt", string.Empty, html2[2], 20, string.Empty), "<br />"));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productImageUrlAlt", string.Empty, imageUrlParts[2], 20, string.Empty), "<br />"));
                 sbHtml.Append(HtmlHelper.GetDivEnd());
             }
             if (null == productModel)
@@ -1756,18 +1753,18 @@ namespace Com_Product
             }
             else
             {
-                string[] html1 = productModel.TitleUrl.Split('|');
-                if (1 == html1.Length)
+                string[] titleUrlParts = productModel.TitleUrl.Split('|');
+                if (1 == titleUrlParts.Length)
                 {
-                    html1 = new string[3] {html1[0],"_blank", string.Empty };
+                    titleUrlParts = new string[3] {titleUrlParts[0],"_blank", string.Empty };
                 }
-                else if (2 == html1.Length)
+                else if (2 == titleUrlParts.Length)
                 {
-                    html1 = new string[3] { html1[0], html1[1], string.Empty };
+                    titleUrlParts = new string[3] { titleUrlParts[0], titleUrlParts[1], string.Empty };
                 }
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", GetNodeName("ProductTitleUrl"), string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrl", string.Empty, html1[0], 60, "inputLong"), string.Empty));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrl", string.Empty, titleUrlParts[0], 60, "inputLong"), string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(HtmlHelper.GetInputButton("btnFindUrl", string.Empty, GetNodeName("DivBtnUpload"), "btnFindUrl", string.Empty));
                 sbHtml.Append("</div>");
@@ -1776,17 +1773,17 @@ namespace Com_Product
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "标题链接打开方式", string.Empty));
                 sbHtml.Append(string.Format("<br /><span class=\"liShowSpan\"></span>"));
                 sbHtml.Append(string.Format("<table id=\"productTitleUrlTarget\"><tbody><tr>"));
-                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
-                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == html1[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_blank\" " + ("_blank" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>新窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"\" " + (string.Empty == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>无</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_parent\" " + ("_parent" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>父窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_self\" " + ("_self" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>本窗口</label></td><td>&nbsp;</td>");
+                sbHtml.Append("<td><input type=\"radio\" value=\"_top\" " + ("_top" == titleUrlParts[1].ToLower() ? "checked=\"checked\"" : string.Empty) + " /></td><td><label>顶层窗口</label></td>");
                 sbHtml.Append("</tr></tbody></table>");
                 sbHtml.Append("</div>");
                 sbHtml.Append(HtmlHelper.GetDivEnd());
                 sbHtml.Append(HtmlHelper.GetDivBegin(string.Empty, "row", string.Empty, string.Empty));
                 sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "title", "标题备用文字", string.Empty));
-                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrlAlt", string.Empty, html1[2], 20, string.Empty), "<br />"));
+                sbHtml.Append(HtmlHelper.GetDiv(string.Empty, "content", HtmlHelper.GetInputText("productTitleUrlAlt", string.Empty, titleUrlParts[2], 20, string.Empty), "<br />"));
                 sbHtml.Append(HtmlHelper.GetDivEnd());
             }
 
@@ -1985,16 +1982,14 @@ namespace Com_Product
                     string month = DateTime.Now.ToString("MM");
                     string directoryPath = string.Format("/upload/{0}/{1}", year, month);
                     string absolutePath = IOHelper.GetAbsolutePath(directoryPath);
-                    string extName = null;
-                    string fileName = null;
                     WebClient webClient = new WebClient();
-                    extName = IOHelper.GetFileExtName(image);
+                    string extName = IOHelper.GetFileExtName(image);
                     if (!IsDownloadableImage(image, extName))
                     {
                         return image;
                     }
                     // Lower case: the title image's path is stored lower-cased, and file names are case-sensitive.
-                    fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).Substring(6, 8), extName).ToLower();
+                    string fileName = string.Format("{0}.{1}", SecurityHelper.GetMD5(image.ToLower()).Substring(6, 8), extName).ToLower();
                     IOHelper.DirectoryCreate(directoryPath);
                     if (!System.IO.File.Exists(string.Format("{0}/{1}", absolutePath, fileName)))
                     {
@@ -2179,17 +2174,17 @@ namespace Com_Product
         {
             TreeList<CatalogTreeNode> result = new TreeList<CatalogTreeNode>();
             TreeNode<CatalogTreeNode> temp = null;
-            bool node = false;
+            bool allowed = false;
             foreach (TreeNode<CatalogTreeNode> item in listData)
             {
                 if (item.Depth == 0)
                 {
                     subCatalog = false;
                 }
-                node = this._permit.ProductSort(item.ID.ToString());
+                allowed = this._permit.ProductSort(item.ID.ToString());
 
-                subCatalog |= node;
-                if (node)
+                subCatalog |= allowed;
+                if (allowed)
                 {
                     result.Add(item);
                 }
