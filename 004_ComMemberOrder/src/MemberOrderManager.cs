@@ -213,10 +213,6 @@ namespace Com_MemberOrder
             User userFamily = user.GetUser();
             IORM orm = new ORMManager();
             string[] shopMode = GetUserGrade(userFamily.Id);
-            if (shopMode == null)
-            {
-                shopMode = new string[] { string.Empty, "100", string.Empty };
-            }
             int score = 0;
             int.TryParse(shopMode[1], out score);
             decimal memberDiscount = Convert.ToDecimal((1.00 * (score / 100.00)));
@@ -686,10 +682,6 @@ namespace Com_MemberOrder
                     User userFamily = user.GetUser();
                     IORM orm = new ORMManager();
                     string[] shopMode = GetUserGrade(userFamily.Id);
-                    if (shopMode == null)
-                    {
-                        shopMode = new string[] { string.Empty, "100", string.Empty };
-                    }
                     int score = 0;
                     int.TryParse(shopMode[1], out score);
                     decimal memberDiscount = Convert.ToDecimal((1.00 * (score / 100.00)));
@@ -1719,14 +1711,8 @@ namespace Com_MemberOrder
         {
             PluginManager plunginManager = new PluginManager(StringTable.al(-2081715981));
             object obj = plunginManager.ExcuteMethod(StringTable.al(-2081715998), new object[] { IdKey });
-            if (obj != null)
-            {
-                return obj as string[];
-            }
-            else
-            {
-                return null;
-            }
+            // Without a grade (no answer, or no string array): full price, and only the member's own orders.
+            return obj as string[] ?? new string[] { string.Empty, "100", string.Empty };
         }
 
         /// <summary>
