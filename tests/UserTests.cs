@@ -105,6 +105,7 @@ namespace Any.Tests
                 Browser forged = new Browser();
                 forged.Cookies[CommonConfig.SYS_PASSPORT] = "rita";
                 forged.Cookies[CommonConfig.SYS_PASSPORT_DYNKEY] = "0badc0de" + DateTime.Now.ToString("yyMMddHHmmss");
+                Assert.Equal("false", forged.Call("Com_User", "IsLogin"));
                 UserManageStorageProvider.RemoveOnLine("rita");
                 Assert.Equal("false", forged.Call("Com_User", "IsLogin"));
                 Assert.Equal("true", rita.Call("Com_User", "IsLogin"));

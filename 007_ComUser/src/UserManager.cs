@@ -94,8 +94,7 @@ namespace Com_User
                 {
                     if (m_loginCache.ContainsKey(passport))
                     {
-                        if (dynamicKey.ToUpper() != m_loginCache[passport].ToUpper() &&
-                            m_loginCache[passport].ToUpper() != user.DynamicKey.ToUpper())
+                        if (dynamicKey.ToUpper() != m_loginCache[passport].ToUpper())
                         {
                             return false;
                         }
