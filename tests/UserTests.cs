@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -136,6 +137,20 @@ namespace Any.Tests
                 Site.SignUp("walt", "Guest");
                 Assert.Equal(1, Row("walt").AuditType);
                 Assert.Contains("操作速度过快", new Browser().Call("Com_User", "Regist", "walt2", "walt@example.test", "secret1", "secret1"));
+            }
+        }
+
+        [Fact]
+        public void FreedEmailRegistersAgain()
+        {
+            using (new Site())
+            {
+                Site.SignUp("ulla", "Guest");
+                // ulla moves to another address; more than a minute later her old one is registered again
+                new ORMManager().UpdateBy<User>(DBSource.Master, new SetNode(CommonConfig.SYS_DBFIELD_EMAIL, "ulla2@example.test"), Expression.WhereEqual("name", "ulla"));
+                Dictionary<string, DateTime> sent = (Dictionary<string, DateTime>)typeof(UserManager).GetField("m_emailSManage", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                sent["ulla@example.test"] = DateTime.Now.AddMinutes(-2);
+                Assert.Contains("\"IsSuccess\":1", new Browser().Call("Com_User", "Regist", "uwe", "ulla@example.test", "secret1", "secret1"));
             }
         }
 

@@ -365,7 +365,7 @@ namespace Com_User
 
                                         lock (m_lock)
                                         {
-                                            m_emailSManage.Add(s_massUse_email, dt_now);
+                                            m_emailSManage[s_massUse_email] = dt_now;
                                             if (string.IsNullOrEmpty(md5Email))
                                             {
                                                 ReFreshAllUserCache(newUser);
