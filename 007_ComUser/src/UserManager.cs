@@ -92,16 +92,19 @@ namespace Com_User
 
                 if (!string.IsNullOrEmpty(dynamicKey) && dynamicKey.ToUpper() != user.DynamicKey.ToUpper())
                 {
-                    if (m_loginCache.ContainsKey(passport))
+                    lock (m_lock)
                     {
-                        if (dynamicKey.ToUpper() != m_loginCache[passport].ToUpper())
+                        if (m_loginCache.ContainsKey(passport))
+                        {
+                            if (dynamicKey.ToUpper() != m_loginCache[passport].ToUpper())
+                            {
+                                return false;
+                            }
+                        }
+                        else
                         {
                             return false;
                         }
-                    }
-                    else
-                    {
-                        return false;
                     }
                 }
 
@@ -117,11 +120,14 @@ namespace Com_User
 
                     UserManageProvider manage = new UserManageProvider();
                     manage.UpdateDynKey(user, "DynamicKey", "LastTime");
-                    if (m_loginCache.ContainsKey(passport))
+                    lock (m_lock)
                     {
-                        m_loginCache.Remove(passport);
+                        if (m_loginCache.ContainsKey(passport))
+                        {
+                            m_loginCache.Remove(passport);
+                        }
+                        m_loginCache.Add(passport, user.DynamicKey);
                     }
-                    m_loginCache.Add(passport, user.DynamicKey);
                     Dictionary<string, string> m_login_cookies = new Dictionary<string, string>();
                     m_login_cookies.Add(CommonConfig.SYS_PASSPORT, passport);
                     m_login_cookies.Add(CommonConfig.SYS_PASSPORT_DYNKEY, user.DynamicKey);
@@ -189,11 +195,14 @@ namespace Com_User
                         if (!UserManageStorageProvider.HasOnLine(passport))
                         {
                             UserManageStorageProvider.SetOnLineUser(user.Name, user);
-                            if (m_loginCache.ContainsKey(passport))
+                            lock (m_lock)
                             {
-                                m_loginCache.Remove(passport);
+                                if (m_loginCache.ContainsKey(passport))
+                                {
+                                    m_loginCache.Remove(passport);
+                                }
+                                m_loginCache.Add(passport, user.DynamicKey);
                             }
-                            m_loginCache.Add(passport, user.DynamicKey);
                         }
                         else
                         {
@@ -206,11 +215,14 @@ namespace Com_User
                         user.LastTime = DateHelper.GetLongFromDate(dt);
                         manage.UpdateDynKey(user, "LastTime");
                         UserManageStorageProvider.SetOnLineUser(user.Name, user);
-                        if (m_loginCache.ContainsKey(passport))
+                        lock (m_lock)
                         {
-                            m_loginCache.Remove(passport);
+                            if (m_loginCache.ContainsKey(passport))
+                            {
+                                m_loginCache.Remove(passport);
+                            }
+                            m_loginCache.Add(passport, user.DynamicKey);
                         }
-                        m_loginCache.Add(passport, user.DynamicKey);
                         return user;
                     }
                 }
