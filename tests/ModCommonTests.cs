@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using Any.Core;
 using Any.Core.ORM;
 using Any.Engine;
@@ -158,6 +159,16 @@ namespace Any.Tests
             Assert.Contains(">Renamed<", Module(false, "120001", "", "", "x=1", parms));
             // A module whose plugin is "taginfo" is drawn by this plugin itself.
             Assert.Contains("overflow:auto;'>Hi", Module(false, "101002", "", "", "content=Hi&other=1", ""));
+        }
+
+        [Fact]
+        public void ListQueryIsSortedTheWayItsTagAsks()
+        {
+            // The tag's parts: catalog, sort field, direction, count, rule.
+            MethodInfo build = typeof(Mod_Common.CommonManager).GetMethod("BuildSqlQuery", BindingFlags.NonPublic | BindingFlags.Instance);
+            Func<string, string> order = tag => ((Mod_Common.SqlBase)build.Invoke(new Mod_Common.CommonManager(), new object[] { tag, null, "", null, 0 })).Orders.ToSql(null, null);
+            Assert.Equal("id DESC", order("1|id|desc|5|only"));
+            Assert.Equal("name ASC", order("1|name|asc|5|only"));
         }
 
         [Fact]

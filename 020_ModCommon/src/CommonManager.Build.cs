@@ -381,7 +381,7 @@ namespace Mod_Common
                     case "": sortText = "id"; break;
                     default: sortText = "id"; break;
                 }
-                order = isDesc ? OrderList.Begin(Expression.OrderAsc(sortText)) : OrderList.Begin(Expression.OrderDesc(sortText));
+                order = isDesc ? OrderList.Begin(Expression.OrderDesc(sortText)) : OrderList.Begin(Expression.OrderAsc(sortText));
 
                 sql.Wheres = where;
                 sql.Orders = order;
