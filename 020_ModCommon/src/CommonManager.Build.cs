@@ -286,10 +286,10 @@ namespace Mod_Common
                             if (!string.IsNullOrEmpty(search))
                             {
                                 where = WhereList.Begin(Expression.WhereLike("name", search));
+                                subWhere = WhereList.Begin(Expression.WhereEqual("category_id", -1));
                             }else
                             {
-                                where = WhereList.Begin(Expression.WhereLike("name", search));
-                                subWhere = WhereList.Begin(Expression.WhereEqual("category_id", -1));
+                                where = WhereList.Begin(Expression.WhereEqual("category_id", -1));
                             }
                             isSubSub = true;
                             isSub = false;
