@@ -172,6 +172,24 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void SiteAddressIsFilledInAndTheBlockKeepsItsCase()
+        {
+            MethodInfo resolve = typeof(Mod_Common.CommonManager).GetMethod("ResolveDomainUrl", BindingFlags.NonPublic | BindingFlags.Instance);
+            GlobalContext context = new GlobalContext();
+            string domain = context.SysDomain;
+            context.SysDomain = "http://example.test";
+            try
+            {
+                Assert.Equal("<a href=\"http://example.test/News/A.html\">Hello World</a>",
+                    resolve.Invoke(new Mod_Common.CommonManager(), new object[] { "<a href=\"$SiteUrl$News/A.html\">Hello World</a>", true }));
+            }
+            finally
+            {
+                context.SysDomain = domain;
+            }
+        }
+
+        [Fact]
         public void NavigationBarListsTheSitesCatalogs()
         {
             _orm.Save(DBSource.Main, new CatalogSite(0, 0, "Home", 1, "index.htm", "", 0, 0, 0));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using Any;
 using Any.Model;
 using Any.Core;
@@ -607,17 +608,15 @@ namespace Mod_Common
             GlobalContext ctx = new GlobalContext();
             if (need)
             {
-                // The whole block is lowercased first, so the lowercase placeholder matches any
-                // casing. This also lowercases all the other text in the block.
-                innerHtml = innerHtml.ToLower();
+                // The placeholder is matched in any casing; the rest of the block keeps its own.
                 // The relative path is inserted only when it is longer than one character and the
                 // domain plus "/" does not already end with it. Otherwise only the domain and "/"
                 // are used.
                 if (!string.IsNullOrEmpty(ctx.SysDomain) && !string.IsNullOrEmpty(ctx.SysRelativeUrl) && 1<ctx.SysRelativeUrl.Length && ctx.SysDomain.Length + 1 - ctx.SysRelativeUrl.Length != (ctx.SysDomain.ToLower() + "/").IndexOf(ctx.SysRelativeUrl.ToLower()))
                 {
-                    return innerHtml.Replace("$siteurl$",string.Format("{0}{1}/",ctx.SysDomain.ToLower(),ctx.SysRelativeUrl.ToLower()));
+                    return Regex.Replace(innerHtml, Regex.Escape("$siteurl$"), string.Format("{0}{1}/",ctx.SysDomain.ToLower(),ctx.SysRelativeUrl.ToLower()), RegexOptions.IgnoreCase);
                 }
-                return innerHtml.Replace("$siteurl$", string.Format("{0}/", ctx.SysDomain.ToLower()));
+                return Regex.Replace(innerHtml, Regex.Escape("$siteurl$"), string.Format("{0}/", ctx.SysDomain.ToLower()), RegexOptions.IgnoreCase);
             }
             else
             {
