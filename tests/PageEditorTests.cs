@@ -146,6 +146,16 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void CopyAndDeleteWindowsOfAPageThatIsNotThereFail()
+        {
+            using (Editor e = new Editor())
+            {
+                Assert.Contains("\"IsSuccess\":1", e.Call("GetPageCopyWin", "/", e.Page));
+                Assert.Contains("\"Content\":\"\",\"JsNode\":null,\"IsSuccess\":0", e.Call("GetPageCopyWin", "/", "none.html"));
+            }
+        }
+
+        [Fact]
         public void DeleteOfTheDefaultPageAndUnknownModesAreRefused()
         {
             using (Editor e = new Editor())

@@ -11,7 +11,8 @@ namespace Com_PageEditor
         #region IWebStageToolbar
         /// <summary>
         /// Returns the copy window as shortened JSON: code 2 with a login notice when the create
-        /// right is missing, otherwise a form prefilled from the page's own markup.
+        /// right is missing, code 0 when the page's file is not there, otherwise a form prefilled
+        /// from the page's own markup.
         /// </summary>
         public string GetPageCopyWin(string pagePathRoot, string pagePath)
         {
@@ -66,7 +67,7 @@ namespace Com_PageEditor
                     Any.ModelWin modelWin = new Any.ModelWin("form", StringDecoder.GetString(-1346390255), "PageCopyTo", "PageManager", listWinNode);
                     builder.Append(iStage.GetModelWin(modelWin));
                 }
-                win = new Any.WinResult(1, string.Empty, GetNodeName("App.Directive.Error"), builder.ToString());
+                win = win ?? new Any.WinResult(1, string.Empty, GetNodeName("App.Directive.Error"), builder.ToString());
             }
             else
                 win = new Any.WinResult(2, BuildLoginNotice());
