@@ -152,6 +152,8 @@ namespace Any.Tests
             {
                 Assert.Contains("\"IsSuccess\":1", e.Call("GetPageCopyWin", "/", e.Page));
                 Assert.Contains("\"Content\":\"\",\"JsNode\":null,\"IsSuccess\":0", e.Call("GetPageCopyWin", "/", "none.html"));
+                Assert.Contains("\"IsSuccess\":1", e.Call("GetPageDeleteWin", "/", e.Page));
+                Assert.Contains("\"Content\":\"\",\"JsNode\":null,\"IsSuccess\":0", e.Call("GetPageDeleteWin", "/", "none.html"));
             }
         }
 

@@ -108,9 +108,9 @@ namespace Com_PageEditor
                     Any.ModelWin modelWin = new Any.ModelWin("form", StringDecoder.GetString(-1346390255), "PageDeleteCfm", "PageManager", listWinNode);
                     builder.Append(iStage.GetModelWin(modelWin));
                 }
-                // The title of a granted window is the confirmation tip rather than the error text
-                // the copy window uses.
-                win = new Any.WinResult(1, string.Empty, GetNodeName("WebStage.Tip.Cfm"), builder.ToString());
+                // The title of the window of a file that is there is the confirmation tip rather
+                // than the error text the copy window uses.
+                win = win ?? new Any.WinResult(1, string.Empty, GetNodeName("WebStage.Tip.Cfm"), builder.ToString());
             }
             else
                 win = new Any.WinResult(2, BuildLoginNotice());
