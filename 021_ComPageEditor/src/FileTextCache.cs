@@ -14,23 +14,28 @@ using Com_PageEditor;
 internal sealed class FileTextCache
 {
     private static Dictionary<string, string> UIXmlCache = new Dictionary<string, string>();
+    // Requests may run at once, so every look-up and change of UIXmlCache is made under this lock.
+    private static readonly object UIXmlCacheLock = new object();
     public string ReadFileText(string xmlpath)
     {
         // Keys are lowercased so paths that differ only in case share one cache entry; the file
         // is read under the path as given (Linux paths keep their case).
         string key = xmlpath.ToLower();
-        if (UIXmlCache.ContainsKey(key))
+        lock (UIXmlCacheLock)
         {
-            return UIXmlCache[key];
-        }
-        else
-        {
-            string _str = IOHelper.GetFileText(xmlpath);
-            // Text is read from disk only on the first request for a path; later reads return the
-            // cached copy even if the file changes on disk.
-            UIXmlCache.Add(key, _str);
-            return _str;
+            if (UIXmlCache.ContainsKey(key))
+            {
+                return UIXmlCache[key];
+            }
+            else
+            {
+                string _str = IOHelper.GetFileText(xmlpath);
+                // Text is read from disk only on the first request for a path; later reads return the
+                // cached copy even if the file changes on disk.
+                UIXmlCache.Add(key, _str);
+                return _str;
 
+            }
         }
     }
     public void WriteFileText(string xmlpath, string xmltext, bool needbackup)
@@ -44,13 +49,16 @@ internal sealed class FileTextCache
     public void WriteFileText(string xmlpath, string xmltext, bool isRefreshDom, bool needbackup)
     {
         string key = xmlpath.ToLower();
-        if (UIXmlCache.ContainsKey(key))
+        lock (UIXmlCacheLock)
         {
-            UIXmlCache[key] = xmltext;
-        }
-        else
-        {
-            UIXmlCache.Add(key, xmltext);
+            if (UIXmlCache.ContainsKey(key))
+            {
+                UIXmlCache[key] = xmltext;
+            }
+            else
+            {
+                UIXmlCache.Add(key, xmltext);
+            }
         }
         IOHelper.FileUpdateText(xmlpath, xmltext, isRefreshDom);
     }
