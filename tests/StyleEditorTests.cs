@@ -112,6 +112,8 @@ namespace Any.Tests
         public void DeleteLeavesTheDefaultCatalogAlone()
         {
             Assert.Contains("\"IsSuccess\":0,\"Result\":\"目录节点不允许重命名！\"", Call("Delete", "Default", "[\"1\"]"));
+            // The master catalog's styles may be deleted.
+            Assert.Contains("\"IsSuccess\":1,\"Result\":\"样式已成功删除！\"", Call("Delete", "master", "[\"1\"]"));
         }
 
         [Fact]

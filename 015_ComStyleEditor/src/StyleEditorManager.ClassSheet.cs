@@ -17,9 +17,8 @@ namespace Com_StyleEditor
 
         /// <summary>
         /// Removes every stored rule for each given style ID from the "class" stylesheet document,
-        /// then writes the whole document back in one call. Needs delete rights. The "DEFAULT" and
-        /// "MASTER" checks call catalog.ToUpper(), so a null catalog throws before the try block is
-        /// reached.
+        /// then writes the whole document back in one call. Needs delete rights. The "DEFAULT" check
+        /// calls catalog.ToUpper(), so a null catalog throws before the try block is reached.
         /// </summary>
         private string DeleteStyles(List<string> styleIDs, string catalog)
         {
@@ -30,10 +29,9 @@ namespace Com_StyleEditor
             if (isPermit)
             {
                 // The catalogs DEFAULT and MASTER are matched without regard to case. For DEFAULT
-                // the method returns code 0 and never touches the store. MASTER reaches this
-                // branch too, because the test uses OR, so the MASTER-specific branch further down
-                // can only run if a catalog passes this test.
-                if ("DEFAULT" == catalog.ToUpper() || "MASTER" == catalog.ToUpper())
+                // the method returns code 0 and never touches the store. MASTER goes on to the
+                // MASTER-specific branch further down.
+                if ("DEFAULT" == catalog.ToUpper())
                 {
                     result = new AjaxResult(0, GetNodeName("目录节点不允许重命名！"));
                 }
