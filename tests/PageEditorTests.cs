@@ -146,6 +146,18 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void CopyAndDeleteWindowsOfAPageThatIsNotThereFail()
+        {
+            using (Editor e = new Editor())
+            {
+                Assert.Contains("\"IsSuccess\":1", e.Call("GetPageCopyWin", "/", e.Page));
+                Assert.Contains("\"Content\":\"\",\"JsNode\":null,\"IsSuccess\":0", e.Call("GetPageCopyWin", "/", "none.html"));
+                Assert.Contains("\"IsSuccess\":1", e.Call("GetPageDeleteWin", "/", e.Page));
+                Assert.Contains("\"Content\":\"\",\"JsNode\":null,\"IsSuccess\":0", e.Call("GetPageDeleteWin", "/", "none.html"));
+            }
+        }
+
+        [Fact]
         public void DeleteOfTheDefaultPageAndUnknownModesAreRefused()
         {
             using (Editor e = new Editor())
