@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Web;
+using System.Web.Hosting;
 using Any.Core;
 using Any.Core.ORM;
 using Any.Model;
@@ -74,6 +77,31 @@ namespace Any.Tests
                 Submit("1", "", "One", "same@example.test");
                 Assert.Contains("秒后再提交", Submit("1", "", "Two", "SAME@example.test"));
                 Assert.Single(Rows());
+            }
+        }
+
+        /// <summary>A visitor's request from the given address.</summary>
+        private sealed class From : SimpleWorkerRequest
+        {
+            private readonly string _Address;
+            public From(string address) : base("/", AppDomain.CurrentDomain.BaseDirectory, "plugin.ashx", "", new StringWriter()) { _Address = address; }
+            public override string GetRemoteAddress() { return _Address; }
+        }
+
+        [Fact]
+        public void VisitorsWithoutEmailAreKeptApartByTheirAddress()
+        {
+            using (new Site())
+            {
+                string again = null;
+                foreach (string address in new[] { "192.0.2.10", "192.0.2.11", "192.0.2.10" })
+                {
+                    HttpContext.Current = new HttpContext(new From(address));
+                    again = new Com_Feedback.FeedbackManager().Create("1", "Visitor", "", "", "", "From " + address).Result;
+                    HttpContext.Current = null;
+                }
+                Assert.Equal(2, Rows().Count);
+                Assert.Contains("秒后再提交", again);
             }
         }
 

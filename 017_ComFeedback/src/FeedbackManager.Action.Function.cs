@@ -71,7 +71,7 @@ namespace Com_Feedback
                         }
                     }
  
-                    string address = HttpUtility.HtmlEncode(email ?? string.Empty).ToLower();
+                    string address = string.IsNullOrEmpty(email) ? Any.Helper.NetHelper.GetLocalPublicIP() : HttpUtility.HtmlEncode(email).ToLower();
                     DateTime time = DateTime.Now;
                     lock (feedback_dic)
                     {
