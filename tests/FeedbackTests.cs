@@ -100,7 +100,7 @@ namespace Any.Tests
                     again = new Com_Feedback.FeedbackManager().Create("1", "Visitor", "", "", "", "From " + address).Result;
                     HttpContext.Current = null;
                 }
-                Assert.Equal(2, Rows().Count);
+                Assert.Equal(new[] { "192.0.2.10", "192.0.2.11" }, Rows().ConvertAll(r => r.Ip).ToArray());
                 Assert.Contains("秒后再提交", again);
             }
         }

@@ -113,7 +113,7 @@ namespace Com_Feedback
                        HttpUtility.HtmlEncode(email),
                        HttpUtility.HtmlEncode(cellphone),
                        HttpUtility.HtmlEncode(tel),
-                       Any.Helper.NetHelper.GetLocalIP(),
+                       Any.Helper.NetHelper.GetLocalPublicIP(),
                        0,
                        0,
                        0,
