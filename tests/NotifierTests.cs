@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using Any.Core;
 using Any.Core.ORM;
+using Any.DB;
 using Any.Model;
 using Xunit;
 
@@ -24,13 +25,18 @@ namespace Any.Tests
 
         internal static void Tick()
         {
+            Run("OnFeedbackTimerElapsed", null, null);
+        }
+
+        private static void Run(string method, params object[] args)
+        {
             // A web request in an earlier test hands the process's settings to System.Web; the
-            // notifier reads the application's own, so they are put back first.
+            // application reads its own, so they are put back first.
             Assembly config = typeof(System.Configuration.ConfigurationManager).Assembly;
             typeof(System.Configuration.ConfigurationManager).GetField("configSystem", BindingFlags.Static | BindingFlags.NonPublic)
                 .SetValue(null, Activator.CreateInstance(config.GetType("System.Configuration.ClientConfigurationSystem"), true));
-            typeof(ASP.global_asax).GetMethod("OnFeedbackTimerElapsed", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(new ASP.global_asax(), new object[] { null, null });
+            typeof(ASP.global_asax).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new ASP.global_asax(), args);
         }
 
         [Fact]
@@ -72,6 +78,31 @@ namespace Any.Tests
                     timer.SetValue(null, null);
                     context.SysDomain = string.Empty;
                 }
+            }
+        }
+
+        [Fact]
+        public void StartKeepsTheCaseOfTheConnectionStrings()
+        {
+            // tests/App.config gives each database a password in mixed case.
+            GlobalContext context = new GlobalContext();
+            IDAL dal = new DALManager();
+            string[] kept = { context.SysRootPath, context.SysRelativeUrl, context.SysRootUrl, context.SysAllowType,
+                context.SysLogLevel, context.SysLan, dal.SysDBConnectionString, dal.UserDBConnectionString, context.SysDomain };
+            context.SysDomain = string.Empty;
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            try
+            {
+                Run("InitializeSystem");
+                Assert.Equal("Data Source=" + context.SysRootPath + "app_data/system.db;Password=Sys1Pwd", dal.SysDBConnectionString);
+                Assert.Equal("Data Source=" + context.SysRootPath + "app_data/user.db;Password=User1Pwd", dal.UserDBConnectionString);
+            }
+            finally
+            {
+                context.SysRootPath = kept[0]; context.SysRelativeUrl = kept[1]; context.SysRootUrl = kept[2];
+                context.SysAllowType = kept[3]; context.SysLogLevel = kept[4]; context.SysLan = kept[5];
+                dal.SysDBConnectionString = kept[6]; dal.UserDBConnectionString = kept[7]; context.SysDomain = kept[8];
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
 
@@ -324,12 +325,12 @@ namespace ASP
 
                 IDAL dal = new DALManager();
                 dal.SysDBType = DBType.SQLite;
-                dal.SysDBConnectionString = ConfigurationManager.AppSettings["DBConnectionString"].ToLower()
-                    .Replace("|datadirectory|", "Data Source=" + context.SysRootPath);
+                dal.SysDBConnectionString = Regex.Replace(ConfigurationManager.AppSettings["DBConnectionString"],
+                    @"\|datadirectory\|", m => "Data Source=" + context.SysRootPath, RegexOptions.IgnoreCase);
 
                 dal.UserDBType = DBType.SQLite;
-                dal.UserDBConnectionString = ConfigurationManager.AppSettings["UserConnectionString"].ToLower()
-                    .Replace("|datadirectory|", "Data Source=" + context.SysRootPath);
+                dal.UserDBConnectionString = Regex.Replace(ConfigurationManager.AppSettings["UserConnectionString"],
+                    @"\|datadirectory\|", m => "Data Source=" + context.SysRootPath, RegexOptions.IgnoreCase);
 
                 #endregion
             }
