@@ -131,6 +131,8 @@ namespace Any.Tests
             {
                 site.Create("home");
                 Assert.Contains("var any_grid_columns = 'name,ftype,htmlText,updatetime';", site.Admin.Call("Com_Site", "GetPageHtml", ""));
+                // A stranger's page is the refusal put into the right panel, one closed script string.
+                Assert.Matches(@"^\$\('#pannelRight'\)\.html\('([^'\\]|\\.)*'\);$", new Browser().Call("Com_Site", "GetPageHtml", ""));
             }
         }
 

@@ -46,7 +46,7 @@ namespace Com_Site
             bool isSite = _SitePermit.Browse();
             if (!isSite)
             {
-                return "$('#pannelRight').html('" + GetNoPermitErr();
+                return "$('#pannelRight').html('" + GetNoPermitErr().Replace("'", "\\'") + "');";
             }
 
             string imageRelativeUrl = IOHelper.GetRelativeRootPath("Web/Images/");
