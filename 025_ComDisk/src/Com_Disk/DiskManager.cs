@@ -201,9 +201,9 @@ namespace Com_Disk
         string linkinfo = SecurityHelper.GetMD5(json_filetree).Substring(6, 10).ToUpper();
         //展示数据
         DataSet db_fortable = null;
-        // A page size of 0 skips the query. The grid then gets empty lists, with recordCount left
-        // unchanged.
-        if (0 != pageSize)
+        // A page size of 0, or a caller without the browse right or the folder's right, skips the
+        // query. The grid then gets empty lists, with recordCount left unchanged.
+        if (0 != pageSize && permit.Browse() && permit.UploadFolder(string.Format(CallerVerifier.ai(-1658955457), catalogPath)))
         {
           db_fortable = DefaultDiskPermit.GetFiles(
                     string.Format(CallerVerifier.ai(-1658955457), catalogPath),
