@@ -1072,9 +1072,8 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
             if (!string.IsNullOrEmpty(modelBean))
             {
                 modelBean = string.IsNullOrEmpty(modelBean) ? string.Empty : modelBean.ToUpper();
-                // modelBean has been uppercased, so the IndexOf is compared against the uppercased
-                // text.
-                if (0 == modelBean.IndexOf("check_page_18"))
+                // modelBean has been uppercased, so the marker is compared without regard to case.
+                if (0 == modelBean.IndexOf("check_page_18", StringComparison.OrdinalIgnoreCase))
                 {
                     result = new AjaxResult(1, GetIconDetailString("check_success_12_6", string.Format("check_config_93", context.SysDomain, context.SysRelativeUrl, modelKey)) + string.Format("check_success_92", context.SysDomain, context.SysRelativeUrl, modelKey));
                 }
