@@ -1037,8 +1037,8 @@ namespace NativeInterop {
 		[Guid("00000002-0000-0000-c000-000000000046")]
 		public interface IMemoryAllocator {
 			IntPtr Alloc(int size);
-			void Free(IntPtr block);
 			IntPtr Realloc(IntPtr block, int size);
+			void Free(IntPtr block);
 			int GetSize(IntPtr block);
 			int DidAlloc(IntPtr block);
 			void HeapMinimize();
