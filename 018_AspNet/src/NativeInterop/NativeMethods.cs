@@ -1029,18 +1029,24 @@ namespace NativeInterop {
 		}
 
 		/// <summary>
-		/// This interface is declared without PreserveSig, so failures surface as exceptions.
+		/// Its methods return no HRESULT, so each keeps its own signature (PreserveSig).
 		/// Memory that a shell call hands back must be freed through Free.
 		/// </summary>
 		[ComImport]
 		[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 		[Guid("00000002-0000-0000-c000-000000000046")]
 		public interface IMemoryAllocator {
+			[PreserveSig]
 			IntPtr Alloc(int size);
+			[PreserveSig]
 			IntPtr Realloc(IntPtr block, int size);
+			[PreserveSig]
 			void Free(IntPtr block);
+			[PreserveSig]
 			int GetSize(IntPtr block);
+			[PreserveSig]
 			int DidAlloc(IntPtr block);
+			[PreserveSig]
 			void HeapMinimize();
 		}
 
