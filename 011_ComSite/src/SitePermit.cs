@@ -2,8 +2,8 @@ namespace Com_Site
 {
 
     /// <summary>
-    /// Every check returns true regardless of caller, so any user may browse, create, modify or
-    /// delete site records.
+    /// Every check returns true once the permit proxy (PermissionProcessor, see SiteManager) lets the
+    /// call through, which it does only for a signed-in user whose role holds the right.
     /// </summary>
     public class SitePermit : ISitePermit
     {
