@@ -122,11 +122,7 @@ namespace Com_User
                     manage.UpdateDynKey(user, "DynamicKey", "LastTime");
                     lock (m_lock)
                     {
-                        if (m_loginCache.ContainsKey(passport))
-                        {
-                            m_loginCache.Remove(passport);
-                        }
-                        m_loginCache.Add(passport, user.DynamicKey);
+                        m_loginCache[passport] = user.DynamicKey;
                     }
                     Dictionary<string, string> m_login_cookies = new Dictionary<string, string>();
                     m_login_cookies.Add(CommonConfig.SYS_PASSPORT, passport);
@@ -197,11 +193,7 @@ namespace Com_User
                             UserManageStorageProvider.SetOnLineUser(user.Name, user);
                             lock (m_lock)
                             {
-                                if (m_loginCache.ContainsKey(passport))
-                                {
-                                    m_loginCache.Remove(passport);
-                                }
-                                m_loginCache.Add(passport, user.DynamicKey);
+                                m_loginCache[passport] = user.DynamicKey;
                             }
                         }
                         else
@@ -217,11 +209,7 @@ namespace Com_User
                         UserManageStorageProvider.SetOnLineUser(user.Name, user);
                         lock (m_lock)
                         {
-                            if (m_loginCache.ContainsKey(passport))
-                            {
-                                m_loginCache.Remove(passport);
-                            }
-                            m_loginCache.Add(passport, user.DynamicKey);
+                            m_loginCache[passport] = user.DynamicKey;
                         }
                         return user;
                     }
