@@ -27,6 +27,7 @@ namespace Any.Tests
             public readonly string Root = Path.Combine(Path.GetTempPath(), "any-guide-" + Guid.NewGuid().ToString("N")) + "/";
             public readonly Browser Admin;
             public readonly int Home;
+            public readonly int Team;
             private static int _Count;
 
             public Guide()
@@ -37,9 +38,11 @@ namespace Any.Tests
                 File.WriteAllText(Root + "webui/Home.html", "<html><body><ANYSYS:check_page_1 src=\"a.ascx\" /></body></html>");
                 File.WriteAllText(Root + "webui/logo.png", "png");
                 File.WriteAllText(Root + "webui/news.aspx", "<p>news</p>");
+                File.WriteAllText(Root + "webui/team.html", "<ANYSYS:check_page_16 a=1>team</bean>");
                 IORM orm = new ORMManager();
                 Home = orm.Save(DBSource.Main, new CatalogSite(0, 0, "Home", 1, "WebUI/index.html", "", 0, 0, 0));
                 orm.Save(DBSource.Main, new CatalogSite(0, Home, "News", 2, "webui/news.aspx?id=1|x", "", 0, 0, 0));
+                Team = orm.Save(DBSource.Main, new CatalogSite(0, Home, "Team", 6, "webui/team.html", "", 0, 0, 0));
                 foreach (string name in new[] { "About", "Contact", "Jobs" })
                 {
                     orm.Save(DBSource.Main, new CatalogSite(0, 0, name, 3, "webui/index.html", "", 0, 0, 0));
@@ -178,6 +181,8 @@ namespace Any.Tests
                 Assert.Contains("check_page_1 src=\"a.ascx\"", (string)found["Result"]);
                 Assert.Equal(5, (int)guide.Call("CheckPage", "4", "webui/home.html")["IsSuccess"]);
                 Assert.Equal("check_page_10", (string)guide.Call("CheckPage", "3", "WebUI/None.html")["Result"]);
+                // A catalog tag without a value, other than the product one, links to the Article module.
+                Assert.Contains("Com.Article/Catalog.aspx?id=" + guide.Team, (string)guide.Call("CheckPage", "11", "webui/team.html")["Result"]);
             }
         }
 

@@ -1778,7 +1778,7 @@ return StringHelper.GetShort(ConvertHelper.GetJsonFromObject<AjaxResult>(result)
                         }
                         sb.Append(string.Format("<tr><td>{0}</td><td>{1}</td><td>{2}:{3}</td>", (0 == index ? string.Empty : "<b>" + pageName + "</b><br />") + tip, tagText.Substring(8, tagText.Length - 8), catalogId, catalog.Name));
                         string catalogPath = UrlHelper.GetUrlEncode(GetCatalogPath(id));
-                        sb.Append(string.Format("<td><a href=\"{0}{1}Com.{2}/Catalog.aspx?id={3}&path={4}\" target=\"_blank\">{4}</a></td>", context.SysDomain, context.SysRelativeUrl, "0" == catalogType ? "Article" : "Product", catalogId, catalogPath));
+                        sb.Append(string.Format("<td><a href=\"{0}{1}Com.{2}/Catalog.aspx?id={3}&path={4}\" target=\"_blank\">{4}</a></td>", context.SysDomain, context.SysRelativeUrl, "0" == catalogType || "Article" == catalogType ? "Article" : "Product", catalogId, catalogPath));
                         sb.Append(string.Format("<td class=\"{0}\" title=\"{1}\"></td></tr>", pageName, tagText));
 
                         content = content.Substring(pos + 12, content.Length - pos - 13);
