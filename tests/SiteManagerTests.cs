@@ -137,6 +137,24 @@ namespace Any.Tests
         }
 
         [Fact]
+        public void DatabaseModeMapsEachFieldToItsColumn()
+        {
+            using (new Site())
+            {
+                Browser browser = new Browser();
+                browser.Call("Com_Site", "SetCulture", "DATABASE");
+                try
+                {
+                    Assert.Equal("KKi_field47", browser.Call("Com_Site", "GetNodeName", "KKi_field47"));
+                }
+                finally
+                {
+                    browser.Call("Com_Site", "SetCulture", "cn");
+                }
+            }
+        }
+
+        [Fact]
         public void DataPagingGivesOnePageOfTheFoundPages()
         {
             using (Pages site = new Pages())

@@ -272,6 +272,7 @@ namespace Com_Site {
                 iDbConfig.Add(new LangNode(false, "KKi_field44", "db_KKi_field44"));
                 iDbConfig.Add(new LangNode(false, "KKi_field45", "KKi_field45"));
                 iDbConfig.Add(new LangNode(false, "KKi_field46", "db_KKi_field46"));
+                iDbConfig.Add(new LangNode(false, "KKi_field47", "KKi_field47"));
                 iDbConfig.Add(new LangNode(false, "KKi_field48", "KKi_field48"));
                 iDbConfig.Add(new LangNode(false, "KKi_field49", "db_KKi_field49"));
                 iDbConfig.Add(new LangNode(false, "KKi_field50", "db_KKi_field50"));
