@@ -938,11 +938,11 @@ namespace Com_User
                         os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = MethodName"),
                             Expression.WhereEqual("id", 19));
 
-                        os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = SetRegChubuTable"),
+                        os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = 'SetRegChubuTable'"),
                             Expression.WhereEqual("id", 20));
-                        os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = SetRegChubuTable"),
+                        os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = 'SetRegChubuTable'"),
                             Expression.WhereEqual("id", 12));
-                        os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = SetRegChubuTable"),
+                        os.UpdateBy<Any.Model.UserRoleRights>(new SetNode("MethodName = 'SetRegChubuTable'"),
                             Expression.WhereEqual("id", 44));
 
                         os.CommitTransaction(DBSource.Master);
