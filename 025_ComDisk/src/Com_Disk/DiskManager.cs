@@ -28,17 +28,17 @@ namespace Com_Disk
     /// </summary>
     IDiskPermit permit = AopManager.CreateDynaProxy<IDiskPermit>(new DiskPermitBase(), new PermissionProcessor());
     /// <summary>
-    /// Static, so one count is shared by every instance and request. It is filled only while still
-    /// -1, and GetDataPaging overwrites it by reference on each paged query.
+    /// The file count of this manager's listing. The dispatcher makes a new manager for each call,
+    /// so the count starts at -1; GetDataPaging overwrites it by reference on each paged query.
     /// </summary>
-    static int recordCount = -1;
+    int recordCount = -1;
     static string defaultPath = CallerVerifier.ai(-1658955631);
     static string moduleName = CallerVerifier.ai(-1658955423);
     #endregion
     #region 字段
     /// <summary>
     /// Static map from lower-cased user name to the folder that user last browsed. It is shared
-    /// across requests and written by CacheCatalogPath.
+    /// across requests, written by CacheCatalogPath, and read and written under a lock on itself.
     /// </summary>
     static Dictionary<string, string> userPaths = new Dictionary<string, string>();
     #endregion
@@ -100,8 +100,7 @@ namespace Com_Disk
       //文件列表
       DataSet db = DefaultDiskPermit.GetFiles(string.Format(CallerVerifier.ai(-1658955457), catalogPath), null, true, null);
 
-      // Only the first call sets the count from the full listing. Later calls keep whatever value
-      // is already stored.
+      // The count is set from this folder's full listing, unless this manager has set it already.
       recordCount = -1 == recordCount ? db.Tables[0].Rows.Count : recordCount;
       //文件列表头部
       sb_header.Append(CallerVerifier.ai(-1658955505));
@@ -1061,13 +1060,16 @@ namespace Com_Disk
         // Nothing is stored without a logged-in user.
         if (null == o || userPaths == null)
           return;
-        if (!userPaths.ContainsKey(o.Name.ToLower()))
+        lock (userPaths)
         {
-          userPaths.Add(o.Name.ToLower(), value);
-        }
-        else
-        {
-          userPaths[o.Name.ToLower()] = value;
+          if (!userPaths.ContainsKey(o.Name.ToLower()))
+          {
+            userPaths.Add(o.Name.ToLower(), value);
+          }
+          else
+          {
+            userPaths[o.Name.ToLower()] = value;
+          }
         }
       }
       catch
@@ -1093,8 +1095,11 @@ namespace Com_Disk
         bool pms_f = permit.Upload();
         if (false == pms_f)
           return null;
-        if (userPaths.ContainsKey(o.Name.ToLower()))
-          return userPaths[o.Name.ToLower()];
+        lock (userPaths)
+        {
+          if (userPaths.ContainsKey(o.Name.ToLower()))
+            return userPaths[o.Name.ToLower()];
+        }
         return null;
       }
       catch
