@@ -137,7 +137,7 @@ namespace Any.Tests
         }
 
         [Fact]
-        public void DatabaseModeMapsEachFieldToItsColumn()
+        public void EachModeMapsEachFieldToItsOwnEntry()
         {
             using (new Site())
             {
@@ -151,6 +151,8 @@ namespace Any.Tests
                 {
                     browser.Call("Com_Site", "SetCulture", "cn");
                 }
+                Assert.Equal("KBM_column_KKi_tanggalLahir", browser.Call("Com_Site", "GetNodeName", "KKi_tanggalLahir"));
+                Assert.Equal("KBM_column_KKi_kodeKota", browser.Call("Com_Site", "GetNodeName", "KKi_kodeKota"));
             }
         }
 

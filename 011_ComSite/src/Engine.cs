@@ -54,7 +54,7 @@ namespace Com_Site {
                                                        "KBM_column_KKi_noIdentitas"));
 
                 iLocalLangList.Add(new LangNode(false, "KKi_tanggalLahir",
-                                                       "KBM_column_KKi_noTelephone"));
+                                                       "KBM_column_KKi_tanggalLahir"));
 
                 iLocalLangList.Add(new LangNode(false, "KKi_keterangan",
                                                        "KBM_column_KKi_keterangan"));
@@ -69,7 +69,7 @@ namespace Com_Site {
                                                        "KBM_column_KKi_kodePropinsi"));
 
                 iLocalLangList.Add(new LangNode(false, "KKi_kodeKota",
-                                                       "KBM_column_KKi_namaOrangnya"));
+                                                       "KBM_column_KKi_kodeKota"));
 
                 iLocalLangList.Add(new LangNode(false, "KKi_alamat",
                                                        "KBM_column_KKi_alamat"));
