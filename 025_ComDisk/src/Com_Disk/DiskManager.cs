@@ -1062,14 +1062,7 @@ namespace Com_Disk
           return;
         lock (userPaths)
         {
-          if (!userPaths.ContainsKey(o.Name.ToLower()))
-          {
-            userPaths.Add(o.Name.ToLower(), value);
-          }
-          else
-          {
-            userPaths[o.Name.ToLower()] = value;
-          }
+          userPaths[o.Name.ToLower()] = value;
         }
       }
       catch
